@@ -1,0 +1,13 @@
+namespace ReportEngine
+{
+	/// <summary>
+	/// Marks an option edited as a date range; it carries no data of its own.
+	/// </summary>
+	public class DateRangeOptionDescriptor : OptionDescriptor
+	{
+		public DateRangeOptionDescriptor()
+		{
+			Type = ReportOptionType.DateRange;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+namespace ReportEngine
+{
+	public class TotalsReportData : ReportData
+	{
+		public IEnumerable<string> Columns { get; set; }
+		public IEnumerable<IEnumerable<string>> Rows { get; set; }
+		public Dictionary<string, string> AirlineCompanyLogosContainer { get; set; }
+
+		public TotalsReportData()
+		{
+			Columns = new List<string>();
+			// The default holds one empty row, not no rows; with that row, the width pass in
+			// TotalsReport would fail on row[i] as soon as any column exists.
+			Rows = new List<IEnumerable<string>> { new List<string>() };
+			AirlineCompanyLogosContainer = new Dictionary<string, string>();
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Dallatix.Core.Reports
+{
+    /// <summary>
+    /// Indexes refer to positions in the generator's field and comment settings lists.
+    /// </summary>
+    public class Cap407GeneratorOptions : GeneratorOptions
+    {
+        public HashSet<int> SelectedFields { get; set; }
+        public HashSet<int> SelectedComments { get; set; }
+    }
+}

@@ -1,0 +1,24 @@
+// WARNING
+//
+// This file has been generated automatically by MonoDevelop to store outlets and
+// actions made in the UI designer. If it is removed, they will be lost.
+// Manual changes to this file may not be handled correctly.
+using MonoMac.Foundation;
+
+namespace Dallatix
+{
+	[Register ("AircraftActionViewController")]
+	partial class AircraftActionViewController
+	{
+		[Outlet]
+		private MonoMac.WebKit.WebView mAircraftActionWebView { get; set; }
+
+		void ReleaseDesignerOutlets ()
+		{
+			if (mAircraftActionWebView != null) {
+				mAircraftActionWebView.Dispose ();
+				mAircraftActionWebView = null;
+			}
+		}
+	}
+}

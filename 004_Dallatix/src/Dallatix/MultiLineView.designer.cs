@@ -1,0 +1,6 @@
+namespace Dallatix {
+    partial class MultiLineView {
+        private void ReleaseDesignerOutlets () {
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Linq;
+using MonoMac;
+using MonoMac.Foundation;
+using MonoMac.AppKit;
+
+namespace Dallatix
+{
+	/// <summary>
+	/// View loaded from the PhotoView nib; it has no behaviour of its own, and its controller does
+	/// the work.
+	/// </summary>
+	[Register ("PhotoView")]
+	public class PhotoView : NSView
+	{
+		#region Constructors
+			// Called when created from unmanaged code
+			public PhotoView (IntPtr handle) : base (handle)
+			{
+				Initialize ();
+			}
+			
+			// Called when created directly from a XIB file
+			[Export ("initWithCoder:")]
+			public PhotoView (NSCoder coder) : base (coder)
+			{
+				Initialize ();
+			}
+			
+			// Shared initialization code
+			private void Initialize ()
+			{
+			}
+		#endregion
+		
+		private void ReleaseDesignerOutlets ()
+		{
+		}
+	}
+}

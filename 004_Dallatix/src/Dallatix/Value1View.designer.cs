@@ -1,0 +1,6 @@
+namespace Dallatix {
+    partial class Value1View {
+        private void ReleaseDesignerOutlets () {
+        }
+    }
+}
