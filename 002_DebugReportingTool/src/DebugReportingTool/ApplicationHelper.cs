@@ -74,7 +74,7 @@ namespace DebugReportingTool
                 if (mDataRootFolder == null)
                 {
                     // Computed on first use and then cached for the rest of the process lifetime.
-                    mDataRootFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SellaNia", "Dallatix");
+                    mDataRootFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Harbor Labs", "Dallatix");
                 }
                 return mDataRootFolder;
             }

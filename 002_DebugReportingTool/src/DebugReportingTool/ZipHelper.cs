@@ -22,7 +22,7 @@ namespace DebugReportingTool
             // Builds a flat archive in which each entry is named by file name only, so two inputs
             // with the same name become duplicate entries. An empty password leaves the archive
             // unencrypted, and an existing output file is overwritten.
-            ICSharpCode.SharpZipLib.Checksums.Crc32 lCrc = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 lCrc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
 
             using (FileStream fs = File.Create(pZipFileName))
             {
@@ -105,7 +105,7 @@ namespace DebugReportingTool
         /// <param name="pResult">returned zipped stream</param>
         public static void Zip(Stream pContent, ref Stream pResult)
         {
-            ICSharpCode.SharpZipLib.Checksums.Crc32 lCrc32 = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 lCrc32 = new ICSharpCode.SharpZipLib.Checksum.Crc32();
             using (ZipOutputStream zipOutStream = new ZipOutputStream(pResult))
             {
                 // The caller keeps ownership of pResult, so closing the zip stream leaves it open.
@@ -141,7 +141,7 @@ namespace DebugReportingTool
         {
             // Same as the overload above, but the archive is built in memory and returned as
             // bytes.
-            ICSharpCode.SharpZipLib.Checksums.Crc32 lCrc32 = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 lCrc32 = new ICSharpCode.SharpZipLib.Checksum.Crc32();
             byte[] lResult = null;
 
             using (MemoryStream lMemoryStream = new MemoryStream())
@@ -180,7 +180,7 @@ namespace DebugReportingTool
         public static byte[] Zip(Stream pContent, string pFilename)
         {
             // Same as the overload above, but the caller chooses the entry name.
-            ICSharpCode.SharpZipLib.Checksums.Crc32 lCrc32 = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 lCrc32 = new ICSharpCode.SharpZipLib.Checksum.Crc32();
             byte[] lResult = null;
 
             using (MemoryStream lMemoryStream = new MemoryStream())
@@ -262,7 +262,7 @@ namespace DebugReportingTool
                 pFilePattern = "*";
             }
 
-            ICSharpCode.SharpZipLib.Checksums.Crc32 lCrc32 = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 lCrc32 = new ICSharpCode.SharpZipLib.Checksum.Crc32();
             byte[] lResult = null;
 
             using (MemoryStream lMemoryStream = new MemoryStream())
@@ -315,7 +315,7 @@ namespace DebugReportingTool
         /// <returns>A byte array in zip format.</returns>
         public static byte[] Zip(Dictionary<String, byte[]> pFileList)
         {
-            ICSharpCode.SharpZipLib.Checksums.Crc32 lCrc32 = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 lCrc32 = new ICSharpCode.SharpZipLib.Checksum.Crc32();
             byte[] lResult = null;
 
             using (MemoryStream lMemoryStream = new MemoryStream())
