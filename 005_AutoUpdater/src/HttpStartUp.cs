@@ -86,7 +86,7 @@ namespace AutoUpdater
 
         private void KillProcess(string processname)
         {
-            Process[] myproc = Process.GetProcesses();
+            Process[] myproc = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(processname));
             foreach (Process item in myproc)
             {
                 //如果有那么杀死该进程 
@@ -230,8 +230,8 @@ namespace AutoUpdater
         /// <returns></returns>
         private static string GetLocalPath(string filename)
         {
-            string basePath = Path.GetFullPath(Application.StartupPath).TrimEnd('\\') + "\\";
-            string local = Application.StartupPath + "\\" + filename;
+            string basePath = Path.GetFullPath(Application.StartupPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string local = Application.StartupPath + Path.DirectorySeparatorChar + filename.Replace('\\', Path.DirectorySeparatorChar);
             if (!Path.GetFullPath(local).StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
                 throw new InvalidOperationException("文件路径无效：" + filename);
             return local;
@@ -244,8 +244,8 @@ namespace AutoUpdater
         /// <returns></returns>
         public static string GetDirPath(string filePath)
         {
-            if (filePath.LastIndexOf("\\") > 0)
-                return filePath.Substring(0, filePath.LastIndexOf("\\"));
+            if (filePath.LastIndexOf(Path.DirectorySeparatorChar) > 0)
+                return filePath.Substring(0, filePath.LastIndexOf(Path.DirectorySeparatorChar));
             return filePath;
         }
         

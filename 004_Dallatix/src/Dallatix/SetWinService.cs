@@ -28,6 +28,10 @@ namespace DallaTix
                 }
                 return true;
             }
+            catch (NotImplementedException)
+            {
+                return true;
+            }
             catch (Exception err)
             {
                 LogUtility.LogError(err.Message);

@@ -90,7 +90,7 @@ namespace DallaTix
                     Initial();
                 if (configs != null && configs.Length > 0)
                 {
-                    return configs[activeindex].authpath;
+                    return ServerAddress.Apply(configs[activeindex].authpath);
                 }
                 return null;
             }
@@ -110,7 +110,7 @@ namespace DallaTix
                     Initial();
                 if (configs != null && configs.Length > 0)
                 {
-                    return configs[activeindex].logpath;
+                    return ServerAddress.Apply(configs[activeindex].logpath);
                 }
                 return null;
             }
