@@ -27,7 +27,7 @@ namespace Dallatix
 		/// Marks the header lines that LoadOnlyDataFromFile skips.
 		/// </summary>
 		public const string FieldIdentifier = "^";
-		public static string app_path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+		public static string app_path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 		/// <summary>
 		/// Ends in a backslash so file names can be appended directly. cache_path shares this
 		/// folder.
@@ -835,7 +835,7 @@ namespace Dallatix
 			
 			public static string getPath(string relPath)
 			{
-				string sOptionFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+				string sOptionFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 // The relative path is joined onto the assembly's folder with a backslash.
                 sOptionFile = sOptionFile + "\\" + relPath;
                 return sOptionFile;

@@ -531,6 +531,7 @@ namespace Dallatix
                             dgTableStyleLogBook.GridColumnStyles.Add(dgTextBoxColumnLogBook);
                         }
                     }
+                    dgLogBook.TableStyles.Clear(); // a reload builds the style again; desktop grids refuse a second one with the same name
                     dgLogBook.TableStyles.Add(dgTableStyleLogBook);
 
                     dtSource = CommonFunctions.SplitCellsWithSerialNo(CommonFunctions.SplitFileRecords(CommonFunctions.LoadOnlyDataFromFile(InternalFunctions.data_file)), values);

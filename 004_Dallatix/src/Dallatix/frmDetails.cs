@@ -221,6 +221,7 @@ namespace Dallatix
             this.Controls.Add(this.pClientArea);
             this.Controls.Add(this.pbBG);
             this.Controls.Add(this.tbMain);
+            this.tbMain.BringToFront(); // a desktop ToolBar docks at the top, where pbBG would hide it
             this.Menu = this.MainMenu1;
             this.MinimizeBox = false;
             this.Text = "Dallatix";

@@ -546,7 +546,7 @@ namespace Dallatix
                         {
 				CommonFunctions.LogWrite("fmm","loadACData","readxml:AIRCRAFTTYPES");
 
-                                dt = this.loadXMLDataTable(CommonFunctions.data_path+"\\AIRCRAFTTYPES.xml");
+                                dt = this.loadXMLDataTable(CommonFunctions.data_path+"\\aircrafttypes.xml");
                                 dsDatas.Tables.Add(dt);
 				this.initNewRecordID(dt, "aircrafttypeid");
 
@@ -562,7 +562,7 @@ namespace Dallatix
                         {
 				CommonFunctions.LogWrite("fmm","loadACData","readxml:MANUFACTURERS");
 
-                                dt = this.loadXMLDataTable(CommonFunctions.data_path+"\\MANUFACTURERS.xml");
+                                dt = this.loadXMLDataTable(CommonFunctions.data_path+"\\manufacturers.xml");
                                 dsDatas.Tables.Add(dt);
 				this.initNewRecordID(dt, "manufacturerid");
 
@@ -625,7 +625,7 @@ namespace Dallatix
                         try
                         {
 				CommonFunctions.LogWrite("fmm","loadPData","readxml:PERSONROLES");
-                                dt = this.loadXMLDataTable(CommonFunctions.data_path+"\\PERSONROLES.xml");
+                                dt = this.loadXMLDataTable(CommonFunctions.data_path+"\\personroles.xml");
                                 dsDatas.Tables.Add(dt);
 				this.initNewRecordID(dt, "personroleid");
                                 dsDatas.Tables["personroles"].PrimaryKey = new DataColumn[]{dsDatas.Tables["personroles"].Columns["personroleid"]};

@@ -5,7 +5,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using CommonFunctions;
+using static Dallatix.CommonFunctions;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System.Runtime.CompilerServices;
@@ -15,7 +15,7 @@ namespace Dallatix
 	public partial class frmModifyACType : System.Windows.Forms.Form
 	{		
 		private TextBox _tbShortForm;
-		private global::CommonFunctions.mComboBox _myComboBox;
+		private mComboBox _myComboBox;
 		private ComboBox _cbManufacturer;
 		private PictureBox _pbBG;
 		internal virtual CommonFunctions.mComboBox myComboBox

@@ -1041,6 +1041,7 @@ namespace Dallatix
                 // in the view for selectPerson.
                 this.updatePersonsFilter("", "");
                 this.selectPerson(Conversions.ToString(newPerson["xid"]));
+                this.isSelectAllowed(); // the list may have been empty, with Select disabled, until now
             }
             else
             {

@@ -281,7 +281,7 @@ namespace Dallatix
             Application.DoEvents();
 
             // check if XML exist
-            if (!File.Exists(CommonFunctions.data_path + "\\aircraft.xml") && !File.Exists(CommonFunctions.data_path + "\\AIRCRAFTTYPES.xml") && !File.Exists(CommonFunctions.data_path + "\\MANUFACTURERS.xml") && !File.Exists(CommonFunctions.data_path + "\\persons.xml") && !File.Exists(CommonFunctions.data_path + "\\PERSONROLES.xml") && !File.Exists(CommonFunctions.data_path + "\\roles.xml") && !File.Exists(CommonFunctions.data_path + "\\cache.xml"))
+            if (!File.Exists(CommonFunctions.data_path + "\\aircraft.xml") && !File.Exists(CommonFunctions.data_path + "\\aircrafttypes.xml") && !File.Exists(CommonFunctions.data_path + "\\manufacturers.xml") && !File.Exists(CommonFunctions.data_path + "\\persons.xml") && !File.Exists(CommonFunctions.data_path + "\\personroles.xml") && !File.Exists(CommonFunctions.data_path + "\\roles.xml") && !File.Exists(CommonFunctions.data_path + "\\cache.xml"))
             {
                 // Reached only when all seven files are absent; if even one exists, startup goes
                 // on.

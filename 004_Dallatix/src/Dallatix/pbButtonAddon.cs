@@ -23,7 +23,15 @@ namespace Dallatix
         {
             ActiveImage = 0x1,
             PressedImage = 0x2,
-            DisabledImage = 0x4
+            DisabledImage = 0x4,
+            // Names the forms pass: two images (active, pressed) or three (with disabled).
+            normal = ActiveImage, pressed = PressedImage, disabled = DisabledImage,
+            mouseDown = ActiveImage | PressedImage, InPanel = mouseDown, AddStretchWidth = mouseDown,
+            Cancel = mouseDown, LargeButton = mouseDown, BackImage = mouseDown, On = mouseDown,
+            ImageList = mouseDown, GroupDown = mouseDown, TextOnly = mouseDown, BitBlt = mouseDown,
+            InPanelWithDisabled = ActiveImage | PressedImage | DisabledImage, CenteredStretch = InPanelWithDisabled,
+            Save = InPanelWithDisabled, Icon = InPanelWithDisabled, Button = InPanelWithDisabled,
+            DrawImgAndBitBlt = InPanelWithDisabled
         }
         // ActiveImage					- is the normal image where only a image visible
         // ActiveImage + PressedImage	- displays ActiveImage and PressedImage
@@ -103,6 +111,12 @@ namespace Dallatix
             }
             CommonFunctions.LogWrite("pbButton", "new", "instance created");
 
+        }
+
+        // Without a type the button uses all three images: active, pressed and disabled.
+        public pbButtonAddon(PictureBox control, ImageList images, int imageIndex)
+            : this(control, images, imageIndex, ImageType.ActiveImage | ImageType.PressedImage | ImageType.DisabledImage)
+        {
         }
 
         private void _mouseDown(object sender, MouseEventArgs e)
