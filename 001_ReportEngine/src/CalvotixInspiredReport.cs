@@ -611,8 +611,8 @@ namespace ReportEngine
 
                     switch (reportOptions.StartNewPage)
                     {
-                        // EveryFlight adds no break of its own; rows then break only on height.
-                        case StartNewPage.EveryFlight:
+                        // Continuous records add no break of their own; rows then break only on height.
+                        case StartNewPage.ContinuousRecords:
                             break;
                         case StartNewPage.EveryMonth:
                             if (!(currentRowDate.Year == date.Value.Year && currentRowDate.Month == date.Value.Month))

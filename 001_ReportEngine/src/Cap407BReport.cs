@@ -804,7 +804,7 @@ namespace ReportEngine
             {
                 case "DATE":
                     // Dates are shown as day, month and two-digit year.
-                    result = DateHelper.FormatDateForDisplay(value.GetObjectValue<DateTime?>(), "dd/MM/yy");
+                    result = DateHelper.FormatDateForDisplay(Vici.Core.ObjectConverter.Convert<DateTime?>(value), "dd/MM/yy");
                     break;
                 case "POSINTEGER":
                     if (fieldConfiguration.FieldName == "FLIGHTNUMBER")

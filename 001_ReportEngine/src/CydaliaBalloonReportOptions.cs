@@ -56,7 +56,7 @@ namespace ReportEngine
 			this.HeaderInnerMargin = new Margin(Length.FromDtpPoints(3), Length.FromDtpPoints(3), Length.FromDtpPoints(3), Length.FromDtpPoints(3));
 			this.CellInnerMargin = new Margin(Length.FromDtpPoints(2), Length.FromDtpPoints(2), Length.FromDtpPoints(2), Length.FromDtpPoints(2));
 
-			this.FontSize = 8.0;
+			this.FontSize = 8;
 			this.ShowCommentTypeLabel = true;
 			this.PilotsSignature = true;
 			this.MinRowHeight = Length.FromDtpPoints(10);

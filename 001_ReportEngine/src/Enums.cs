@@ -52,7 +52,9 @@ namespace ReportEngine
             BlockTime,
             GreaterOfFlightOrBlockTime,
             LesserOfFlightOrBlockTime,
-            LesserOfFlightOrBlockTimeIgnoreZero
+            LesserOfFlightOrBlockTimeIgnoreZero,
+            // Members the core's report generators (003) name.
+            Database, MaximumFlightAndBlockTime, MinimumButNotZeroFlightAndBlockTime, MinimumFlightAndBlockTime, TimesBefore2021, UseFlightDuration
         }
         /// <summary>
         /// Explicit values should stay stable if stored settings refer to them by number.
@@ -120,7 +122,9 @@ namespace ReportEngine
             Report,
             Generator,
             CoverPage,
-            CustomFields
+            CustomFields,
+            // Members the core's report generators (003) name.
+            Advanced, Appearance, Columns, Content, ContentSettings, Data, FieldsLayoutSection, FilterSettings, FleidsAndOrdering, General, Logbook, NonDefault, OnePage, Other, Records, ReportDetails, ReportLayout, ReportParameters, SelectFields, Solo, Text, Totals
         }
 
         public enum ReportOptionType
@@ -147,7 +151,9 @@ namespace ReportEngine
             Flight,
             Block,
             PreferFlight,
-            PreferBlock
+            PreferBlock,
+            // Members the core's report generators (003) name.
+            Auto, FormulaFlightDataValues, None, UseLogTime
         }
 
         /// <summary>
@@ -183,7 +189,9 @@ namespace ReportEngine
             [Description("Only filtered flights")]
             OnlyFilteredFlights,
             [Description("Include all previous flights")]
-            IncludeAllPreviousFlights
+            IncludeAllPreviousFlights,
+            // Members the core's report generators (003) name.
+            Actual, AddPriorMonthTotalsToMonth, All, AllPriorTotals, Auto, BeforePeriod, Brought, ByFilter, ByLogbook, CalculateDynamically, CalculatePriorValues, CalculateTotals, CalculateUserEnteredTotals, Calculated, CalculatedCarryOver, Carried, CarryOver, ColumnTotal, Custom, FlightsBeforeStartDate, FromAllPrior, FromBeginning, FromCarryForward, FromPriorPageFwd, Hide, IncludePriorPages, LogbookSettings, MIXED, NoTotal, None, NotSpecified, OnCumulative, OnPdfPages, OnlyDisplayed, PRIOR, Page, PagePriorTotals, PriorLogsheet, PriorMonthTotalsOnly, PriorPage, PriorTotal, Prorated, Running, TestPriorValues, TotalToDate, Uncalculated
         }
 
         /// <summary>

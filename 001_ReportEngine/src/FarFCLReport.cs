@@ -8,7 +8,7 @@ using Xfinium.Pdf.FlowDocument;
 using Xfinium.Pdf.Graphics;
 using Xfinium.Pdf.Graphics.FormattedContent;
 using Xfinium.Pdf.Graphics.Text;
-using DistanceUnit = UnitsNet.Units.DistanceUnit;
+
 using ReportEngine.Helpers;
 
 namespace ReportEngine
@@ -854,10 +854,10 @@ namespace ReportEngine
                     {
                         if (fieldConfiguration.FieldName == "FLIGHTDISTANCE")
                         {
-                            formattedContent = Convert.ToDouble(value).ToFormattedString(includeUnits: false, this.reportOptions.FlightDistanceUnits);
+                            formattedContent = Convert.ToDouble(value).ToFormattedString(displayUnits: false, this.reportOptions.FlightDistanceUnits);
                             break;
                         }
-                        formattedContent = Convert.ToInt32(value).ToFormattedString(includeUnits: false);
+                        formattedContent = Convert.ToInt32(value).ToFormattedString(showZeroValue: false);
                         break;
                     }
                 case "TIMEOFDAY":

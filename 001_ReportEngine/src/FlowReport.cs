@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
 using Xfinium.Pdf;
 using Xfinium.Pdf.FlowDocument;
@@ -98,7 +99,7 @@ namespace ReportEngine
 			double fragmentWidth = textSize.Width + 16;
 			double x = pdfPage.Width - fragmentWidth;
 			double y;
-			if (reportOptions.PageNumberPosition == PageNumberPosition.Top)
+			if (reportOptions.PageNumberPosition == PageNumberPosition.TopRight)
 				y = 0;
 			else
 				y = pdfPage.Height - fragmentHeight;
@@ -342,7 +343,7 @@ namespace ReportEngine
 
 		private void AppendCoverPageIfNeeded()
 		{
-			if (reportOptions.CoverPage == CoverPage.None)
+			if (reportOptions.CoverPage == CoverPage.NoCoverPage)
 				return;
 
 			// The cover is built as its own one-page document and inserted at index 0 of the

@@ -173,7 +173,7 @@ namespace ReportEngine
 						// This assumes the formatted content yields at least one paragraph with a
 						// text block as its first block.
 						var formattedPageHeader = new PdfFormattedContent(contactInfo);
-						((formattedPageHeader.Paragraphs.First().Blocks.First() as PdfFormattedTextBlock).Font = regularFont);
+						(formattedPageHeader.Paragraphs.First().Blocks.First() as PdfFormattedTextBlock).Font = regularFont;
 						var pageHeader = new PdfFlowTextContent(formattedPageHeader)
 						{
 							OuterMargins = new PdfFlowContentMargins(0, 0, 0, headerBottomMargin)

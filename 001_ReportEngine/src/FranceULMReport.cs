@@ -860,10 +860,10 @@ public class FranceULMReport : FlowReport
             case "DISTANCE":
                 if (fieldConfiguration.FieldName == "FLIGHTDISTANCE")
                 {
-                    result = DistanceHelper.ToFormattedString(Convert.ToDouble(value), isReducedString: false, unitDesignator: reportOptions.FlightDistanceUnits);
+                    result = DistanceHelper.ToFormattedString(Convert.ToDouble(value), displayUnits: false, distanceUnits: reportOptions.FlightDistanceUnits);
                     break;
                 }
-                result = DistanceHelper.ToFormattedString(Convert.ToInt32(value), isReducedString: false);
+                result = DistanceHelper.ToFormattedString(Convert.ToInt32(value), showZeroValue: false);
                 break;
             case "TIMEOFDAY":
                 result = TimeOfDayHelper.GetTimeOfDayValue((string)value, reportOptions.UtcFormat, reportOptions.MinuteGranularity, reportOptions.HideTimeType);

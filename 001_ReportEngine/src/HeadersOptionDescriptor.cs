@@ -7,7 +7,11 @@ namespace ReportEngine
 	/// </summary>
 	public class HeadersOptionDescriptor : OptionDescriptor
 	{
-		public IEnumerable<string> Captions { get; }
+		public IEnumerable<string> Captions { get; private set; }
+
+		/// <summary>The captions, as the named attribute argument gives them.</summary>
+		[Newtonsoft.Json.JsonIgnore]
+		public string[] SuperHeaders { get => System.Linq.Enumerable.ToArray(Captions); set => Captions = value; }
 
 		public HeadersOptionDescriptor(params string[] captions)
 		{

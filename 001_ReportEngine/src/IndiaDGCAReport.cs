@@ -792,7 +792,7 @@ namespace ReportEngine
                     DateTime rowFlightYear = row.Values[flightYearIndex].Convert<DateTime>();
                     switch (this.reportOptions.StartNewPage)
                     {
-                        case StartNewPage.DoNotStart:
+                        case StartNewPage.ContinuousRecords:
                             break;
                         case StartNewPage.EveryMonth:
                             if (!(rowFlightYear.Year == previousRowFlightYear.Value.Year && rowFlightYear.Month == previousRowFlightYear.Value.Month))

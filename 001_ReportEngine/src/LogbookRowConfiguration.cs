@@ -7,14 +7,14 @@ namespace ReportEngine
         public int FlightId { get; set; }
         public int DutyPeriodId { get; set; }
         /// <summary>
-        /// Values and Data are dynamic, so their members are resolved only at runtime.
+        /// Data is dynamic, so its members are resolved only at runtime; Values holds the boxed cell values.
         /// </summary>
         public dynamic Data { get; set; }
-        public List<dynamic> Values { get; set; }
+        public List<object> Values { get; set; }
 
         public LogbookRowConfiguration()
         {
-            Values = new List<dynamic>();
+            Values = new List<object>();
         }
     }
 }

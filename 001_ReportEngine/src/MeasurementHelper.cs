@@ -6,7 +6,7 @@ namespace ReportEngine
     /// Converts between UnitsNet lengths, descriptor values and numbers shown in the chosen
     /// measurement unit.
     /// </summary>
-    public class MeasurementHelper
+    public static class MeasurementHelper
     {
         public static double ToMeasured(UnitsNet.Length value, MeasurementUnit measurementUnit)
         {
@@ -56,7 +56,7 @@ namespace ReportEngine
         /// <summary>
         /// Order is width, height.
         /// </summary>
-        public static double[] ToMeasured(Size value, MeasurementUnit measurementUnit)
+        public static double[] ToMeasured(this Size value, MeasurementUnit measurementUnit)
         {
             return new double[]
                 {

@@ -40,6 +40,17 @@ namespace ReportEngine
 
         public abstract IEnumerable<OptionDescriptor> GetDescriptors();
 
+        /// <summary>
+        /// Fills the given options from JSON (members the JSON lacks keep their values) and returns them.
+        /// </summary>
+        public static ReportOptions FromJsonBase(string json, ReportOptions reportOptions)
+        {
+            var jsonSettings = new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace };
+            jsonSettings.Converters.Add(new UnitsNet.Serialization.JsonNet.UnitsNetIQuantityJsonConverter());
+            JsonConvert.PopulateObject(json, reportOptions, jsonSettings);
+            return reportOptions;
+        }
+
         protected IEnumerable<OptionDescriptor> GetDescriptorBase(Type type)
         {
             var descriptors = new List<OptionDescriptor>();

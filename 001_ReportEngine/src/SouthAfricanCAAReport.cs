@@ -680,7 +680,7 @@ namespace ReportEngine
 			var currentEmptyTotal = new object[allColumns.Count()];
 			var currentTotalsBeforeThisPage = reportData.PriorTotals.ToArray();
 			// The grand flight time starts from the prior totals; a missing value counts as zero.
-			var currentGrandTotal = reportData.PriorTotalsData ?? 0.0;
+			var currentGrandTotal = Convert.ToDouble(reportData.PriorTotalsData ?? 0.0);
 
 			foreach (var pageRows in rowsOnPageMap)
 			{

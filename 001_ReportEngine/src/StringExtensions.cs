@@ -35,6 +35,18 @@ namespace ReportEngine
             return new PdfSize(lineSize.Width, sumHeight);
         }
 
+        /// <summary>Size of the text in the font (line breaks start new lines).</summary>
+        public static PdfSize MeasureString(this string text, PdfFont font) => PdfTextEngine.MeasureString(text, font);
+
+        /// <summary>Size of the text in the font without wrapping.</summary>
+        public static PdfSize MeasureTextNoWrap(this string text, PdfFont font) => PdfTextEngine.MeasureString(text, font);
+
+        /// <summary>Height of the text wrapped into width.</summary>
+        public static double GetStringHeight(this string text, PdfFont font, double width) => PdfTextEngine.GetStringHeight(text, font, width);
+
+        /// <summary>Height of the text's lines, each wrapped into width.</summary>
+        public static double GetMultilineStringHeight(this string text, PdfFont font, double width) => PdfTextEngine.GetStringHeight(text, font, width);
+
         /// <summary>
         /// Returns a new string in which all occurrences of a specified string in the current instance are replaced with another specified string (ignoring case).
         /// </summary>

@@ -6,12 +6,12 @@ namespace ReportEngine
     /// <summary>
     /// Helper to format / convert a time string
     /// </summary>
-    internal class TimeOfDayHelper
+    internal static class TimeOfDayHelper
     {
         /// <summary>
         /// Returns an empty string when the input does not parse as a time of day.
         /// </summary>
-        public static string GetTimeOfDayValue(string pTimeString, string utcFormat, int minuteGranularity, bool hideTimeType)
+        public static string GetTimeOfDayValue(this string pTimeString, string utcFormat, int minuteGranularity, bool hideTimeType)
         {
             string returnValue = string.Empty;
             if (hideTimeType)

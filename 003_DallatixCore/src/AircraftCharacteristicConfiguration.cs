@@ -83,7 +83,7 @@ namespace Dallatix.Core
             List<AircraftCharacteristic> _stack = new List<AircraftCharacteristic>();
             int _level = 0;
             
-            foreach (string _cLine in Dallatix.TinyIoC.TinyIoCContainer.Current.Resolve<ApplicationData>().GetAircraftCharacteristicConfigurationLines())
+            foreach (string _cLine in TinyIoC.TinyIoCContainer.Current.Resolve<ApplicationData>().GetAircraftCharacteristicConfigurationLines())
             {
                 string _line = _cLine.Trim();
                 if (_line != string.Empty)

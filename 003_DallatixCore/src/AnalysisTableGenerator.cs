@@ -1,6 +1,6 @@
 namespace Dallatix.Core
 {
-    using CommonLibrary.Operations;
+
 using Vici.CoolStorage;
 using Vici.Core;
     using Dallatix.Core.DataModels.Analysis;

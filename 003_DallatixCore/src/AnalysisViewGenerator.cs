@@ -3,7 +3,7 @@ namespace Dallatix.Core
     using System;
     using System.Collections.Generic;
 
-    using CommonLibrary.Operations;
+
     using Dallatix.Core.DataModels.Analysis;
     using Vici.CoolStorage;
     using Vici.Core;

@@ -10,7 +10,6 @@ using Dallatix.Core.LogFilter;
 using Dallatix.Core.Ralrevia;
 using Dallatix.Core.Timeline;
 using Vici.CoolStorage;
-using Dallatix.Core.DataModels.Ldm;
 
 namespace Dallatix.Core
 {
@@ -287,7 +286,7 @@ namespace Dallatix.Core
             // DateTime.MinValue and DateTime.MaxValue mean the range is open on that side and are
             // passed as null. All five event types are always requested, whatever the toggles
             // show.
-            List<TimelineEvent> tTimelineEvents = TimelineHelper.GetTimelineEvents(tConfigurations, tInterpretedFilter, pFromDate == DateTime.MinValue ? (DateTime?)null : pFromDate, pToDate == DateTime.MaxValue ? (DateTime?)null : pToDate, "FLIGHT_LOGGED", "FLIGHT_SCHEDULED", "DUTY", "MILESTONE", "MEDICAL");
+            List<TimelineEvent> tTimelineEvents = TimelineHelper.GetTimelineEvents(tConfigurations, tInterpretedFilter, pFromDate == DateTime.MinValue ? (DateTime?)null : pFromDate, pToDate == DateTime.MaxValue ? (DateTime?)null : pToDate, new[] { "FLIGHT_LOGGED", "FLIGHT_SCHEDULED", "DUTY", "MILESTONE", "MEDICAL" });
 
             bool tFirst = true;
             StringBuilder tStringBuilder = new StringBuilder();

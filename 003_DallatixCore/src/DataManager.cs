@@ -621,7 +621,7 @@ namespace Dallatix.Core
             {
                 foreach (var tableName in tableName_modelType.Keys.OrderBy(x => x))
                 {
-                    if (tableName_methodInfoList[tableName].Invoke(null, null) is CSList list)
+                    if (tableName_methodInfoList[tableName].Invoke(null, null) is System.Collections.IEnumerable list)
                     {
                         foreach (IActionLoggable item in list)
                         {
@@ -723,7 +723,7 @@ namespace Dallatix.Core
             return document;
         }
 
-        public static string ToXmlString(IActionLoggable pValue, bool pUseLocalId)
+        public static string ToXmlString(this IActionLoggable pValue, bool pUseLocalId)
         {
             if (pUseLocalId)
             {
@@ -737,22 +737,22 @@ namespace Dallatix.Core
             }
         }
 
-        public static string ToXmlString(bool pValue)
+        public static string ToXmlString(this bool pValue)
         {
             return pValue ? "1" : "0";
         }
 
-        public static string ToXmlString(int pValue)
+        public static string ToXmlString(this int pValue)
         {
             return pValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        public static string ToXmlString(string pValue)
+        public static string ToXmlString(this string pValue)
         {
             return pValue;
         }
 
-        public static string ToXmlString(DateTime? pValue)
+        public static string ToXmlString(this DateTime? pValue)
         {
             if (!pValue.HasValue)
             {
@@ -765,14 +765,22 @@ namespace Dallatix.Core
             }
         }
 
-        public static string ToXmlString(decimal pValue)
+        public static string ToXmlString(this decimal pValue)
         {
             return pValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        public static string ToXmlString(double pValue)
+        public static string ToXmlString(this double pValue)
         {
             return pValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// For values already formatted by ToXmlString but passed as object.
+        /// </summary>
+        public static XmlCharacterData CreateTextNodeOrCDataSection(XmlDocument pDocument, object pValue)
+        {
+            return CreateTextNodeOrCDataSection(pDocument, Convert.ToString(pValue, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -1295,7 +1303,7 @@ namespace Dallatix.Core
             {
                 var applicationData = TinyIoCContainer.Current.Resolve<ApplicationData>();
 
-                if (applicationData.SyncScale == SyncScale.Disabled)
+                if (applicationData.SyncScale == Network.SynchronizationTask.SynchronizationTaskScale.Disabled)
                 {
                     return false;
                 }

@@ -74,7 +74,7 @@ namespace Dallatix.Core {
         /// <param name="pDate"></param>
         /// <param name="pDateFormat"></param>
         /// <returns></returns>
-        public static string FormatDateForDisplay(DateTime? pDate, string pDateFormat)
+        public static string FormatDateForDisplay(this DateTime? pDate, string pDateFormat)
         {
             string returnString = string.Empty;
 
@@ -101,7 +101,7 @@ namespace Dallatix.Core {
             return returnString;
         }
 
-        public static string FormatDateForDisplay(DateTime? pDate)
+        public static string FormatDateForDisplay(this DateTime? pDate)
         {
             return FormatDateForDisplay(pDate, Setting.DATE_FORMAT);
         }

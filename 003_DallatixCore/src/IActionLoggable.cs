@@ -27,6 +27,6 @@ namespace Dallatix.Core
         /// pBlobList collects the binary attachments written alongside the XML, as key, collection
         /// and data.
         /// </summary>
-        void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string Key, string Collection, string Data)> pBlobList);
+        void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList);
     }
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Dallatix.Core.DataModels;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using static Dallatix.Core.Ralrevia.RalreviaHelper;
 
 namespace Dallatix.Core
 {

@@ -8,11 +8,6 @@ using System.Drawing;
 
 namespace Dallatix.Core
 {
-  public interface IMapUrlBuilderUI
-  {
-    void DisplayMapUrlBuilderMessage(string pMessage);
-  }
-
   public class MapUrlBuilder
   {
     public enum MapType

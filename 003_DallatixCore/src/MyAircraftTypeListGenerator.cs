@@ -1,4 +1,3 @@
-using RTTIExtensions;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.Ralrevia;
 using System.Collections.Generic;

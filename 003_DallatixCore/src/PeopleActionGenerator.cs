@@ -1,16 +1,9 @@
-using RTTIExtensions;
 using Dallatix.Core.DataModels;
-using Dallatix.Core.Cic;
-using Dallatix.Core.Ssl;
-using DNTable;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using CommonLibrary;
-using CommonLibrary.DataObjects;
 using Dallatix.Core.Ralrevia;
-using Dallatix.Core.LogbookData.Flights;
-using Dallatix.Core.LogbookData.Flights.Security;
 using Vici.CoolStorage;
 
 namespace Dallatix.Core

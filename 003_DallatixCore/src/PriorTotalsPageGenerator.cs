@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.DataModels.Auxiliary;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using static Dallatix.Core.Ralrevia.RalreviaHelper;
 using Vici.CoolStorage;
 
 namespace Dallatix.Core

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using Dallatix.Core.Ralrevia;
-using Dallatix.Core.Ralrevia.Action;
 using Vici.CoolStorage;
 
 namespace Dallatix.Core

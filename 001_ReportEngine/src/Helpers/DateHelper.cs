@@ -6,9 +6,9 @@ namespace ReportEngine.Helpers
     /// <summary>
     /// Builds display strings for nullable dates; a null date always yields an empty string.
     /// </summary>
-    class DateHelper
+    static class DateHelper
     {
-        static public string FormatDateForDisplay(DateTime? date, string dateFormat)
+        static public string FormatDateForDisplay(this DateTime? date, string dateFormat)
         {
             string s = string.Empty;
             if (date.HasValue)

@@ -6,9 +6,9 @@ namespace ReportEngine.Helpers
     /// <summary>
     /// Input values are in nautical miles; each unit code scales from that base.
     /// </summary>
-    class DistanceHelper
+    static class DistanceHelper
     {
-        public static string ToFormattedString(double value, bool displayUnits, string distanceUnits)
+        public static string ToFormattedString(this double value, bool displayUnits, string distanceUnits)
         {
             return ToFormattedString(value, displayUnits, distanceUnits, false);
         }
@@ -70,7 +70,7 @@ namespace ReportEngine.Helpers
         /// <summary>
         /// Zero yields an empty string unless showZeroValue is set; negatives are always printed.
         /// </summary>
-        public static string ToFormattedString(int value, bool showZeroValue)
+        public static string ToFormattedString(this int value, bool showZeroValue)
         {
             string s = string.Empty;
             if ((value != 0) | showZeroValue)

@@ -10,9 +10,9 @@ namespace ReportEngine.Helpers
     /// Flight time values are minutes; format codes select the layout, and codes outside 1 to 7
     /// give an empty body.
     /// </summary>
-    class FlightTimeHelper
+    static class FlightTimeHelper
     {
-        public static string ToFormattedString(double value, int flightTimeFormat)
+        public static string ToFormattedString(this double value, int flightTimeFormat)
         {
             return ToFormattedString(value, flightTimeFormat, false);
         }
@@ -76,14 +76,14 @@ namespace ReportEngine.Helpers
             return s;
         }
 
-        public static string ToHoursString(double value)
+        public static string ToHoursString(this double value)
         {
             // Uses format 1 so the hour part is always present before the colon; zero returns an
             // empty string and so yields "".
             return ToFormattedString(value, 1).Split(':').FirstOrDefault();
         }
 
-        public static string ToMinutesString(double value)
+        public static string ToMinutesString(this double value)
         {
             return ToFormattedString(value, 1).Split(':').LastOrDefault();
         }

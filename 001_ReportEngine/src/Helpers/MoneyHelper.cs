@@ -2,9 +2,9 @@ using System.Globalization;
 
 namespace ReportEngine.Helpers
 {
-    class MoneyHelper
+    static class MoneyHelper
     {
-        public static string ToFormattedString(double value)
+        public static string ToFormattedString(this double value)
         {
             return ToFormattedString(value, false);
         }

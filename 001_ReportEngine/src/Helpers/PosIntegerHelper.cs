@@ -1,8 +1,8 @@
 namespace ReportEngine.Helpers
 {
-    class PosIntegerHelper
+    static class PosIntegerHelper
     {
-        public static string ToFormattedString(int integer)
+        public static string ToFormattedString(this int integer)
         {
             return ToFormattedString(integer, false);
         }

@@ -502,7 +502,7 @@ namespace Dallatix.Core.DataModels
 		/// passed with the same pWithLocalIDs choice. Element names are the column names a reader
 		/// expects, so renaming one breaks the exchange format.
 		/// </summary>
-		public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<System.ValueTuple<string, string, string>> pBlobList)
+		public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
 		{
 			XmlElement DataItemTag = pDocument.CreateElement("DATAITEM");
 			DataItemTag.SetAttribute("WHAT", "AIRCRAFT");

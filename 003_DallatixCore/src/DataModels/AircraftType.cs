@@ -45,7 +45,7 @@ namespace Dallatix.Core.DataModels
 		/// The local id is written only when pWithLocalIDs is set, and references are written
 		/// through ToXmlString with the same flag.
 		/// </summary>
-		public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, Boolean pWithLocalIDs, List<(String pTableName, String pGlobalID, String pFieldName)> pBlobList)
+		public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, Boolean pWithLocalIDs, List<(string, string, string)> pBlobList)
 		{
 			XmlElement theObjectElement = pDocument.CreateElement("DATAITEM");
 			theObjectElement.SetAttribute("WHAT", "AIRCRAFTTYPES");

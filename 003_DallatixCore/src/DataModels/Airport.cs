@@ -36,7 +36,7 @@ namespace Dallatix.Core.DataModels
         /// element is named after its column, so a reader can map the values straight back to
         /// columns.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string blobId, string blobType, string gid_of_checksum)> pBlobList)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             XmlElement myElement;
             XmlElement innerelement;
@@ -1195,7 +1195,7 @@ namespace Dallatix.Core.DataModels
         public static HashSet<int> GetAirportsWithFlights()
         {
             var myAirports = new HashSet<int>();
-            CSGenericRecords myRecords = CSDatabase.RunQuery("SELECT MYAIRPORTS.AIRPORTID FROM MYAIRPORTS INNER JOIN ROUTEVIA ON MYAIRPORTS.AIRPORTID=ROUTEVIA.AIRPORTID WHERE ROUTEVIA.XID IN (SELECT XID FROM LOG) UNION SELECT DEPARTUREAIRPORT as AIRPORTID  FROM LOG UNION\tSELECT ARRIVALAIRPORT as AIRPORTID FROM LOG");
+            CSGenericRecordList myRecords = CSDatabase.RunQuery("SELECT MYAIRPORTS.AIRPORTID FROM MYAIRPORTS INNER JOIN ROUTEVIA ON MYAIRPORTS.AIRPORTID=ROUTEVIA.AIRPORTID WHERE ROUTEVIA.XID IN (SELECT XID FROM LOG) UNION SELECT DEPARTUREAIRPORT as AIRPORTID  FROM LOG UNION\tSELECT ARRIVALAIRPORT as AIRPORTID FROM LOG");
             foreach (var myRecord in myRecords)
             {
                 var theAirportId = Convert.ToInt32(myRecord["AIRPORTID"]);

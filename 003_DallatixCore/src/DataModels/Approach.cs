@@ -323,7 +323,7 @@ namespace Dallatix.Core.DataModels {
 		public void AppendAsChildToXmlElement(System.Xml.XmlDocument pDocument,
 												System.Xml.XmlElement pObjectListElement,
 												bool pWithLocalIDs, 
-												List<(string localid, string globalid, string fieldname)> pBlobList)
+												List<(string, string, string)> pBlobList)
 		{
 			// Setup the approach node
 			System.Xml.XmlElement approachNode = pDocument.CreateElement("DATAITEM");

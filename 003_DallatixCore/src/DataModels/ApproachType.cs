@@ -31,7 +31,7 @@ namespace Dallatix.Core.DataModels
 			}
 		}
 
-		public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string objectIdValue, string fieldName, string base64Data)> pBlobList)
+		public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
 		{
 			XmlElement lDataItemElement =  pDocument.CreateElement("DATAITEM");			
 			lDataItemElement.SetAttribute("WHAT", "IAPTYPES");

@@ -33,7 +33,7 @@ namespace Dallatix.Core.DataModels
 			XmlDocument pDocument,
 			XmlElement pObjectListElement,
 			bool pWithLocalIDs,
-			List<(string objectType, string globalID, string blobData)> pBlobList)
+			List<(string, string, string)> pBlobList)
 		{
 			XmlElement elementDataItem = pDocument.CreateElement("DATAITEM");
 			elementDataItem.SetAttribute("WHAT", "CFIMISCENDORSEMENT");

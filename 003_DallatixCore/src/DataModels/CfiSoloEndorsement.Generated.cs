@@ -44,7 +44,7 @@ namespace Dallatix.Core.DataModels
         /// <summary>
         /// Appends this object as a DATAITEM to the given DATALIST element.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string fieldName, string base64Content, string fileName)> pBlobList)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             // The element order below fixes the field order inside DATAITEM; readers that match by
             // position need the same order.

@@ -51,7 +51,7 @@ namespace Dallatix.Core.DataModels
         /// <summary>
         /// Appends this object as a DATAITEM to the given DATALIST element.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string fieldName, string base64Content, string fileName)> pBlobList)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             // Elements are appended in a fixed order: local id, global id, then the fields in the
             // order shown. Readers that rely on position need this order kept.

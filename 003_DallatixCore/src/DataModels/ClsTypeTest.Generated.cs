@@ -33,7 +33,7 @@ namespace Dallatix.Core.DataModels
         /// <summary>
         /// Appends this object as a DATAITEM to the given DATALIST element.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string fieldName, string base64Content, string fileName)> pBlobList)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             XmlElement tDataItem = pDocument.CreateElement("DATAITEM");
             // WHAT carries the mapped table name, CLSTYPETEST.

@@ -16,7 +16,6 @@ namespace Dallatix.Core.DataModels
         private bool? mHasLogDocuments;
         public readonly FieldValueCollection FieldValue;
         public readonly FieldTextCollection FieldText;
-        private static readonly string[] mStandardPrefixesToRemove_UpperCased;
 
         /// <summary>
         /// Adds this flight and every non-null linked record to the dictionary, keyed by GLOBALID,

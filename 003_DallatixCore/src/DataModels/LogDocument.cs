@@ -185,7 +185,7 @@ namespace Dallatix.Core.DataModels
         /// Writes one DATAITEM per document, with child element names matching the mapped column
         /// names. Local IDs are included only on request. pBlobList is not written to here.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string TableName, string GlobalID, string FieldName)> pBlobList)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             XmlElement logDocumentElement = pDocument.CreateElement("DATAITEM");
             logDocumentElement.SetAttribute("WHAT", "LOGDOCUMENTS");

@@ -113,7 +113,7 @@ namespace Dallatix.Core.DataModels
         /// Writes a LOGPHOTOS DATAITEM whose child element names are the mapped columns. Local IDs
         /// are written only when pWithLocalIDs is set. pBlobList is left unchanged.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string TableName, string GlobalID, string FieldName)> pBlobList)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             XmlElement logPhotoElement = pDocument.CreateElement("DATAITEM");
             logPhotoElement.SetAttribute("WHAT", "LOGPHOTOS");

@@ -36,7 +36,7 @@ namespace Dallatix.Core.DataModels
         /// Writes one DATAITEM element for this record under pObjectListElement. The WHAT attribute
         /// carries the table name, so the reader can tell which type to rebuild.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string Stream, string PathToSaveAs, string Md5Checksum)> pBlobList)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             XmlElement thisObjectElement = pDocument.CreateElement("DATAITEM");
 
@@ -171,7 +171,7 @@ namespace Dallatix.Core.DataModels
         /// Writes one DATAITEM tagged with the WHAT attribute UKGLIDINGOTHER. XID is included only
         /// when pWithLocalIDs is true, and GLOBALID is always included.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string Stream, string PathToSaveAs, string Md5Checksum)> pBlobList)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             XmlElement thisObjectElement = pDocument.CreateElement("DATAITEM");
 
@@ -305,7 +305,7 @@ namespace Dallatix.Core.DataModels
         /// Writes one DATAITEM tagged with the WHAT attribute UKGLIDINGPROGRESS. The child order
         /// follows the column order of the properties below.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string Stream, string PathToSaveAs, string Md5Checksum)> pBlobList)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             XmlElement thisObjectElement = pDocument.CreateElement("DATAITEM");
 
@@ -499,7 +499,7 @@ namespace Dallatix.Core.DataModels
         /// Writes one DATAITEM tagged with the WHAT attribute UKLICENCE. XID is written only on
         /// request.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string Stream, string PathToSaveAs, string Md5Checksum)> pBlobList)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             XmlElement thisObjectElement = pDocument.CreateElement("DATAITEM");
 

@@ -6,7 +6,7 @@ using System.Xml;
 
 using Vici.CoolStorage;
 
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using static Dallatix.Core.Ralrevia.RalreviaHelper;
 
 
 

@@ -35,7 +35,7 @@ namespace Dallatix.Core.DataModels
         /// column. Element names follow the database column names, not the property names, so an
         /// importer that reads them must use the same names.
         /// </summary>
-        public void AppendAsChildToXmlElement(System.Xml.XmlDocument pDocument, System.Xml.XmlElement pObjectListElement, bool pWithLocalIDs, List<(string BlobField, string BlobPath, string BlobXmlFile)> pBlobList)
+        public void AppendAsChildToXmlElement(System.Xml.XmlDocument pDocument, System.Xml.XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             System.Xml.XmlElement lChildElement, lDataItemElement;
             lDataItemElement = pDocument.CreateElement("DATAITEM");
@@ -46,81 +46,81 @@ namespace Dallatix.Core.DataModels
             if (pWithLocalIDs)
             {
                 lChildElement = pDocument.CreateElement("XID");
-                lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.ID)));
+                lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.ID)));
                 lDataItemElement.AppendChild(lChildElement);
             }
             lChildElement = pDocument.CreateElement("GLOBALID_OF_XID");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.GLOBALID)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.GLOBALID)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("PARENTID");
             // The pWithLocalIDs flag is passed on so the parent reference uses the same kind of
             // identifier as the XID element above.
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.PARENTID, pWithLocalIDs)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.PARENTID, pWithLocalIDs)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("DATERECEIVED");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.DateReceived)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.DateReceived)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("DOCNUMBER");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.DocNumber)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.DocNumber)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("DOCTYPE");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.DocType)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.DocType)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("DOCCLASS");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.DocClass)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.DocClass)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("ISSTUDENT");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.IsStudent)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.IsStudent)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("BASEDONID");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.BasedOn)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.BasedOn)));
             lDataItemElement.AppendChild(lChildElement);
             // DATEEXPIRED is written as stored. CalculateEvents overwrites ExpirationDate, so the
             // exported value is whatever the last calculation left there.
             lChildElement = pDocument.CreateElement("DATEEXPIRED");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.ExpirationDate)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.ExpirationDate)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("DATEEXPIRED2");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.ExpirationDate2)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.ExpirationDate2)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("DATEEXPIRED3");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.ExpirationDate3)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.ExpirationDate3)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("CUSTOMTYPE");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.CustomType)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.CustomType)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("DOCTORNAME");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.DoctorName)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.DoctorName)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("DOCTORCERTIFICATE");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.DoctorCertificate)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.DoctorCertificate)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("HEIGHT");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.Height)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.Height)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("WEIGHT");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.Weight)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.Weight)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("HAIR");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.Hair)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.Hair)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("EYES");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.Eyes)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.Eyes)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("LIMITATIONS");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.Limitations)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.Limitations)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("NOTES");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.Notes)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.Notes)));
             lDataItemElement.AppendChild(lChildElement);
             // This flag must travel with DATEEXPIRED. Without it an importer could not tell a
             // user-entered date from a calculated one, and the next calculation would treat it as
             // calculated.
             lChildElement = pDocument.CreateElement("ISDATEEXPIREDSETBYUSER");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.IsDateExpiredSetByUser)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.IsDateExpiredSetByUser)));
             lDataItemElement.AppendChild(lChildElement);
             lChildElement = pDocument.CreateElement("EXAMINATIONDATE");
-            lChildElement.AppendChild(DataModels.DataManager.CreateTextNodeOrCDataSection(pDocument, DataModels.DataManager.ToXmlString(this.ExaminationDate)));
+            lChildElement.AppendChild(DataManager.CreateTextNodeOrCDataSection(pDocument, DataManager.ToXmlString(this.ExaminationDate)));
             lDataItemElement.AppendChild(lChildElement);
             // The item is attached to the list only after all child elements are built.
             pObjectListElement.AppendChild(lDataItemElement);
@@ -200,8 +200,8 @@ namespace Dallatix.Core.DataModels
         }
 
         /// <summary>
-        /// Holds a DocTypeVariant value cast to int. The NullValue default of 0 matches no
-        /// DocTypeVariant member, so an unset record is neither Custom nor a known authority.
+        /// Holds a DocTypeVariant value cast to int. The NullValue default of 0 is
+        /// DocTypeVariant.None, so an unset record is neither Custom nor a known authority.
         /// </summary>
         [MapTo("DOCTYPE"), NullValue(0)]
         public int DocType

@@ -47,7 +47,29 @@ namespace Dallatix.Core.DataModels
             Easa = 2,
             TC = 3,
             Casa = 4,
+            // The unset value (the DOCTYPE NullValue).
+            None = 0,
 
+        }
+
+        public enum FaaClassVariant
+        {
+            First = 1,
+            Second = 2,
+            Third = 3,
+            BasicMed1 = 1001,
+            BasicMed2 = 1002,
+        }
+
+        public enum EasaClassVariant
+        {
+            First = 1,
+        }
+
+        public enum DocClassVariant
+        {
+            FAA_Second = 2,
+            FAA_Third = 3,
         }
 
         /// <summary>
@@ -76,6 +98,7 @@ namespace Dallatix.Core.DataModels
             Casa1Expires = 16,
             Casa2Expires = 17,
             Casa3Expires = 18,
+            TemporaryGrounding = 19,
 
         }
 

@@ -40,7 +40,7 @@ namespace Dallatix.Core.DataModels
 		/// </summary>
 		public void AppendAsChildToXmlElement(XmlDocument pDocument,XmlElement pObjectListElement,
 			bool pWithLocalIDs,
-			List<(string recordPrimaryKeyValue,string blobFieldName,string fileName)> pBlobList)
+			List<(string, string, string)> pBlobList)
 		{
 			XmlElement objectElement = pDocument.CreateElement("DATAITEM");
 			objectElement.SetAttribute("WHAT","PERSONROLES");

@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using Vici.CoolStorage;
 using System.Resources;
 using System.Globalization;
-using CoreLibrary;
 using Dallatix.Core.FieldSuggestions;
 
 namespace Dallatix.Core.DataModels

@@ -24,7 +24,7 @@ namespace Dallatix.Core.DataModels
     /// the document, so the caller owns the surrounding list and any root element. pBlobList is not
     /// touched here, so this record never contributes blob entries.
     /// </summary>
-    public void AppendAsChildToXmlElement(System.Xml.XmlDocument pDocument, System.Xml.XmlElement pObjectListElement, bool pWithLocalIDs, List<(string pMimeType,string pFileName,string pDataAsString )> pBlobList)
+    public void AppendAsChildToXmlElement(System.Xml.XmlDocument pDocument, System.Xml.XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
     {
       System.Xml.XmlElement xObjectElement = pDocument.CreateElement("DATAITEM");
       // The WHAT attribute carries the table name, letting a reader of a mixed object list tell

@@ -991,6 +991,31 @@ namespace Dallatix.Core.DataModels
       }
     }
 
+    /// <summary>
+    /// WHICH_PAPER_LOGBOOK values of the formats with a role summary (100 is the FAA logbook;
+    /// 101 lists TC and 102 CASA first, see Milestone).
+    /// </summary>
+    public static class WhichLogbook
+    {
+      public const int JAA_PROFESSIONAL = 1;
+      public const int JAA_PRIVATE = 2;
+      public const int CANADA = 101;
+      public const int AUSTRALIA = 102;
+    }
+
+    /// <summary>
+    /// Unique names of the stored photos (EtcPhoto) printed as extra report pages.
+    /// </summary>
+    public static string INDIAEXTRAPAGE
+    {
+      get { return GetSettingValue("INDIAEXTRAPAGE", string.Empty); }
+    }
+
+    public static string DGACEXTRAPAGERIGHT
+    {
+      get { return GetSettingValue("DGACEXTRAPAGERIGHT", string.Empty); }
+    }
+
     public static int WHICH_PAPER_LOGBOOK
     {
       get

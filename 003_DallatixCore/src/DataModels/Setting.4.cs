@@ -2,7 +2,6 @@ using System;
 using Vici.CoolStorage;
 using Xfinium.Pdf;
 using Vici.Core;
-using ReportEngine.Enumerations;
 using ReportEngine;
 using Newtonsoft.Json;
 using Dallatix.Core.DataModels.Auxiliary;
@@ -27,6 +26,15 @@ namespace Dallatix.Core.DataModels
             FlightFieldConfiguration.CreateByLogConfigurationList(logConfig);
             // Setting 레코드가 갱신되었으므로 설비 비행기록에 사용하는 설정 캐시도 초기화
             LogbookConfiguration.ResetMemoization();
+        }
+
+        /// <summary>
+        /// The log configuration as the stored field configuration records hold it (without the
+        /// auto-calculated fields), in their order.
+        /// </summary>
+        private static System.Collections.Generic.List<LogFieldConfiguration> GetLogConfiguration()
+        {
+            return Flight.GetLogFields(null, false);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Dallatix.Core.ActionLogging;
 using Dallatix.Core.DataModels.Auxiliary;
 using Vici.CoolStorage;
 using System;

@@ -22,7 +22,7 @@ namespace Dallatix.Core.DataModels
 				pObjectListDictionary[GLOBALID] = this;
 			}
 		}
-		public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(String ContentType, String ContentHashCode, String ContentString)> pBlobList)
+		public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
 		{
 			XmlElement dataItemElement = pDocument.CreateElement("DATAITEM");
 			dataItemElement.SetAttribute("WHAT","TEXTLOOKUP");

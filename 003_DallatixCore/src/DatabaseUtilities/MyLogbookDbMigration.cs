@@ -533,12 +533,27 @@ namespace Dallatix.Core.DatabaseUtilities {
                 AddColumnIfNotExists("IAP", "ISFINALAPPROACH", "BOOL", "0");
                 mSchemaVersion = 41;
             }
-            // This is currently the last step. After it finishes, a fully migrated database is at
-            // schema version 42.
             if (mSchemaVersion < 42) {
                 // COUNTRYID defaults to 0, so existing aircraft start out with no country set.
                 AddColumnIfNotExists("AIRCRAFT", "COUNTRYID", "INTEGER", "0");
                 mSchemaVersion = 42;
+            }
+            // This is currently the last step. After it finishes, a fully migrated database is at
+            // schema version 43.
+            if (mSchemaVersion < 43) {
+                // Report options (ReportSetting): one named parameter and its value per row.
+                CSDatabase.Context[mContextName].ExecuteNonQuery(
+                    "CREATE TABLE IF NOT EXISTS REPORTSETTINGS(" +
+                    "ID INTEGER PRIMARY KEY AUTOINCREMENT," +
+                    "GLOBALID_OF_ID VARCHAR(50) DEFAULT ''," +
+                    "PARNAME VARCHAR(255) DEFAULT ''," +
+                    "PARVALUE TEXT DEFAULT ''" +
+                    ")"
+                );
+                CSDatabase.Context[mContextName].ExecuteNonQuery(
+                    "CREATE INDEX IF NOT EXISTS IDX_REPORTSETTINGS_PARNAME ON REPORTSETTINGS (PARNAME)"
+                );
+                mSchemaVersion = 43;
             }
         }
 

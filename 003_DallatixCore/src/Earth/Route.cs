@@ -270,14 +270,14 @@ namespace Dallatix.Core.Earth
             List<LatitudeLongitudeTime> tList = GetLatitudeLongitudeTimeList(pStartDateTime, pFinishDateTime, out tPointsWithCoords);
             if (Setting.NIGHTTIMECALCULATIONMETHOD == "STATIC")
             {
-                DayNightCalculations.ComputeNightTimeForRouteStaticSunriseSunset(tList, Setting.STATICSUNSETMINUTES, Setting.STATICSUNRISEMINUTES, out pDayMinutes, out pNightMinutes, out pDayTO, out pNightTO, out pDayLdg, out pNightLdg);
+                DayNightCalculations.ComputeNightTimeForRouteStaticSunriseSunset(tList, Setting.STATICSUNSETMINUTES, Setting.STATICSUNRISEMINUTES, ref pDayMinutes, ref pNightMinutes, ref pDayTO, ref pNightTO, ref pDayLdg, ref pNightLdg);
                 tReturn = true;
             }
             else
             {
                 if (tPointsWithCoords)
                 {
-                    DayNightCalculations.ComputeNightTimeForRouteCalculatedSunriseSunset(Setting.NIGHT_START_VARIANT, Setting.NIGHT_FINISH_VARIANT, Setting.SUNSET_OFFSET, Setting.SUNRISE_OFFSET, tList, out pDayMinutes, out pNightMinutes, out pDayTO, out pNightTO, out pDayLdg, out pNightLdg);
+                    DayNightCalculations.ComputeNightTimeForRouteCalculatedSunriseSunset(Setting.NIGHT_START_VARIANT, Setting.NIGHT_FINISH_VARIANT, Setting.SUNSET_OFFSET, Setting.SUNRISE_OFFSET, tList, ref pDayMinutes, ref pNightMinutes, ref pDayTO, ref pNightTO, ref pDayLdg, ref pNightLdg);
                     tReturn = true;
                 }
             }

@@ -7,7 +7,6 @@ using Dallatix.Core.Earth;
 using static Dallatix.Core.DataModels.Setting;
 using Dallatix.Core.DataModels;
 using Vici.Core;
-using Dallatix.Core.Time;
 using NodaTime;
 
 namespace Dallatix.Core.FieldSuggestions

@@ -282,7 +282,7 @@ namespace Dallatix.Core.Graphs
 
 				// Rows are read with no attribute joins or grouping, since this chart has no
 				// attribute axis.
-				foreach (var dr in LogMatchers.ResultMatrix.GetDataTable(pFilter, displayFieldConfigurations, null, false, false, false, null))
+				foreach (var dr in LogMatchers.ResultMatrix.GetDataTable(pFilter, displayFieldConfigurations, null, false, false, false))
 				{
 					// Construct the row in the results list.
 					// The list positions are interpreted as going from most recent date range down to earlier date ranges.
@@ -360,7 +360,7 @@ namespace Dallatix.Core.Graphs
 
 				var valueProcessor = new LogMatchers.MultiRowValueProcessor(displayFieldConfigurations);
 
-				foreach (var dr in LogMatchers.ResultMatrix.GetDataTable(pFilter, displayFieldConfigurations, null, false, false, false, null))
+				foreach (var dr in LogMatchers.ResultMatrix.GetDataTable(pFilter, displayFieldConfigurations, null, false, false, false))
 				{
 					// Construct the row in the results list.
 					// The list positions are interpreted as going from most recent date range down to earlier date ranges.

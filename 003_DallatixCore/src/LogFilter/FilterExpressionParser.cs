@@ -82,7 +82,7 @@ namespace Dallatix.Core.LogFilter
             ShowMinimalORFilterDescription = pShowMinimalORFilterDescription;
             // Loaded once per parser. The "ANY" text search and GetIdsFromLog both read this list
             // instead of querying the configuration again.
-            mLogbookConfiguration = Flight.GetLogFields(null, xUseCache: false);
+            mLogbookConfiguration = Flight.GetLogFields(null, false);
 
             // convert filter expression string into a queue
             // ]/[ to ))/((
@@ -987,7 +987,7 @@ namespace Dallatix.Core.LogFilter
             }
             else
             {
-                var field = Auxiliary.FlightFieldConfiguration.ReadFirst("FieldName=@FieldName", "@FieldName", pFieldName);
+                var field = DataModels.Auxiliary.FlightFieldConfiguration.ReadFirst("FieldName=@FieldName", "@FieldName", pFieldName);
                 if (field != null)
                     theCaption = field.DisplayName;
             }
@@ -1001,7 +1001,7 @@ namespace Dallatix.Core.LogFilter
         private string GetFieldTypeByFieldName(string pFieldName)
         {
             String theType = string.Empty;
-            var field = Auxiliary.FlightFieldConfiguration.ReadFirst("FieldName=@FieldName", "@FieldName", pFieldName);
+            var field = DataModels.Auxiliary.FlightFieldConfiguration.ReadFirst("FieldName=@FieldName", "@FieldName", pFieldName);
             if (field != null)
                 theType = field.TypeName;
             return theType;

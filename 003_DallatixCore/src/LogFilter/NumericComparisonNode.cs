@@ -13,7 +13,7 @@ namespace Dallatix.Core.LogFilter
         private string mTableName;
         private string[] mDependsOnTables;
 
-        public enum ComparisonOperation { LessThan, LessOrEqual, GreaterThan, GreaterOrEqual, Equal, NotEqual };
+        public enum ComparisonOperation { LessThan, LessOrEqual, GreaterThan, GreaterOrEqual, Equal, NotEqual, Unknown };
 
         protected string mFieldName = string.Empty;
         protected string mValue = string.Empty;

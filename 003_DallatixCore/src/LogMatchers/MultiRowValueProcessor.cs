@@ -1,5 +1,5 @@
 using Dallatix.Core.DataModels;
-using Dallatix.Core.DataModels.Auxiliary.DutyPeriod;
+using static Dallatix.Core.DataModels.Auxiliary.DutyPeriod;
 using Dallatix.Core.Logbook;
 using System;
 using System.Collections.Generic;

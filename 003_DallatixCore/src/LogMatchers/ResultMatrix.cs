@@ -10,7 +10,7 @@ using Dallatix.Core.LogFilter;
 using Vici.CoolStorage;
 using Vici.Core;
 using Dallatix.Core.DataModels;
-using Dallatix.Core.DataModels.Auxiliary.DutyPeriod;
+using static Dallatix.Core.DataModels.Auxiliary.DutyPeriod;
 
 /*
  * We store the Data in Column/Row as is it make accumulation easier and also

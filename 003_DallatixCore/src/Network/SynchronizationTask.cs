@@ -1,10 +1,6 @@
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using Dallatix.Core.ComplianceTracker;
-using Dallatix.Core.CurrencyTracker.Event;
 using Dallatix.Core.DatabaseUtilities;
-using Dallatix.Core.Network.SampleCheckout;
-using Dallatix.Core.Network.User;
 using Dallatix.Core.Ralrevia;
 using System;
 using System.Collections.Generic;
@@ -21,8 +17,6 @@ using System.Threading.Tasks;
 using System.Xml;
 using TinyIoC;
 using Vici.CoolStorage;
-using static Dallatix.Core.Network.ICloudStorageAPI;
-using static Dallatix.Core.Network.SampleCheckout.SampleCheckoutAPICalls;
 using HttpClient = System.Net.Http.HttpClient;
 
 namespace Dallatix.Core.Network
@@ -2326,7 +2320,9 @@ namespace Dallatix.Core.Network
         public enum SynchronizationTaskScale
         {
             Full,
-            Basic
+            Basic,
+            // No full sync is wanted: DataManager.IsFullSyncRecommended stays false.
+            Disabled
         }
 
         private enum SynchronizationTaskStep

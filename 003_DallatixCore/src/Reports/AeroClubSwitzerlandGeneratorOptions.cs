@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Dallatix.Core.Dtos.Filters;
-using Dallatix.Core.Reports.AeroClubSwitzerland;
 
 namespace Dallatix.Core.Reports
 {

@@ -1,7 +1,6 @@
 using ReportEngine;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.Extensions;
-using Dallatix.Core.Helper;
 using Dallatix.Core.Logbook;
 using Dallatix.Core.LogFilter;
 using Dallatix.Core.Utilities;
@@ -158,7 +157,7 @@ namespace Dallatix.Core.Reports
                 var evaluator = new FilterEvaluator(filter);
 
                 // Only the fields the value provider asks for are loaded for each record.
-                var records = evaluator.GetDataTable(@fields: valueProvider.RequiredFields);
+                var records = evaluator.GetDataTable(valueProvider.RequiredFields);
 
                 var rows = new List<LogbookRowConfiguration>();
                 foreach (var @record in records)
@@ -204,7 +203,7 @@ namespace Dallatix.Core.Reports
                         var filter = new FlightRecordTypeNode("PL");
 
                         var evaluator = new FilterEvaluator(filter);
-                        var records = evaluator.GetDataTable(@fields: valueProvider.RequiredFields);
+                        var records = evaluator.GetDataTable(valueProvider.RequiredFields);
 
                         return AggregatePriorTotals(valueProvider, records.Select(record => record.ToDictionary(x => x.Key, x=>x.Value)), columns);
                     });

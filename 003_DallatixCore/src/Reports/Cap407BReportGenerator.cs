@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using ReportEngine;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.Extensions;
-using Dallatix.Core.Helpers;
 using Dallatix.Core.Logbook;
 using Dallatix.Core.LogFilter;
 using System;

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using ReportEngine;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.DataModels.Auxiliary;
-using Dallatix.Core.Helpers;
 using Dallatix.Core.Logbook;
 using Dallatix.Core.LogFilter;
 using System;
@@ -55,7 +54,7 @@ namespace Dallatix.Core.Reports
 
             var data = new Cap407ReportData
             {
-                ContactInfo = this.ReportConfiguration.GetRegistrationInfoBlock(),
+                ContactInfo = ReportConfiguration.GetRegistrationInfoBlock(),
                 Columns = columns,
                 Rows = rows,
                 PriorTotals = priorTotals,

@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using ReportEngine;
-using ReportEngine.DataModels.Flights;
 using Dallatix.Core.DataModels;
-using Dallatix.Core.Helpers;
 using Dallatix.Core.LogFilter;
 using System;
 using System.Collections.Generic;
@@ -26,7 +24,7 @@ namespace Dallatix.Core.Reports
         {
             var data = new CareerSummaryReportData
             {
-                ContactInfo = this.ReportConfiguration.GetRegistrationInfoBlock(),
+                ContactInfo = ReportConfiguration.GetRegistrationInfoBlock(),
             };
             var report = new CareerSummaryReport((CareerSummaryReportOptions)ReportOptions, data);
             return await report.RenderAsync(generatorOptions.ReportPath);

@@ -5,7 +5,6 @@ namespace Dallatix.Core.Reports
     using System.Linq;
     using System.Threading.Tasks;
     using Dallatix.Core.DataModels;
-    using Dallatix.Core.DataModels.Helpers;
     using Dallatix.Core.LogFilter;
     using Dallatix.Core.Logbook;
     using ReportEngine;

@@ -319,7 +319,7 @@ namespace Dallatix.Core.Reports
         /// </summary>
         public override ReportOptions UpdateReportOptionsFromJson(string json)
         {
-            ReportOptions = FranceULMReportOptions.FromJson<FranceULMReportOptions>(json, (FranceULMReportOptions)ReportOptions);
+            ReportOptions = FranceULMReportOptions.FromJson(json, (FranceULMReportOptions)ReportOptions);
             PopulateImages();
             return (FranceULMReportOptions)ReportOptions;
         }

@@ -8,6 +8,7 @@ namespace Dallatix.Core.Reports
     using Dallatix.Core.DataModels.Auxiliary;
     using Dallatix.Core.LogFilter;
     using Dallatix.Core.Logbook;
+    using ReportEngine;
 
     /// <summary>
     /// Report generator for the India DGCA logbook layout. Field and comment choices are tracked by
@@ -65,7 +66,7 @@ namespace Dallatix.Core.Reports
 
             var reportData = new ReportEngine.IndiaDGCAReportData
             {
-                ContactInfo = this.ReportConfiguration.GetRegistrationInfoBlock(),
+                ContactInfo = ReportConfiguration.GetRegistrationInfoBlock(),
                 Columns = columns,
                 Rows = rows,
                 PriorTotals = priorTotals

@@ -222,7 +222,7 @@ namespace Dallatix.Core.Reports
                 
                 // The duration column totals either total flight time or block time, depending on
                 // the configuration.
-                if (mConfiguration.ReportTimeVariant==JeppesenReportConfiguration.ReportTimeVariantEnum.TotalFlightTime)
+                if (mConfiguration.ReportTimeVariant==JeppesenReportConfiguration.ReportTime.FlightTime)
                 {
                     fields.Add(new LogFieldConfiguration("TOTALFLIGHTTIME", "FLIGHTTIME", "", "Total Duration of Flight",true));
                 }
@@ -236,7 +236,7 @@ namespace Dallatix.Core.Reports
                 fields.Add(new LogFieldConfiguration(Setting.GetFAACATField("AMEL"), "FLIGHTTIME", "Aircraft Category and Class", "Multi Engine Land",true));
                 fields.Add(new LogFieldConfiguration(Setting.GetFAACATField("AMES"), "FLIGHTTIME", "Aircraft Category and Class", "Multi Engine Sea",true));
                 fields.Add(new LogFieldConfiguration(Setting.GetFAACATField("Helicopter"), "FLIGHTTIME", "Aircraft Category and Class", "Rotocraft Helicopter",true));
-                if(mConfiguration.CatClassTimeVariant==JeppesenReportConfiguration.CatClassTimeVariantEnum.Glider)
+                if(mConfiguration.CatClassTimeVariant==JeppesenReportConfiguration.CatClassTime.GliderTime)
                 {
                     fields.Add(new LogFieldConfiguration(Setting.GetFAACATField("Glider"), "FLIGHTTIME", "Aircraft Category and Class", "Glider",true));    
                 }

@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Dallatix.Core.Collections;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.DataModels.Auxiliary;
-using Dallatix.Core.DataModels.Security;
 using Dallatix.Core.Logbook;
-using Dallatix.Core.Logbook.FAACAT;
 using Dallatix.Core.Ralrevia;
-using Dallatix.Core.Ralrevia.Records;
-using Dallatix.Utilities.RalreviaHelpers.Records;
 using Vici.Core;
 using Vici.CoolStorage;
 
@@ -300,7 +295,7 @@ namespace Dallatix.Core.Reports
                         // from the column, and they are returned as text.
                         if (fieldName == "FLIGHTNUMBER")
                         {
-                            FlightNumber flightNumber = LogbookTableGenerator.GetFlightNumber(Convert.ToInt32(record["XID"]));
+                            int flightNumber = LogbookTableGenerator.GetFlightNumber(Convert.ToInt32(record["XID"]));
                             returnvalue = flightNumber.ToString();
                         }
                         else

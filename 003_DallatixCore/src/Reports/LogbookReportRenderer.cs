@@ -122,11 +122,11 @@ namespace Dallatix.Core.Reports
 				// Print out pilot contact address
 				switch (mConfiguration.ShowAddressContactConfig)
 				{
-					case LogbookReportConfiguration.AddressSetting.Left:
-					case LogbookReportConfiguration.AddressSetting.Right:
+					case LogbookReportConfiguration.AddressSetting.Default:
+					case LogbookReportConfiguration.AddressSetting.Custom:
 						// Width runs from the right margin up to the left edge of the name just
-						// drawn, then the block is right-aligned to the right margin; Left and
-						// Right are drawn the same way here.
+						// drawn, then the block is right-aligned to the right margin; Default and
+						// Custom are drawn the same way here.
 						lWidth = lLayout.X - mConfiguration.MarginRightInPixels;
 						lLayout.X = mConfiguration.PageWidth - mConfiguration.MarginRightInPixels - lWidth;
 						lLayout.Y = mConfiguration.MarginTopInPixels + mConfiguration.FontSizeInPixels + 10;
@@ -327,7 +327,7 @@ namespace Dallatix.Core.Reports
 
 			// Keys are orientation, page format and font size string; the value is the most rows
 			// allowed for that combination.
-			Utilities.MultikeyDictionary<int, int, string, int> lStandard = new Utilities.MultikeyDictionary<int, int, string, int>
+			Dallatix.Core.Utilities.MultikeyDictionary<int, int, string, int> lStandard = new Dallatix.Core.Utilities.MultikeyDictionary<int, int, string, int>
 			{
 				// Portrait, Letter, 10, 0
 				{0, 0, "0", 19}, {0, 0, "+1", 18}, {0, 0, "+2", 17}, {0, 0, "+3", 17}, {0, 0, "+4", 16},

@@ -7,7 +7,7 @@ using ReportEngine;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.Reports;
 using Vici.CoolStorage;
-using Dallatix.Core.DataModels.Auxiliary.DutyPeriod;
+using static Dallatix.Core.DataModels.Auxiliary.DutyPeriod;
 
 namespace Dallatix.Core.Reports {
     /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using static Dallatix.Core.Ralrevia.RalreviaHelper;
 
 namespace Dallatix.Core.Reports
 {

@@ -1,7 +1,6 @@
 using System.Net.Sockets;
 using System.Web;
 using ReportEngine;
-using ReportEngine.Report;
 using Vici.CoolStorage;
 using Adapters = Dallatix.Core.Reports.HtmlRenderer.Adapters;
 using Entities = Dallatix.Core.Reports.HtmlRenderer.Adapters.Entities;
@@ -17,7 +16,11 @@ namespace Dallatix.Core.Reports
     /// </summary>
     public enum RenderFormatVariant
     {
-        Text = 0,
-        Html = 1
+        PlainText = 0,
+        Html = 1,
+        /// <summary>
+        /// HTML for the HTML-to-PDF generator (XfiniumWrap.PdfGenerator): the same value as Html.
+        /// </summary>
+        PDF = Html
     }
 }

@@ -9,7 +9,6 @@ using Xfinium.Pdf.Graphics.Text;
 using System;
 
 using Dallatix.Core.DataModels;
-using Dallatix.Core.DataQuery;
 using Dallatix.Core.Logbook;
 
 namespace Dallatix.Core.Reports

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dallatix.Core.Assistance;
 using Dallatix.Core.Logbook;
 using Dallatix.Core.Utilities;
 using Vici.Core;

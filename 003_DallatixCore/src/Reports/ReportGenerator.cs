@@ -4,7 +4,6 @@ using Dallatix.Core.DataModels.Auxiliary;
 using Dallatix.Core.LogFilter;
 using Dallatix.Core.Logbook;
 using Dallatix.Core.Ralrevia;
-using Dallatix.Core.Reports.LogbookView;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,14 +5,11 @@ using System.Threading.Tasks;
 using System.Collections.Immutable;
 using ReportEngine;
 using Dallatix.Core.LogFilter;
-using Dallatix.Core.Model.Enums;
 using Dallatix.Core.DataModels;
 using NodaTime;
-using ReportEngine.Fields;
 using Vici.CoolStorage;
 using Dallatix.Core.Extensions;
 using Dallatix.Core.Logbook;
-using Dallatix.Core.Logbook.Mappers;
 
 namespace Dallatix.Core.Reports
 {
@@ -161,8 +158,7 @@ namespace Dallatix.Core.Reports
                 Setting.MINUTEGRANULARITY,
                 Setting.TIMETYPEHIDELOGVIEW,
                 Setting.FLIGHTTIME_FORMAT,
-                asaReportOptions.DurationSource,
-                isETopsReport: false);
+                asaReportOptions.DurationSource);
             var provider = new LogbookValueProvider();
             return new ReportValueProvider(configuration, provider);
         }

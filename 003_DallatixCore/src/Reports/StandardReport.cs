@@ -172,7 +172,7 @@ namespace Dallatix.Core.Reports
 				MultiRowValueProcessor lProcessor = new MultiRowValueProcessor(mSelectedDisplayFieldConfigurationList);						//To be used for every post-filtered flight record
 				// The last argument asks for the aircraft columns that are used when aircraft
 				// types are displayed.
-				CSGenericRecordList lDataRows = ResultMatrix.GetDataTable(mFilter, mSelectedDisplayFieldConfigurationList, null, mConfiguration.DisplayAircraftTypes);
+				CSGenericRecordList lDataRows = ResultMatrix.GetDataTable(mFilter, mSelectedDisplayFieldConfigurationList, null, mConfiguration.DisplayAircraftTypes, false, false);
 
 				List<Classes.DateRangeSet> lDateRangeConfigurationList = GetDateRangeConfigurations(lDataRows);
 
@@ -310,7 +310,7 @@ namespace Dallatix.Core.Reports
 				MultiRowValueProcessor lProcessor = new MultiRowValueProcessor(mSelectedDisplayFieldConfigurationList);						//To be used for every post-filtered flight record
 				// Requesting aircraft groups ensures GROUPID is available when the group level is
 				// used.
-				CSGenericRecordList lDataRows = ResultMatrix.GetDataTable(mFilter, mSelectedDisplayFieldConfigurationList, null, true, includeAircraftGroups: true);
+				CSGenericRecordList lDataRows = ResultMatrix.GetDataTable(mFilter, mSelectedDisplayFieldConfigurationList, null, true, true, false);
 
 				List<string> lAircraftGroupingNames = new List<string>();
 
@@ -446,7 +446,7 @@ namespace Dallatix.Core.Reports
 			if (mSelectedDisplayFieldConfigurationList.Count > 0)
 			{
 				MultiRowValueProcessor lProcessor = new MultiRowValueProcessor(mSelectedDisplayFieldConfigurationList);						//To be used for every post-filtered flight record
-				CSGenericRecordList lDataRows = ResultMatrix.GetDataTable(mFilter, mSelectedDisplayFieldConfigurationList, null, mConfiguration.DisplayAircraftTypes);
+				CSGenericRecordList lDataRows = ResultMatrix.GetDataTable(mFilter, mSelectedDisplayFieldConfigurationList, null, mConfiguration.DisplayAircraftTypes, false, false);
 
 				lResultMatrix = new ResultMatrix(mSelectedDisplayFieldConfigurationList.Count, 1);
 				lResultMatrix.ColumnTypes = mSelectedDisplayFieldConfigurationList.Select(x => x.FieldType).ToArray();                       //used for formatting purposes
@@ -519,7 +519,7 @@ namespace Dallatix.Core.Reports
             {
 				mAircraftGroupNameById = new Dictionary<int, string>();
 
-				foreach (CSGenericRecord lDataRow in new LogFilter.FilterEvaluator().GetDistinctAircraftGroups())
+				foreach (CSGenericRecord lDataRow in new LogFilter.FilterEvaluator(null).GetDistinctAircraftGroups())
 				{
 					mAircraftGroupNameById[Convert.ToInt32(lDataRow["GROUPID"])] = Convert.ToString(lDataRow["GROUPNAME"]);
 				}
@@ -543,7 +543,7 @@ namespace Dallatix.Core.Reports
 			{
 				mAircraftTypeNameById = new Dictionary<int, string>();
 
-				foreach (CSGenericRecord lDataRow in new LogFilter.FilterEvaluator().GetDistinctAircraftTypes())
+				foreach (CSGenericRecord lDataRow in new LogFilter.FilterEvaluator(null).GetDistinctAircraftTypes())
 				{
 					mAircraftTypeNameById[Convert.ToInt32(lDataRow["AIRCRAFTTYPEID"])] = Aircraft.FormatAircraftTypeName(Setting.ACTYPEDISPLAY,                   
 																											Convert.ToString(lDataRow["MANUFACTURER"]), 
@@ -569,7 +569,7 @@ namespace Dallatix.Core.Reports
 			{
 				mAircraftRegistrationNameById = new Dictionary<int, string>();
 
-				foreach (CSGenericRecord lDataRow in new LogFilter.FilterEvaluator().GetDistinctAircraftRegistrations())
+				foreach (CSGenericRecord lDataRow in new LogFilter.FilterEvaluator(null).GetDistinctAircraftRegistrations())
 				{
 					mAircraftRegistrationNameById[Convert.ToInt32(lDataRow["AIRCRAFTID"])] 
 						= Convert.ToString(lDataRow["REGISTRATION"]);

@@ -10,7 +10,6 @@ using Dallatix.Core.Totals;
 
 using ReportEngine;
 
-using static Dallatix.Core.Logbook.FieldNames;
 
 namespace Dallatix.Core.Reports
 {

@@ -101,7 +101,7 @@ namespace Dallatix.Core.Services
 
             // Populate the suggestion from the database; each item in the list is a full DataRow
             // containing fields from AIRCRAFT and AIRCRAFTTYPES
-            Manufacturer.ManufacturerComparer.GetInstance();
+            Manufacturer.ManufacturerComparer.GetInstance(false);
 
             string sqlQuery = new StringBuilder()
                 .AppendLine("SELECT")

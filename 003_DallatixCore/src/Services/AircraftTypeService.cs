@@ -16,7 +16,7 @@ namespace Dallatix.Core.Services
             // the overload, which then returns null.
             if (pManufacturer != string.Empty && pModel != string.Empty && pAbbreviation != string.Empty)
             {
-                Dictionary<string, string> displayNameByAircraftCharacteristic = Dallatix.Core.DataModels.AircraftCharacteristicConfiguration.Instance.DisplayNameByFieldName;
+                Dictionary<string, string> displayNameByAircraftCharacteristic = Dallatix.Core.AircraftCharacteristicConfiguration.Instance.DisplayNameByFieldName;
                 Dictionary<string, string> acNonCustomFieldAndDisplayNames = displayNameByAircraftCharacteristic.Where(x => !x.Key.ToUpperInvariant().StartsWith("IS___CUSTOM")).ToDictionary(x => x.Key, x => x.Value);
                 // Input is upper-cased before matching, so only configuration keys that are
                 // already upper case can survive this filter; unknown or custom names are dropped.
@@ -42,7 +42,7 @@ namespace Dallatix.Core.Services
             pAbbreviation = (pAbbreviation ?? String.Empty).Trim();
             if (pManufacturer != string.Empty && pModel != string.Empty && pAbbreviation != string.Empty)
             {
-                Dictionary<string, string> displayNameByAircraftCharacteristic = Dallatix.Core.DataModels.AircraftCharacteristicConfiguration.Instance.DisplayNameByFieldName;
+                Dictionary<string, string> displayNameByAircraftCharacteristic = Dallatix.Core.AircraftCharacteristicConfiguration.Instance.DisplayNameByFieldName;
                 // Custom characteristic columns take no part in matching, though all configured
                 // columns are still selected below.
                 Dictionary<string, string> acNonCustomFieldAndDisplayNames = displayNameByAircraftCharacteristic.Where(x => !x.Key.ToUpperInvariant().StartsWith("IS___CUSTOM")).ToDictionary(x => x.Key, x => x.Value);
@@ -131,7 +131,7 @@ namespace Dallatix.Core.Services
             {
                 return null;
             }
-            Dictionary<string, string> displayNameByAircraftCharacteristic = Dallatix.Core.DataModels.AircraftCharacteristicConfiguration.Instance.DisplayNameByFieldName;
+            Dictionary<string, string> displayNameByAircraftCharacteristic = Dallatix.Core.AircraftCharacteristicConfiguration.Instance.DisplayNameByFieldName;
             CSGenericRecordList at = CSDatabase.RunQuery(new StringBuilder()
                 .AppendLine("SELECT")
                 .AppendLine("AIRCRAFTTYPES.AIRCRAFTTYPEID,")

@@ -39,18 +39,18 @@ namespace Dallatix.Core.Timeline
             StringBuilder result = new StringBuilder();
 
             result.Append("{");
-            result.AppendFormat("\"uniqueName\":\"{0}\",", JsonEscapeString(EventUniqueName));
-            result.AppendFormat("\"type\":\"{0}\",", JsonEscapeString(EventType));
+            result.AppendFormat("\"uniqueName\":\"{0}\",", StringsHelper.JsonEscapeString(EventUniqueName));
+            result.AppendFormat("\"type\":\"{0}\",", StringsHelper.JsonEscapeString(EventType));
             // The ISO date is for sorting and parsing; the formatted date, e.g. "05 Mar 2019", is
             // for display and its month name follows the current culture.
-            result.AppendFormat("\"startDate\":\"{0}\",", JsonEscapeString(EventStartDate.ToString("yyyy-MM-dd")));
-            result.AppendFormat("\"startDateFormatted\":\"{0}\",", JsonEscapeString(EventStartDate.ToString("dd MMM yyyy")));
-            result.AppendFormat("\"caption\":\"{0}\",", JsonEscapeString(EventCaption));
-            result.AppendFormat("\"imageUrl\":\"{0}\",", JsonEscapeString(EventImageUrl));
-            result.AppendFormat("\"color\":\"{0}\",", JsonEscapeString(EventColor));
+            result.AppendFormat("\"startDate\":\"{0}\",", StringsHelper.JsonEscapeString(EventStartDate.ToString("yyyy-MM-dd")));
+            result.AppendFormat("\"startDateFormatted\":\"{0}\",", StringsHelper.JsonEscapeString(EventStartDate.ToString("dd MMM yyyy")));
+            result.AppendFormat("\"caption\":\"{0}\",", StringsHelper.JsonEscapeString(EventCaption));
+            result.AppendFormat("\"imageUrl\":\"{0}\",", StringsHelper.JsonEscapeString(EventImageUrl));
+            result.AppendFormat("\"color\":\"{0}\",", StringsHelper.JsonEscapeString(EventColor));
             // The last member has no trailing comma; a field added after it needs a comma added
             // here.
-            result.AppendFormat("\"descriptionHtml\":\"{0}\"", JsonEscapeString(EventDescriptionHtml));
+            result.AppendFormat("\"descriptionHtml\":\"{0}\"", StringsHelper.JsonEscapeString(EventDescriptionHtml));
             result.Append("}");
 
             return result.ToString();

@@ -45,19 +45,19 @@ namespace Dallatix.Core.Timeline
             StringBuilder result = new StringBuilder();
 
             result.Append("{");
-            result.AppendFormat("\"uniqueName\":\"{0}\",", JsonEscapeString(EventUniqueName));
-            result.AppendFormat("\"type\":\"{0}\",", JsonEscapeString(EventType));
-            result.AppendFormat("\"startDate\":\"{0}\",", JsonEscapeString(EventStartDate.ToString("yyyy-MM-dd")));
-            result.AppendFormat("\"startDateFormatted\":\"{0}\",", JsonEscapeString(EventStartDate.ToString("dd MMM yyyy")));
+            result.AppendFormat("\"uniqueName\":\"{0}\",", StringsHelper.JsonEscapeString(EventUniqueName));
+            result.AppendFormat("\"type\":\"{0}\",", StringsHelper.JsonEscapeString(EventType));
+            result.AppendFormat("\"startDate\":\"{0}\",", StringsHelper.JsonEscapeString(EventStartDate.ToString("yyyy-MM-dd")));
+            result.AppendFormat("\"startDateFormatted\":\"{0}\",", StringsHelper.JsonEscapeString(EventStartDate.ToString("dd MMM yyyy")));
             // Uses the same two formats as the start date, e.g. "2019-03-05" and "05 Mar 2019", so
             // both ends of a range read alike.
-            result.AppendFormat("\"finishDate\":\"{0}\",", JsonEscapeString(EventFinishDate.ToString("yyyy-MM-dd")));
-            result.AppendFormat("\"finishDateFormatted\":\"{0}\",", JsonEscapeString(EventFinishDate.ToString("dd MMM yyyy")));
-            result.AppendFormat("\"caption\":\"{0}\",", JsonEscapeString(EventCaption));
-            result.AppendFormat("\"imageUrl\":\"{0}\",", JsonEscapeString(EventImageUrl));
-            result.AppendFormat("\"color\":\"{0}\",", JsonEscapeString(EventColor));
+            result.AppendFormat("\"finishDate\":\"{0}\",", StringsHelper.JsonEscapeString(EventFinishDate.ToString("yyyy-MM-dd")));
+            result.AppendFormat("\"finishDateFormatted\":\"{0}\",", StringsHelper.JsonEscapeString(EventFinishDate.ToString("dd MMM yyyy")));
+            result.AppendFormat("\"caption\":\"{0}\",", StringsHelper.JsonEscapeString(EventCaption));
+            result.AppendFormat("\"imageUrl\":\"{0}\",", StringsHelper.JsonEscapeString(EventImageUrl));
+            result.AppendFormat("\"color\":\"{0}\",", StringsHelper.JsonEscapeString(EventColor));
             // Stays last without a trailing comma to keep the object valid JSON.
-            result.AppendFormat("\"descriptionHtml\":\"{0}\"", JsonEscapeString(EventDescriptionHtml));
+            result.AppendFormat("\"descriptionHtml\":\"{0}\"", StringsHelper.JsonEscapeString(EventDescriptionHtml));
             result.Append("}");
 
             return result.ToString();

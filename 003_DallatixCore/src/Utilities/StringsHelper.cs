@@ -2,7 +2,7 @@ using System;
 
 namespace Dallatix.Core.Utilities
 {
-    public class StringsHelper
+    public static class StringsHelper
     {
         /// <summary>
         /// Convert a string to hex
@@ -55,11 +55,11 @@ namespace Dallatix.Core.Utilities
         }
 
 
-        public static string JsonEscapeString(string pOriginal)
+        public static string JsonEscapeString(this string pOriginal)
         {
             return JsonEscapeString(pOriginal,@"\n");
         }
-        public static string JsonEscapeString(string pOriginal, string pLineBreak)
+        public static string JsonEscapeString(this string pOriginal, string pLineBreak)
         {
             return pOriginal.Replace(@"\", @"\\")
                 .Replace("\"", "\\\"")
@@ -71,7 +71,7 @@ namespace Dallatix.Core.Utilities
 
         }
 
-        public static bool IsValidXml(string xmlString)
+        public static bool IsValidXml(this string xmlString)
         {
             try
             {

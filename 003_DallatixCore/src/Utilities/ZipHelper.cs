@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 namespace Dallatix.Core.Utilities
 {
@@ -12,7 +12,7 @@ namespace Dallatix.Core.Utilities
         public static void CreateZipFile(string[] pFileNames, string pZipFileName)
         {
             var crc = new Crc32();
-            ZipConstants.DefaultCodePage = Encoding.UTF8.CodePage;
+            ZipStrings.CodePage = Encoding.UTF8.CodePage;
 
             using (var fileStreamOut = File.Create(pZipFileName))
             using (var zipOutStream = new ZipOutputStream(fileStreamOut))
@@ -44,7 +44,7 @@ namespace Dallatix.Core.Utilities
         public static void ExtractZipFile(string pZipFileName, string pOutputPath)
         {
 
-            ZipConstants.DefaultCodePage = Encoding.UTF8.CodePage;
+            ZipStrings.CodePage = Encoding.UTF8.CodePage;
 
             using (var zipInStream = new ZipInputStream(File.OpenRead(pZipFileName)))
             {

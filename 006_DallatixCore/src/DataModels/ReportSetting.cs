@@ -9,7 +9,7 @@ namespace Dallatix.Core.DataModels
     /// stored as strings.
     /// </summary>
     [MapTo("REPORTSETTINGS")]
-    public class ReportSetting : CSObject<ReportSetting, int>, IActionLoggable
+    public partial class ReportSetting : CSObject<ReportSetting, int>, IActionLoggable
     {
         public ReportSetting() : base()
         {
@@ -29,16 +29,24 @@ namespace Dallatix.Core.DataModels
         }
 
         /// <summary>
-        /// Writes the GLOBALID, the parameter name and the parameter value as CDATA children of one
+        /// Writes the local ID (only when pWithLocalIDs), the GLOBALID, the parameter name and the parameter value as CDATA children of one
         /// DATAITEM tagged REPORTSETTINGS.
         /// </summary>
-        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement)
+        public void AppendAsChildToXmlElement(XmlDocument pDocument, XmlElement pObjectListElement, bool pWithLocalIDs, List<(string, string, string)> pBlobList)
         {
             XmlElement dataitemElem, dataitemChildElem;
 
             // Create the root element for this dataitem.
             dataitemElem = pDocument.CreateElement("DATAITEM");
             dataitemElem.SetAttribute("WHAT", "REPORTSETTINGS");
+
+            // The local ID is written only when the caller asks for local ids.
+            if (pWithLocalIDs)
+            {
+                dataitemChildElem = pDocument.CreateElement("ID");
+                dataitemChildElem.AppendChild(pDocument.CreateCDataSection(DataManager.ToXmlString(this.ID)));
+                dataitemElem.AppendChild(dataitemChildElem);
+            }
 
             // Create and append the GLOBALID_OF_ID element.
             dataitemChildElem = pDocument.CreateElement("GLOBALID_OF_ID");

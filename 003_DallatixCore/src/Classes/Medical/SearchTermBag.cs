@@ -144,16 +144,16 @@ namespace Dallatix.Core.Classes.Medical
                         output = output.Where(x => x.DocType == (int)MedicalData.DocTypeVariant.FAA).ToList();
                         break;
                     case "EASA":
-                        output = output.Where(x => x.DocType == (int)MedicalData.DocTypeVariant.EASA).ToList();
+                        output = output.Where(x => x.DocType == (int)MedicalData.DocTypeVariant.Easa).ToList();
                         break;
                     case "TC":
                         output = output.Where(x => x.DocType == (int)MedicalData.DocTypeVariant.TC).ToList();
                         break;
                     case "CASA":
-                        output = output.Where(x => x.DocType == (int)MedicalData.DocTypeVariant.CASA).ToList();
+                        output = output.Where(x => x.DocType == (int)MedicalData.DocTypeVariant.Casa).ToList();
                         break;
                     case "CUSTOM":
-                        output = output.Where(x => x.DocType == (int)MedicalData.DocTypeVariant.Other).ToList();
+                        output = output.Where(x => x.DocType == (int)MedicalData.DocTypeVariant.Custom).ToList();
                         break;
                 }
 
@@ -174,7 +174,7 @@ namespace Dallatix.Core.Classes.Medical
                         // oldest.
                         output = output
                             .GroupBy(
-                                x => $"{x.DocType}_{(x.DocType == (int)MedicalData.DocTypeVariant.Other ? rxNonLettersDigits.Replace(x.CustomType, string.Empty).ToUpperInvariant() : x.DocClass.ToString())}",
+                                x => $"{x.DocType}_{(x.DocType == (int)MedicalData.DocTypeVariant.Custom ? rxNonLettersDigits.Replace(x.CustomType, string.Empty).ToUpperInvariant() : x.DocClass.ToString())}",
                                 (x, y) => y.OrderByDescending(z => z.DateReceived.HasValue ? z.DateReceived.Value : DateTime.MinValue).First()
                             )
                             .OrderByDescending(x => x.DateReceived.HasValue ? x.DateReceived.Value : DateTime.MinValue)

@@ -267,83 +267,83 @@ namespace Dallatix.Core.DataModels.Analysis
             switch (pStatus)
             {
                 case AnalysisVariant.StatusVariant.Current:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
                     sAltTitle = STATUSICON_ALTTITLE_Check;
                     break;
                 case AnalysisVariant.StatusVariant.CurrentButNoHovering:
                 case AnalysisVariant.StatusVariant.CurrentButNoTakeoffsAndLandings:
                 case AnalysisVariant.StatusVariant.CurrentButNoTakeoffsAndLandingsAndHovering:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
                     sAltTitle = STATUSICON_ALTTITLE_Check;
                     break;
                 case AnalysisVariant.StatusVariant.NotCurrent:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_X;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_X;
                     sAltTitle = STATUSICON_ALTTITLE_X;
                     break;
                 case AnalysisVariant.StatusVariant.Possibly:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_QUESTION;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_QUESTION;
                     sAltTitle = STATUSICON_ALTTITLE_Question;
                     break;
 
                 case AnalysisVariant.StatusVariant.MeetsRequirement:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
                     sAltTitle = STATUSICON_ALTTITLE_Check;
                     break;
                 case AnalysisVariant.StatusVariant.NotEnough:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_X;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_X;
                     sAltTitle = STATUSICON_ALTTITLE_X;
                     break;
                 case AnalysisVariant.StatusVariant.Perhaps:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_QUESTION;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_QUESTION;
                     sAltTitle = STATUSICON_ALTTITLE_Question;
                     break;
                 case AnalysisVariant.StatusVariant.ExceedsLimit:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_X;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_X;
                     sAltTitle = STATUSICON_ALTTITLE_X;
                     break;
                 case AnalysisVariant.StatusVariant.OK:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
                     sAltTitle = STATUSICON_ALTTITLE_Check;
                     break;
 
                 case AnalysisVariant.StatusVariant.Unknown:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_QUESTION;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_QUESTION;
                     sAltTitle = STATUSICON_ALTTITLE_Question;
                     break;
                 case AnalysisVariant.StatusVariant.Warning:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_WARNING;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_WARNING;
                     sAltTitle = STATUSICON_ALTTITLE_Warning;
                     break;
                 case AnalysisVariant.StatusVariant.DoNotHold:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_DONOTHOLD;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_DONOTHOLD;
                     sAltTitle = STATUSICON_ALTTITLE_DoNotHold;
                     break;
                 case AnalysisVariant.StatusVariant.CurrentExpiresSoon:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_WARNING;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_WARNING;
                     sAltTitle = STATUSICON_ALTTITLE_Warning;
                     break;
                 case AnalysisVariant.StatusVariant.Expired:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_X;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_X;
                     sAltTitle = STATUSICON_ALTTITLE_X;
                     break;
                 case AnalysisVariant.StatusVariant.OverLimit:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_X;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_X;
                     sAltTitle = STATUSICON_ALTTITLE_X;
                     break;
                 case AnalysisVariant.StatusVariant.CloseToLimit:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
                     sAltTitle = STATUSICON_ALTTITLE_Check;
                     break;
                 case AnalysisVariant.StatusVariant.OkBelowLimit:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
                     sAltTitle = STATUSICON_ALTTITLE_Check;
                     break;
                 case AnalysisVariant.StatusVariant.BelowMinimum:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_X;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_X;
                     sAltTitle = STATUSICON_ALTTITLE_X;
                     break;
                 case AnalysisVariant.StatusVariant.OkAboveMinimum:
-                    sIconUrl = Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
+                    sIconUrl = Dallatix.Core.Ralrevia.RalreviaHelper.Images.STATUSICON_CHECK;
                     sAltTitle = STATUSICON_ALTTITLE_Check;
                     break;
             }
