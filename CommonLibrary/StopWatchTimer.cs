@@ -13,8 +13,14 @@ namespace CommonLibrary
         private string mCurrentLabel;
         private long mLapStart;
 
+        /// <summary>Timing starts at construction; Start restarts it under a label.</summary>
+        public StopWatchTimer()
+        {
+            Start(null);
+        }
+
         /// <summary>Starts timing; the label names the first lap.</summary>
-        public void Start(string pLabel = null)
+        public void Start(string pLabel)
         {
             mLaps.Clear();
             mCurrentLabel = pLabel ?? string.Empty;
@@ -25,7 +31,6 @@ namespace CommonLibrary
         /// <summary>Closes the running lap and starts another under the label.</summary>
         public void StartNewLap(string pLabel)
         {
-            if (!mStopwatch.IsRunning) { Start(pLabel); return; }
             CloseLap();
             mCurrentLabel = pLabel ?? string.Empty;
         }

@@ -16,6 +16,7 @@ namespace ReportEngine
         /// <summary>
         /// Argument order is left, right, top, bottom.
         /// </summary>
+        [Newtonsoft.Json.JsonConstructor]
         public Margin(UnitsNet.Length left, UnitsNet.Length right, UnitsNet.Length top, UnitsNet.Length bottom)
         {
             Left = left;

@@ -35,7 +35,16 @@ namespace CommonLibrary.Logging
 
         public static void WriteLog(string pFormat, params object[] pArgs)
         {
-            Write(pArgs == null || pArgs.Length == 0 ? pFormat : string.Format(CultureInfo.InvariantCulture, pFormat, pArgs));
+            string message;
+            try
+            {
+                message = pArgs == null || pArgs.Length == 0 ? pFormat : string.Format(CultureInfo.InvariantCulture, pFormat, pArgs);
+            }
+            catch (FormatException)
+            {
+                message = pFormat + " | " + string.Join(" | ", pArgs);
+            }
+            Write(message);
         }
 
         public static void WriteLog(Exception pException)

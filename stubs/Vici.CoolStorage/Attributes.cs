@@ -7,14 +7,10 @@ namespace Vici.CoolStorage
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
     public class MapToAttribute : Attribute
     {
-        [System.Obsolete("USE:Attributes.cs:10")]
         public MapToAttribute(string name) { Name = name; }
-        [System.Obsolete("USE:Attributes.cs:11")]
         public MapToAttribute(string name, string context) { Name = name; Context = context; }
 
-        [System.Obsolete("USE:Attributes.cs:13")]
         public string Name { get; }
-        [System.Obsolete("USE:Attributes.cs:14")]
         public string Context { get; }
     }
 
@@ -22,9 +18,7 @@ namespace Vici.CoolStorage
     [AttributeUsage(AttributeTargets.Property)]
     public class NullValueAttribute : Attribute
     {
-        [System.Obsolete("USE:Attributes.cs:21")]
         public NullValueAttribute(object value) { Value = value; }
-        [System.Obsolete("USE:Attributes.cs:22")]
         public object Value { get; }
     }
 
@@ -44,9 +38,7 @@ namespace Vici.CoolStorage
     [AttributeUsage(AttributeTargets.Property)]
     public class ManyToOneAttribute : Attribute
     {
-        [System.Obsolete("USE:Attributes.cs:41")]
         public string LocalKey { get; set; }
-        [System.Obsolete("USE:Attributes.cs:42")]
         public string ForeignKey { get; set; }
     }
 
@@ -54,9 +46,7 @@ namespace Vici.CoolStorage
     [AttributeUsage(AttributeTargets.Property)]
     public class OneToManyAttribute : Attribute
     {
-        [System.Obsolete("USE:Attributes.cs:49")]
         public string LocalKey { get; set; }
-        [System.Obsolete("USE:Attributes.cs:50")]
         public string ForeignKey { get; set; }
     }
 }

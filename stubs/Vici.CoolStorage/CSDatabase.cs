@@ -14,34 +14,41 @@ namespace Vici.CoolStorage
     public abstract class CSDataProvider
     {
         internal abstract IDbConnection CreateConnection();
+
+        /// <summary>False once the database file behind an open connection was deleted.</summary>
+        internal abstract bool DatabaseExists { get; }
     }
 
     public class CSDataProviderSQLite : CSDataProvider
     {
         private readonly string mConnectionString;
+        private readonly string mFileName;
 
-        [System.Obsolete("USE:CSDatabase.cs:23")]
         public CSDataProviderSQLite(string connectionString)
         {
             mConnectionString = connectionString;
+            mFileName = new SqliteConnectionStringBuilder(connectionString).DataSource;
         }
 
         internal override IDbConnection CreateConnection()
         {
             return new SqliteConnection(mConnectionString);
         }
+
+        internal override bool DatabaseExists
+        {
+            get { return string.IsNullOrEmpty(mFileName) || mFileName == ":memory:" || System.IO.File.Exists(mFileName); }
+        }
     }
 
     public static class CSConfig
     {
-        [System.Obsolete("USE:CSDatabase.cs:36")]
         public static void SetDB(CSDataProvider provider)
         {
             SetDB(provider, CSDatabase.DefaultContextName);
         }
 
         /// <summary>Points the context at a database; an earlier connection of that context is closed.</summary>
-        [System.Obsolete("USE:CSDatabase.cs:42")]
         public static void SetDB(CSDataProvider provider, string contextName)
         {
             CSDatabase.Context[contextName].SetProvider(provider);
@@ -52,24 +59,16 @@ namespace Vici.CoolStorage
     {
         None,
         Count,
-        CountDistinct,
-        Sum,
-        SumDistinct,
-        Avg,
-        AvgDistinct,
-        Max,
-        Min
+        Sum
     }
 
     /// <summary>One result row: column name (any case) to value; NULL reads as null, a missing column too.</summary>
     public class CSGenericRecord : Dictionary<string, object>
     {
-        [System.Obsolete("USE:CSDatabase.cs:64")]
         public CSGenericRecord() : base(StringComparer.OrdinalIgnoreCase)
         {
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:68")]
         public new object this[string column]
         {
             get { return TryGetValue(column, out var value) ? value : null; }
@@ -85,7 +84,6 @@ namespace Vici.CoolStorage
     {
         private readonly Dictionary<string, CSDataContext> mContexts = new Dictionary<string, CSDataContext>(StringComparer.OrdinalIgnoreCase);
 
-        [System.Obsolete("USE:CSDatabase.cs:83")]
         public CSDataContext this[string name]
         {
             get
@@ -115,80 +113,32 @@ namespace Vici.CoolStorage
             get { return Context[DefaultContextName]; }
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:112")]
         public static CSGenericRecordList RunQuery(string sql) { return Default.RunQuery(sql); }
-        [System.Obsolete("USE:CSDatabase.cs:113")]
         public static CSGenericRecordList RunQuery(string sql, CSParameterCollection parameters) { return Default.RunQuery(sql, parameters); }
-        [System.Obsolete("USE:CSDatabase.cs:114")]
         public static CSGenericRecordList RunQuery(string sql, string paramName, object paramValue) { return Default.RunQuery(sql, paramName, paramValue); }
-        [System.Obsolete("USE:CSDatabase.cs:115")]
-        public static CSGenericRecordList RunQuery(string sql, params object[] namesAndValues) { return Default.RunQuery(sql, namesAndValues); }
+        public static CSGenericRecordList RunQuery(string sql, params object[] namesAndValues) { return Default.RunQuery(sql, new CSParameterCollection(namesAndValues)); }
 
-        [System.Obsolete("USE:CSDatabase.cs:117")]
         public static T[] RunQuery<T>(string sql) { return Default.RunQuery<T>(sql); }
-        [System.Obsolete("USE:CSDatabase.cs:118")]
         public static T[] RunQuery<T>(string sql, CSParameterCollection parameters) { return Default.RunQuery<T>(sql, parameters); }
-        [System.Obsolete("USE:CSDatabase.cs:119")]
         public static T[] RunQuery<T>(string sql, string paramName, object paramValue) { return Default.RunQuery<T>(sql, paramName, paramValue); }
-        [System.Obsolete("USE:CSDatabase.cs:120")]
         public static T[] RunQuery<T>(string sql, params object[] namesAndValues) { return Default.RunQuery<T>(sql, namesAndValues); }
 
-        [System.Obsolete("USE:CSDatabase.cs:122")]
-        public static CSGenericRecord RunSingleQuery(string sql) { return Default.RunSingleQuery(sql); }
-        [System.Obsolete("USE:CSDatabase.cs:123")]
-        public static CSGenericRecord RunSingleQuery(string sql, CSParameterCollection parameters) { return Default.RunSingleQuery(sql, parameters); }
-        [System.Obsolete("USE:CSDatabase.cs:124")]
+        public static CSGenericRecord RunSingleQuery(string sql) { return Default.RunSingleQuery(sql, (CSParameterCollection)null); }
         public static CSGenericRecord RunSingleQuery(string sql, string paramName, object paramValue) { return Default.RunSingleQuery(sql, paramName, paramValue); }
-        [System.Obsolete("USE:CSDatabase.cs:125")]
-        public static CSGenericRecord RunSingleQuery(string sql, params object[] namesAndValues) { return Default.RunSingleQuery(sql, namesAndValues); }
 
-        [System.Obsolete("USE:CSDatabase.cs:127")]
-        public static T RunSingleQuery<T>(string sql) { return Default.RunSingleQuery<T>(sql); }
-        [System.Obsolete("USE:CSDatabase.cs:128")]
-        public static T RunSingleQuery<T>(string sql, CSParameterCollection parameters) { return Default.RunSingleQuery<T>(sql, parameters); }
-        [System.Obsolete("USE:CSDatabase.cs:129")]
+        public static T RunSingleQuery<T>(string sql) { return Default.RunSingleQuery<T>(sql, (CSParameterCollection)null); }
         public static T RunSingleQuery<T>(string sql, string paramName, object paramValue) { return Default.RunSingleQuery<T>(sql, paramName, paramValue); }
-        [System.Obsolete("USE:CSDatabase.cs:130")]
-        public static T RunSingleQuery<T>(string sql, params object[] namesAndValues) { return Default.RunSingleQuery<T>(sql, namesAndValues); }
 
-        [System.Obsolete("USE:CSDatabase.cs:132")]
         public static int ExecuteNonQuery(string sql) { return Default.ExecuteNonQuery(sql); }
-        [System.Obsolete("USE:CSDatabase.cs:133")]
         public static int ExecuteNonQuery(string sql, CSParameterCollection parameters) { return Default.ExecuteNonQuery(sql, parameters); }
-        [System.Obsolete("USE:CSDatabase.cs:134")]
-        public static int ExecuteNonQuery(string sql, string paramName, object paramValue) { return Default.ExecuteNonQuery(sql, paramName, paramValue); }
-        [System.Obsolete("USE:CSDatabase.cs:135")]
-        public static int ExecuteNonQuery(string sql, params object[] namesAndValues) { return Default.ExecuteNonQuery(sql, namesAndValues); }
 
-        [System.Obsolete("USE:CSDatabase.cs:137")]
-        public static object GetScalar(string sql) { return Default.GetScalar(sql); }
-        [System.Obsolete("USE:CSDatabase.cs:138")]
-        public static object GetScalar(string sql, CSParameterCollection parameters) { return Default.GetScalar(sql, parameters); }
-        [System.Obsolete("USE:CSDatabase.cs:139")]
-        public static object GetScalar(string sql, string paramName, object paramValue) { return Default.GetScalar(sql, paramName, paramValue); }
-        [System.Obsolete("USE:CSDatabase.cs:140")]
-        public static object GetScalar(string sql, params object[] namesAndValues) { return Default.GetScalar(sql, namesAndValues); }
 
-        [System.Obsolete("USE:CSDatabase.cs:142")]
         public static T GetScalar<T>(string sql) { return Default.GetScalar<T>(sql); }
-        [System.Obsolete("USE:CSDatabase.cs:143")]
-        public static T GetScalar<T>(string sql, CSParameterCollection parameters) { return Default.GetScalar<T>(sql, parameters); }
-        [System.Obsolete("USE:CSDatabase.cs:144")]
         public static T GetScalar<T>(string sql, string paramName, object paramValue) { return Default.GetScalar<T>(sql, paramName, paramValue); }
-        [System.Obsolete("USE:CSDatabase.cs:145")]
-        public static T GetScalar<T>(string sql, params object[] namesAndValues) { return Default.GetScalar<T>(sql, namesAndValues); }
 
-        [System.Obsolete("USE:CSDatabase.cs:147")]
         public static T[] GetScalarList<T>(string sql) { return Default.GetScalarList<T>(sql); }
-        [System.Obsolete("USE:CSDatabase.cs:148")]
-        public static T[] GetScalarList<T>(string sql, CSParameterCollection parameters) { return Default.GetScalarList<T>(sql, parameters); }
-        [System.Obsolete("USE:CSDatabase.cs:149")]
         public static T[] GetScalarList<T>(string sql, string paramName, object paramValue) { return Default.GetScalarList<T>(sql, paramName, paramValue); }
-        [System.Obsolete("USE:CSDatabase.cs:150")]
-        public static T[] GetScalarList<T>(string sql, params object[] namesAndValues) { return Default.GetScalarList<T>(sql, namesAndValues); }
 
-        [System.Obsolete("USE:CSDatabase.cs:152")]
-        public static void RunBatch(IEnumerable<string> statements) { Default.RunBatch(statements); }
     }
 
     /// <summary>One named database. Commands run on one open connection, one at a time.</summary>
@@ -205,8 +155,7 @@ namespace Vici.CoolStorage
             Name = name;
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:169")]
-        public string Name { get; }
+        internal string Name { get; }
 
         internal object SyncRoot
         {
@@ -243,6 +192,8 @@ namespace Vici.CoolStorage
         {
             get
             {
+                // A connection to a file deleted since is dropped, so the next command opens the path anew.
+                if (mConnection != null && mTransaction == null && !mProvider.DatabaseExists) CloseConnection();
                 if (mConnection == null)
                 {
                     if (mProvider == null) throw new CSException("No database set for context " + Name);
@@ -429,99 +380,53 @@ namespace Vici.CoolStorage
             return new CSParameterCollection(namesAndValues);
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:392")]
         public CSGenericRecordList RunQuery(string sql) { return RunQuery(sql, (CSParameterCollection)null); }
-        [System.Obsolete("USE:CSDatabase.cs:393")]
         public CSGenericRecordList RunQuery(string sql, string paramName, object paramValue) { return RunQuery(sql, Pairs(new[] { paramName, paramValue })); }
-        [System.Obsolete("USE:CSDatabase.cs:394")]
-        public CSGenericRecordList RunQuery(string sql, params object[] namesAndValues) { return RunQuery(sql, Pairs(namesAndValues)); }
-        [System.Obsolete("USE:CSDatabase.cs:395")]
-        public CSGenericRecordList RunQuery(string sql, CSParameterCollection parameters)
+        internal CSGenericRecordList RunQuery(string sql, CSParameterCollection parameters)
         {
             var list = new CSGenericRecordList();
             foreach (var row in ReadRows(sql, parameters)) list.Add(ToRecord(row));
             return list;
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:402")]
         public T[] RunQuery<T>(string sql) { return RunQuery<T>(sql, (CSParameterCollection)null); }
-        [System.Obsolete("USE:CSDatabase.cs:403")]
         public T[] RunQuery<T>(string sql, string paramName, object paramValue) { return RunQuery<T>(sql, Pairs(new[] { paramName, paramValue })); }
-        [System.Obsolete("USE:CSDatabase.cs:404")]
         public T[] RunQuery<T>(string sql, params object[] namesAndValues) { return RunQuery<T>(sql, Pairs(namesAndValues)); }
-        [System.Obsolete("USE:CSDatabase.cs:405")]
-        public T[] RunQuery<T>(string sql, CSParameterCollection parameters)
+        internal T[] RunQuery<T>(string sql, CSParameterCollection parameters)
         {
             return ReadRows(sql, parameters).Select(ToObject<T>).ToArray();
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:410")]
-        public CSGenericRecord RunSingleQuery(string sql) { return RunSingleQuery(sql, (CSParameterCollection)null); }
-        [System.Obsolete("USE:CSDatabase.cs:411")]
         public CSGenericRecord RunSingleQuery(string sql, string paramName, object paramValue) { return RunSingleQuery(sql, Pairs(new[] { paramName, paramValue })); }
-        [System.Obsolete("USE:CSDatabase.cs:412")]
-        public CSGenericRecord RunSingleQuery(string sql, params object[] namesAndValues) { return RunSingleQuery(sql, Pairs(namesAndValues)); }
-        [System.Obsolete("USE:CSDatabase.cs:413")]
-        public CSGenericRecord RunSingleQuery(string sql, CSParameterCollection parameters)
+        internal CSGenericRecord RunSingleQuery(string sql, CSParameterCollection parameters)
         {
             var rows = ReadRows(sql, parameters, 1);
             return rows.Count == 0 ? null : ToRecord(rows[0]);
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:419")]
-        public T RunSingleQuery<T>(string sql) { return RunSingleQuery<T>(sql, (CSParameterCollection)null); }
-        [System.Obsolete("USE:CSDatabase.cs:420")]
         public T RunSingleQuery<T>(string sql, string paramName, object paramValue) { return RunSingleQuery<T>(sql, Pairs(new[] { paramName, paramValue })); }
-        [System.Obsolete("USE:CSDatabase.cs:421")]
-        public T RunSingleQuery<T>(string sql, params object[] namesAndValues) { return RunSingleQuery<T>(sql, Pairs(namesAndValues)); }
-        [System.Obsolete("USE:CSDatabase.cs:422")]
-        public T RunSingleQuery<T>(string sql, CSParameterCollection parameters)
+        internal T RunSingleQuery<T>(string sql, CSParameterCollection parameters)
         {
             var rows = ReadRows(sql, parameters, 1);
             return rows.Count == 0 ? default(T) : ToObject<T>(rows[0]);
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:428")]
         public int ExecuteNonQuery(string sql) { return Execute(sql, null); }
-        [System.Obsolete("USE:CSDatabase.cs:429")]
         public int ExecuteNonQuery(string sql, string paramName, object paramValue) { return Execute(sql, Pairs(new[] { paramName, paramValue })); }
-        [System.Obsolete("USE:CSDatabase.cs:430")]
-        public int ExecuteNonQuery(string sql, params object[] namesAndValues) { return Execute(sql, Pairs(namesAndValues)); }
-        [System.Obsolete("USE:CSDatabase.cs:431")]
         public int ExecuteNonQuery(string sql, CSParameterCollection parameters) { return Execute(sql, parameters); }
 
-        [System.Obsolete("USE:CSDatabase.cs:433")]
-        public object GetScalar(string sql) { return Scalar(sql, null); }
-        [System.Obsolete("USE:CSDatabase.cs:434")]
-        public object GetScalar(string sql, string paramName, object paramValue) { return Scalar(sql, Pairs(new[] { paramName, paramValue })); }
-        [System.Obsolete("USE:CSDatabase.cs:435")]
-        public object GetScalar(string sql, params object[] namesAndValues) { return Scalar(sql, Pairs(namesAndValues)); }
-        [System.Obsolete("USE:CSDatabase.cs:436")]
-        public object GetScalar(string sql, CSParameterCollection parameters) { return Scalar(sql, parameters); }
 
-        [System.Obsolete("USE:CSDatabase.cs:438")]
         public T GetScalar<T>(string sql) { return ObjectConverter.Convert<T>(Scalar(sql, null)); }
-        [System.Obsolete("USE:CSDatabase.cs:439")]
         public T GetScalar<T>(string sql, string paramName, object paramValue) { return ObjectConverter.Convert<T>(Scalar(sql, Pairs(new[] { paramName, paramValue }))); }
-        [System.Obsolete("USE:CSDatabase.cs:440")]
-        public T GetScalar<T>(string sql, params object[] namesAndValues) { return ObjectConverter.Convert<T>(Scalar(sql, Pairs(namesAndValues))); }
-        [System.Obsolete("USE:CSDatabase.cs:441")]
-        public T GetScalar<T>(string sql, CSParameterCollection parameters) { return ObjectConverter.Convert<T>(Scalar(sql, parameters)); }
 
-        [System.Obsolete("USE:CSDatabase.cs:443")]
         public T[] GetScalarList<T>(string sql) { return GetScalarList<T>(sql, (CSParameterCollection)null); }
-        [System.Obsolete("USE:CSDatabase.cs:444")]
-        public T[] GetScalarList<T>(string sql, string paramName, object paramValue) { return GetScalarList<T>(sql, Pairs(new[] { paramName, paramValue })); }
-        [System.Obsolete("USE:CSDatabase.cs:445")]
         public T[] GetScalarList<T>(string sql, params object[] namesAndValues) { return GetScalarList<T>(sql, Pairs(namesAndValues)); }
-        [System.Obsolete("USE:CSDatabase.cs:446")]
-        public T[] GetScalarList<T>(string sql, CSParameterCollection parameters)
+        internal T[] GetScalarList<T>(string sql, CSParameterCollection parameters)
         {
             return ReadRows(sql, parameters).Select(r => ObjectConverter.Convert<T>(r.Values.FirstOrDefault())).ToArray();
         }
 
         /// <summary>Runs the statements in one transaction: all or none.</summary>
-        [System.Obsolete("USE:CSDatabase.cs:452")]
         public void RunBatch(IEnumerable<string> statements)
         {
             lock (mSync)
@@ -551,24 +456,16 @@ namespace Vici.CoolStorage
         private readonly bool mOwner;
         private bool mEnded;
 
-        [System.Obsolete("USE:CSDatabase.cs:481")]
-        public CSTransaction() : this(IsolationLevel.ReadCommitted)
-        {
-        }
-
-        [System.Obsolete("USE:CSDatabase.cs:485")]
         public CSTransaction(IsolationLevel isolationLevel) : this(isolationLevel, CSDatabase.DefaultContextName)
         {
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:489")]
         public CSTransaction(IsolationLevel isolationLevel, string contextName)
         {
             mContext = CSDatabase.Context[contextName];
             mOwner = mContext.BeginTransaction(isolationLevel);
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:495")]
         public void Commit()
         {
             if (mEnded) return;
@@ -576,15 +473,13 @@ namespace Vici.CoolStorage
             mContext.EndTransaction(mOwner, true);
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:502")]
-        public void Rollback()
+        private void Rollback()
         {
             if (mEnded) return;
             mEnded = true;
             mContext.EndTransaction(mOwner, false);
         }
 
-        [System.Obsolete("USE:CSDatabase.cs:509")]
         public void Dispose()
         {
             Rollback();
@@ -593,7 +488,6 @@ namespace Vici.CoolStorage
 
     public class CSException : Exception
     {
-        [System.Obsolete("USE:CSDatabase.cs:517")]
         public CSException(string message) : base(message)
         {
         }
@@ -605,7 +499,6 @@ namespace Vici.CoolStorage
         private readonly string mFileName;
         private readonly string[] mRequiredTables;
 
-        [System.Obsolete("USE:CSDatabase.cs:528")]
         public CSDatabaseValidatorSQLite(string fileName, string[] requiredTables)
         {
             mFileName = fileName;
@@ -613,7 +506,6 @@ namespace Vici.CoolStorage
         }
 
         /// <summary>An empty string when the file is a database with every required table, else what is wrong.</summary>
-        [System.Obsolete("USE:CSDatabase.cs:535")]
         public string GetValidationError()
         {
             if (!System.IO.File.Exists(mFileName)) return "Database file not found: " + mFileName;

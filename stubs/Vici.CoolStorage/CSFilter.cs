@@ -8,40 +8,28 @@ namespace Vici.CoolStorage
 
         private readonly CSParameterCollection mParameters = new CSParameterCollection();
 
-        [System.Obsolete("USE:CSFilter.cs:11")]
         public CSFilter()
         {
             Expression = string.Empty;
         }
 
-        [System.Obsolete("USE:CSFilter.cs:16")]
-        public CSFilter(string expression)
+        private CSFilter(string expression)
         {
             Expression = expression ?? string.Empty;
         }
 
-        [System.Obsolete("USE:CSFilter.cs:21")]
-        public CSFilter(string expression, CSParameterCollection parameters) : this(expression)
+        private CSFilter(string expression, CSParameterCollection parameters) : this(expression)
         {
             mParameters.Add(parameters);
         }
 
-        [System.Obsolete("USE:CSFilter.cs:26")]
         public CSFilter(string expression, string paramName, object paramValue)
             : this(expression, new CSParameterCollection(new[] { paramName, paramValue }))
         {
         }
 
-        [System.Obsolete("USE:CSFilter.cs:31")]
-        public CSFilter(string expression, string paramName1, object paramValue1, string paramName2, object paramValue2)
-            : this(expression, new CSParameterCollection(new[] { paramName1, paramValue1, paramName2, paramValue2 }))
-        {
-        }
-
-        [System.Obsolete("USE:CSFilter.cs:36")]
         public string Expression { get; }
 
-        [System.Obsolete("USE:CSFilter.cs:38")]
         public CSParameterCollection Parameters
         {
             get { return mParameters; }
@@ -52,37 +40,16 @@ namespace Vici.CoolStorage
             get { return string.IsNullOrWhiteSpace(Expression); }
         }
 
-        [System.Obsolete("USE:CSFilter.cs:48")]
-        public CSFilter And(CSFilter filter)
-        {
-            return Combine("AND", filter);
-        }
-
-        [System.Obsolete("USE:CSFilter.cs:53")]
         public CSFilter And(string expression)
         {
             return Combine("AND", new CSFilter(expression));
         }
 
-        [System.Obsolete("USE:CSFilter.cs:58")]
         public CSFilter And(string expression, string paramName, object paramValue)
         {
             return Combine("AND", new CSFilter(expression, paramName, paramValue));
         }
 
-        [System.Obsolete("USE:CSFilter.cs:63")]
-        public CSFilter Or(CSFilter filter)
-        {
-            return Combine("OR", filter);
-        }
-
-        [System.Obsolete("USE:CSFilter.cs:68")]
-        public CSFilter Or(string expression)
-        {
-            return Combine("OR", new CSFilter(expression));
-        }
-
-        [System.Obsolete("USE:CSFilter.cs:73")]
         public CSFilter Or(string expression, string paramName, object paramValue)
         {
             return Combine("OR", new CSFilter(expression, paramName, paramValue));

@@ -28,13 +28,11 @@ namespace Vici.CoolStorage
         private readonly bool mDetached;
         private List<T> mItems;
 
-        [System.Obsolete("USE:CSList.cs:31")]
-        public CSList() : this((string)null, null)
+        internal CSList() : this((string)null, null)
         {
         }
 
-        [System.Obsolete("USE:CSList.cs:35")]
-        public CSList(string filter, CSParameterCollection parameters)
+        internal CSList(string filter, CSParameterCollection parameters)
         {
             mFilter = filter;
             mParameters.Add(parameters);
@@ -96,9 +94,9 @@ namespace Vici.CoolStorage
             if (count)
                 return "SELECT COUNT(*) FROM " + query.From + (where.Length > 0 ? " WHERE " + where : "");
             string order = query.OrderBy(orderBy);
-            string select = "SELECT " + query.RootAlias + ".* FROM " + query.From + (where.Length > 0 ? " WHERE " + where : "")
-                     + (order.Length > 0 ? " ORDER BY " + order : "") + (limit > 0 ? " LIMIT " + limit : "");
-            return select;
+            // The order is translated first, so the joins it needs are in From.
+            return "SELECT " + query.RootAlias + ".* FROM " + query.From + (where.Length > 0 ? " WHERE " + where : "")
+                   + (order.Length > 0 ? " ORDER BY " + order : "") + (limit > 0 ? " LIMIT " + limit : "");
         }
 
         private List<T> Load()
@@ -116,20 +114,17 @@ namespace Vici.CoolStorage
             return rows.Count == 0 ? null : (T)CSObject.FromRow(typeof(T), rows[0]);
         }
 
-        [System.Obsolete("USE:CSList.cs:117")]
         public T this[int index]
         {
             get { return Items[index]; }
         }
 
-        [System.Obsolete("USE:CSList.cs:122")]
         public int Count
         {
             get { return Items.Count; }
         }
 
         /// <summary>The count, asked of the database when the list was not read yet.</summary>
-        [System.Obsolete("USE:CSList.cs:128")]
         public int CountFast
         {
             get
@@ -142,32 +137,17 @@ namespace Vici.CoolStorage
 
         // ---- derived lists ----
 
-        [System.Obsolete("USE:CSList.cs:140")]
-        public CSList<T> FilteredBy(string filter)
-        {
-            return FilteredBy(filter, (CSParameterCollection)null);
-        }
-
-        [System.Obsolete("USE:CSList.cs:145")]
         public CSList<T> FilteredBy(string filter, string paramName, object paramValue)
         {
             return FilteredBy(filter, new CSParameterCollection(new[] { paramName, paramValue }));
         }
 
-        [System.Obsolete("USE:CSList.cs:150")]
-        public CSList<T> FilteredBy(string filter, params object[] namesAndValues)
-        {
-            return FilteredBy(filter, new CSParameterCollection(namesAndValues));
-        }
-
-        [System.Obsolete("USE:CSList.cs:155")]
         public CSList<T> FilteredBy(CSFilter filter)
         {
             return FilteredBy(filter?.Expression, filter?.Parameters);
         }
 
-        [System.Obsolete("USE:CSList.cs:160")]
-        public CSList<T> FilteredBy(string filter, CSParameterCollection parameters)
+        internal CSList<T> FilteredBy(string filter, CSParameterCollection parameters)
         {
             if (mDetached) throw new CSException("A list made in memory cannot be filtered by an expression");
             string combined = string.IsNullOrWhiteSpace(filter) ? mFilter
@@ -179,40 +159,25 @@ namespace Vici.CoolStorage
             return new CSList<T>(this, combined, allParameters, mOrderBy);
         }
 
-        [System.Obsolete("USE:CSList.cs:172")]
-        public CSList<T> FilteredBy(Predicate<T> predicate)
+        /// <summary>The matching objects, as a list held in memory.</summary>
+        public CSList<T> Where(Predicate<T> predicate)
         {
             return new CSList<T>(this, Items.Where(x => predicate(x)));
         }
 
-        [System.Obsolete("USE:CSList.cs:177")]
-        public CSList<T> Where(CSFilter filter)
-        {
-            return FilteredBy(filter);
-        }
-
-        [System.Obsolete("USE:CSList.cs:182")]
-        public CSList<T> Where(Predicate<T> predicate)
-        {
-            return FilteredBy(predicate);
-        }
-
         /// <summary>The same list in another order: "Name", "FLIGHTDATE-" (descending), "A,B-".</summary>
-        [System.Obsolete("USE:CSList.cs:188")]
         public CSList<T> OrderedBy(string orderBy)
         {
             if (mDetached) throw new CSException("A list made in memory cannot be ordered by an expression");
             return new CSList<T>(this, mFilter, mParameters, orderBy);
         }
 
-        [System.Obsolete("USE:CSList.cs:194")]
         public CSList<T> Range(int from, int count)
         {
             return new CSList<T>(this, Items.Skip(from).Take(count));
         }
 
         /// <summary>Forgets what was read, so the next use reads again.</summary>
-        [System.Obsolete("USE:CSList.cs:200")]
         public void Refresh()
         {
             if (!mDetached) mItems = null;
@@ -220,25 +185,21 @@ namespace Vici.CoolStorage
 
         // ---- lookups ----
 
-        [System.Obsolete("USE:CSList.cs:207")]
         public T Find(Predicate<T> predicate)
         {
             return Items.Find(predicate);
         }
 
-        [System.Obsolete("USE:CSList.cs:212")]
         public bool Contains(Predicate<T> predicate)
         {
             return Items.Exists(predicate);
         }
 
-        [System.Obsolete("USE:CSList.cs:217")]
         public T[] ToArray()
         {
             return Items.ToArray();
         }
 
-        [System.Obsolete("USE:CSList.cs:222")]
         public TResult[] ToArray<TResult>(Converter<T, TResult> converter)
         {
             return Items.ConvertAll(converter).ToArray();
@@ -247,7 +208,6 @@ namespace Vici.CoolStorage
         // ---- changes ----
 
         /// <summary>A new object in the list; in a relation list it already points at the parent.</summary>
-        [System.Obsolete("USE:CSList.cs:230")]
         public T AddNew()
         {
             T item = CSObject<T>.New();
@@ -256,27 +216,25 @@ namespace Vici.CoolStorage
             return item;
         }
 
-        [System.Obsolete("USE:CSList.cs:238")]
+        /// <summary>Drops the object from the list; its row stays.</summary>
         public void RemoveAt(int index)
         {
             Items.RemoveAt(index);
         }
 
-        [System.Obsolete("USE:CSList.cs:243")]
+        /// <summary>Drops the matching objects from the list; their rows stay.</summary>
         public int RemoveAll(Predicate<T> predicate)
         {
             return Items.RemoveAll(predicate);
         }
 
         /// <summary>Deletes every object of the list from the database now and empties the list.</summary>
-        [System.Obsolete("USE:CSList.cs:249")]
         public void DeleteAll()
         {
             DeleteAll(x => true);
         }
 
         /// <summary>Deletes the matching objects from the database now and drops them from the list.</summary>
-        [System.Obsolete("USE:CSList.cs:255")]
         public void DeleteAll(Predicate<T> predicate)
         {
             foreach (var item in Items.Where(x => predicate(x)).ToList())
@@ -287,7 +245,6 @@ namespace Vici.CoolStorage
         }
 
         /// <summary>Saves every object (children get the parent's key); those marked for delete are deleted and dropped.</summary>
-        [System.Obsolete("USE:CSList.cs:265")]
         public void Save()
         {
             if (mItems == null) return;
@@ -310,7 +267,6 @@ namespace Vici.CoolStorage
             Save();
         }
 
-        [System.Obsolete("USE:CSList.cs:287")]
         public IEnumerator<T> GetEnumerator()
         {
             return Items.GetEnumerator();

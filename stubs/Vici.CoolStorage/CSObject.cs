@@ -39,7 +39,6 @@ namespace Vici.CoolStorage
         private bool mMarkedForDelete;
         private bool mDeleted;
 
-        [System.Obsolete("USE:CSObject.cs:42")]
         public event PropertyChangedEventHandler PropertyChanged;
 
         internal CSTypeMap Map
@@ -47,14 +46,12 @@ namespace Vici.CoolStorage
             get { return mMap ?? (mMap = CSTypeMap.Get(GetType())); }
         }
 
-        [System.Obsolete("USE:CSObject.cs:49")]
         public bool IsNew
         {
             get { return mIsNew; }
         }
 
         /// <summary>True once a field was changed since the object was read or saved.</summary>
-        [System.Obsolete("USE:CSObject.cs:55")]
         public bool IsDirty
         {
             get { return mDirtyColumns.Count > 0; }
@@ -240,7 +237,6 @@ namespace Vici.CoolStorage
         internal abstract void FireDeleting();
 
         /// <summary>Inserts a new object, updates a changed one, deletes one marked for delete; then saves its loaded child lists.</summary>
-        [System.Obsolete("USE:CSObject.cs:240")]
         public bool Save()
         {
             if (mDeleted) return false;
@@ -329,7 +325,6 @@ namespace Vici.CoolStorage
         }
 
         /// <summary>Deletes the row now (a new object is only dropped).</summary>
-        [System.Obsolete("USE:CSObject.cs:328")]
         public bool Delete()
         {
             if (mDeleted) return false;
@@ -345,14 +340,12 @@ namespace Vici.CoolStorage
         }
 
         /// <summary>The row is deleted at the next Save (of the object or of the list holding it).</summary>
-        [System.Obsolete("USE:CSObject.cs:343")]
         public void MarkForDelete()
         {
             mMarkedForDelete = true;
         }
 
         /// <summary>Reads the row again, dropping unsaved changes.</summary>
-        [System.Obsolete("USE:CSObject.cs:349")]
         public void Reload()
         {
             if (mIsNew) return;
@@ -369,13 +362,9 @@ namespace Vici.CoolStorage
 
     public abstract class CSObject<T> : CSObject where T : CSObject<T>
     {
-        [System.Obsolete("USE:CSObject.cs:365")]
         public static event ObjectWriteEventHandler<T> AnyObjectCreating;
-        [System.Obsolete("USE:CSObject.cs:366")]
         public static event ObjectWriteEventHandler<T> AnyObjectSaving;
-        [System.Obsolete("USE:CSObject.cs:367")]
         public static event ObjectWriteEventHandler<T> AnyObjectUpdating;
-        [System.Obsolete("USE:CSObject.cs:368")]
         public static event ObjectDeleteEventHandler<T> AnyObjectDeleting;
 
         internal override void FireSaving() { AnyObjectSaving?.Invoke((T)this, new ObjectWriteEventArgs()); }
@@ -389,7 +378,6 @@ namespace Vici.CoolStorage
         }
 
         /// <summary>A new unsaved object; unset fields read as their NullValue.</summary>
-        [System.Obsolete("USE:CSObject.cs:381")]
         public static T New()
         {
             return (T)Create(typeof(T));
@@ -398,65 +386,32 @@ namespace Vici.CoolStorage
         // ---- reading one object ----
 
         /// <summary>The object with that key, or null.</summary>
-        [System.Obsolete("USE:CSObject.cs:389")]
         public static T ReadSafe(object key)
         {
             return (T)ReadFirstWhere(typeof(T), TypeMap.KeyColumn, key);
         }
 
-        [System.Obsolete("USE:CSObject.cs:394")]
         public static T ReadFirst(string filter) { return ReadFirst(filter, (CSParameterCollection)null); }
-        [System.Obsolete("USE:CSObject.cs:395")]
         public static T ReadFirst(string filter, string paramName, object paramValue) { return ReadFirst(filter, new CSParameterCollection(new[] { paramName, paramValue })); }
-        [System.Obsolete("USE:CSObject.cs:396")]
         public static T ReadFirst(string filter, string paramName1, object paramValue1, string paramName2, object paramValue2) { return ReadFirst(filter, new CSParameterCollection(new[] { paramName1, paramValue1, paramName2, paramValue2 })); }
-        [System.Obsolete("USE:CSObject.cs:397")]
-        public static T ReadFirst(string filter, params object[] namesAndValues) { return ReadFirst(filter, new CSParameterCollection(namesAndValues)); }
-        [System.Obsolete("USE:CSObject.cs:398")]
         public static T ReadFirst(CSFilter filter) { return ReadFirst(filter?.Expression, filter?.Parameters); }
-        [System.Obsolete("USE:CSObject.cs:399")]
-        public static T ReadFirst(string filter, CSParameterCollection parameters)
+        private static T ReadFirst(string filter, CSParameterCollection parameters)
         {
             return new CSList<T>(filter, parameters).FirstOrNull();
         }
 
         // ---- lists ----
 
-        [System.Obsolete("USE:CSObject.cs:406")]
         public static CSList<T> List() { return new CSList<T>(); }
-        [System.Obsolete("USE:CSObject.cs:407")]
         public static CSList<T> List(string filter) { return new CSList<T>(filter, null); }
-        [System.Obsolete("USE:CSObject.cs:408")]
         public static CSList<T> List(string filter, string paramName, object paramValue) { return new CSList<T>(filter, new CSParameterCollection(new[] { paramName, paramValue })); }
-        [System.Obsolete("USE:CSObject.cs:409")]
         public static CSList<T> List(string filter, params object[] namesAndValues) { return new CSList<T>(filter, new CSParameterCollection(namesAndValues)); }
-        [System.Obsolete("USE:CSObject.cs:410")]
-        public static CSList<T> List(string filter, CSParameterCollection parameters) { return new CSList<T>(filter, parameters); }
-        [System.Obsolete("USE:CSObject.cs:411")]
-        public static CSList<T> List(CSFilter filter) { return new CSList<T>(filter?.Expression, filter?.Parameters); }
 
-        [System.Obsolete("USE:CSObject.cs:413")]
         public static CSList<T> OrderedList(string orderBy) { return List().OrderedBy(orderBy); }
-        [System.Obsolete("USE:CSObject.cs:414")]
-        public static CSList<T> OrderedList(string orderBy, string filter) { return List(filter).OrderedBy(orderBy); }
-        [System.Obsolete("USE:CSObject.cs:415")]
         public static CSList<T> OrderedList(string orderBy, string filter, string paramName, object paramValue) { return List(filter, paramName, paramValue).OrderedBy(orderBy); }
-        [System.Obsolete("USE:CSObject.cs:416")]
-        public static CSList<T> OrderedList(string orderBy, string filter, params object[] namesAndValues) { return List(filter, namesAndValues).OrderedBy(orderBy); }
-        [System.Obsolete("USE:CSObject.cs:417")]
-        public static CSList<T> OrderedList(string orderBy, string filter, CSParameterCollection parameters) { return List(filter, parameters).OrderedBy(orderBy); }
 
         // ---- aggregates ----
 
-        [System.Obsolete("USE:CSObject.cs:421")]
-        public static object GetScalar(string field, CSAggregate aggregate) { return GetScalar(field, aggregate, null, (CSParameterCollection)null); }
-        [System.Obsolete("USE:CSObject.cs:422")]
-        public static object GetScalar(string field, CSAggregate aggregate, string filter) { return GetScalar(field, aggregate, filter, (CSParameterCollection)null); }
-        [System.Obsolete("USE:CSObject.cs:423")]
-        public static object GetScalar(string field, CSAggregate aggregate, string filter, string paramName, object paramValue) { return GetScalar(field, aggregate, filter, new CSParameterCollection(new[] { paramName, paramValue })); }
-        [System.Obsolete("USE:CSObject.cs:424")]
-        public static object GetScalar(string field, CSAggregate aggregate, string filter, params object[] namesAndValues) { return GetScalar(field, aggregate, filter, new CSParameterCollection(namesAndValues)); }
-        [System.Obsolete("USE:CSObject.cs:425")]
         public static object GetScalar(string field, CSAggregate aggregate, string filter, CSParameterCollection parameters)
         {
             var map = TypeMap;
@@ -466,11 +421,9 @@ namespace Vici.CoolStorage
             string expression;
             switch (aggregate)
             {
-                case CSAggregate.None: expression = column; break;
-                case CSAggregate.CountDistinct: expression = "COUNT(DISTINCT " + column + ")"; break;
-                case CSAggregate.SumDistinct: expression = "SUM(DISTINCT " + column + ")"; break;
-                case CSAggregate.AvgDistinct: expression = "AVG(DISTINCT " + column + ")"; break;
-                default: expression = aggregate.ToString().ToUpperInvariant() + "(" + column + ")"; break;
+                case CSAggregate.Count: expression = "COUNT(" + column + ")"; break;
+                case CSAggregate.Sum: expression = "SUM(" + column + ")"; break;
+                default: expression = column; break;
             }
             string sql = "SELECT " + expression + " FROM " + query.From + (where.Length > 0 ? " WHERE " + where : "");
             return map.DataContext.Scalar(sql, parameters);
@@ -480,7 +433,6 @@ namespace Vici.CoolStorage
     public abstract class CSObject<T, TKey> : CSObject<T> where T : CSObject<T, TKey>
     {
         /// <summary>The object with that key, or null.</summary>
-        [System.Obsolete("USE:CSObject.cs:448")]
         public static T ReadSafe(TKey key)
         {
             return (T)ReadFirstWhere(typeof(T), TypeMap.KeyColumn, key);

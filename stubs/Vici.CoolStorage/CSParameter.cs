@@ -8,14 +8,9 @@ namespace Vici.CoolStorage
 {
     public class CSParameter
     {
-        [System.Obsolete("USE:CSParameter.cs:11")]
-        public CSParameter(string name) { Name = name; }
-        [System.Obsolete("USE:CSParameter.cs:12")]
-        public CSParameter(string name, object value) { Name = name; Value = value; }
+        internal CSParameter(string name, object value) { Name = name; Value = value; }
 
-        [System.Obsolete("USE:CSParameter.cs:14")]
         public string Name { get; }
-        [System.Obsolete("USE:CSParameter.cs:15")]
         public object Value { get; set; }
     }
 
@@ -23,13 +18,11 @@ namespace Vici.CoolStorage
     {
         private readonly List<CSParameter> mParameters = new List<CSParameter>();
 
-        [System.Obsolete("USE:CSParameter.cs:22")]
         public static CSParameterCollection Empty
         {
             get { return new CSParameterCollection(); }
         }
 
-        [System.Obsolete("USE:CSParameter.cs:27")]
         public CSParameterCollection()
         {
         }
@@ -42,14 +35,12 @@ namespace Vici.CoolStorage
             for (int i = 0; i < namesAndValues.Length; i += 2) Add((string)namesAndValues[i], namesAndValues[i + 1]);
         }
 
-        [System.Obsolete("USE:CSParameter.cs:39")]
         public CSParameter Add(string name)
         {
             return Add(name, null);
         }
 
         /// <summary>Adds or replaces the parameter of that name.</summary>
-        [System.Obsolete("USE:CSParameter.cs:45")]
         public CSParameter Add(string name, object value)
         {
             var parameter = Find(name);
@@ -65,20 +56,17 @@ namespace Vici.CoolStorage
             return parameter;
         }
 
-        [System.Obsolete("USE:CSParameter.cs:60")]
-        public void Add(CSParameterCollection parameters)
+        internal void Add(CSParameterCollection parameters)
         {
             if (parameters == null) return;
             foreach (var parameter in parameters) Add(parameter.Name, parameter.Value);
         }
 
-        [System.Obsolete("USE:CSParameter.cs:66")]
         public CSParameter this[string name]
         {
             get { return Find(name); }
         }
 
-        [System.Obsolete("USE:CSParameter.cs:71")]
         public bool IsEmpty
         {
             get { return mParameters.Count == 0; }
@@ -95,7 +83,6 @@ namespace Vici.CoolStorage
             return name.StartsWith("@") ? name : "@" + name;
         }
 
-        [System.Obsolete("USE:CSParameter.cs:87")]
         public IEnumerator<CSParameter> GetEnumerator()
         {
             return mParameters.GetEnumerator();

@@ -27,7 +27,6 @@ namespace Vici.CoolStorage
         private readonly int[] mAliasCounter;
         private readonly string mRootAlias;
 
-        [System.Obsolete("USE:CSQuery.cs:30")]
         public CSQuery(CSTypeMap root) : this(root, new int[1])
         {
         }
@@ -39,7 +38,6 @@ namespace Vici.CoolStorage
             mRootAlias = NewAlias();
         }
 
-        [System.Obsolete("USE:CSQuery.cs:41")]
         public string RootAlias
         {
             get { return mRootAlias; }
@@ -51,33 +49,17 @@ namespace Vici.CoolStorage
         }
 
         /// <summary>FROM table alias plus the joins the translated expressions needed.</summary>
-        [System.Obsolete("USE:CSQuery.cs:52")]
         public string From
         {
             get { return mRoot.Table + " " + mRootAlias + (mJoins.Count == 0 ? "" : " " + string.Join(" ", mJoins)); }
         }
 
-        [System.Obsolete("USE:CSQuery.cs:57")]
-        public string Select(string where, string orderBy, int limit = 0)
-        {
-            var sql = new StringBuilder("SELECT " + mRootAlias + ".* FROM ");
-            string translatedWhere = Where(where);
-            string translatedOrder = OrderBy(orderBy);
-            sql.Append(From);
-            if (translatedWhere.Length > 0) sql.Append(" WHERE ").Append(translatedWhere);
-            if (translatedOrder.Length > 0) sql.Append(" ORDER BY ").Append(translatedOrder);
-            if (limit > 0) sql.Append(" LIMIT ").Append(limit);
-            return sql.ToString();
-        }
-
-        [System.Obsolete("USE:CSQuery.cs:69")]
         public string Where(string expression)
         {
             return string.IsNullOrWhiteSpace(expression) ? string.Empty : Translate(Tokenize(expression));
         }
 
         /// <summary>Comma-separated terms, each optionally ending in - (descending) or + (ascending).</summary>
-        [System.Obsolete("USE:CSQuery.cs:75")]
         public string OrderBy(string orderBy)
         {
             if (string.IsNullOrWhiteSpace(orderBy)) return string.Empty;
@@ -103,7 +85,6 @@ namespace Vici.CoolStorage
         }
 
         /// <summary>The SQL for one property path (a field to aggregate, e.g.).</summary>
-        [System.Obsolete("USE:CSQuery.cs:100")]
         public string Field(string path)
         {
             return Translate(Tokenize(path));
@@ -266,9 +247,7 @@ namespace Vici.CoolStorage
 
         private struct Token
         {
-            [System.Obsolete("USE:CSQuery.cs:262")]
             public TokenKind Kind;
-            [System.Obsolete("USE:CSQuery.cs:263")]
             public string Text;
         }
 

@@ -12,25 +12,15 @@ namespace Vici.CoolStorage
 
     internal sealed class CSFieldMap
     {
-        [System.Obsolete("USE:CSTypeMap.cs:15")]
         public string Name;            // property name: the key of GetField/SetField
-        [System.Obsolete("USE:CSTypeMap.cs:16")]
         public Type FieldType;
-        [System.Obsolete("USE:CSTypeMap.cs:17")]
         public string Column;          // mapped column (None relation only)
-        [System.Obsolete("USE:CSTypeMap.cs:18")]
         public bool HasNullValue;
-        [System.Obsolete("USE:CSTypeMap.cs:19")]
         public object NullValue;       // converted to FieldType
-        [System.Obsolete("USE:CSTypeMap.cs:20")]
         public bool Identity;
-        [System.Obsolete("USE:CSTypeMap.cs:21")]
         public CSRelation Relation;
-        [System.Obsolete("USE:CSTypeMap.cs:22")]
         public string LocalKey;
-        [System.Obsolete("USE:CSTypeMap.cs:23")]
         public string ForeignKey;
-        [System.Obsolete("USE:CSTypeMap.cs:24")]
         public Type RelatedType;       // the referenced class, or the child class of a OneToMany list
     }
 
@@ -38,17 +28,11 @@ namespace Vici.CoolStorage
     {
         private static readonly Dictionary<Type, CSTypeMap> mMaps = new Dictionary<Type, CSTypeMap>();
 
-        [System.Obsolete("USE:CSTypeMap.cs:31")]
         public readonly Type Type;
-        [System.Obsolete("USE:CSTypeMap.cs:32")]
         public readonly string Table;
-        [System.Obsolete("USE:CSTypeMap.cs:33")]
         public readonly string Context;
-        [System.Obsolete("USE:CSTypeMap.cs:34")]
         public readonly Dictionary<string, CSFieldMap> Fields = new Dictionary<string, CSFieldMap>(StringComparer.OrdinalIgnoreCase);
-        [System.Obsolete("USE:CSTypeMap.cs:35")]
         public CSFieldMap IdentityField;
-        [System.Obsolete("USE:CSTypeMap.cs:36")]
         public CSFieldMap DefaultSortField;
         private string mKeyColumn;
 
@@ -99,7 +83,6 @@ namespace Vici.CoolStorage
             }
         }
 
-        [System.Obsolete("USE:CSTypeMap.cs:86")]
         public static CSTypeMap Get(Type type)
         {
             lock (mMaps)
@@ -114,7 +97,6 @@ namespace Vici.CoolStorage
         }
 
         /// <summary>A name no attribute maps: its column is the name itself.</summary>
-        [System.Obsolete("USE:CSTypeMap.cs:100")]
         public CSFieldMap GetField(string name)
         {
             lock (Fields)
@@ -127,7 +109,6 @@ namespace Vici.CoolStorage
             }
         }
 
-        [System.Obsolete("USE:CSTypeMap.cs:112")]
         public CSFieldMap FindField(string name)
         {
             lock (Fields)
@@ -136,14 +117,12 @@ namespace Vici.CoolStorage
             }
         }
 
-        [System.Obsolete("USE:CSTypeMap.cs:120")]
         public CSDataContext DataContext
         {
             get { return CSDatabase.Context[Context]; }
         }
 
         /// <summary>The key column: the Identity property's, else the table's primary key, else an ID property's.</summary>
-        [System.Obsolete("USE:CSTypeMap.cs:126")]
         public string KeyColumn
         {
             get
@@ -177,7 +156,6 @@ namespace Vici.CoolStorage
         private Dictionary<string, string> mNotNullDefaults;
 
         /// <summary>NOT NULL columns with a default: column to the default's SQL text.</summary>
-        [System.Obsolete("USE:CSTypeMap.cs:159")]
         public Dictionary<string, string> NotNullDefaults
         {
             get
@@ -194,7 +172,6 @@ namespace Vici.CoolStorage
         }
 
         /// <summary>A copy of the fields, safe to walk while other threads add to the map.</summary>
-        [System.Obsolete("USE:CSTypeMap.cs:175")]
         public List<CSFieldMap> FieldList
         {
             get
@@ -204,7 +181,6 @@ namespace Vici.CoolStorage
         }
 
         /// <summary>After a context points at another file, key and default columns are read again.</summary>
-        [System.Obsolete("USE:CSTypeMap.cs:184")]
         public static void ForgetSchema(string context)
         {
             lock (mMaps)

@@ -7,15 +7,13 @@ namespace Vici.Core
 {
     public static class ObjectConverter
     {
-        [System.Obsolete("USE:ObjectConverter.cs:10")]
         public static T Convert<T>(object value)
         {
             object result = Convert(value, typeof(T));
             return result == null ? default(T) : (T)result;
         }
 
-        [System.Obsolete("USE:ObjectConverter.cs:16")]
-        public static object Convert(object value, Type targetType)
+        internal static object Convert(object value, Type targetType)
         {
             Type underlying = Nullable.GetUnderlyingType(targetType);
             bool nullable = underlying != null || !targetType.IsValueType;
@@ -107,7 +105,6 @@ namespace Vici.Core
     public static class ObjectConverterExtensions
     {
         /// <summary>value.Convert&lt;T&gt;(): the same conversion as ObjectConverter.Convert.</summary>
-        [System.Obsolete("USE:ObjectConverter.cs:108")]
         public static T Convert<T>(this object value)
         {
             return ObjectConverter.Convert<T>(value);
