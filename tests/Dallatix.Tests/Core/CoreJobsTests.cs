@@ -1,0 +1,192 @@
+using System;
+using System.IO;
+using System.Linq;
+using Dallatix.Core;
+using Dallatix.Core.DataModels;
+using Dallatix.Core.Earth;
+using Dallatix.Core.FieldSuggestions;
+using Dallatix.Core.LogBackup;
+using Dallatix.Core.LogFilter;
+using Dallatix.Core.Totals;
+using Xunit;
+
+namespace Dallatix.Tests.Core
+{
+    /// <summary>The core's data jobs on a logbook made from the schema, as the main program joins them.</summary>
+    [Collection("Core logbook")]
+    public class CoreJobsTests
+    {
+        private readonly CoreLogbookFixture mFixture;
+
+        public CoreJobsTests(CoreLogbookFixture pFixture) { mFixture = pFixture; }
+
+        internal static Aircraft NewAircraft(string pRegistration, string pModel)
+        {
+            var type = AircraftType.New().PopulateDefaultValues().WithManufacturer("Cessna").WithModel(pModel).WithAbbreviation(pModel);
+            type.Save();
+            var aircraft = Aircraft.New().PopulateDefaultValues().WithRegistration(pRegistration).WithAircraftType(type);
+            aircraft.Save();
+            return aircraft;
+        }
+
+        internal static Flight NewFlight(DateTime pDate, Aircraft pAircraft, int pFromMaster, int pToMaster, double pMinutes, string pOut, string pIn)
+        {
+            Flight flight = Flight.New().PopulateDefaultValues();
+            flight.FLIGHTDATE = pDate;
+            flight.ACREG = pAircraft;
+            flight.DEPARTUREAIRPORT = Airport.FindOrCreateForMasterAirportId(pFromMaster);
+            flight.ARRIVALAIRPORT = Airport.FindOrCreateForMasterAirportId(pToMaster);
+            flight.DEPARTURETIME = pOut;
+            flight.ARRIVALTIME = pIn;
+            flight.TOTALFLIGHTTIME = pMinutes;
+            flight.Save();
+            return flight;
+        }
+
+        [Fact]
+        public void Flights_AddedAndEdited_ShowInFlightsTable_AndFilterNarrowsThem()
+        {
+            Aircraft aircraft = NewAircraft("N172FT", "C172S");
+            Flight first = NewFlight(new DateTime(2024, 3, 1), aircraft, 1, 2, 90, "10:00 UTC", "11:30 UTC");
+            NewFlight(new DateTime(2024, 3, 2), NewAircraft("N150FT", "C150"), 2, 3, 120, "09:00 UTC", "11:00 UTC");
+            Flight edited = Flight.ReadSafe(first.ID);
+            edited.DAYLANDINGS = 3;
+            edited.Save();
+
+            var filtered = Flight.ListEntry.GetList(new FilterExpressionParser("AIRCRAFTID=" + aircraft.ID).FilterNode);
+            Assert.Single(filtered);
+            Assert.True(Flight.ListEntry.GetList(null).Length >= 2);
+            object[] totals = Flight.GetTotals(0, null, true, true);
+            string html = LogbookTableGenerator.GetFlightsTable(filtered, (string[])totals[2], (string[])totals[0], (string[])totals[1], false);
+            Assert.Contains("N172FT", html);
+            Assert.Contains("1:30", html);
+            Assert.DoesNotContain("N150FT", html);
+            Assert.Equal(3, Flight.ReadSafe(first.ID).DAYLANDINGS);
+        }
+
+        [Fact]
+        public void Totals_SumTheFilteredFlights()
+        {
+            Aircraft aircraft = NewAircraft("G-TOTL", "PA28");
+            NewFlight(new DateTime(2024, 4, 1), aircraft, 2, 3, 75, "08:00 UTC", "09:15 UTC");
+            NewFlight(new DateTime(2024, 4, 2), aircraft, 3, 2, 150, "12:00 UTC", "14:30 UTC");
+            var filter = new FilterExpressionParser("AIRCRAFTID=" + aircraft.ID).FilterNode;
+
+            ResultMatrixTotal(filter);
+        }
+
+        private static void ResultMatrixTotal(FilterNode pFilter)
+        {
+            var result = TotalsCalculator.GetResult(pFilter, TotalsSettings.GetVariantConfiguration());
+            Assert.Contains("\"225\"", result.ToJson());
+        }
+
+        [Fact]
+        public void NightTime_ForARouteAcrossTheNight()
+        {
+            Flight flight = NewFlight(new DateTime(2024, 1, 15), NewAircraft("N777NT", "B777"), 1, 2, 450, "23:00 UTC", "06:30 UTC");
+            int day = 0, night = 0, dayTakeoffs = 0, nightTakeoffs = 0, dayLandings = 0, nightLandings = 0;
+            bool computed = Route.FromFlight(flight).ComputeNightTimeForRoute(new DateTime(2024, 1, 15, 23, 0, 0, DateTimeKind.Utc), new DateTime(2024, 1, 16, 6, 30, 0, DateTimeKind.Utc),
+                ref day, ref night, ref dayTakeoffs, ref nightTakeoffs, ref dayLandings, ref nightLandings);
+            Assert.True(computed);
+            Assert.Equal(450, day + night);
+            Assert.True(night > 300, "night minutes " + night);
+            Assert.Equal(1, nightTakeoffs);
+        }
+
+        [Fact]
+        public void FieldSuggestions_ForAFlightWithTimes()
+        {
+            Flight flight = NewFlight(new DateTime(2024, 6, 1), NewAircraft("N100FS", "SR22"), 2, 3, 0, "10:00 UTC", "11:15 UTC");
+            string json = new SuggestionCalculator(flight).Calculate().ToJson();
+            // 10:00-11:15 UTC on a June day between Frankfurt and Paris: 75 day minutes, none at night.
+            Assert.StartsWith("{\"FLIGHT\":{\"DAY\":{\"TIME\":{\"value\":75,", json);
+            Assert.Contains("\"NIGHT\":{\"TIME\":{\"value\":0,", json);
+        }
+
+        [Fact]
+        public void Backup_WrittenAndRestored()
+        {
+            Aircraft kept = NewAircraft("D-EBAK", "DR400");
+            var backup = new LogbookBackup(new BitReversedZipMethod());
+            string path = backup.GetBackupFileFullPath(mFixture.AppData.TemporaryRootFolder);
+            Assert.True(backup.ExecuteBackupProcess(path));
+            Aircraft lost = NewAircraft("D-ELOS", "DR401");
+
+            Assert.Equal(string.Empty, backup.ExecuteRestoreProcess(path));
+            Assert.NotNull(Aircraft.ReadSafe(kept.ID));
+            Assert.Null(Aircraft.ReadSafe(lost.ID));
+            Assert.True(DataManager.IsRestored);
+        }
+
+        [Fact]
+        public void RalreviaUpdate_AppliedContentIsShown()
+        {
+            string update = mFixture.AppData.GetFullPathInTemporaryFolder("orelupdate.sqlite");
+            byte[] image = { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 };
+            CoreLogbookFixture.CreateDatabase(update, "ralrevia");
+            using (var connection = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + update))
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = "CREATE TABLE BINARYDATA(ID INTEGER, CATEGORY INTEGER, GROUPID INTEGER, IMAGENAME VARCHAR(255), DESCRIPTION VARCHAR(255), FILENAME VARCHAR(255), BINTYPE INTEGER, BINDATA BLOB, LASTMOD DATETIME);"
+                    + "CREATE TABLE DELETED(ID INTEGER, GROUPID INTEGER, TABLENAME VARCHAR(255), DELID INTEGER, DELDATE DATETIME);"
+                    + "INSERT INTO TEXTCONST (ID, CONSTNAME, CONSTVALUE, GROUPID, TESTID, LASTMOD) VALUES (1, 'AIRCRAFT_LIST_EMPTY', 'No aircraft yet', 1, 0, '2025-01-02 00:00:00');"
+                    + "INSERT INTO IMAGES (ID, TESTID, IMAGENAME, FILENAME, BINIMAGE, LASTMOD) VALUES (1, 0, 'LOG_EDIT_NORMAL', 'log_edit_normal.png', @Image, '2025-01-01 00:00:00')";
+                command.Parameters.Add(new Mono.Data.Sqlite.SqliteParameter("@Image", image));
+                command.ExecuteNonQuery();
+            }
+
+            Dallatix.Core.Ralrevia.RalreviaUpdateHelper.ApplyRalreviaUpdate(update);
+
+            Assert.Equal(new DateTime(2025, 1, 2), Dallatix.Core.Ralrevia.RalreviaUpdateHelper.GetLocalRalreviaDatabaseVersion());
+            Assert.Equal("No aircraft yet", Dallatix.Core.Ralrevia.RalreviaHelper.TextConstants.AIRCRAFT_LIST_EMPTY);
+            string imagePath = Dallatix.Core.Ralrevia.RalreviaHelper.Images.LOG_EDIT_NORMAL;
+            Assert.Equal(image, File.ReadAllBytes(imagePath));
+            NewAircraft("D-EIMG", "C42");
+            Assert.Contains(imagePath.ToFileUrl(), AircraftListGenerator.GetAircraftList(Aircraft.ListEntry.Search("D-EIMG", Aircraft.OrderVariation.Alphabetically, false), false));
+        }
+
+        [Fact]
+        public void AircraftAndTypes_AddedAndEdited_ShowInLists()
+        {
+            Aircraft aircraft = NewAircraft("D-EABC", "C172");
+            Aircraft edited = Aircraft.ReadSafe(aircraft.ID).WithRegistration("D-EXYZ");
+            edited.Save();
+
+            string aircraftHtml = AircraftListGenerator.GetAircraftList(Aircraft.ListEntry.Search("D-EX", Aircraft.OrderVariation.Alphabetically, false), false);
+            Assert.Contains("D-EXYZ", aircraftHtml);
+            Assert.DoesNotContain("D-EABC", aircraftHtml);
+            Assert.Contains("C172", MyAircraftTypeListGenerator.GetAircraftTypeList(AircraftType.ListEntry.Search("C172")));
+        }
+
+        [Fact]
+        public void People_AddedAndEdited_ShowInList()
+        {
+            Person person = Person.New().PopulateDefaultValues();
+            person.FirstName = "Amelia";
+            person.LastName = "Earhart";
+            person.Save();
+            Person edited = Person.ReadSafe(person.ID);
+            edited.Company = "Lockheed";
+            edited.Save();
+
+            string html = PeopleListGenerator.GetPeopleList(Person.ListEntry.Search("Earhart", Person.OrderVariation.Alphabetically, false), false);
+            Assert.Contains("Earhart", html);
+            Assert.Equal("Lockheed", Person.ReadSafe(person.ID).Company);
+        }
+
+        [Fact]
+        public void Airports_TakenFromMasterAndEdited_ShowInList()
+        {
+            Airport airport = Airport.FindOrCreateForMasterAirportId(2);
+            Assert.Equal("EDDF", airport.IcaoCode);
+            airport.Notes = "Gate B";
+            airport.Save();
+
+            Assert.Equal("Gate B", Airport.ReadSafe(airport.ID).Notes);
+            string html = AirportsListGenerator.GetAirportsList(Airport.ListEntry.Search("EDDF", Airport.OrderVariation.Alphabetically, false), new Dallatix.Core.DataModels.MasterDatabase.MasterAirport.ListEntry[0], false);
+            Assert.Contains("Frankfurt", html);
+        }
+    }
+}
