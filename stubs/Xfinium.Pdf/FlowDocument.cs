@@ -13,10 +13,6 @@ namespace Xfinium.Pdf.FlowDocument
 {
 	public class PdfFlowContentMargins
 	{
-		public PdfFlowContentMargins()
-		{
-		}
-
 		public PdfFlowContentMargins(double all) : this(all, all, all, all)
 		{
 		}
@@ -31,15 +27,11 @@ namespace Xfinium.Pdf.FlowDocument
 		public double Top { get; set; }
 		public double Bottom { get; set; }
 
-		internal static readonly PdfFlowContentMargins Zero = new PdfFlowContentMargins();
+		internal static readonly PdfFlowContentMargins Zero = new PdfFlowContentMargins(0);
 	}
 
 	public class PdfFlowContentBorders
 	{
-		public PdfFlowContentBorders()
-		{
-		}
-
 		public PdfFlowContentBorders(PdfPen pen)
 		{
 			Left = Top = Right = Bottom = pen;
@@ -96,7 +88,7 @@ namespace Xfinium.Pdf.FlowDocument
 		{
 			var runs = Content.Layout(width - Outer.Left - Outer.Right - Inner.Left - Inner.Right, out _);
 			foreach (var run in runs)
-				graphics.DrawString(run.Text.TrimEnd(), run.Block.FontOrDefault, run.Block.TextColor ?? new PdfBrush(),
+				graphics.DrawString(run.Text.TrimEnd(), run.Block.FontOrDefault, new PdfBrush(),
 					x + Outer.Left + Inner.Left + run.X, y + Outer.Top + Inner.Top + run.Y);
 		}
 	}
@@ -108,11 +100,9 @@ namespace Xfinium.Pdf.FlowDocument
 		public double TopMargin { get; set; }
 	}
 
+	/// <summary>The repository only hands footers on (none is ever made), so a footer has nothing to draw.</summary>
 	public class PdfFlowDocumentFooter
 	{
-		public List<PdfFlowContent> Content { get; } = new List<PdfFlowContent>();
-		/// <summary>Distance from the bottom of the page to the footer; page content ends above the footer.</summary>
-		public double BottomMargin { get; set; }
 	}
 
 	public class PdfFlowDocumentHeadersFooters
@@ -123,7 +113,7 @@ namespace Xfinium.Pdf.FlowDocument
 
 	public class PdfFlowPageDefaults
 	{
-		public PdfFlowContentMargins Margins { get; set; } = new PdfFlowContentMargins(36);
+		public PdfFlowContentMargins Margins { get; } = new PdfFlowContentMargins(36);
 		public double Width { get; set; } = 612;
 		public double Height { get; set; } = 792;
 	}
@@ -209,18 +199,6 @@ namespace Xfinium.Pdf.FlowDocument
 					y += content.Measure(ContentWidth);
 				}
 				Y = top = Math.Max(top, y);
-			}
-			var footer = HeadersFooters.MainFooter;
-			if (footer != null)
-			{
-				var height = footer.Content.Sum(c => c.Measure(ContentWidth));
-				var y = page.Height - footer.BottomMargin - height;
-				foreach (var content in footer.Content)
-				{
-					content.Draw(page.Graphics, ContentLeft, y, ContentWidth);
-					y += content.Measure(ContentWidth);
-				}
-				Bottom = Math.Min(Bottom, page.Height - footer.BottomMargin - height);
 			}
 		}
 

@@ -62,7 +62,7 @@ namespace Xfinium.Pdf.Graphics.FormattedContent
 				{
 					var font = block.FontOrDefault;
 					lineHeight = System.Math.Max(lineHeight, font.LineHeight);
-					foreach (Match match in words.Matches(block.Text ?? string.Empty))
+					foreach (Match match in words.Matches((block.Text ?? string.Empty).Replace("\r\n", "\n").Replace('\r', '\n')))
 					{
 						if (match.Value == "\n") { EndLine(); lineHeight = font.LineHeight; continue; }
 						var w = PdfTextEngine.Width(match.Value, font);
@@ -111,7 +111,6 @@ namespace Xfinium.Pdf.Graphics.FormattedContent
 
 		public string Text { get; set; }
 		public PdfFont Font { get; set; }
-		public PdfBrush TextColor { get; set; }
 
 		internal PdfFont FontOrDefault => Font ?? PdfFont.Default;
 	}

@@ -39,7 +39,6 @@ namespace Xfinium.Pdf.Graphics
 			var height = lines.Count * lineHeight;
 			var top = layout.Y;
 			if (layout.VerticalAlign == PdfStringVerticalAlign.Middle) top -= height / 2;
-			else if (layout.VerticalAlign == PdfStringVerticalAlign.Bottom) top -= height;
 			foreach (var line in lines)
 			{
 				var width = PdfTextEngine.MeasureString(line, font).Width;
@@ -58,8 +57,12 @@ namespace Xfinium.Pdf.Graphics
 
 		private void DrawLine(string line, PdfFont font, PdfBrush brush, double x, double y)
 		{
-			if (string.IsNullOrEmpty(line)) return;
-			operations.Add(g => g.DrawString(line, font.XFont, brush.XBrush, x, y, XStringFormats.TopLeft));
+			foreach (var run in font.Runs(line))
+			{
+				var (text, runFont, left) = (run.Key, run.Value, x);
+				operations.Add(g => g.DrawString(text, runFont.XFont, brush.XBrush, left, y, XStringFormats.TopLeft));
+				x += PdfTextEngine.Width(text, runFont);
+			}
 		}
 
 		public void DrawRectangle(PdfBrush brush, double x, double y, double width, double height)
@@ -109,9 +112,9 @@ namespace Xfinium.Pdf.Graphics
 
 	public class PdfColor
 	{
-		public byte R { get; }
-		public byte G { get; }
-		public byte B { get; }
+		internal byte R { get; }
+		internal byte G { get; }
+		internal byte B { get; }
 
 		protected PdfColor(byte r, byte g, byte b)
 		{
@@ -143,7 +146,7 @@ namespace Xfinium.Pdf.Graphics
 			Color = color;
 		}
 
-		public PdfColor Color { get; set; }
+		internal PdfColor Color { get; }
 
 		internal XBrush XBrush => new XSolidBrush(Color.XColor);
 	}
@@ -156,7 +159,7 @@ namespace Xfinium.Pdf.Graphics
 			Width = width;
 		}
 
-		public PdfColor Color { get; set; }
+		internal PdfColor Color { get; }
 		public double Width { get; set; }
 		/// <summary>Dash and gap lengths in points.</summary>
 		public double[] DashPattern { get; set; }
@@ -303,7 +306,7 @@ namespace Xfinium.Pdf.Graphics
 
 	public enum PdfStringHorizontalAlign { Left, Center, Right }
 
-	public enum PdfStringVerticalAlign { Top, Middle, Bottom }
+	public enum PdfStringVerticalAlign { Top, Middle }
 
 	/// <summary>Near, Left, Top and Start align to the start; Center and Middle centre; Far, Right, Bottom and End
 	/// align to the end.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the commercial Xfinium.Pdf library (not served): text measuring and line breaking over PDFsharp 6.2.4.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using PdfSharp.Drawing;
 
@@ -19,7 +20,7 @@ namespace Xfinium.Pdf.Graphics.Text
 			{
 				if (measure == null)
 					measure = XGraphics.CreateMeasureContext(new XSize(100000, 100000), XGraphicsUnit.Point, XPageDirection.Downwards);
-				return measure.MeasureString(text, font.XFont).Width;
+				return font.Runs(text).Sum(run => measure.MeasureString(run.Key, run.Value.XFont).Width);
 			}
 		}
 

@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Dallatix.Core.DataModels;
+using Dallatix.Core.Reports;
+using Dallatix.Tests.Core;
+using Dallatix.Tests.ReportEngine;
+using ReportEngine;
+using Xunit;
+
+namespace Dallatix.Tests.CoreReports
+{
+	/// <summary>The core's report generators and report settings on a logbook made from the schema.</summary>
+	[Collection("Core logbook")]
+	public class CoreReportsTests
+	{
+		public CoreReportsTests(CoreLogbookFixture pFixture) { }
+
+		[Fact]
+		public async Task SimpleLogbookGenerator_WritesTheLogbooksFlightsToPdf()
+		{
+			Aircraft aircraft = CoreJobsTests.NewAircraft("N512RP", "C182T");
+			CoreJobsTests.NewFlight(new DateTime(2024, 5, 1), aircraft, 1, 2, 90, "10:00", "11:30");
+			CoreJobsTests.NewFlight(new DateTime(2024, 5, 2), aircraft, 2, 1, 135, "09:00", "11:15");
+
+			// As ReportOptionsView does: load, offer the options, take the page's choices back, store, generate.
+			var generator = new SimpleLogbookReportGenerator();
+			await generator.LoadReportSettingsAsync();
+			var fields = (MultiSelectOptionDescriptor)generator.GetOptionsDescriptors().First(d => d.Name == "Fields");
+			generator.UpdateReportOptionsFromJson(generator.ReportOptions.ToJson());
+			var options = new SimpleLogbookGeneratorOptions
+			{
+				ReportPath = PdfText.NewPath("core-simple"),
+				SelectedFields = new HashSet<int>(fields.Variants.Where(v => v.Item3).Select(v => v.Item1)),
+			};
+			await generator.StoreReportSettingsAsync(options);
+			Assert.Equal(string.Empty, await generator.GenerateAsync(options));
+
+			string text = string.Join("\n", PdfText.Pages(options.ReportPath));
+			// Flight times are minutes; dates dd/MM/yy as the logbook prefers.
+			Assert.Contains(text.Split('\n'), line => line.Contains("01/05/24") && line.Contains("N512RP") && line.Contains("1:30"));
+			Assert.Contains(text.Split('\n'), line => line.Contains("02/05/24") && line.Contains("N512RP") && line.Contains("2:15"));
+		}
+
+		[Fact]
+		public void ReportSetting_ValuesRoundTripByType_MissingNamesGiveTheDefault_LongStringsShrink()
+		{
+			ReportSetting.SetBoolean("T.Bool", true);
+			ReportSetting.SetInt32("T.Int", -42);
+			ReportSetting.SetDouble("T.Double", 0.1 + 0.2);
+			ReportSetting.SetDate("T.Date", new DateTime(2024, 2, 29, 13, 45, 10));
+			ReportSetting.SetString("T.String", "a b");
+			ReportSetting.SetBoolean("T.Bool", false);
+			Assert.False(ReportSetting.GetBoolean("T.Bool", true));
+			Assert.Equal(-42, ReportSetting.GetInt32("T.Int", 0));
+			Assert.Equal(0.1 + 0.2, ReportSetting.GetDouble("T.Double", 0));
+			Assert.Equal(new DateTime(2024, 2, 29, 13, 45, 10), ReportSetting.GetDate("T.Date", DateTime.MinValue));
+			Assert.Equal("a b", ReportSetting.GetString("T.String", null));
+			Assert.True(ReportSetting.GetBoolean("T.Missing", true));
+			Assert.Equal(7, ReportSetting.GetInt32("T.Missing", 7));
+			Assert.Equal("none", ReportSetting.GetReportSettingLongString("T.MissingLong", "none"));
+
+			string longValue = new string('x', 450) + "end";
+			ReportSetting.SetReportSettingLongString("T.Long", longValue);
+			Assert.Equal(longValue, ReportSetting.GetReportSettingLongString("T.Long"));
+			ReportSetting.SetReportSettingLongString("T.Long", "short");
+			Assert.Equal("short", ReportSetting.GetReportSettingLongString("T.Long"));
+		}
+
+		[Fact]
+		public void RecentReports_NewestFirst_OnceEachByName_AtMostTen_AndRemovable()
+		{
+			for (int i = 0; i < 12; i++)
+				ReportSetting.SaveRecentReport(new ReportTreeItem { Name = "R" + i, Type = "REPORT", Generator = "G" + i });
+			ReportSetting.SaveRecentReport(new ReportTreeItem { Name = "R5", Type = "REPORT", Generator = "G5" });
+			ReportSetting.RemoveRecentReport("R11");
+
+			var recent = ReportSetting.GetRecentReports().ToList();
+			Assert.Equal(new[] { "R5", "R10", "R9", "R8", "R7", "R6", "R4", "R3", "R2" }, recent.Select(r => r.Name));
+			Assert.Equal("G5", recent[0].Generator);
+		}
+	}
+}
