@@ -122,9 +122,7 @@ namespace ReportEngine
             Report,
             Generator,
             CoverPage,
-            CustomFields,
-            // Members the core's report generators (003) name.
-            Advanced, Appearance, Columns, Content, ContentSettings, Data, FieldsLayoutSection, FilterSettings, FleidsAndOrdering, General, Logbook, NonDefault, OnePage, Other, Records, ReportDetails, ReportLayout, ReportParameters, SelectFields, Solo, Text, Totals
+            CustomFields
         }
 
         public enum ReportOptionType
@@ -189,9 +187,7 @@ namespace ReportEngine
             [Description("Only filtered flights")]
             OnlyFilteredFlights,
             [Description("Include all previous flights")]
-            IncludeAllPreviousFlights,
-            // Members the core's report generators (003) name.
-            Actual, AddPriorMonthTotalsToMonth, All, AllPriorTotals, Auto, BeforePeriod, Brought, ByFilter, ByLogbook, CalculateDynamically, CalculatePriorValues, CalculateTotals, CalculateUserEnteredTotals, Calculated, CalculatedCarryOver, Carried, CarryOver, ColumnTotal, Custom, FlightsBeforeStartDate, FromAllPrior, FromBeginning, FromCarryForward, FromPriorPageFwd, Hide, IncludePriorPages, LogbookSettings, MIXED, NoTotal, None, NotSpecified, OnCumulative, OnPdfPages, OnlyDisplayed, PRIOR, Page, PagePriorTotals, PriorLogsheet, PriorMonthTotalsOnly, PriorPage, PriorTotal, Prorated, Running, TestPriorValues, TotalToDate, Uncalculated
+            IncludeAllPreviousFlights
         }
 
         /// <summary>

@@ -345,6 +345,18 @@ namespace ReportEngine
         [JsonIgnore]
         public string CoverPageLogoPath { get; set; }
 
+        public string Logo4Name { get; set; }
+
+        [JsonIgnore]
+        public string Logo4Path { get; set; }
+
+        /// <summary>Paths of the stored extra-page images (settings DGACEXTRAPAGERIGHT, INDIAEXTRAPAGE); empty when none.</summary>
+        [JsonIgnore]
+        public string DgacExtraPageRight { get; set; }
+
+        [JsonIgnore]
+        public string IndiaExtraPage { get; set; }
+
         /// <summary>
         /// Reading an unknown name returns null, while setting an unknown name throws.
         /// </summary>

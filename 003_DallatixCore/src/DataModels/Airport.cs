@@ -1229,7 +1229,25 @@ namespace Dallatix.Core.DataModels
             ByIATACode,
             ByFAACode,
             ByLocation,
-            ByAirportName
+            ByAirportName,
+            /// <summary>Most recently visited (latest flight from or to the airport) first.</summary>
+            CountrySoloFirstSortByPreviousVisitTime
+        }
+
+        /// <summary>
+        /// The sort setting (Setting.DefaultSortVariation["AIRPORT"]): the same values as
+        /// OrderVariation, plus CountrySoloFirstSortByIsVisited, which searches by previous visit time.
+        /// </summary>
+        public enum SortVariation
+        {
+            ByLastUsed,
+            Alphabetically,
+            ByICAOCode,
+            ByIATACode,
+            ByFAACode,
+            ByLocation,
+            ByAirportName,
+            CountrySoloFirstSortByIsVisited
         }
 
         public enum Action
@@ -1541,6 +1559,9 @@ namespace Dallatix.Core.DataModels
                         break;
                     case Airport.OrderVariation.ByAirportName:
                         sqlquery += " MYAIRPORTS.AIRPORT COLLATE NOCASE" + backupOrder;
+                        break;
+                    case Airport.OrderVariation.CountrySoloFirstSortByPreviousVisitTime:
+                        sqlquery += " (SELECT MAX(LOG.FLIGHTDATE) FROM LOG WHERE LOG.DEPARTUREAIRPORT = MYAIRPORTS.AIRPORTID OR LOG.ARRIVALAIRPORT = MYAIRPORTS.AIRPORTID) DESC" + backupOrder;
                         break;
                     default:
                         sqlquery += " " + Setting.AirportOrderByRawSql;

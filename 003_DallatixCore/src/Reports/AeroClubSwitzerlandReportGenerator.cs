@@ -188,8 +188,8 @@ namespace Dallatix.Core.Reports
             // array of nulls, one per column, or an empty array when columns is null.
             switch (options.TotalsCalculation)
             {
-                case TotalsCalculation.OnPdfPages:
-                case TotalsCalculation.OnCumulative:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         var reportValueProvider = GetReportValueProvider(columns);
@@ -215,7 +215,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.Logbook,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings
                 .Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
             };
@@ -226,7 +226,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.Logbook,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings
                 .Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             };

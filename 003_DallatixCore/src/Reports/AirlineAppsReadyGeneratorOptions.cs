@@ -17,5 +17,9 @@ namespace Dallatix.Core.Reports
         public HashSet<int> FlightTimeByFlightConditionsSelectedColumns { get; set; }
         public HashSet<int> FlightTimeBySimulatorSelectedColumns { get; set; }
         public HashSet<int> InstrumentApproachesSelectedColumns { get; set; }
+
+        /// <summary>Integer choices the options page sends with the report (keys GuidOption, LpaOption).</summary>
+        public int GuidOption { get; set; }
+        public int LpaOption { get; set; }
     }
 }

@@ -203,7 +203,7 @@ namespace Dallatix.Core.Reports
         }
 
         /// <summary>
-        /// Only PRIOR and MIXED read data; any other setting returns one null slot per column, or
+        /// Only Default and IncludeAllPreviousFlights read data; any other setting returns one null slot per column, or
         /// an empty array if columns is null.
         /// </summary>
         private async Task<object[]> GetPriorTotalsAsync(IEnumerable<FieldConfiguration> columns)
@@ -211,8 +211,8 @@ namespace Dallatix.Core.Reports
             var reportOptions = ReportOptions as AsaSPIReportOptions;
             switch (reportOptions.TotalsCalculation)
             {
-                case TotalsCalculation.PRIOR:
-                case TotalsCalculation.MIXED:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         //create value PROVIDER
@@ -242,7 +242,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.FleidsAndOrdering,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
             };
             d.Add(opts);
@@ -251,7 +251,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.FleidsAndOrdering,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             };
             d.Add(opts2);

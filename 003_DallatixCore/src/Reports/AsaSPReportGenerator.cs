@@ -170,7 +170,7 @@ namespace Dallatix.Core.Reports
         }
 
         /// <summary>
-        /// PRIOR and MIXED sum "PL" records whatever the user's filter; any other mode gives one
+        /// Default and IncludeAllPreviousFlights sum "PL" records whatever the user's filter; any other mode gives one
         /// null per column.
         /// </summary>
         private async Task<object[]> GetPriorTotalsAsync(IEnumerable<FieldConfiguration> columns)
@@ -178,8 +178,8 @@ namespace Dallatix.Core.Reports
             var reportOptions = ReportOptions as AsaSPReportOptions;
             switch (reportOptions.TotalsCalculation)
             {
-                case TotalsCalculation.PRIOR:
-                case TotalsCalculation.MIXED:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         //create value PROVIDER
@@ -209,7 +209,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.FleidsAndOrdering,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
             };
             d.Add(opts);
@@ -218,7 +218,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.FleidsAndOrdering,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             };
             d.Add(opts2);

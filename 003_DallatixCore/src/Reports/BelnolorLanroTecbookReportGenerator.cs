@@ -201,8 +201,8 @@ namespace Dallatix.Core.Reports
         {
             switch (((BelnolorLanroTecbookReportOptions)this.ReportOptions).TotalsCalculation)
             {
-                case TotalsCalculation.OnlyDisplayed:
-                case TotalsCalculation.All:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         ReportValueProvider valueProvider = this.GetReportValueProvider(columns);
@@ -227,7 +227,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.FieldsLayoutSection,
+                Category = ReportOptionCategory.Generator,
                 Variants = this.fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(this.fieldSettings, f)))
             };
             result.Add(fieldsSection);
@@ -236,7 +236,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.FieldsLayoutSection,
+                Category = ReportOptionCategory.Generator,
                 Variants = this.commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(this.commentSettings, f)))
             };
             result.Add(commentsSection);

@@ -191,10 +191,10 @@ namespace Dallatix.Core.Reports
 
             switch (options.TotalsCalculation)
             {
-                // Hide computes the totals just like CarryOver. Whether they are shown is left to
+                // Default computes the totals just like IncludeAllPreviousFlights. Whether they are shown is left to
                 // the report.
-                case TotalsCalculation.Hide:
-                case TotalsCalculation.CarryOver:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         var valueProvider = GetReportValueProvider(columns);
@@ -223,7 +223,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.ContentSettings,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f))),
             };
 
@@ -233,7 +233,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.ContentSettings,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f))),
             };
 

@@ -257,8 +257,8 @@ namespace Dallatix.Core.Reports
             {
                 // All and Page both compute prior totals from the "PL" records only, not from the
                 // current logbook filter.
-                case ReportEngine.TotalsCalculation.All:
-                case ReportEngine.TotalsCalculation.Page:
+                case ReportEngine.TotalsCalculation.Default:
+                case ReportEngine.TotalsCalculation.IncludeAllPreviousFlights:
                     var result = await Task.Run(() =>
                     {
                         var provider = GetReportValueProvider(columns);
@@ -297,7 +297,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportEngine.ReportOptionCategory.Columns,
+                Category = ReportEngine.ReportOptionCategory.Generator,
                 Variants =
                     fieldSettings.Select(
                         (f, i) =>
@@ -314,7 +314,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportEngine.ReportOptionCategory.Columns,
+                Category = ReportEngine.ReportOptionCategory.Generator,
                 Variants =
                     commentSettings.Select(
                         (f, i) =>

@@ -205,8 +205,8 @@ public class CalvotixInspiredMiniReportGenerator : ReportGenerator
         // zero columns give an empty array.
         switch (pilotOptions.TotalsCalculation)
         {
-            case TotalsCalculation.CalculateDynamically:
-            case TotalsCalculation.IncludePriorPages:
+            case TotalsCalculation.Default:
+            case TotalsCalculation.IncludeAllPreviousFlights:
                 return await GetTotalsForAllPilotLegCompleteTime();
         }
 
@@ -221,7 +221,7 @@ public class CalvotixInspiredMiniReportGenerator : ReportGenerator
                 {
                     Name = "Fields",
                     Title = "Select fields to display",
-                    Category = ReportOptionCategory.Content,
+                    Category = ReportOptionCategory.Generator,
                     Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
                 }
             };

@@ -177,7 +177,7 @@ namespace Dallatix.Core.Reports
 
 		private async Task<object[]> GetPriorTotalsAsync(IEnumerable<FieldConfiguration> columns)
 		{
-			if (((CalvotixInspiredReportOptions)ReportOptions).TotalsCalculation == TotalsCalculation.TotalToDate || ((CalvotixInspiredReportOptions)ReportOptions).TotalsCalculation == TotalsCalculation.Prorated)
+			if (((CalvotixInspiredReportOptions)ReportOptions).TotalsCalculation == TotalsCalculation.Default || ((CalvotixInspiredReportOptions)ReportOptions).TotalsCalculation == TotalsCalculation.IncludeAllPreviousFlights)
 			{
 				return await Task.Run(delegate
 				{
@@ -202,7 +202,7 @@ namespace Dallatix.Core.Reports
 			{
 				Name = "Fields",
 				Title = "Select fields to display",
-				Category = ReportOptionCategory.Other,
+				Category = ReportOptionCategory.Generator,
 				Variants = fieldSettings.Select((DisplayFieldConfiguration f, int i) => Tuple.Create(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
 			};
 			descriptors.Add(fieldDescriptor);
@@ -210,7 +210,7 @@ namespace Dallatix.Core.Reports
 			{
 				Name = "CommentTypes",
 				Title = "Comment types settings",
-				Category = ReportOptionCategory.Other,
+				Category = ReportOptionCategory.Generator,
 				Variants = commentSettings.Select((DisplayFieldConfiguration f, int i) => Tuple.Create(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
 			};
 			descriptors.Add(commentDescriptor);

@@ -224,8 +224,8 @@ namespace Dallatix.Core.Reports
             // choice between them is left to AggregatePriorTotals.
             switch (options.TotalsCalculation)
             {
-                case ReportEngine.TotalsCalculation.FromCarryForward:
-                case ReportEngine.TotalsCalculation.FromBeginning:
+                case ReportEngine.TotalsCalculation.Default:
+                case ReportEngine.TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         var reportValueProvider = GetReportValueProvider(columns);
@@ -251,7 +251,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportEngine.ReportOptionCategory.Advanced,
+                Category = ReportEngine.ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
             };
 
@@ -261,7 +261,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportEngine.ReportOptionCategory.Advanced,
+                Category = ReportEngine.ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             };
 

@@ -242,12 +242,12 @@ namespace Dallatix.Core.Reports
         private async Task<object[]> GetPriorTotalsAsync(IEnumerable<FieldConfiguration> columns)
         {
 
-            // Both None and PriorLogsheet sum the "PL" records; any other mode yields an all-null
+            // Both Default and IncludeAllPreviousFlights sum the "PL" records; any other mode yields an all-null
             // array sized to the columns.
             switch (((Cap407ReportOptions)ReportOptions).TotalsCalculation)
             {
-                case TotalsCalculation.None:
-                case TotalsCalculation.PriorLogsheet:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         var reportValueProvider = this.GetReportValueProvider(columns);
@@ -276,7 +276,7 @@ namespace Dallatix.Core.Reports
                 {
                     Name = "Fields",
                     Title = "Select fields to display",
-                    Category = ReportOptionCategory.General,
+                    Category = ReportOptionCategory.Generator,
                     Variants = this.fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(this.fieldSettings, f))),
                 });
             }
@@ -285,7 +285,7 @@ namespace Dallatix.Core.Reports
                 {
                     Name = "CommentTypes",
                     Title = "Comment types settings",
-                    Category = ReportOptionCategory.General,
+                    Category = ReportOptionCategory.Generator,
                     Variants = this.commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(this.commentSettings, f))),
                 });
             }

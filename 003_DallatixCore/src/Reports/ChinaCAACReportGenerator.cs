@@ -142,8 +142,8 @@ namespace Dallatix.Core.Reports
 			{
 				// Both modes compute totals the same way here, over records matched by the "PL"
 				// record-type node instead of the user's logbook filter.
-				case TotalsCalculation.FlightsBeforeStartDate:
-				case TotalsCalculation.ColumnTotal:
+				case TotalsCalculation.Default:
+				case TotalsCalculation.IncludeAllPreviousFlights:
 					return await Task.Run(() =>
 					{
 						ReportValueProvider reportValueProvider = GetReportValueProvider(columns);
@@ -168,7 +168,7 @@ namespace Dallatix.Core.Reports
 			{
 				Name = "Fields",
 				Title = "Select fields to display",
-				Category = ReportOptionCategory.General,
+				Category = ReportOptionCategory.Generator,
 				Variants = fieldSettings.Select((f, i) => Tuple.Create(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f))),
 			};
 			descriptors.Add(fieldsSelectorDescriptor);
@@ -177,7 +177,7 @@ namespace Dallatix.Core.Reports
 			{
 				Name = "CommentTypes",
 				Title = "Comment types settings",
-				Category = ReportOptionCategory.General,
+				Category = ReportOptionCategory.Generator,
 				Variants = commentSettings.Select((f, i) => Tuple.Create(i, f.FormattedName, IsFieldChecked(commentSettings, f))),
 			};
 			descriptors.Add(commentsSelectorDescriptor);

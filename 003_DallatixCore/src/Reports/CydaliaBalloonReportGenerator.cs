@@ -171,8 +171,8 @@ namespace Dallatix.Core.Reports
         {
             switch (((CydaliaBalloonReportOptions)ReportOptions).TotalsCalculation)
             {
-                case TotalsCalculation.CalculateUserEnteredTotals:
-                case TotalsCalculation.CalculateTotals:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         var requiredFields = GetReportValueProvider(columns);
@@ -197,7 +197,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.Records,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
             };
             result.Add(fieldsDescriptor);
@@ -206,7 +206,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.Records,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             };
             result.Add(commentsDescriptor);

@@ -279,13 +279,13 @@ namespace Dallatix.Core.Reports
         {
             var opts = (ReportEngine.CydaliaGliderReportOptions)ReportOptions;
 
-            // Both Running and Brought totals need sums of earlier flights. Any other mode returns
+            // Both Default and IncludeAllPreviousFlights totals need sums of earlier flights. Any other mode returns
             // an all-null array, one slot per column, so the array length still matches the
             // columns.
             switch (opts.TotalsCalculation)
             {
-                case ReportEngine.TotalsCalculation.Running:
-                case ReportEngine.TotalsCalculation.Brought:
+                case ReportEngine.TotalsCalculation.Default:
+                case ReportEngine.TotalsCalculation.IncludeAllPreviousFlights:
 
                     return await Task.Run(() =>
                     {
@@ -322,7 +322,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportEngine.ReportOptionCategory.Columns,
+                Category = ReportEngine.ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong.Trim("Hrs".ToCharArray()).Trim("\u200C - ".ToCharArray()), IsFieldChecked(fieldSettings, f))).ToArray()
             };
 
@@ -335,7 +335,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportEngine.ReportOptionCategory.Columns,
+                Category = ReportEngine.ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             };
 

@@ -161,8 +161,8 @@ namespace Dallatix.Core.Reports
         {
             switch (((CydaliaNonJARReportOptions)this.ReportOptions).TotalsCalculation)
             {
-                case TotalsCalculation.FromAllPrior:
-                case TotalsCalculation.FromPriorPageFwd:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         var provider = this.GetReportValueProvider(columns);
@@ -190,7 +190,7 @@ namespace Dallatix.Core.Reports
                 {
                     Name = "Fields",
                     Title = "Select fields to display",
-                    Category = ReportOptionCategory.ReportLayout,
+                    Category = ReportOptionCategory.Generator,
                     Variants = this.fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, this.IsFieldChecked(this.fieldSettings, f)))
                 };
                 descriptors.Add(optionFields);
@@ -200,7 +200,7 @@ namespace Dallatix.Core.Reports
                 {
                     Name = "CommentTypes",
                     Title = "Comment types settings",
-                    Category = ReportOptionCategory.ReportLayout,
+                    Category = ReportOptionCategory.Generator,
                     Variants = this.commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, this.IsFieldChecked(this.commentSettings, f)))
                 };
                 descriptors.Add(optionFields);

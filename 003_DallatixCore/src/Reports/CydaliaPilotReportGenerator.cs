@@ -198,15 +198,15 @@ namespace Dallatix.Core.Reports
 		}
 
 		/// <summary>
-		/// For Uncalculated and NoTotal, the totals are summed from records of flight type "PL".
+		/// For Default and IncludeAllPreviousFlights, the totals are summed from records of flight type "PL".
 		/// Any other mode returns one null per column, or an empty array when columns is null.
 		/// </summary>
 		private async Task<object[]> GetPriorTotalsAsync(IEnumerable<FieldConfiguration> columns)
 		{
 			switch (((CydaliaPilotReportOptions)this.ReportOptions).TotalsCalculation)
 			{
-				case TotalsCalculation.Uncalculated:
-				case TotalsCalculation.NoTotal:
+				case TotalsCalculation.Default:
+				case TotalsCalculation.IncludeAllPreviousFlights:
 					return await Task.Run(() =>
 					{
 						ReportValueProvider reportValueProvider = this.GetReportValueProvider(columns);
@@ -229,7 +229,7 @@ namespace Dallatix.Core.Reports
 			{
 				Name = "Fields",
 				Title = "Select fields to display",
-				Category = ReportOptionCategory.Appearance,
+				Category = ReportOptionCategory.Generator,
 				Variants = this.fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(this.fieldSettings, f)))
 			};
 
@@ -239,7 +239,7 @@ namespace Dallatix.Core.Reports
 			{
 				Name = "CommentTypes",
 				Title = "Comment types settings",
-				Category = ReportOptionCategory.Appearance,
+				Category = ReportOptionCategory.Generator,
 				Variants = this.commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(this.commentSettings, f)))
 			};
 

@@ -223,8 +223,8 @@ namespace Dallatix.Core.Reports
             {
                 // Both modes compute totals from records of type "PL"; every other mode yields an
                 // array of nulls.
-                case TotalsCalculation.CalculatePriorValues:
-                case TotalsCalculation.TestPriorValues:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                 return await Task.Run(() =>
                 {
                     var reportValueProvider = GetReportValueProvider(columns);
@@ -251,7 +251,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.NonDefault,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong.Replace("—", string.Empty),
                                                                    IsFieldChecked(fieldSettings, f))),
             };
@@ -261,7 +261,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.NonDefault,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName,
                                                               IsFieldChecked(commentSettings, f))),
             };

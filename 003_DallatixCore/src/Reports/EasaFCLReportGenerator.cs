@@ -246,8 +246,8 @@ namespace Dallatix.Core.Reports
         }
 
         /// <summary>
-        /// Returns one total per column. For any calculation mode other than None or
-        /// LogbookSettings, this is an array of nulls with the same length as the columns.
+        /// Returns one total per column. For any calculation mode other than Default or
+        /// IncludeAllPreviousFlights, this is an array of nulls with the same length as the columns.
         /// </summary>
         private async Task<object[]> GetPriorTotalsAsync(IEnumerable<FieldConfiguration> columns)
         {
@@ -256,8 +256,8 @@ namespace Dallatix.Core.Reports
 
             switch (calculationType)
             {
-                case TotalsCalculation.None:
-                case TotalsCalculation.LogbookSettings:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         var provider = GetReportValueProvider(columns);
@@ -291,7 +291,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.Solo,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings
                     .Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
             }; result.Add(fieldsSelection);
@@ -300,7 +300,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.Solo,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings
                     .Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             }; result.Add(commentSelection);

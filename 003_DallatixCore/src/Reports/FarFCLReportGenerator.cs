@@ -222,10 +222,10 @@ namespace Dallatix.Core.Reports
         {
             switch (((FarFCLReportOptions)ReportOptions).TotalsCalculation)
             {
-                // Actual and Carried both aggregate here. Any other setting returns one empty slot
+                // Default and IncludeAllPreviousFlights both aggregate here. Any other setting returns one empty slot
                 // per column, so PriorTotals still matches the column count.
-                case TotalsCalculation.Actual:
-                case TotalsCalculation.Carried:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task<object[]>.Run(() =>
                     {
                         ReportValueProvider provider = GetReportValueProvider(columns);
@@ -253,7 +253,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.ReportParameters,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) =>
                     new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
             };
@@ -262,7 +262,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.ReportParameters,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) =>
                     new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             };

@@ -158,10 +158,10 @@ namespace Dallatix.Core.Reports
 
             switch (reportOptions.TotalsCalculation)
             {
-                case TotalsCalculation.PriorPage:
+                case TotalsCalculation.Default:
                 // Both totals modes aggregate the same way, over records of type "PL", not over
                 // the current logbook filter.
-                case TotalsCalculation.PriorTotal:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     {
                         return await Task.Run(() =>
                         {
@@ -185,7 +185,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.OnePage,
+                Category = ReportOptionCategory.Generator,
                 Variants = this.fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, this.IsFieldChecked(this.fieldSettings, f))),
             };
 
@@ -193,7 +193,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.OnePage,
+                Category = ReportOptionCategory.Generator,
                 Variants = this.commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, this.IsFieldChecked(this.commentSettings, f))),
             };
 

@@ -197,15 +197,15 @@ namespace Dallatix.Core.Reports
         }
 
         /// <summary>
-        /// Both None and PriorTotal add up the "PL" record type. Any other mode gives one null per
+        /// Both Default and IncludeAllPreviousFlights add up the "PL" record type. Any other mode gives one null per
         /// column, so the totals row keeps the column count.
         /// </summary>
         private async Task<object[]> GetPriorTotalsAsync(IEnumerable<FieldConfiguration> columns)
         {
             switch (((FranceULMReportOptions)ReportOptions).TotalsCalculation)
             {
-                case TotalsCalculation.None:
-                case TotalsCalculation.PriorTotal:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         var valueProvider = GetReportValueProvider(columns);
@@ -232,7 +232,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.SelectFields,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f))),
             });
 
@@ -240,7 +240,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.SelectFields,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             });
 

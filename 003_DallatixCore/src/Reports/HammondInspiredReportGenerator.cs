@@ -192,8 +192,8 @@ namespace Dallatix.Core.Reports
             {
                 // Both totals modes draw only on records of type "PL", independent of the current
                 // logbook filter.
-                case ReportEngine.TotalsCalculation.PriorMonthTotalsOnly:
-                case ReportEngine.TotalsCalculation.AddPriorMonthTotalsToMonth:
+                case ReportEngine.TotalsCalculation.Default:
+                case ReportEngine.TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(
                         () =>
                         {
@@ -219,7 +219,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportEngine.ReportOptionCategory.General,
+                Category = ReportEngine.ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
             };
             extraDescriptors.Add(fields);
@@ -228,7 +228,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportEngine.ReportOptionCategory.General,
+                Category = ReportEngine.ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             };
             extraDescriptors.Add(comments);

@@ -224,8 +224,8 @@ namespace Dallatix.Core.Reports
 
             switch (programOptions.TotalsCalculation)
             {
-                case ReportEngine.TotalsCalculation.ByFilter:
-                case ReportEngine.TotalsCalculation.ByLogbook:
+                case ReportEngine.TotalsCalculation.Default:
+                case ReportEngine.TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(
                                () =>
                                {
@@ -254,7 +254,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportEngine.ReportOptionCategory.Text,
+                Category = ReportEngine.ReportOptionCategory.Generator,
                 Variants = this.fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(this.fieldSettings, f)))
             };
 
@@ -264,7 +264,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportEngine.ReportOptionCategory.Text,
+                Category = ReportEngine.ReportOptionCategory.Generator,
                 Variants = this.commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(this.commentSettings, f)))
             };
 

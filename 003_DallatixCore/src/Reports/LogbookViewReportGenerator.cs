@@ -158,10 +158,10 @@ namespace Dallatix.Core.Reports
         {
             var reportOptions = (LogbookViewReportOptions)ReportOptions;
             TotalsCalculation totalsCalculation = reportOptions.TotalsCalculation;
-            var isPriorDay = totalsCalculation == TotalsCalculation.BeforePeriod ||
-                             totalsCalculation == TotalsCalculation.Custom;
+            var isPriorDay = totalsCalculation == TotalsCalculation.Default ||
+                             totalsCalculation == TotalsCalculation.IncludeAllPreviousFlights;
 
-            // Totals are taken for all log fields at once; BeforePeriod and Custom both ask for
+            // Totals are taken for all log fields at once; Default and IncludeAllPreviousFlights both ask for
             // the totals before the filtered period.
             var logbookTotals = (Flight)Flight.GetTotals(0, Flight.GetLogFields().ToArray(),
                 LogFilter.LogbookFilter.Instance.FilterNode, Setting.NUMBEROFENTRIESPERPAGE, isPriorDay, false)[0];
@@ -203,7 +203,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.ReportDetails,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) =>
                     new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(fieldSettings, f)))
             };
@@ -214,7 +214,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.ReportDetails,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) =>
                     new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             };

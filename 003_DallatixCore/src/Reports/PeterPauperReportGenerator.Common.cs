@@ -209,13 +209,13 @@ namespace Dallatix.Core.Reports
         private async Task<object[]> GetPriorTotalsAsync(IEnumerable<FieldConfiguration> columns)
         {
             var ppiOptions = (PeterPauperInspiredReportOptions)ReportOptions;
-            // Carried-forward totals are computed only for NotSpecified and Auto. Every other mode
+            // Carried-forward totals are computed only for Default and IncludeAllPreviousFlights. Every other mode
             // yields an array of nulls with one slot per column, so the report still gets a
             // per-column totals array.
             switch (ppiOptions.TotalsCalculation)
             {
-                case TotalsCalculation.NotSpecified:
-                case TotalsCalculation.Auto:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         var rvp = GetReportValueProvider(columns);
@@ -243,7 +243,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.Data,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i)=>
                     new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
             };
@@ -254,7 +254,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.Data,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => 
                     new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
             };

@@ -1,6 +1,7 @@
 using ReportEngine;
 using Dallatix.Core.Ralrevia;
 using System.Collections.Generic;
+using System.Linq;
 using Vici.CoolStorage;
 
 namespace Dallatix.Core.Reports
@@ -44,6 +45,29 @@ namespace Dallatix.Core.Reports
             }
 
             return (name, pReportFile);
+        }
+
+        /// <summary>
+        /// The preview settings the report pages share (header variant, shown or not, height) and,
+        /// under "Templates", each previewable report's template and file from GetPreviewTemplate.
+        /// </summary>
+        public static Dictionary<string, object> CreatePreviewConfigDictionary()
+        {
+            var templates = new Dictionary<string, object>();
+            foreach (var reportName in previewReportDictionary.Keys.Concat(new[] { "LOGBOOKVIEWREPORT" }))
+            {
+                var (template, file) = GetPreviewTemplate(reportName);
+                templates[reportName] = new Dictionary<string, string> { { "Template", template }, { "File", file ?? string.Empty } };
+            }
+
+            var appData = ApplicationData.Instance;
+            return new Dictionary<string, object>
+            {
+                { "ReportPreviewHeader", appData.ReportPreviewHeader },
+                { "ShowReportPreview", appData.ShowReportPreview },
+                { "ReportPreviewHeight", appData.ReportPreviewHeight },
+                { "Templates", templates }
+            };
         }
 
 

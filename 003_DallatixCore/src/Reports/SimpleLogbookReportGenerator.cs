@@ -172,8 +172,8 @@ namespace Dallatix.Core.Reports
 
             switch (options.TotalsCalculation)
             {
-                case TotalsCalculation.AllPriorTotals:
-                case TotalsCalculation.PagePriorTotals:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                     {
                         var valueProvider = GetReportValueProvider(columns);
@@ -188,7 +188,7 @@ namespace Dallatix.Core.Reports
                         return AggregatePriorTotals(valueProvider, priorFlights, columns);
                     });
 
-                case TotalsCalculation.NoTotal:
+                case TotalsCalculation.OnlyFilteredFlights:
                 default:
                     // With no totals, this returns an array of nulls with one slot per column. The
                     // renderer can then use it the same way as real totals. If columns is null,
@@ -210,7 +210,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.Columns,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f))),
             };
             descriptors.Add(fieldSettingsDescriptor);

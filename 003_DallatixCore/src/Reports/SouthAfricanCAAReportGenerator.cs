@@ -209,8 +209,8 @@ namespace Dallatix.Core.Reports
             var columnsCount = columns?.Count() ?? 0;
             switch (((SouthAfricanCAAReportOptions)this.ReportOptions).TotalsCalculation)
             {
-                case TotalsCalculation.Calculated:
-                case TotalsCalculation.CalculatedCarryOver:
+                case TotalsCalculation.Default:
+                case TotalsCalculation.IncludeAllPreviousFlights:
                     return await Task.Run(() =>
                        {
 
@@ -246,7 +246,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Fields",
                 Title = "Select fields to display",
-                Category = ReportOptionCategory.FilterSettings,
+                Category = ReportOptionCategory.Generator,
                 Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong, IsFieldChecked(fieldSettings, f)))
             };
             descriptors.Add(fieldSettingsDescriptor);
@@ -254,7 +254,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "CommentTypes",
                 Title = "Comment types settings",
-                Category = ReportOptionCategory.FilterSettings,
+                Category = ReportOptionCategory.Generator,
                 Variants = commentSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedName, IsFieldChecked(commentSettings, f)))
 
             };

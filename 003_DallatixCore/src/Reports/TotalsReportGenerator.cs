@@ -171,7 +171,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Rows",
                 Title = "Select rows to display",
-                Category = ReportOptionCategory.Totals,
+                Category = ReportOptionCategory.Generator,
                 Variants = this.rowsCaptions.Select((r, i) => new Tuple<int, string, bool>(i, r, IsFieldChecked(this.rowsSettings, r))),
             };
 
@@ -181,7 +181,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Columns",
                 Title = "Select columns to display",
-                Category = ReportOptionCategory.Totals,
+                Category = ReportOptionCategory.Generator,
                 Variants = this.columnsCaptions.Select((c, i) => new Tuple<int, string, bool>(i, c, IsFieldChecked(this.columnsSettings, c))),
             };
 
@@ -191,7 +191,7 @@ namespace Dallatix.Core.Reports
             {
                 Name = "Field",
                 Title = "Field",
-                Category = ReportOptionCategory.Totals,
+                Category = ReportOptionCategory.Generator,
                 Variants = this.allTotalDisplayFieldConfigurations.Select((f, i) => new Tuple<int, string>(i, f.FormattedName))
             };
 

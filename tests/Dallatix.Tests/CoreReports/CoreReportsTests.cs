@@ -44,6 +44,28 @@ namespace Dallatix.Tests.CoreReports
 		}
 
 		[Fact]
+		public async Task AirlineAppsReadyGenerator_TotalsPerAircraftType_PicWithoutInstructorTime()
+		{
+			Flight flight = CoreJobsTests.NewFlight(new DateTime(2024, 5, 1), CoreJobsTests.NewAircraft("N738AA", "B738"), 1, 2, 330, "10:00", "15:30");
+			Setting.InitConfigurationElements();
+			Vici.CoolStorage.CSDatabase.ExecuteNonQuery("UPDATE LOG SET " + Setting.GetFAATPFField("PIC") + "=330, " + Setting.GetFAATPFField("as Flight Instructor") + "=100 WHERE XID=" + flight.ID);
+
+			var generator = new AirlineAppsReadyReportGenerator();
+			await generator.LoadReportSettingsAsync();
+			generator.UpdateReportOptionsFromJson(generator.ReportOptions.ToJson());
+			var options = new AirlineAppsReadyGeneratorOptions { ReportPath = PdfText.NewPath("core-airline") };
+			await generator.StoreReportSettingsAsync(options);
+			Assert.Equal(string.Empty, await generator.GenerateAsync(options));
+
+			// Rounded down to hours: PIC 330 - 100 instructor minutes = 3, instructor 1, PIC + instructor 5,
+			// SIC, dual, other and engineer 0, total 5, last flown 05/2024 (exactly 01/05/2024).
+			string text = string.Join("\n", PdfText.Pages(options.ReportPath));
+			string row = System.Text.RegularExpressions.Regex.Replace(text.Split('\n').First(l => l.Contains("B738")).Trim(), @"\s+", " ");
+			Assert.Equal("B738 3 1 5 0 0 0 0 5 05/2024", row);
+			Assert.Contains("01/05/2024", text);
+		}
+
+		[Fact]
 		public void ReportSetting_ValuesRoundTripByType_MissingNamesGiveTheDefault_LongStringsShrink()
 		{
 			ReportSetting.SetBoolean("T.Bool", true);
