@@ -99,7 +99,7 @@ namespace Dallatix
 			case Dallatix.Core.DataModels.Aircraft.Action.RemoveRegistrationPrefix:
 				str = AircraftActionGenerator.GetActionRemoveRegistrationPrefixPage(this.mArrayOfSelectedAircraft);
 				break;
-			case Dallatix.Core.DataModels.Aircraft.Action.Capitalize:
+			case Dallatix.Core.DataModels.Aircraft.Action.CapitalizeRegistrations:
 				str = AircraftActionGenerator.GetActionCapitalizeRegistrationsPage(this.mArrayOfSelectedAircraft);
 				break;
 			case Dallatix.Core.DataModels.Aircraft.Action.MakeInactive:
@@ -312,7 +312,7 @@ namespace Dallatix
 			// The initial settings are reset before they are read, so values from an earlier
 			// selection do not carry over into this one.
 			Dallatix.Core.DataModels.Aircraft.ResetInitialCharacteristicSetting();
-			using (List<string>.Enumerator enumerator = AircraftCharacteristicConfiguration.Instance.FieldNameFlatList.GetEnumerator())
+			using (List<string>.Enumerator enumerator = AircraftCharacteristicConfiguration.Instance.FieldNameFlatList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -359,7 +359,7 @@ namespace Dallatix
 		{
 			this.mNbCharacteristicToAdd = 0;
 			this.mNbCharacteristicToRemove = 0;
-			using (List<string>.Enumerator enumerator = AircraftCharacteristicConfiguration.Instance.FieldNameFlatList.GetEnumerator())
+			using (List<string>.Enumerator enumerator = AircraftCharacteristicConfiguration.Instance.FieldNameFlatList.ToList().GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{

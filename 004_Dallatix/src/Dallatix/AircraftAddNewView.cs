@@ -8,9 +8,10 @@ using Dallatix.Core.Classes;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.DataModels.Ralrevia;
 using Dallatix.Core.Dtos.MasterAircraft;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using static Dallatix.Core.Ralrevia.RalreviaHelper;
 using Dallatix.Core.Services;
 using Dallatix.Core.Utilities;
+using Vici.CoolStorage;
 
 namespace Dallatix
 {

@@ -1,5 +1,5 @@
 using Dallatix.Core.DataModels;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using static Dallatix.Core.Ralrevia.RalreviaHelper;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -7,9 +7,7 @@ using System.Web;
 using Dallatix.Core;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.LogFilter;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
-using Dallatix.Core.Ralrevia.RalreviaWeb;
-using Dallatix.Core.Web;
+using Dallatix.Core.Ralrevia;
 using Vici.CoolStorage;
 
 namespace Dallatix
@@ -418,7 +416,7 @@ namespace Dallatix
 		{
 			// Action.None means nothing was picked in the action dropdown. The selected ids are
 			// copied to an array, so later check clicks do not change what the action view got.
-			if (mSelectedAction != Dallatix.Core.DataModels.Aircraft.Action.None)
+			if (mSelectedAction != Dallatix.Core.DataModels.Aircraft.Action.NoAction)
 			{
 				var theAircraftActionView = new AircraftActionView(CurrentWebForm, false) 
 				{
@@ -492,7 +490,7 @@ namespace Dallatix
 						theAirlineList.Clear();
 						var theParams = new CSParameterCollection();
 						theParams.Add("@Model").Value = theAircraftTypeList[j].MODEL;
-						var theAircraftList = Aircraft.ListEntry.FilterBy("MODEL=@Model", theParams, Dallatix.Core.DataModels.Aircraft.OrderVariation.Registration);
+						var theAircraftList = Aircraft.ListEntry.FilterBy("MODEL=@Model", theParams, Dallatix.Core.DataModels.Aircraft.OrderVariation.Alphabetically);
 						if (theAircraftList.Length > 0)
 						{
 							// theManufacturerList and theModelList live across all manufacturers,
@@ -832,7 +830,7 @@ namespace Dallatix
 				}
 				// Replaces the cached list directly. It stays until a search, order change, reload
 				// or delete drops it again.
-				FilteredElements = Aircraft.ListEntry.FilterBy(whereClause, theParams, Dallatix.Core.DataModels.Aircraft.OrderVariation.Registration);
+				FilteredElements = Aircraft.ListEntry.FilterBy(whereClause, theParams, Dallatix.Core.DataModels.Aircraft.OrderVariation.Alphabetically);
 				LoadAircraftList();
 			}
 		}

@@ -16,6 +16,6 @@ namespace Dallatix
     /// </summary>
     public interface IAircraftUpdatedReceiver
     {
-        void AircraftUpdated(int pAircraftId);
+        void AircraftUpdated(int pAircraftId = 0);
     }
 }

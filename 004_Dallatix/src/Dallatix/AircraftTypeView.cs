@@ -93,8 +93,8 @@ namespace Dallatix
         }
 		private void InitViewsComponents() {
             mAircraftCharacteristicConfiguration = AircraftCharacteristicConfiguration.Instance;
-            mManufacturerAutocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.ManufacturerShort);
-            mAirlineAutocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.LookupValue, "AIRLINE");
+            mManufacturerAutocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.Manufacturer);
+            mAirlineAutocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.TextLookup, "AIRLINE");
 		}
 		private void LoadAircraftTypeData() {
 			InitInputFields();

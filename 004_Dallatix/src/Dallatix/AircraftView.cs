@@ -9,7 +9,6 @@ using Dallatix.Core.Classes;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.DataModels.Ralrevia;
 using Dallatix.Core.Ralrevia;
-using Dallatix.Core.Ralrevia.V3;
 using Dallatix.Classes;
 
 namespace Dallatix
@@ -124,7 +123,7 @@ namespace Dallatix
         private void InitViewsComponents()
         {
             mAircraftCharacteristicConfiguration = AircraftCharacteristicConfiguration.Instance;
-            mAutocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.AirlineByHistory, "AIRLINE");
+            mAutocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.TextLookup, "AIRLINE");
             mAircraftCharacteristicValidator = AircraftCharacteristicValidator.Instance;
             mShouldValidateCharacteristics = true;
         }
@@ -154,7 +153,7 @@ namespace Dallatix
 
         private void InitCountry()
         {
-            var autocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.AircraftCountry, mAircraft);
+            var autocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.Country, mAircraft);
 
             var suggestions = autocompleteCalculator.GetSuggestions(string.Empty, 0); 
             // CountryId 0 and 10000 are both shown as the empty caption, so neither matches a

@@ -234,7 +234,7 @@ namespace Dallatix
 			// The shared calculator is replaced here with the country variant, so
 			// CountryFilteredElements must be read after this line. Its list is cached on first
 			// use and never rebuilt.
-			this.mAutocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.Countries);
+			this.mAutocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.Country);
 
 			StringBuilder storage = new StringBuilder();
 			String selectedValue = Country.GetNameForId(this.mAirport.Country);
@@ -269,7 +269,7 @@ namespace Dallatix
 		{
 			// The calculator is switched to time zones here. InitCountry must have filled its
 			// cache before this point, or the country list would be built from time zones.
-			this.mAutocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.Timezones);
+			this.mAutocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.IanaTimeZone);
 
 			StringBuilder storage = new StringBuilder();
 			String selectedValue = IanaTimeZone.GetDisplayNameForId(this.mAirport.TZId);

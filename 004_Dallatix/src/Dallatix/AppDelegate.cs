@@ -49,7 +49,7 @@ namespace Dallatix
 
         public string ProductDetailsString
         {
-            get => this.appData.GetApplicationSetting<string>("PRODUCT_DETAILS", string.Empty);
+            get => this.appData.GetApplicationSetting("PRODUCT_DETAILS", string.Empty);
             set => this.appData.SaveApplicationSetting("PRODUCT_DETAILS", value);
         }
 

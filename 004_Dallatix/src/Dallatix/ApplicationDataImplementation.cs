@@ -339,5 +339,20 @@ namespace Dallatix
 		{
 			get { return true; }
 		}
+
+		public override void OpenUrl_Printing(string reportName = "", bool isSynqRequired = true)
+		{
+			ApplicationHelper.OpenUrl_Printing(reportName, isSynqRequired);
+		}
+
+		public override string SaveImageToUserFiles(string pImagePath)
+		{
+			return Helpers.UserFileHelper.SaveImageToUserFiles(pImagePath);
+		}
+
+		// A PC has file dialogs and no camera.
+		public override bool IsChoosingFilesAvailable => true;
+
+		public override bool IsCameraAvailable => false;
 	}
 }

@@ -53,7 +53,7 @@ namespace Dallatix
                 if (mLogFolder == null)
                 {
                     String vLocalAppDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                    mLogFolder = Path.Combine(vLocalAppDataFolder, "Contoso Labs", "Dallatix");
+                    mLogFolder = Path.Combine(vLocalAppDataFolder, "Harbor Labs", "Dallatix");
                 }
                 return mLogFolder;
             }

@@ -62,7 +62,7 @@ namespace Dallatix
         
         private void InitGnssEquipment()
         {
-            AutocompleteCalculator autocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.GnssEquipmentType);
+            AutocompleteCalculator autocompleteCalculator = new AutocompleteCalculator(AutocompleteCalculator.Variants.GnssGpsEquipmentType);
             string[] suggestions = autocompleteCalculator.GetSuggestions(string.Empty);
             
             string etcText = EtcText.GetEtcTextForFlightAndType(mFlight, 10);
@@ -248,7 +248,7 @@ namespace Dallatix
             // text can be entered.
             if(approach.Airport != null)
             {
-                AutocompleteCalculator autocompleteCalculator2 = new AutocompleteCalculator(AutocompleteCalculator.Variants.Runways, approach.Airport);
+                AutocompleteCalculator autocompleteCalculator2 = new AutocompleteCalculator(AutocompleteCalculator.Variants.Runway, approach.Airport);
                 suggestions = autocompleteCalculator2.GetSuggestions(string.Empty);
                 for (int j=0; j<suggestions.Length; j++)
                 {

@@ -7,7 +7,6 @@ using Dallatix.Classes;
 using Dallatix.Core;
 using Dallatix.Core.Network;
 using Dallatix.Core.Ralrevia;
-using Dallatix.Core.StatutoryDeclaration;
 using Dallatix.Core.Utilities;
 using System;
 using System.Collections;
@@ -508,7 +507,7 @@ namespace Dallatix
 				case TypeOfBehaviourOnFormClose.ApplicationExitWithConfirm:
                     if (TinyIoCContainer.Current.Resolve<Reachability>().IsHostReachable("www.syncservice.example")
                         && DataManager.ExistsMyLogbookDb
-                        && DataModels.Setting.WEB_SYNCHSHUTDOWN
+                        && Core.DataModels.Setting.WEB_SYNCHSHUTDOWN
                         && !mTerminate
                         && AppDelegate.Instance.CurrentWebForm.CurrentWebView.CurrentViewType != ApplicationView.WizardView
                         && AppDelegate.Instance.CurrentWebForm.CurrentWebView.CurrentViewType != ApplicationView.SynchronizeView
@@ -546,12 +545,13 @@ namespace Dallatix
 
 		#region call JS from c#
 
-		public object CallJS(string functionName, object[] arguments, bool async)
+		public object CallJS(string functionName, object[] arguments, bool async, bool applyJQueryMobileStyles = true)
 		{
 			Dictionary<string, object> dict = new Dictionary<string, object>();
 			dict["arguments"] = arguments;
 			dict["functionName"] = functionName;
 			dict["async"] = false;
+			dict["applyJQueryMobileStyles"] = applyJQueryMobileStyles;
 			SetJsBuffer("cs-js-buffer", dict);
 			String script = String.Empty;
 			script = "jsCallHandler();";

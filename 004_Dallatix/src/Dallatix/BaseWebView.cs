@@ -71,14 +71,16 @@ namespace Dallatix
 			webForm.LoadedViews.TryAddLoadedView(this, pIsModal);
 		}
 
-		protected object CallJS(string functionName, object[] arguments = null, bool async = false)
+		protected object CallJS(string functionName, params object[] arguments) => CallJS(functionName, arguments, false);
+
+		protected object CallJS(string functionName, object[] arguments = null, bool async = false, bool applyJQueryMobileStyles = true)
 		{
 			if (arguments == null)
 			{
 				arguments = new object[] { };
 			}
 
-			return CurrentWebForm.CallJS(functionName, arguments, async);
+			return CurrentWebForm.CallJS(functionName, arguments, async, applyJQueryMobileStyles);
 		}
 
 		private string GetViewByPath(string pViewPath)

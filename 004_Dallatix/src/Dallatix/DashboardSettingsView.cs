@@ -90,7 +90,7 @@ namespace Dallatix
             StringBuilder sb = new StringBuilder();
 
             HashSet<string> selectedDateRangeCodes = TotalsSettings.GetSelectedDateRangeCodes();
-            List<DateRangeSet> dateRangeVariants = DateRangeSet.GetPredefinedVariants();
+            List<DateRangeSet> dateRangeVariants = DateRangeSet.GetPredefinedVariants().ToList();
 
             foreach (DateRangeSet rangeSet in dateRangeVariants)
             {
@@ -171,7 +171,7 @@ namespace Dallatix
                             }
                             else if (selector.StartsWith("DTR"))
                             {
-                                List<DateRangeSet> dateRangeVariants = DateRangeSet.GetPredefinedVariants();
+                                List<DateRangeSet> dateRangeVariants = DateRangeSet.GetPredefinedVariants().ToList();
                                 mCheckedDateRangeCodes.Clear();
                                 mCheckedDateRangeCodes = dateRangeVariants.Select(x => x.Code).ToList();
                             }

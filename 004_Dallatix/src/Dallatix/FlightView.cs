@@ -620,16 +620,16 @@ namespace Dallatix
 								actionLable = "Select Origin";
 								break;
 						}
-						cell = new Dallatix.Cells.SearchWithCacheView(CurrentWebForm, tag, hiddenByUser, displayName, value, actionLable, Dallatix.Core.DataModels.Cache.GetCacheNameValuePairs("AIRPORT2"), this, lastRenderCellName, isLast && !hiddenByUser);
+						cell = new Dallatix.Cells.SearchWithCacheView(CurrentWebForm, tag, hiddenByUser, displayName, value, actionLable, Dallatix.Core.DataModels.Cache.GetCacheNameValuePairs("AIRPORT2"), (IAirportSelectedReceiver)this, lastRenderCellName, isLast && !hiddenByUser);
 						break;
 					case "PERSON":
 						actionLable = string.Format("Select {0}", displayName);
-						cell = new Dallatix.Cells.SearchWithCacheView(CurrentWebForm, tag, hiddenByUser, displayName, mDutyFlights.CurrentFlight.FieldText[currentFieldConfiguration.FieldName], actionLable, Dallatix.Core.DataModels.Cache.GetCacheNameValuePairs("PERSON", currentFieldConfiguration.FieldName), this, lastRenderCellName, isLast && !hiddenByUser);
+						cell = new Dallatix.Cells.SearchWithCacheView(CurrentWebForm, tag, hiddenByUser, displayName, mDutyFlights.CurrentFlight.FieldText[currentFieldConfiguration.FieldName], actionLable, Dallatix.Core.DataModels.Cache.GetCacheNameValuePairs("PERSON", currentFieldConfiguration.FieldName), (IPersonSelectedReceiver)this, lastRenderCellName, isLast && !hiddenByUser);
 						break;
 					case "SIMULATORTYPE":
 					case "STEXT10":
 					case "TEXT":
-						cell = new AutoCompleteView(CurrentWebForm, tag, hiddenByUser, displayName, mDutyFlights.CurrentFlight.FieldText[currentFieldConfiguration.FieldName], Core.DataModels.Cache.GetCacheNameValuePairs(currentFieldConfiguration.TypeName), new AutocompleteCalculator(AutocompleteCalculator.Variants.FreeText, currentFieldConfiguration.FieldName), this, true, lastRenderCellName, isLast && !hiddenByUser);
+						cell = new AutoCompleteView(CurrentWebForm, tag, hiddenByUser, displayName, mDutyFlights.CurrentFlight.FieldText[currentFieldConfiguration.FieldName], Core.DataModels.Cache.GetCacheNameValuePairs(currentFieldConfiguration.TypeName), new AutocompleteCalculator(AutocompleteCalculator.Variants.TextLookup, currentFieldConfiguration.FieldName), this, true, lastRenderCellName, isLast && !hiddenByUser);
 						break;
 					case "DATE":
 						lastDateUpdatedTag = tag;

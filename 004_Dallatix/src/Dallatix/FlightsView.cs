@@ -18,7 +18,6 @@ using System.Collections.Generic;
 using Dallatix.Core;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.Reports;
-using Dallatix.Core.Tasks;
 using Dallatix.Core.Ralrevia;
 using Dallatix.Core.Earth;
 using Dallatix.Core.Totals;
@@ -26,14 +25,13 @@ using Dallatix.Core.Graphs;
 using Dallatix.Core.Timeline;
 using System.Web.Script.Serialization;
 using Vici.CoolStorage;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using static Dallatix.Core.Ralrevia.RalreviaHelper;
 using Dallatix.Core.Logbook;
 using CommonLibrary;
-using Dallatix.Core.DataModels.Auxiliary.DutyPeriod;
+using static Dallatix.Core.DataModels.Auxiliary.DutyPeriod;
 using System.Linq;
 using Dallatix.Core.LogFilter;
 using Dallatix.Classes;
-using Dallatix.Core.ExportDetail;
 
 namespace Dallatix
 {
@@ -697,7 +695,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
                GeneratePdfClicked(FunctionalButton.GraphsPdf);
                break;
             case "FLIGHTREPORT":
-               new FlightReportDialog(CurrentWebForm, isModal: true) { FlightId = mCurrentFlightId }.ShowModal("\"Detail Mode\" Report Generation", 500, 200);
+               new FlightReportDialog(CurrentWebForm, pIsModal: true) { FlightId = mCurrentFlightId }.ShowModal("\"Detail Mode\" Report Generation", 500, 200);
                break;
 
             //calendar display mode
@@ -738,7 +736,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
                // An id that is missing, unparsable or not positive does nothing.
                if (!int.TryParse(pActionType["MEDICALID"], out id)) id = 0;
                if (id <= 0) break;
-               MedicalView dlg = new MedicalView(CurrentWebForm, isModal: true) {SelectedTab = 1, MedicalDataId = id, MedicalUpdatedReceiver = this};
+               MedicalView dlg = new MedicalView(CurrentWebForm, pIsModal: true) {SelectedTab = 1, MedicalDataId = id, MedicalUpdatedReceiver = this};
                dlg.ShowModal("Edit Medical Certificate", 850, 534);
             }
                break;
@@ -747,7 +745,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
                int id;
                if (!int.TryParse(pActionType["MILESTONEID"], out id)) id = 0;
                if (id <= 0) break;
-               MilestoneView dlg = new MilestoneView(CurrentWebForm, isModal: true) { MilestoneId = id, SelectedTab = 1, MilestoneUpdatedReceiver = this };
+               MilestoneView dlg = new MilestoneView(CurrentWebForm, pIsModal: true) { MilestoneId = id, SelectedTab = 1, MilestoneUpdatedReceiver = this };
                dlg.ShowModal("Edit Career Milestone", 850, 520);
             }
                break;
@@ -795,7 +793,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
    }
    public void FlightsView_btnWebSyncClicked()
    {
-      new SynchronizeView(CurrentWebForm, isModal: true) {SynchronizationCompletedReceiver = this}.ShowModal(620, 490);
+      new SynchronizeView(CurrentWebForm, pIsModal: true) {SynchronizationCompletedReceiver = this}.ShowModal(620, 490);
    }
    public void FlightsView_LoadFlightView()
    {
@@ -823,7 +821,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
        ShowDemoSubscriptionView();
        return;
       }
-      new FlightView(CurrentWebForm, isModal: false)
+      new FlightView(CurrentWebForm, pIsModal: false)
       {        
          RecordType = pRecordType,
          FlightId = pId,
@@ -869,7 +867,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
    }
    private void ShowPriorTotals()
    {
-      PriorTotalsView view = new PriorTotalsView(CurrentWebForm, isModal: false);
+      PriorTotalsView view = new PriorTotalsView(CurrentWebForm, pIsModal: false);
       view.ShowInMainView();
    }   
    #endregion Totals Section
@@ -878,18 +876,18 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
    
    private void ShowEtcTextView(int pFlightId, int pType)
    {
-      CommentsView dlg = new CommentsView(CurrentWebForm, isModal: true) { Flight = CSObject<Core.DataModels.Flight, int>.ReadSafe(pFlightId), TypeId = pType, IsEditable = false };
+      CommentsView dlg = new CommentsView(CurrentWebForm, pIsModal: true) { Flight = CSObject<Core.DataModels.Flight, int>.ReadSafe(pFlightId), TypeId = pType, IsEditable = false };
       dlg.ShowModal("Notes, comments, journal entries, etc.", 600, 367);
    }
    private void ShowPhotosList()
    {
-      PhotoListView dlg = new PhotoListView(CurrentWebForm, isModal: true) { Flight = CSObject<Core.DataModels.Flight, int>.ReadSafe(mCurrentFlightId) };
+      PhotoListView dlg = new PhotoListView(CurrentWebForm, pIsModal: true) { Flight = CSObject<Core.DataModels.Flight, int>.ReadSafe(mCurrentFlightId) };
       dlg.ShowModal("Photos and images", 600, 400);
    }
    
    private void ShowDocumentsList()
    {
-      DocumentListView dlg = new DocumentListView(CurrentWebForm, isModal : true) { Flight = CSObject<Core.DataModels.Flight, int>.ReadSafe(mCurrentFlightId) };
+      DocumentListView dlg = new DocumentListView(CurrentWebForm, pIsModal : true) { Flight = CSObject<Core.DataModels.Flight, int>.ReadSafe(mCurrentFlightId) };
       dlg.ShowModal("Files and documents", 600, 400);
    }
    #endregion Entry Text View
@@ -899,7 +897,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
    private void ShowFilterHelp()
    {
      WebTextView dlg = 
-       new HelpView(CurrentWebForm, isModal: true) 
+       new HelpView(CurrentWebForm, pIsModal: true) 
        {
          HelpText = StringExtensions.ReplaceFirstOccurrance(TextConstants.HELP_FILTER_HTML.Replace("<UL>", "<UL class=\"ulclass\">"), "<P", "<BR/><BR/><P")
        };
@@ -911,7 +909,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
      // An empty help text opens no dialog.
      if (string.IsNullOrWhiteSpace(TextConstants.HELP_CATEGORYCLASSETC_HTML)) return;
      WebTextView dlg =
-       new HelpView(CurrentWebForm, isModal: true)
+       new HelpView(CurrentWebForm, pIsModal: true)
        {
          HelpText =
            StringExtensions.ReplaceFirstOccurrance(TextConstants.HELP_CATEGORYCLASSETC_HTML.Replace("<UL>", "<UL class=\"ulclass\">").Replace("<A", "<span"), "<P", "<BR/><BR/><P")
@@ -922,7 +920,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
    private void ShowTotalsFieldsVsFieldsHelp()
    {
      WebTextView dlg =
-       new HelpView(CurrentWebForm, isModal: true)
+       new HelpView(CurrentWebForm, pIsModal: true)
        {
          HelpText = StringExtensions.ReplaceFirstOccurrance(TextConstants.HELP_TOTALSFIELDSVSFIELDS_HTML.Replace("<UL>", "<UL class=\"ulclass\">"), "<P", "<BR/><BR/><P")
        };
@@ -931,7 +929,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
    public void CalculateTotals()
    {
     // Totals depend on currentPage, so this must run after the page has been clamped.
-    object[] res = Flight.GetTotals(currentPage, LogbookFilter.Instance.FilterNode);
+    object[] res = Flight.GetTotals(currentPage, LogbookFilter.Instance.FilterNode, true, true);
     mTopTotalValues = (string[])res[0];
     mTotalOnPage = (string[])res[1];
     mBottomTotalValues = (string[])res[2];
@@ -1053,7 +1051,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
       ShowDemoSubscriptionView();
       return;
       }
-      new FlightView(CurrentWebForm, isModal: false)
+      new FlightView(CurrentWebForm, pIsModal: false)
       {      
          RecordType = ApplicationData.Instance.LogbookMode,
          CopyFlightId = mCurrentFlightId,
@@ -1067,7 +1065,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
       ShowDemoSubscriptionView();
       return;
       }
-      new FlightView(CurrentWebForm, isModal: false)
+      new FlightView(CurrentWebForm, pIsModal: false)
       {      
          RecordType = ApplicationData.Instance.LogbookMode,
          CopyDutyId = mCurrentFlightId,
@@ -1087,7 +1085,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
       ShowDemoSubscriptionView();
       return;
       }
-      new FlightView(CurrentWebForm, isModal: false)
+      new FlightView(CurrentWebForm, pIsModal: false)
       {      
          RecordType = ApplicationData.Instance.LogbookMode,
          ReturnFlightId = mCurrentFlightId,
@@ -1100,12 +1098,12 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
    }   
    private void MapViewClicked()
    {
-      GoogleEarthSettingsView dlg = new GoogleEarthSettingsView(CurrentWebForm, isModal: true);
+      GoogleEarthSettingsView dlg = new GoogleEarthSettingsView(CurrentWebForm, pIsModal: true);
       dlg.ShowModal("Google Earth/Maps settings", 700, 443);
    }
    private void PrintClicked()
    {
-      new SelectReportView(CurrentWebForm, isModal: false ).Show();
+      new SelectReportView(CurrentWebForm, pIsModal: false ).Show();
    }
    
    private void SummaryClicked()
@@ -1246,13 +1244,13 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
       Flight flight = CSObject<Flight, int>.ReadSafe(pFlightId);
       // The move is persisted, then the same page is reloaded so the moved entry stays in view
       // where possible.
-      flight.MoveInLogbook(Flight.MoveOption.Up);
+      flight.MoveInLogbook(Flight.MoveOption.MoveUp);
       ReloadLogbook(currentPage);
    }
    private void MoveDownFlight(int pFlightId)
    {
       Flight flight = CSObject<Flight, int>.ReadSafe(pFlightId);
-      flight.MoveInLogbook(Flight.MoveOption.Down);
+      flight.MoveInLogbook(Flight.MoveOption.MoveDown);
       ReloadLogbook(currentPage);
    }
    #endregion Move Up And Down
@@ -1450,7 +1448,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
       // The button is remembered before the dialog opens, so AirportSelected knows which label and
       // id to set.
       mCurrentButton = (AirportButtons)pAirportTag;
-      new AirportsListView(CurrentWebForm, isModal: true) {AirportSelectedReceiver = this}.ShowModal("Select Airport", 780, 550);
+      new AirportsListView(CurrentWebForm, pIsModal: true) {AirportSelectedReceiver = this}.ShowModal("Select Airport", 780, 550);
    }
 
    public void AirportSelected(int pAirportId)

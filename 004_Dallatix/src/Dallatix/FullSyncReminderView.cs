@@ -37,7 +37,7 @@ namespace Dallatix
             if (pActionType.Count != 0) {
                 switch (pActionType ["ACTION"]) {
                     case "FULLSYNC": {
-                        SyncScaleSelectedReceiver?.Invoke (SynchronizationTaskScale.Total);
+                        SyncScaleSelectedReceiver?.Invoke (SynchronizationTaskScale.Full);
                         break;
                     }
                     case "REMINDLATER": {

@@ -59,7 +59,7 @@ namespace Dallatix
             // The map URL is built off the UI thread; the indicator is turned off whether or not
             // building succeeded, and nothing opens when no URL was produced.
             ThreadPool.QueueUserWorkItem (v => {
-                mapUrlBuilder.BuildMapUrl (MapUrlBuilder.MapType.GoogleEarth, -1);
+                mapUrlBuilder.BuildMapUrl (MapUrlBuilder.MapType.Log, -1);
                 DisableActivityIndicator (true);
 
                 if (mapUrlBuilder.IsMapUrlBuilt) {

@@ -7,7 +7,7 @@ namespace Dallatix
     /// <summary>
     /// View HelpView
     /// </summary>
-    internal class HelpView : BaseWebView
+    internal class HelpView : WebTextView
     {
         #region Properties
 

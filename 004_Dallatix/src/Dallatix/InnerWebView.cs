@@ -96,7 +96,7 @@ namespace Dallatix
 					// page load from starting a second time.
 					if (!mWasLoaded) {
 						if (!DataManager.IsRestored) {
-							PerformSynchronization (SynchronizationTask.SynchronizationTaskType.Upload);
+							PerformSynchronization (SynchronizationTask.SynchronizationTaskType.NormalSynchronization);
 						} else {
 							ShowSyncMethodDialog ();
 						}
@@ -154,7 +154,7 @@ namespace Dallatix
 
 			switch (pActionType ["ACTION"]) {
 				case "SYNC": {
-					PerformSynchronization (SynchronizationTask.SynchronizationTaskType.Upload);
+					PerformSynchronization (SynchronizationTask.SynchronizationTaskType.NormalSynchronization);
 					break;
 				}
 				case "RETURN": {
@@ -188,7 +188,7 @@ namespace Dallatix
 			mIsReturnToApp = true;
 
 			if (await IsOutSyncRequired ()) {
-				PerformSynchronization (SynchronizationTask.SynchronizationTaskType.Upload);
+				PerformSynchronization (SynchronizationTask.SynchronizationTaskType.NormalSynchronization);
 			} else {
 				ReturnToPreviousView ();
 			}
@@ -236,7 +236,7 @@ namespace Dallatix
 		public void SetStatus (SynchronizationTask.SynchronizationTaskStatus pSynchronizationTaskStatus, bool pCanCancel, string pText, float pProgressValue) {
 			CurrentWebForm.InvokeOnMainThread (() => {
 				switch (pSynchronizationTaskStatus) {
-					case SynchronizationTask.SynchronizationTaskStatus.Progress: {
+					case SynchronizationTask.SynchronizationTaskStatus.Working: {
 						// Only the text before the first '|' is shown; null text becomes an empty
 						// label.
 						string str = (pText ?? string.Empty).Split('|')[0];
@@ -245,13 +245,13 @@ namespace Dallatix
 						DLogger.WriteLog ("{0} {1}", pText, pProgressValue);
 						break;
 					}
-					case SynchronizationTask.SynchronizationTaskStatus.Interrupted: {
+					case SynchronizationTask.SynchronizationTaskStatus.Failed: {
 						ReturnToPreviousView ();
 						break;
 					}
-					case SynchronizationTask.SynchronizationTaskStatus.Complete: {
+					case SynchronizationTask.SynchronizationTaskStatus.Completed: {
 						/***** Reset view (compute once more all durations) *****/
-						DataModels.Auxiliary.DutyPeriod.AuxDutyPeriodStorage.Reset ();
+						Core.DataModels.Auxiliary.DutyPeriod.AuxDutyPeriodStorage.Reset ();
 
 						CallJS ("innerWebView_SyncCompleted");
 						if (mIsReturnToApp) {
@@ -270,7 +270,7 @@ namespace Dallatix
 
 		public SynchronizationTask.SynchronizationTaskScale GetScale () {
 			// This view always reports a partial scale to the task.
-			return (SynchronizationTask.SynchronizationTaskScale.Partial);
+			return (SynchronizationTask.SynchronizationTaskScale.Basic);
 		}
 
 		#endregion ISynchronizationTaskUI
@@ -291,7 +291,7 @@ namespace Dallatix
 		/// </summary>
 		public void SyncVariantSelected (SynchronizationTask.SynchronizationTaskType pSynchronizationTaskType) {
 			switch (pSynchronizationTaskType) {
-				case SynchronizationTask.SynchronizationTaskType.Unknown: {
+				case SynchronizationTask.SynchronizationTaskType.Undefined: {
 					CancelSynchronization ();
 					break;
 				}

@@ -235,11 +235,11 @@ namespace Dallatix
                                             NumericComparisonNode.ComparisonOperation op = NumericComparisonNode.ComparisonOperation.Unknown;
                                             switch (cmpOperation)
                                             {
-                                                case "EQ": op = NumericComparisonNode.ComparisonOperation.EqualTo; break;
+                                                case "EQ": op = NumericComparisonNode.ComparisonOperation.Equal; break;
                                                 case "GT": op = NumericComparisonNode.ComparisonOperation.GreaterThan; break;
-                                                case "GE": op = NumericComparisonNode.ComparisonOperation.GreaterThanOrEqualTo; break;
+                                                case "GE": op = NumericComparisonNode.ComparisonOperation.GreaterOrEqual; break;
                                                 case "LT": op = NumericComparisonNode.ComparisonOperation.LessThan; break;
-                                                case "LE": op = NumericComparisonNode.ComparisonOperation.LessThanOrEqualTo; break;
+                                                case "LE": op = NumericComparisonNode.ComparisonOperation.LessOrEqual; break;
                                                 default: op = NumericComparisonNode.ComparisonOperation.Unknown; break;
                                             }
 
@@ -283,11 +283,11 @@ namespace Dallatix
                                             MoneyComparisonNode.ComparisonOperation op = MoneyComparisonNode.ComparisonOperation.Unknown;
                                             switch (cmpOperation)
                                             {
-                                                case "EQ": op = MoneyComparisonNode.ComparisonOperation.EqualTo; break;
+                                                case "EQ": op = MoneyComparisonNode.ComparisonOperation.Equal; break;
                                                 case "GT": op = MoneyComparisonNode.ComparisonOperation.GreaterThan; break;
-                                                case "GE": op = MoneyComparisonNode.ComparisonOperation.GreaterThanOrEqualTo; break;
+                                                case "GE": op = MoneyComparisonNode.ComparisonOperation.GreaterOrEqual; break;
                                                 case "LT": op = MoneyComparisonNode.ComparisonOperation.LessThan; break;
-                                                case "LE": op = MoneyComparisonNode.ComparisonOperation.LessThanOrEqualTo; break;
+                                                case "LE": op = MoneyComparisonNode.ComparisonOperation.LessOrEqual; break;
                                                 default: op = MoneyComparisonNode.ComparisonOperation.Unknown; break;
                                             }
 
@@ -404,7 +404,7 @@ namespace Dallatix
             }
             else if (thisLevelParameter == const_NOFILTERS)
             {
-                roHtml = GetSingleNodeInnerHtml(pReceivedCaption, string.Empty, ExpandedCollapsed.Unknown);
+                roHtml = GetSingleNodeInnerHtml(pReceivedCaption, string.Empty, ExpandedCollapsed.None);
             }
             else if (thisLevelParameter == const_BYREG)
             {
@@ -590,7 +590,7 @@ namespace Dallatix
             // a caption row with a blank icon.
             if (roHtml == string.Empty)
             {
-                roHtml = GetSingleNodeInnerHtml(pReceivedCaption, string.Empty, ExpandedCollapsed.Unknown);
+                roHtml = GetSingleNodeInnerHtml(pReceivedCaption, string.Empty, ExpandedCollapsed.None);
             }
 
 
@@ -609,7 +609,7 @@ namespace Dallatix
 
             returnValue.AppendLine("<ul class='data-filter-tree'>");
 
-            returnValue.AppendLine(GetSingleNodeHtml(const_NOFILTERS, "(View Without Data Filters)", string.Empty, ExpandedCollapsed.Unknown));
+            returnValue.AppendLine(GetSingleNodeHtml(const_NOFILTERS, "(View Without Data Filters)", string.Empty, ExpandedCollapsed.None));
 
             returnValue.AppendLine(GetSingleNodeHtml(const_BYREG, "Aircraft by Registration", string.Empty, ExpandedCollapsed.Collapsed));
             returnValue.AppendLine(GetSingleNodeHtml(const_BYTYP, "Aircraft by Make/Model", string.Empty, ExpandedCollapsed.Collapsed));
@@ -791,7 +791,7 @@ namespace Dallatix
                 foreach (Tuple<string, string> item in MakeUniqueCaptions(childData))
                 {
                     // Registrations are leaf nodes, so they get a blank icon rather than a plus.
-                    roHtml.AppendLine(GetSingleNodeHtml(item.Item1, item.Item2, string.Empty, ExpandedCollapsed.Unknown));
+                    roHtml.AppendLine(GetSingleNodeHtml(item.Item1, item.Item2, string.Empty, ExpandedCollapsed.None));
                 }
                 roHtml.AppendLine("</ul>");
             }
@@ -1394,7 +1394,7 @@ namespace Dallatix
             // does not look expandable.
             if ((pExpandedCollapsed == ExpandedCollapsed.Expanded) && (pInnerContent == string.Empty))
             {
-                pExpandedCollapsed = ExpandedCollapsed.Unknown;
+                pExpandedCollapsed = ExpandedCollapsed.None;
             }
 
             string anImageReference = string.Empty;

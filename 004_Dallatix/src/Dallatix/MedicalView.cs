@@ -152,7 +152,7 @@ namespace Dallatix
 			// User did not select any item yet
 			if (mMedicalData.DocType == (int)MedicalData.DocTypeVariant.None)
 			{
-				mMedicalData.DocType = (int)MedicalData.DocTypeVariant.CustomType;
+				mMedicalData.DocType = (int)MedicalData.DocTypeVariant.Custom;
 			}
 			CallJS("medicalView_SetDocumentType", new object[] { mMedicalData.DocType, MedicalData.GetLogoByDocType((MedicalData.DocTypeVariant)mMedicalData.DocType) }, false);
 		}
@@ -160,7 +160,7 @@ namespace Dallatix
 		private void InitDocumentClass()
 		{
 			// Proper class for CustomType should be zero
-			if (mMedicalData.DocClass == 0 && mMedicalData.DocType != (int)MedicalData.DocTypeVariant.CustomType)
+			if (mMedicalData.DocClass == 0 && mMedicalData.DocType != (int)MedicalData.DocTypeVariant.Custom)
 				mMedicalData.DocClass = 1;
 
 			int[] docClasses = new int[0];
@@ -170,7 +170,7 @@ namespace Dallatix
 				// For None and CustomType no class options are sent, so the page keeps whatever
 				// class list it already has.
 				case MedicalData.DocTypeVariant.None:
-				case MedicalData.DocTypeVariant.CustomType:
+				case MedicalData.DocTypeVariant.Custom:
 					break;
 				case MedicalData.DocTypeVariant.FAA:
 					// 1001 and 1002 are the BasicMed entries. ShowInfoForSelectedCertificate shows
@@ -178,15 +178,15 @@ namespace Dallatix
 					docClasses = new int[] { 1, 2, 3, 1001, 1002 };
 					SetDocClassOptions(docClasses);
 					break;
-				case MedicalData.DocTypeVariant.EASA:
+				case MedicalData.DocTypeVariant.Easa:
 					docClasses = new int[] { 1, 2 };
 					SetDocClassOptions(docClasses);
 					break;
-				case MedicalData.DocTypeVariant.Canada:
+				case MedicalData.DocTypeVariant.TC:
 					docClasses = new int[] { 1, 2, 3, 4 };
 					SetDocClassOptions(docClasses);
 					break;
-				case MedicalData.DocTypeVariant.CASA:
+				case MedicalData.DocTypeVariant.Casa:
 					docClasses = new int[] { 1, 2, 3 };
 					SetDocClassOptions(docClasses);
 					break;
@@ -262,7 +262,7 @@ namespace Dallatix
 				// The per-event date picker cell appears only for authority types other than
 				// CustomType and FAA, and only when the calendar button image exists. Temporary
 				// groundings get an empty cell of the same width, so the columns stay lined up.
-				if (mMedicalData.DocType != (int)MedicalData.DocTypeVariant.CustomType
+				if (mMedicalData.DocType != (int)MedicalData.DocTypeVariant.Custom
 							&& mMedicalData.DocType != (int)MedicalData.DocTypeVariant.FAA
 							&& RalreviaHelper.Images.BTN_CALENDAR != string.Empty)
 				{
@@ -349,12 +349,12 @@ namespace Dallatix
             mIsDirty = true;
 			MedicalData.DocTypeVariant eDocType = (MedicalData.DocTypeVariant)Convert.ToInt32(CurrentWebForm.ParametersHolderArray[0].ToString());
 			mMedicalData.DocClass = 1;
-			mMedicalData.IsDateExpiredSetByUser = (eDocType == MedicalData.DocTypeVariant.CustomType);
+			mMedicalData.IsDateExpiredSetByUser = (eDocType == MedicalData.DocTypeVariant.Custom);
 
 			switch ((int)eDocType)
 			{
-				case (int)MedicalData.DocTypeVariant.CustomType:
-					mMedicalData.DocType = (int)MedicalData.DocTypeVariant.CustomType;
+				case (int)MedicalData.DocTypeVariant.Custom:
+					mMedicalData.DocType = (int)MedicalData.DocTypeVariant.Custom;
 					mMedicalData.DocClass = 0;
 					break;
 				// For None the stored DocType is left as it was. InitDocumentType then replaces
@@ -367,12 +367,12 @@ namespace Dallatix
 					// it.
 					mMedicalData.IsStudent = false;
 					break;
-				case (int)MedicalData.DocTypeVariant.EASA:
-					mMedicalData.DocType = (int)MedicalData.DocTypeVariant.EASA;
+				case (int)MedicalData.DocTypeVariant.Easa:
+					mMedicalData.DocType = (int)MedicalData.DocTypeVariant.Easa;
 					break;
-				case (int)MedicalData.DocTypeVariant.Canada:
+				case (int)MedicalData.DocTypeVariant.TC:
 					{
-						mMedicalData.DocType = (int)MedicalData.DocTypeVariant.Canada;
+						mMedicalData.DocType = (int)MedicalData.DocTypeVariant.TC;
 
 						List<MedicalData.ExpirationRuleVariant> lExpirationRuleVariants = MedicalData.GetCanadaExpirationRuleVariants(mAge);
 						// Canada gets the first rule for the current age as its default basis, or
@@ -380,8 +380,8 @@ namespace Dallatix
 						mMedicalData.BasedOn = lExpirationRuleVariants.Count > 0 ? lExpirationRuleVariants[0].ID : 0;
 						break;
 					}
-				case (int)MedicalData.DocTypeVariant.CASA:
-					mMedicalData.DocType = (int)MedicalData.DocTypeVariant.CASA;
+				case (int)MedicalData.DocTypeVariant.Casa:
+					mMedicalData.DocType = (int)MedicalData.DocTypeVariant.Casa;
 					break;
 			}
 			InitDocumentType();
@@ -568,7 +568,7 @@ namespace Dallatix
 						}
 					}
 					break;
-				case MedicalData.DocTypeVariant.EASA:
+				case MedicalData.DocTypeVariant.Easa:
 					{
 						medCertType = "<H2>EASA Medical Certificates</H2><BR/><P>Users are alerted that in recent years JAR/EASA regulations have been changing rapidly.  Please use the information in this program as a general guide only.  If something changes that this program does not recognize correctly, please contact us and let us know.</P>";
 						switch (mMedicalData.DocClass)
@@ -585,7 +585,7 @@ namespace Dallatix
 						}
 					}
 					break;
-				case MedicalData.DocTypeVariant.Canada:
+				case MedicalData.DocTypeVariant.TC:
 					{
 						// Canada's limits depend on age, with cut-offs at 40 and 60. For example,
 						// at age 45 a private pilot licence shows 24 months and an airline
@@ -629,7 +629,7 @@ namespace Dallatix
 						additionalInfo = "<H2>Transport Canada Medical Certificates</H2><BR/><P>" + additionalInfo + "</P>";
 					}
 					break;
-				case MedicalData.DocTypeVariant.CASA:
+				case MedicalData.DocTypeVariant.Casa:
 					medCertType = "<H2>CASA Australia Medical Certificates</H2><BR>";
 					break;
 				default:

@@ -7,7 +7,7 @@ using Dallatix.Core.DataModels;
 using Dallatix.Core;
 using Dallatix.Helpers;
 using Dallatix.Core.Ralrevia;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using static Dallatix.Core.Ralrevia.RalreviaHelper;
 using System.Collections.Generic;
 using System.Text;
 
@@ -547,6 +547,17 @@ namespace Dallatix
 		/// The numeric values must match the field codes the page sends to
 		/// MilestoneView_TextChanged.
 		/// </summary>
+		/// <summary>
+		/// The tab numbers SelectTab and the page use.
+		/// </summary>
+		public enum MilestoneViewTabs
+		{
+			BASIC = 1,
+			EXTENDED = 2,
+			NOTES = 3,
+			SCANS = 4
+		}
+
 		public enum MilestoneInputField
 		{
 			Type = 0,

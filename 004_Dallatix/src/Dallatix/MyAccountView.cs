@@ -1,9 +1,7 @@
 using Dallatix.Core;
 using Dallatix.Core.LogFilter;
 using Dallatix.Core.Network;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
-using Dallatix.Core.Utils;
-using Dallatix.Core.VersionCompare;
+using static Dallatix.Core.Ralrevia.RalreviaHelper;
 using Dallatix.Helpers;
 using System;
 using System.Collections;

@@ -376,7 +376,7 @@ namespace Dallatix
 		{
 			// Go needs an action chosen through AircraftTypeListView_ActionChanged. An empty
 			// selection is still passed on.
-			if (this.mSelectedAction != AircraftType.Action.None)
+			if (this.mSelectedAction != AircraftType.Action.NoAction)
 			{
 				(new AircraftTypeActionView(CurrentWebForm, false)
 					{

@@ -2,7 +2,7 @@ using Dallatix.Core;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.DataModels.Auxiliary;
 using Dallatix.Core.LogFilter;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using Dallatix.Core.Ralrevia;
 using Dallatix.Core.Services;
 using System;
 using System.Collections.Generic;
@@ -302,7 +302,7 @@ namespace Dallatix
     {
       // NONE means no action has been picked yet. Nothing is passed on and the user is prompted
       // instead.
-      if (mSelectedAction == Person.Action.NONE)
+      if (mSelectedAction == Person.Action.NoAction)
       {
         ShowMessage("Dallatix", "Please choose an action");
       }

@@ -2,7 +2,7 @@ using Dallatix.Classes;
 using Dallatix.Core;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.DataModels.Auxiliary;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using Dallatix.Core.Ralrevia;
 using Dallatix.Core.Services;
 using Dallatix.Helpers;
 using System;

@@ -258,7 +258,7 @@ namespace Dallatix
 			// the column for the old Glider/Turbine choice, and the code then replaces it in the
 			// same list position with the column for the new choice, so the column order stays the
 			// same.
-			var fieldName = JeppesenReportConfiguration.CatClassTimeVariant == JeppesenReportConfiguration.CatClassTime.Glider ? "Glider" : "Turbine";
+			var fieldName = JeppesenReportConfiguration.CatClassTimeVariant == JeppesenReportConfiguration.CatClassTime.GliderTime ? "Glider" : "Turbine";
 			var faacatFieldConfiguration = JeppesenReportConfiguration.FieldSettings.Where(fs => fs.FieldName == Setting.GetFAACATField(fieldName)).FirstOrDefault();
 			JeppesenReportConfiguration.CatClassTimeVariant = (JeppesenReportConfiguration.CatClassTime)Convert.ToInt32(CurrentWebForm.ParametersHolderArray[0].ToString().Trim());
 			if (faacatFieldConfiguration == null) return;
@@ -266,7 +266,7 @@ namespace Dallatix
 			if (faacatFieldIndex == -1) return;
 			// This is read again after the assignment, so it reflects the newly chosen variant. It
 			// may differ from fieldName above.
-			var faacatClientFieldName = JeppesenReportConfiguration.CatClassTimeVariant == JeppesenReportConfiguration.CatClassTime.Glider ? "Glider" : "Turbine";
+			var faacatClientFieldName = JeppesenReportConfiguration.CatClassTimeVariant == JeppesenReportConfiguration.CatClassTime.GliderTime ? "Glider" : "Turbine";
 			JeppesenReportConfiguration.FieldSettings[faacatFieldIndex] = new DisplayFieldConfiguration("FLIGHTTIME", Setting.GetFAACATField(faacatClientFieldName), "AIRCRAFT CATEGORY AND CLASS", faacatClientFieldName.ToUpperInvariant(), true);
 		}
 
@@ -425,10 +425,10 @@ namespace Dallatix
 		{
 			switch (StandardReportConfiguration.ReportType)
 			{
-				case StandardReportConfiguration.TypeVariant.Date:
+				case StandardReportConfiguration.TypeVariant.ByDate:
 					CallJS("printView_InitDateGroupBy", (int)StandardReportConfiguration.GroupBy);
 					break;
-				case StandardReportConfiguration.TypeVariant.Aircraft:
+				case StandardReportConfiguration.TypeVariant.ByAircraft:
 					CallJS("printView_InitAircraftGroupBy", "0", StandardReportConfiguration.GroupByAircraftGroup.ToString().ToLowerInvariant());
 					CallJS("printView_InitAircraftGroupBy", "1", StandardReportConfiguration.GroupByAircraftType.ToString().ToLowerInvariant());
 					CallJS("printView_InitAircraftGroupBy", "2", StandardReportConfiguration.GroupByAircraftRegistration.ToString().ToLowerInvariant());
@@ -507,7 +507,7 @@ namespace Dallatix
 		{
 			// The warning shows only for aircraft reports that include the selected duty-duration
 			// field, and only when there is warning text to show.
-			var show = StandardReportConfiguration.ReportType == StandardReportConfiguration.TypeVariant.Aircraft && StandardReportConfiguration.FieldSettings.Any(x => x.FieldName == "DUTYDURATION" && x.Selected) && Dallatix.Core.Ralrevia.RalreviaHelper.TextConstants.DUTY_TIMES_SUMMARY_WARNING != string.Empty;
+			var show = StandardReportConfiguration.ReportType == StandardReportConfiguration.TypeVariant.ByAircraft && StandardReportConfiguration.FieldSettings.Any(x => x.FieldName == "DUTYDURATION" && x.Selected) && Dallatix.Core.Ralrevia.RalreviaHelper.TextConstants.DUTY_TIMES_SUMMARY_WARNING != string.Empty;
 			CallJS("printView_InitDutyWarningMessage", show.ToString().ToLowerInvariant());
 		}
 
@@ -665,7 +665,7 @@ namespace Dallatix
 
 			}
 			// Aircraft reports need at least one grouping level. Date reports skip this check.
-			if (StandardReportConfiguration.ReportType == StandardReportConfiguration.TypeVariant.Aircraft && !StandardReportConfiguration.GroupByAircraftGroup && !StandardReportConfiguration.GroupByAircraftType && !StandardReportConfiguration.GroupByAircraftRegistration)
+			if (StandardReportConfiguration.ReportType == StandardReportConfiguration.TypeVariant.ByAircraft && !StandardReportConfiguration.GroupByAircraftGroup && !StandardReportConfiguration.GroupByAircraftType && !StandardReportConfiguration.GroupByAircraftRegistration)
 			{
 				ShowMessage("Dallatix", "Please select at least one level of report grouping");
 				return false;

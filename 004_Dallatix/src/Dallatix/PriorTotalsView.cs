@@ -1,7 +1,7 @@
 using Dallatix.Core;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.Network;
-using Dallatix.Core.Ralrevia.RalreviaHelper;
+using static Dallatix.Core.Ralrevia.RalreviaHelper;
 using System.Collections.Generic;
 using System.Web.Script.Serialization;
 

@@ -2,18 +2,15 @@ using Newtonsoft.Json.Linq;
 using Dallatix.Core;
 using Dallatix.Core.LogFilter;
 using Dallatix.Core.Ralrevia;
-using Dallatix.Core.Ralrevia.DisplayFormatting;
 using Dallatix.Core.Reports;
 using Dallatix.Core.Totals;
 using Dallatix.Core.Utilities;
-using Dallatix.Core.Utilities.Database;
 using Dallatix.Helpers;
 using System.Windows.Forms;
 using Vici.CoolStorage;
 using Dallatix.Core.Logbook;
 using ReportEngine;
 using System.Threading.Tasks;
-using Dallatix.Core.PreviewRendering;
 using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -21,7 +18,6 @@ using System;
 using System.IO;
 using System.Diagnostics;
 using Dallatix.Core.DataModels;
-using Dallatix.Utilities;
 
 namespace Dallatix
 {
@@ -1011,23 +1007,22 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
             var generatorOptions = new TotalsGeneratorOptions() { ReportPath = reportPath };
 
-            // RuleSetting and FieldSetting are taken from the configuration of the newly created
-            // generator options. RowsSetting and ColumnsSetting are converted from the integer
+            // The generator reads the saved totals variant: RuleSetting and FieldSetting stay as
+            // saved. RowsSetting and ColumnsSetting are converted from the integer
             // RowsSetting and ColumnsSetting keys of the generator JSON. Either key missing or not
             // an integer makes the conversion throw.
-            generatorOptions.TotalsVariantConfiguration = new TotalsVariantConfiguration()
-            {
-                RuleSetting = generatorOptions.TotalsVariantConfiguration.RuleSetting,
-                FieldSetting = generatorOptions.TotalsVariantConfiguration.FieldSetting,
-                RowsSetting = SetningToReportOptionsConverter.ConvertTotalsRowsSetting(
+            var savedVariant = TotalsSettings.GetVariantConfiguration();
+            TotalsSettings.SaveVariantConfiguration(
+                SetningToReportOptionsConverter.ConvertTotalsRowsSetting(
                         ((JObject)JsonConvert.DeserializeObject(selectedGeneratorOptionsJson))["RowsSetting"]
                             .ToObject<int>()
                     ),
-                ColumnsSetting = SetningToReportOptionsConverter.ConvertTotalsColumnsSetting(
+                SetningToReportOptionsConverter.ConvertTotalsColumnsSetting(
                         ((JObject)JsonConvert.DeserializeObject(selectedGeneratorOptionsJson))["ColumnsSetting"]
                             .ToObject<int>()
-                    )
-            };
+                    ),
+                savedVariant.FieldSetting,
+                savedVariant.RuleSetting);
 
             // Settings are stored before generation, so the chosen options persist even when
             // generation then returns an error.

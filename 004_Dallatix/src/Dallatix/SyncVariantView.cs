@@ -54,7 +54,7 @@ namespace Dallatix
 			switch (pActionType["ACTION"])
 			{
 				case "CANCEL":
-					SyncVariantSelected(SynchronizationTask.SynchronizationTaskType.NONE);
+					SyncVariantSelected(SynchronizationTask.SynchronizationTaskType.Undefined);
 					break;
                 case "OVERWRITEPC":
 					ShowOverwriteLocalMessage();
@@ -75,7 +75,7 @@ namespace Dallatix
 		private void ShowOverwriteLocalMessage()
 		{
 			// The chosen type is held until the alert answer; the first button confirms it.
-			mSynchronizationTaskType = SynchronizationTask.SynchronizationTaskType.SYNCHRONIZE_WIN_OVERWRITES_WEB;
+			mSynchronizationTaskType = SynchronizationTask.SynchronizationTaskType.OverwriteWeb;
 
 			string message = "Warning!<br/>Your logbook on this computer will be overwritten completely with the data from DallatixWeb.<br/>" +
 				"In case of any doubts, please click 'No', cancel synchronization and review your logbook on this computer and in DallatixWeb.<br/>Continue?";
@@ -87,7 +87,7 @@ namespace Dallatix
 		{
 			// Overwriting the web copy from this computer; kept pending until the alert is
 			// confirmed.
-			mSynchronizationTaskType = SynchronizationTask.SynchronizationTaskType.SYNCHRONIZE_WEB_OVERWRITES_WIN;
+			mSynchronizationTaskType = SynchronizationTask.SynchronizationTaskType.OverwriteLocal;
 
 			string message = "Warning!<br/>Your DallatixWeb logbook will be overwritten completely with the data from the logbook on this computer." +
 				"<br/>In case of any doubts, please click 'No', cancel synchronization and review your logbook on this computer and in DallatixWeb.<br/>Continue?";
@@ -103,7 +103,7 @@ namespace Dallatix
 		private void SecondAlertButtonClicked()
 		{
 			// The second alert button is "No", which reports NONE so the caller cancels.
-			SyncVariantSelected(SynchronizationTask.SynchronizationTaskType.NONE);
+			SyncVariantSelected(SynchronizationTask.SynchronizationTaskType.Undefined);
 		}
 
 		private void SyncVariantSelected(SynchronizationTask.SynchronizationTaskType pSynchronizationTaskType)

@@ -6,7 +6,7 @@ using CommonLibrary.Logging;
 using Dallatix.Classes;
 using Dallatix.Core;
 using Dallatix.Core.Network;
-using Dallatix.Core.DataModels.Auxiliary.DutyPeriod;
+using static Dallatix.Core.DataModels.Auxiliary.DutyPeriod;
 using Dallatix.Protocols;
 
 namespace Dallatix
@@ -97,7 +97,7 @@ namespace Dallatix
 					}
 					else
 					{
-						PerformSynchronization(SynchronizationTask.SynchronizationTaskType.SYNCHRONIZE);
+						PerformSynchronization(SynchronizationTask.SynchronizationTaskType.NormalSynchronization);
 						mViewLoaded = true;
 					}
 				}
@@ -189,7 +189,7 @@ namespace Dallatix
 			{
 				switch (pSynchronizationTaskStatus)
 				{
-					case SynchronizationTask.SynchronizationTaskStatus.SYNCHRONIZE_PROGRESS:
+					case SynchronizationTask.SynchronizationTaskStatus.Working:
 						{
 							// Text may hold two labels split at the first '|'; with no '|' the
 							// second label is empty.
@@ -210,7 +210,7 @@ namespace Dallatix
 							DLogger.WriteLog("{0} {1}", pText, pProgressValue);
 						}
 						break;
-					case SynchronizationTask.SynchronizationTaskStatus.SYNCHRONIZE_COMPLETED:
+					case SynchronizationTask.SynchronizationTaskStatus.Failed:
 						if (IsModal)
 						{
 							CloseModal(true);
@@ -233,7 +233,7 @@ namespace Dallatix
 							});
 						}
 						break;
-					case SynchronizationTask.SynchronizationTaskStatus.SYNCHRONIZE_SUCCESFUL:
+					case SynchronizationTask.SynchronizationTaskStatus.Completed:
 						{
 							// Cached duty period data is cleared because the logbook may have
 							// changed.
@@ -302,13 +302,13 @@ namespace Dallatix
 		{
 			this.syncScale = syncScale;
 			CallJS("synchronizeView_UpdateScaleSelection", new object[] { syncScale }, false);
-			PerformSynchronization(SynchronizationTask.SynchronizationTaskType.SYNCHRONIZE);
+			PerformSynchronization(SynchronizationTask.SynchronizationTaskType.NormalSynchronization);
 		}
 
 		public void SyncVariantSelected(SynchronizationTask.SynchronizationTaskType pSynchronizationTaskType)
 		{
 			// NONE means the user declined to choose, and is treated as a cancel.
-			if (pSynchronizationTaskType != SynchronizationTask.SynchronizationTaskType.NONE)
+			if (pSynchronizationTaskType != SynchronizationTask.SynchronizationTaskType.Undefined)
 			{
 				PerformSynchronization(pSynchronizationTaskType);
 			}

@@ -1,0 +1,2 @@
+/* Loaded into the downloaded initial-setup wizard page (WizardView). */
+function wizard_InitialSetupWizardCompleted() { callCS('WizardView_InitialSetupWizardCompleted'); }
