@@ -40,3 +40,7 @@ CREATE TABLE IMAGES (
   SORTBY INTEGER
 );
 CREATE INDEX IDX_IMAGES_IMAGENAME ON IMAGES (IMAGENAME);
+-- The addresses of the wizard pages the program downloads at start (RalreviaHelper.GetTextConstantUrl).
+INSERT INTO TEXTCONST (CONSTNAME, CONSTVALUE, GROUPID, TESTID) VALUES ('SIGNUP_SIGNIN_WIZARD', 'https://www.flightrecords.example/Wizards/SignUpSignIn.htm', 0, 0);
+INSERT INTO TEXTCONST (CONSTNAME, CONSTVALUE, GROUPID, TESTID) VALUES ('INITIAL_SETUP_WIZARD', 'https://www.flightrecords.example/Wizards/InitialSetup.htm', 0, 0);
+INSERT INTO TEXTCONST (CONSTNAME, CONSTVALUE, GROUPID, TESTID) VALUES ('SUBSCRIPTION_STATUS_WIZARD', 'https://www.flightrecords.example/Wizards/SubscriptionStatus.htm', 0, 0);

@@ -28,7 +28,7 @@ namespace Dallatix.Core
         var tNow = DateTime.Now;
         // Current ticks go into the rd parameter, so each request URL differs from the last one.
         var tRequestNonce = tNow.Ticks;
-        var tHttpRequest = WebRequest.Create(string.Format(tUrlFormat, tDallatixWebUrl, tSimpleEncodedEmail, tRequestNonce.ToString()));
+        var tHttpRequest = WebRequest.Create(Network.ServiceAddress.Resolve(string.Format(tUrlFormat, tDallatixWebUrl, tSimpleEncodedEmail, tRequestNonce.ToString())));
         HttpWebResponse tHttpWebResponse = (HttpWebResponse)tHttpRequest.GetResponse();
         tPresyncDocument = new XmlDocument();
 

@@ -71,7 +71,7 @@ namespace Dallatix.Core
 						string pageTmpPath = GetPagePathByName(pConstantName + "_tmp");
 						// The page is downloaded to a "_tmp" copy first so a failed or partial
 						// download never overwrites the page already on disk.
-						await client.DownloadFileTaskAsync(new Uri(url), pageTmpPath, true);
+						await client.DownloadFileTaskAsync(new Uri(Network.ServiceAddress.Resolve(url)), pageTmpPath, true);
 						// Busy-waits on the lock flag, so the copy only replaces the page once no
 						// caller has it marked as in use; a page that is never unlocked blocks
 						// here forever.

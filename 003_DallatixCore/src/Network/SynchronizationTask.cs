@@ -2196,7 +2196,7 @@ namespace Dallatix.Core.Network
                 pExtraDataForCallbacks == null ? "null" : pExtraDataForCallbacks.GetType().ToString()));
             SetStatus(SynchronizationTaskStatus.Working, false, pStatusMessage ?? "Connecting ...", -1.0f);
 
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(pUrl);
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(ServiceAddress.Resolve(pUrl));
             if (pAdditionalRequestHeaders != null)
             {
                 foreach (string headerKey in pAdditionalRequestHeaders.Keys)
@@ -2224,7 +2224,7 @@ namespace Dallatix.Core.Network
             bool result;
             using (WebClient webClient = new WebClient())
             {
-                result = ((webClient.DownloadString(pUpdateUrl + "&ca=yes") ?? string.Empty).Trim().ToUpperInvariant() == "YES");
+                result = ((webClient.DownloadString(ServiceAddress.Resolve(pUpdateUrl) + "&ca=yes") ?? string.Empty).Trim().ToUpperInvariant() == "YES");
             }
             return result;
         }

@@ -420,7 +420,7 @@ namespace Dallatix
                             
                             // Outer brackets are stripped so a one-element JSON array is stored as
                             // its single object; an empty reply keeps the previous value.
-                            string readString = subscriptionStatusWebClient.DownloadString(mDallatixSubscriptionStatusHandlerUrl)
+                            string readString = subscriptionStatusWebClient.DownloadString(ServiceAddress.Resolve(mDallatixSubscriptionStatusHandlerUrl))
                                 .Trim(new[] { '[' }).Trim(new[] { ']' }).Trim();
                             if (!string.IsNullOrEmpty(readString))
                             {

@@ -246,7 +246,7 @@ namespace Dallatix
                 String offlineGateWay = "{0}OffsiteBackupGateway.aspx?action=listbackups&ud={1}&rd={2}";
                 String productionGateway = "https://www.offsite-backup.example/";                
                 String encryptedUserName = appData.UserEmail.SimpleEncode();
-                HttpWebResponse response = (HttpWebResponse)(HttpWebRequest.Create(String.Format(offlineGateWay, productionGateway, encryptedUserName, DateTime.Now.Ticks.ToString())).GetResponse());
+                HttpWebResponse response = (HttpWebResponse)(HttpWebRequest.Create(ServiceAddress.Resolve(String.Format(offlineGateWay, productionGateway, encryptedUserName, DateTime.Now.Ticks.ToString()))).GetResponse());
                 XmlDocument document = new XmlDocument();
                 document.XmlResolver = null;
 
@@ -621,7 +621,7 @@ namespace Dallatix
                         reader.Read(buffer, 0, currentBlockLength);
                     }
 
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uploadUrl);
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ServiceAddress.Resolve(uploadUrl));
                     request.Method = "POST";
                     request.ContentLength = currentBlockLength;
                     request.Headers.Add("x-upload-done", fileLength <= currentOffset + currentBlockLength ? "yes" : "no");
@@ -676,7 +676,7 @@ namespace Dallatix
                 {
                     do
                     {
-                        HttpWebRequest request = (HttpWebRequest)WebRequest.Create(downloadUrl);
+                        HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ServiceAddress.Resolve(downloadUrl));
                         request.Method = "POST";
                         request.ContentLength = 0;
                         request.Headers.Add("x-download-offset", Convert.ToString(currentOffset));

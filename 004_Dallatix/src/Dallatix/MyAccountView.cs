@@ -106,7 +106,7 @@ namespace Dallatix
 
         string GetInfoPageFromServer()
         {
-            var webRequest = WebRequest.Create("https://www.vendor-site.example/UserInfoUpdate/UserInfo/");
+            var webRequest = WebRequest.Create(ServiceAddress.Resolve("https://www.vendor-site.example/UserInfoUpdate/UserInfo/"));
             var responseText = string.Empty;
 
             webRequest.Method = "POST";

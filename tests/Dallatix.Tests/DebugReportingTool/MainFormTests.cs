@@ -92,7 +92,7 @@ namespace Dallatix.Tests.DebugReportingTool
         [Fact]
         public void LaunchDallatix_StartsDallatixExeWithDebugArgument()
         {
-            // A script named Dallatix.exe on the PATH records the arguments it is started with.
+            // A script named Dallatix.exe in the current folder and on the PATH records the arguments it is started with.
             string lDir = NewDataRoot();
             string lArgs = Path.Combine(lDir, "args.txt");
             string lExe = Path.Combine(lDir, "Dallatix.exe");
@@ -100,6 +100,8 @@ namespace Dallatix.Tests.DebugReportingTool
             System.Diagnostics.Process.Start("chmod", "+x '" + lExe + "'").WaitForExit();
             string lPath = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", lDir + Path.PathSeparator + lPath);
+            string lCurrent = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = lDir;
             try
             {
                 using (MainForm lForm = new MainForm())
@@ -111,6 +113,7 @@ namespace Dallatix.Tests.DebugReportingTool
             }
             finally
             {
+                Environment.CurrentDirectory = lCurrent;
                 Environment.SetEnvironmentVariable("PATH", lPath);
             }
         }

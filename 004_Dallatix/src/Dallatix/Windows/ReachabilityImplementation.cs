@@ -13,7 +13,8 @@ namespace Dallatix.Network
 
 		public override bool IsHostReachable(string pHost)
 		{
-			return Answers(pHost, 443) || Answers(pHost, 80);
+			Uri server = Core.Network.ServiceAddress.Server;
+			return server != null ? Answers(server.Host, server.Port) : Answers(pHost, 443) || Answers(pHost, 80);
 		}
 
 		private static bool Answers(string pHost, int pPort)
