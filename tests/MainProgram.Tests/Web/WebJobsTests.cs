@@ -130,9 +130,10 @@ namespace Dallatix.Tests.Web
         {
             Driver.Form.Invoke((Action)(() => AppDelegate.Instance.ShowView(ApplicationView.MainView)));
             Driver.Form.Invoke((Action)(() => AppDelegate.Instance.ShowStartView()));
-            ProgramDriver.Wait(() => mWeb.ShowsPage(WizardHelper.SUBSCRIPTION_STATUS_WIZARD), "the subscription page");
-            string page = File.ReadAllText(WizardHelper.GetPagePathByName(WizardHelper.SUBSCRIPTION_STATUS_WIZARD));
-            Assert.Contains("\"dallatixUnifiedExpires\" : \"19800101\"", page);
+            string path = WizardHelper.GetPagePathByName(WizardHelper.SUBSCRIPTION_STATUS_WIZARD);
+            ProgramDriver.Wait(() => mWeb.ShowsPage(WizardHelper.SUBSCRIPTION_STATUS_WIZARD)
+                && File.ReadAllText(path).Contains("\"dallatixUnifiedExpires\" : \"19800101\""), "the subscription page in the demo state");
+            string page = File.ReadAllText(path);
             Assert.Contains("\"freeDemoAccountLogNbLimit\" : 10,", page);
             Driver.Call("WizardView_SubscriptionStatusContinueDemo");
             ProgramDriver.Wait(() => Driver.CurrentView is MainView || Driver.CurrentView is SynchronizeView, "the logbook");
