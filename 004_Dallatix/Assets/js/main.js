@@ -428,6 +428,22 @@ function innerWebView_isSynqRequired() {
 function aircraftListView_TreeItemClicked(item, expression) { callCS('AircraftListView_FilterItemClicked', [expression]); }
 function aircraftTypeListView_ManufacturerClicked(item, index) { callCS('AircraftTypeList_ManufacturerListClicked', [index]); }
 function aircraftView_tree_set_onCheckboxClick(box) { callCS('AircraftView_CharacteristicChanged', [box.value, box.checked]); }
+// Report options are shown as handed; the "View report" link carries them back (REPORT_OPTIONS) with the checked
+// fields and comment types as the generators' index sets (GENERATOR_OPTIONS: SelectedFields, SelectedComments).
+['reportOptionsView_UpdateReportOptions', 'reportOptionsView_UpdateReportOptionsWithCustomFields',
+  'reportOptionsView_LogbookViewUpdateReportOptions'].forEach(function (n) {
+  define(n, function (descriptorsJson, optionsJson) {
+    show(n).apply(window, arguments);
+    var generator = {}, keys = { Fields: 'SelectedFields', CommentTypes: 'SelectedComments' };
+    try {
+      JSON.parse(descriptorsJson).forEach(function (d) {
+        if (keys[d.name]) generator[keys[d.name]] = (d.variants || []).filter(function (v) { return v.item3; }).map(function (v) { return v.item1; });
+      });
+    } catch (e) { }
+    var link = document.querySelector('[data-view="ReportOptionsView"] a[href*="VIEW_REPORT"]');
+    if (link) link.href = '?ACTION=VIEW_REPORT&REPORT_OPTIONS=' + encodeURIComponent(optionsJson) + '&GENERATOR_OPTIONS=' + encodeURIComponent(JSON.stringify(generator));
+  });
+});
 function dashbordSetting_fieldChanged(name) { navigateAction('ACTION=CHECK_FIELD&NAME=' + name); }
 
 // ---- every other function the C# views call: show what they hand over ----
@@ -500,8 +516,8 @@ function dashbordSetting_fieldChanged(name) { navigateAction('ACTION=CHECK_FIELD
   'printView_InitStandardDisplayDateRange printView_InitStandardDisplayGenerationDate printView_InitStandardDisplayPilotInfo ' +
   'printView_InitStandardDisplaySummaryAtTop printView_InitStandardDisplayZeroField printView_InitStandardFontSize ' +
   'printView_InitStandardPilotInfo printView_InitStandardReportType printView_OpenMethod1Tab priorTotalsView_InitPriorTotalsTable ' +
-  'priorTotalsView_LoadPriorTotalsView reportOptionsView_Initialize reportOptionsView_LogbookViewUpdateReportOptions ' +
-  'reportOptionsView_ShowOnlyAboutTab reportOptionsView_UpdateReportOptions reportOptionsView_UpdateReportOptionsWithCustomFields ' +
+  'priorTotalsView_LoadPriorTotalsView reportOptionsView_Initialize ' +
+  'reportOptionsView_ShowOnlyAboutTab ' +
   'selectFlightView_InsertFlightList selectMilestonesView_InsertMilestonesList selectReportView_Initialize selectReportView_LoadSelectReportView ' +
   'selectReportView_Redirect showPurchaseOptionsScreen subscriptionStatusView_InitControls synchronizeView_HideIndeterminateProgress ' +
   'synchronizeView_HideProgressBar synchronizeView_Initialize synchronizeView_SetProgress synchronizeView_SetProgressLabels ' +

@@ -1176,6 +1176,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new FranceDGACNewGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1230,6 +1231,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new IndiaDGCAGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1300,6 +1302,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new EasaFCLGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1380,6 +1383,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new AsaSPGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1432,6 +1436,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new FarFCLGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1496,6 +1501,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new Cap407GeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1562,6 +1568,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new EasaAFEGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1613,6 +1620,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new SimpleLogbookGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1742,6 +1750,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new CydaliaPilotReportGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1796,6 +1805,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new AeroClubSwitzerlandGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1873,6 +1883,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new CalvotixInspiredPilotGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1900,6 +1911,7 @@ namespace Dallatix
             // The Mini report uses the same generator options type as the pilot variant. The
             // layout comes from the generator chosen at load.
             var generatorOptions = new CalvotixInspiredPilotGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -1953,6 +1965,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new BelnolorGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -2015,6 +2028,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new BelnolorGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -2087,6 +2101,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new HammondInspiredGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -2142,6 +2157,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new PeterPauperGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -2196,6 +2212,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new FranceULMGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -2247,6 +2264,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new ChinaCAACGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
@@ -2299,6 +2317,7 @@ namespace Dallatix
             var reportPath = GetReportPath(reportName);
 
             var generatorOptions = new SouthAfricanCAAGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
             await reportGenerator.StoreReportSettingsAsync(generatorOptions);
 
