@@ -62,5 +62,23 @@ namespace Dallatix.Tests.PocketPC
                 Assert.Equal("3", calc.lDisplay.Text);
             }
         }
+
+        [Fact]
+        public void Blank_time_of_day_reopens_blank()
+        {
+            InternalFunctions.MainForm = InternalFunctions.MainForm ?? new frmMainMenu();
+            var field = new CustomDataTypes.CustDataType { NameOfDataType = "TIMEOFDAY", FieldName = "OFFTIME" };
+            ComboBox hour = field.PanelBox.Controls.OfType<ComboBox>().First();
+            field.Value = "";
+            string blank = field.Value; // what a flight saved without times stores
+            field.Value = "05:04";
+            // Without the mend a message box would hold the test: close any that opens.
+            var t = new Timer { Interval = 300 };
+            t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) f.Close(); };
+            t.Start();
+            field.Value = blank;
+            t.Stop();
+            Assert.Equal("", hour.Text);
+        }
     }
 }

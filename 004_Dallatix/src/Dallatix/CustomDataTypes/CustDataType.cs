@@ -2091,12 +2091,12 @@ namespace Dallatix.CustomDataTypes
                         }
                         break;
                     case "TIMEOFDAY":
-                        if (!Information.IsDBNull(_myVal) && _myVal != string.Empty)
+                        if (!Information.IsDBNull(_myVal) && _myVal.Length > 2)
                         {
                             // TIMEOFDAY accepts "HH:MM" with or without a tag, which is read from
                             // index 6 on. Example: "23:10" leaves the tag combo as it was, and
-                            // "23:10 UTC" also selects UTC. Text of one or two characters makes
-                            // Substring throw, and the catch shows the message.
+                            // "23:10 UTC" also selects UTC. Text of one or two characters, such as
+                            // the ": " ReturnTimeValues stores for a blank time, counts as empty.
                             if (_myVal.Substring(2, 1) == ":")
                             {
                                 this.cmbHr.SelectedItem = _myVal.Substring(0, 2);
