@@ -72,7 +72,8 @@ document.addEventListener('click', function (e) {
 if (!window.$) window.$ = function (x) {
   var els = typeof x === 'string' ? [].slice.call(document.querySelectorAll(x)) : [x];
   return { jquery: 'plain', 0: els[0], length: els.length,
-    css: function (k, v) { els.forEach(function (e) { e.style[k] = v; }); return this; } };
+    css: function (k, v) { els.forEach(function (e) { e.style[k] = v; }); return this; },
+    prop: function (k) { return els[0] && els[0][k]; } };
 };
 
 // ---- page helpers ----
@@ -446,11 +447,168 @@ function aircraftView_tree_set_onCheckboxClick(box) { callCS('AircraftView_Chara
 });
 function dashbordSetting_fieldChanged(name) { navigateAction('ACTION=CHECK_FIELD&NAME=' + name); }
 
+// ---- handlers named in the HTML the C# generators build (onclick/onchange) ----
+function el0(x) { return x && x.jquery ? x[0] : x; }
+function ownLi(node) { return node.closest('li'); }
+function childList(li) { return [].filter.call(li.children, function (c) { return c.tagName === 'UL'; })[0]; }
+function toggleShown(e) { if (e) e.style.display = e.style.display === 'none' ? '' : 'none'; return e; }
+// The tree path of a node: its own and its parent nodes' de values, joined with "/".
+function nodePath(li) {
+  var parts = [];
+  for (var n = li; n; n = n.parentNode.closest && n.parentNode.closest('li[de]')) parts.unshift(n.getAttribute('de'));
+  return parts.join('/');
+}
+function encodedAction(action, params) {
+  navigateAction('ACTION=' + action + Object.keys(params || {}).map(function (k) { return '&' + k + '=' + encodeURIComponent(params[k]); }).join(''));
+}
+
+// Logbook filter tree (LogbookFilterHandler): the plus icon asks FlightsView_FilterExpand for the node's branch, which
+// comes back through FlightsView_AppendFilterBranch as the node's new content; a caption applies that node's filter, the
+// checkboxes apply all checked nodes together ("," is OR in a filter expression).
+var filterNodeExpanding = null;
+function fft_ec(img) {
+  var li = ownLi(img), list = childList(li);
+  if (list) return toggleShown(list);
+  filterNodeExpanding = li;
+  callCS('FlightsView_FilterExpand', [nodePath(li), li.querySelector('span').innerHTML]);
+}
+function FlightsView_AppendFilterBranch(html) { if (filterNodeExpanding) filterNodeExpanding.innerHTML = html; filterNodeExpanding = null; }
+function fft_click(span) { encodedAction('APPLYFILTER', { EXPR: nodePath(ownLi(span)) }); }
+function fft_check(box) {
+  var tree = box.closest('.data-filter-tree') || document;
+  var paths = [].map.call(tree.querySelectorAll('li[de] > input:checked'), function (b) { return nodePath(ownLi(b)); });
+  encodedAction('APPLYFILTER', { EXPR: paths.length > 1 ? '[' + paths.join(',') + ']' : paths.join('') });
+}
+function flights_normalMode_setPrimarySourceForFAACAT(source) { encodedAction('CHANGESORCEFORFAACAT', { PSFAACAT: source }); }
+
+// Graphs mode (GraphsViewGenerator): the chart tree's levels and a chart's data come from FlightsView's GRAPHS_* actions.
+var graphNodeLoading = null;
+function graphsRoot(e) { return (e && e.closest && e.closest('.graphsModeContainer')) || document; }
+function flights_graphsMode_initialize() {
+  encodedAction('GRAPHS_GET_TOP_LEVEL_TITLE_CONTENT_ARRAY', { ONSUCCESS: 'flights_graphsMode_insertTopLevel' });
+}
+function flights_graphsMode_insertTopLevel(json) {
+  var tree = document.querySelector('.graphTreeContainer');
+  if (tree) tree.innerHTML = '<ul>' + JSON.parse(json).map(function (n) {
+    return '<li de="' + esc(n.de) + '"><span class="graphParentItem" onclick="toggleShown(childList(ownLi(this)));">' + esc(n.title) + '</span>' + n.content + '</li>';
+  }).join('') + '</ul>';
+}
+function flights_graphsMode_configureLeftBar(tab) {
+  var root = graphsRoot(document.querySelector('.graphLeftBarTabsContainer'));
+  [['tabChart', '.graphTreeOuterContainer'], ['tabSeries', '.graphSeriesSelectorOuterContainer']].forEach(function (t) {
+    var e = root.querySelector(t[1]);
+    if (e) e.style.display = t[0] === tab ? '' : 'none';
+  });
+}
+function flights_graphsMode_leftBarTabs_overOut(cell, over) { cell.style.textDecoration = over ? 'underline' : ''; }
+function flights_graphsMode_seriesSelector_selectAll_selectNone(all) {
+  [].forEach.call(document.querySelectorAll('.graphSeriesSelectorContainer input[type=checkbox]'), function (b) { b.checked = all; });
+}
+function flights_graphsMode_graphTree_ec(img) {
+  var list = childList(ownLi(img));
+  if (list) toggleShown(list); else flights_graphsMode_graphTree_click(img);
+}
+function flights_graphsMode_graphTree_click(item) {
+  var li = ownLi(item);
+  graphNodeLoading = li;
+  encodedAction('GRAPHS_GET_TREE_LEVEL', { NODE_PATH: nodePath(li), CAPTION: li.getAttribute('caption') || item.textContent,
+    ONSUCCESS: 'flights_graphsMode_insertTreeLevel' });
+}
+function flights_graphsMode_insertTreeLevel(json) {
+  var r = JSON.parse(json), li = graphNodeLoading;
+  graphNodeLoading = null;
+  if (li) li.innerHTML = r.html_content;
+  if (r.leaf === 'true' && li) encodedAction('GET_RESULT_JSON', { GRAPH_VARIANT: nodePath(li), ONSUCCESS: 'flights_graphsMode_showResult' });
+}
+function flights_graphsMode_showResult(json) { var c = document.querySelector('.graphsModeGraphContainer'); if (c) c.textContent = json; }
+
+// Settings page (SettingsPageGenerator): only the Mac program has a settings window behind it; the Windows program opens
+// its settings elsewhere (?ACTION=SETUPVIEW), so the page just keeps what was chosen.
+var settingValues = {};
+function settingView_Clicked(name, value) { settingValues[name] = value; }
+function settingView_Changed(name, value) { settingValues[name] = value; }
+function togglevisibility(id) { toggleShown(byId(id)); }
+
+// List check boxes: the views keep the selection (CHECK<ITEM>&<ITEM>ID=, CHECKALL&CHECKVALUE=).
+function checkAll(boxes, checked) {
+  [].forEach.call(boxes && boxes.length !== undefined ? boxes : [boxes], function (b) { if (b) b.checked = checked; });
+  navigateAction('ACTION=CHECKALL&CHECKVALUE=' + checked);
+}
+function aircraftList_checkAll(boxes, checked) { checkAll(boxes, checked); }
+function airportList_checkAll(boxes, checked) { checkAll(boxes, checked); }
+function peopleList_checkAll(boxes, checked) { checkAll(boxes, checked); }
+function aircraftTypeList_checkAll(boxes, checked) { checkAll(boxes, checked); }
+function aircraftList_boxChecked(id) { navigateAction('ACTION=CHECKAIRCRAFT&AIRCRAFTID=' + id); }
+function airportList_boxChecked(id) { navigateAction('ACTION=CHECKAIRPORT&AIRPORTID=' + id); }
+function peopleList_boxChecked(id) { navigateAction('ACTION=CHECKPERSON&PERSONID=' + id); }
+function aircraftTypeList_boxChecked(id) { navigateAction('ACTION=CHECKAIRCRAFTTYPE&AIRCRAFTTYPEID=' + id); }
+function characteristicsValidation_boxChecked(position) { navigateAction('ACTION=CHECK&POSITION=' + position); }
+
+// Aircraft / aircraft type action pages (AircraftActionGenerator, AircraftTypeActionGenerator).
+function aircraftAction_boxChecked(checked) { navigateAction('ACTION=UPDATECHARACTERISTICS&VALUE=' + checked); }
+function aircraftAction_airlineBoxChecked(checked) { navigateAction('ACTION=UPDATEAIRLINES&VALUE=' + checked); }
+function aircraftAction_continueAssignAirline(airline) { encodedAction('CONTINUEASSIGNAIRLINE', { VALUE: airline }); }
+function aircraftAction_continueAddPrefix(prefix) { encodedAction('CONTINUEADDPREFIX', { VALUE: prefix }); }
+function aircraftAction_continueRemovePrefix(prefix) { encodedAction('CONTINUEREMOVEPREFIX', { VALUE: prefix }); }
+function aircraftAction_continueManageCharacteristics() { navigateAction('ACTION=CONTINUEMANAGECHARACTERISTIC'); }
+function aircraftTypeAction_continueManageCharacteristics() { navigateAction('ACTION=CONTINUEMANAGECHARACTERISTIC'); }
+function aircraftTypeAction_updateAircraftCharacteristics(box) { callCS('AircraftTypeActionView_UpdateAircraftCharacteristics', [box.checked]); }
+function aircraftType_manageCharacteristic_AddClicked(name) { callCS('ManageCharacteristic_AddClicked', [name]); }
+function aircraftType_manageCharacteristic_RemoveClicked(name) { callCS('ManageCharacteristic_RemoveClicked', [name]); }
+// The merge pages' record choice (no Windows view takes it): the page keeps the chosen id.
+window.AircraftActionViewController = { Changed_: function (id) { this.selectedId = id; } };
+window.AirportActionViewController = { Changed_: function (id) { this.selectedId = id; } };
+
+// Aircraft / aircraft type editors: section tabs and the characteristics tree are local; a tick goes to the view.
+function showTab(tab, index, treeId, treeClass) {
+  tab = el0(tab);
+  [].forEach.call(tab.parentNode.children, function (t, i) { t.className = t.className.replace(/_(in)?active\b/, i === index ? '_active' : '_inactive'); });
+  [].forEach.call(document.querySelectorAll('.' + treeClass), function (t) { t.style.display = t.id === treeId + index ? '' : 'none'; });
+}
+function aircraftView_TabClicked(tab, index) { showTab(tab, index, 'tab_', 'single_tree'); }
+function aircraftTypeView_TabClicked(tab, index) { showTab(tab, index, 'aircraft_type_tab_', 'aircraft_type_single_tree'); }
+function aircraftView_tree_set_expandCollapse(img) { toggleShown(childList(ownLi(img))); }
+function aircraftTypeView_tree_set_expandCollapse(img) { toggleShown(childList(ownLi(img))); }
+function aircraftTypeView_tree_set_onCheckboxClick(box) { callCS('AircraftTypeView_CharacteristicChanged', [box.value, box.checked]); }
+// Aircraft type list's manufacturer tree (AircraftType): a node opens or closes and filters the list by its manufacturer.
+function AircraftTypeList_ecTree(li) {
+  if (window.event) window.event.stopPropagation();
+  toggleShown(childList(li));
+  callCS('MyAircraftTypeListView_SelectManufacturer', [li.getAttribute('de')]);
+}
+
+// Aircraft groups (AircraftGroupingView): the groups are shown editable; on close the view asks for them as XML
+// (<groups><group><groupid/><groupname/><aircrafts><aircraft><id/></aircraft>...) and saves what ?ACTION=SAVE&XML= brings.
+function aircraftGroupingView_Initialize(json) {
+  var groups = JSON.parse(json), root = slot('aircraftGroupingView_Initialize');
+  var options = function (selected) {
+    return groups.map(function (g, i) { return '<option value="' + i + '"' + (i === selected ? ' selected' : '') + '>' + esc(g.groupname) + '</option>'; }).join('');
+  };
+  root.innerHTML = groups.map(function (g, i) {
+    return '<div class="aircraft-group" data-groupid="' + g.groupid + '"><input class="group-name" value="' + esc(g.groupname) + '"><ul>' +
+      g.aircrafts.map(function (a) { return '<li data-id="' + a.id + '">' + esc(a.name) + ' <select class="group-of">' + options(i) + '</select></li>'; }).join('') +
+      '</ul></div>';
+  }).join('');
+}
+function AircraftGroups_postAsXml() {
+  var tag = function (n, v) { return '<' + n + '>' + esc(v) + '</' + n + '>'; };
+  var groups = [].map.call(document.querySelectorAll('.aircraft-group'), function (g) { return { g: g, ids: [] }; });
+  [].forEach.call(document.querySelectorAll('.aircraft-group li[data-id]'), function (a) {
+    var to = groups[+a.querySelector('.group-of').value];
+    if (to) to.ids.push(a.getAttribute('data-id'));
+  });
+  var xml = '<groups>' + groups.map(function (x) {
+    return '<group>' + tag('groupid', x.g.getAttribute('data-groupid')) + tag('groupname', x.g.querySelector('.group-name').value) +
+      (x.ids.length ? '<aircrafts>' + x.ids.map(function (id) { return '<aircraft>' + tag('id', id) + '</aircraft>'; }).join('') + '</aircrafts>' : '') + '</group>';
+  }).join('') + '</groups>';
+  encodedAction('SAVE', { XML: xml });
+}
+
 // ---- every other function the C# views call: show what they hand over ----
-('AircraftAddNew_Initialize AircraftAddNew_UpdateSelectedAircraftType AircraftGroups_postAsXml AircraftTypeList_SetIncludeSecondaryTypesLabel ' +
-  'FlightsView_AppendFilterBranch aircraftActionView_InsertActionPage aircraftActionView_LoadAircraftActionView ' +
+('AircraftAddNew_Initialize AircraftAddNew_UpdateSelectedAircraftType AircraftTypeList_SetIncludeSecondaryTypesLabel ' +
+  'aircraftActionView_InsertActionPage aircraftActionView_LoadAircraftActionView ' +
   'aircraftCharacteristicValidationView_InitFixButtonVisibility aircraftCharacteristicValidationView_InitProblemList ' +
-  'aircraftCharacteristicValidationView_InitValidationProblemMessage aircraftGroupingView_Initialize aircraftListView_ExecuteExpressionForFilterTree ' +
+  'aircraftCharacteristicValidationView_InitValidationProblemMessage aircraftListView_ExecuteExpressionForFilterTree ' +
   'aircraftListView_HideAircraftControls aircraftListView_InitAircraftIssuesSection aircraftListView_InitOperatorIssueSection ' +
   'aircraftListView_InsertAircraftList aircraftListView_InsertAirlineManufacturerModelTab aircraftListView_InsertManufacturerAirlineModelTab ' +
   'aircraftListView_InsertManufacturerModelAirlineTab aircraftListView_SetAircraftOrder aircraftListView_SetIncludeInactive ' +

@@ -27,6 +27,10 @@ NAMES=$( (grep -ohE 'CallJS *\( *"[A-Za-z0-9_]+"' $FILES | sed -E 's/.*"(.*)"/\1
           sed -n '/enum ApplicationView/,/}/p' "$SRC/ApplicationView.cs" | grep -oE '^\s*[A-Z][A-Za-z]+' | grep -v Generic |
             awk '{ print tolower(substr($1,1,1)) substr($1,2) "_Loaded" }'
           echo createJsBuffer jsCallHandler appendViewScript LoadView innerWebView_isSynqRequired) | tr ' ' '\n' | sort -u | sed 's/.*/"&"/' | paste -sd, -)
+# Handlers the HTML built by the C# (003 generators, 004 views) names in on...= attributes and javascript: links; they are
+# checked to be defined (not called: they take page elements).
+HANDLERS=$(grep -ohiE '(\bon[a-z]+ *= *(\\"|""|"|'"'"')|javascript:)[A-Za-z_][A-Za-z0-9_]* *\(' $FILES $(find "$ROOT/003_DallatixCore/src" -name '*.cs') |
+           sed -E 's/.*[:"'"'"']([A-Za-z0-9_]+) *\($/\1/' | grep -vx void | sort -u | sed 's/.*/"&"/' | paste -sd, -)
 PAGES=$(grep -l '<!DOCTYPE' "$ASSETS"/html/Views/*.htm | sed 's/.*/"file:\/\/&"/' | paste -sd, -)
 JS=$ASSETS/js
 cat > "$TMP/wizard.html" <<EOF
@@ -37,18 +41,19 @@ cat > "$TMP/wizard.html" <<EOF
 EOF
 cat > "$TMP/probe.html" <<EOF
 <html><body><pre id="out"></pre><script>
-var names = [$NAMES], pages = [$PAGES, "file://$TMP/wizard.html"], out = [];
+var names = [$NAMES], handlers = [$HANDLERS], pages = [$PAGES, "file://$TMP/wizard.html"], out = [];
 pages.forEach(function (p) { var f = document.createElement('iframe'); f.src = p; document.body.appendChild(f); });
 function sample(n) {
   if (n === 'textFieldView_InitControl') return ['{"tag":1,"caption":"c","text":"t","enabled":true,"cellHtml":"<div><input class=\\\\"value\\\\"></div>","renderSection":"s","hidden":false,"suggestions":{}}'];
   if (n === 'ralrevia_initImageUrlsCollection') return ['{}'];
+  if (n === 'aircraftGroupingView_Initialize') return ['[{"groupid":1,"groupname":"g","aircrafts":[{"id":2,"name":"a"}]}]'];
   if (/Url|LoadInnerWebView/.test(n)) return ['about:blank'];
   return ['<b>1</b>', '1', '1', '1', '1', '1', '1', '1', '1', '1', '1', '1'];
 }
 window.onload = function () {
   var frames = document.querySelectorAll('iframe');
   for (var i = 0; i < frames.length - 1; i++) {
-    var w = frames[i].contentWindow, missing = names.filter(function (n) { return typeof w[n] !== 'function'; });
+    var w = frames[i].contentWindow, missing = names.concat(handlers).filter(function (n) { return typeof w[n] !== 'function'; });
     out.push((missing.length ? 'FAIL ' : 'OK ') + pages[i].split('/').pop() + (missing.length ? ' undefined: ' + missing.join(' ') : ''));
   }
   var wz = frames[frames.length - 1].contentWindow;
@@ -68,7 +73,7 @@ window.onload = function () {
     try { m.createJsBuffer('cs-js-buffer', JSON.stringify({ functionName: n, arguments: sample(n) })); m.jsCallHandler(); }
     catch (e) { out.push('FAIL ' + n + ': ' + e); }
   });
-  document.getElementById('out').textContent = out.join('\n') + '\nchecked ' + names.length + ' names on ' + (pages.length - 1) + ' pages';
+  document.getElementById('out').textContent = out.join('\n') + '\nchecked ' + names.length + ' names and ' + handlers.length + ' handlers on ' + (pages.length - 1) + ' pages';
 };
 </script></body></html>
 EOF
