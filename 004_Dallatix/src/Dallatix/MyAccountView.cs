@@ -1,6 +1,7 @@
 using Dallatix.Core;
 using Dallatix.Core.LogFilter;
 using Dallatix.Core.Network;
+using Dallatix.Core.Utilities;
 using static Dallatix.Core.Ralrevia.RalreviaHelper;
 using Dallatix.Helpers;
 using System;

@@ -2,6 +2,7 @@ using System.Text;
 using Dallatix.Core;
 using Dallatix.Core.LogFilter;
 using Dallatix.Core.Totals;
+using Dallatix.Core.Utilities;
 
 namespace Dallatix
 {
