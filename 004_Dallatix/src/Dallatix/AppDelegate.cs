@@ -396,8 +396,8 @@ namespace Dallatix
             }
             catch (Exception)
             {
-                // Used only when the shell cannot open the URL.
-                Process.Start(@"IEXPLORE.EXE", url);
+                // Used only when the shell cannot open the URL: Internet Explorer on Windows, xdg-open elsewhere.
+                Process.Start(Environment.OSVersion.Platform == PlatformID.Win32NT ? @"IEXPLORE.EXE" : "xdg-open", url);
             }
         }
 
