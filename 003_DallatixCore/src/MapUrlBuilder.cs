@@ -331,7 +331,7 @@ namespace Dallatix.Core
     {
       string tResponseString = string.Empty;
 
-      HttpWebRequest tHttpWebResponse = (HttpWebRequest)System.Net.WebRequest.Create(pUrl);
+      HttpWebRequest tHttpWebResponse = (HttpWebRequest)System.Net.WebRequest.Create(ServiceAddress.Resolve(pUrl));
       // Exceptions from GetResponse, such as network or HTTP errors, are not caught here and
       // propagate to the step.
       HttpWebResponse tHttpWebRequest = (HttpWebResponse)tHttpWebResponse.GetResponse();

@@ -6,6 +6,7 @@
 //  Licence and subscription: always unpaid. DataExchangeGateway.aspx?action=presync answers the demo state (both
 //    expiry dates 1980-01-01, the demo flight limit, the server time), or a FailureMessage for an unknown account;
 //    DallatixSubscriptionStatusHandler.aspx?action=get_purchase_options lists products nobody has bought.
+//  Maps: DallatixClientSupportHandler.aspx makes map jobs from the account's logbook here (MapJobs).
 //  Sync: DallatixSync/DataHandler.aspx?action=sync[&syncmode=dataimport] applies the request (gzipped XML) to the
 //    account's own SQLite logbook (LogbookStore) and answers the whole logbook, gzipped; 403 for wrong credentials.
 //    action=blobfield{up,down}loadnegotiation and filenegotiation, BlobFieldGateway.aspx and UserFileGateway.aspx
@@ -117,6 +118,9 @@ namespace DallatixWeb
                     return;
                 case "dallatixsubscriptionstatushandler.aspx":
                     SendText(context, "application/json", Pages.PurchaseOptions);
+                    return;
+                case "dallatixclientsupporthandler.aspx":
+                    MapJobs.Handle(context, FindAccount(a => MXMEncode(a.Email + "=" + a.Password) == request.QueryString["uat"]), mDataFolder);
                     return;
                 case "datahandler.aspx":
                     DataHandler(context, action);

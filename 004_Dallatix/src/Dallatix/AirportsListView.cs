@@ -528,11 +528,9 @@ namespace Dallatix
             {
                 if (pIsEarth)
                 {
-                    // Earth links are opened by the shell so the registered handler deals with
-                    // them. Map links go to the system browser.
-                    var psi = new System.Diagnostics.ProcessStartInfo(mapUrlBuilder.MapUrl);
-                    psi.UseShellExecute = true;
-                    System.Diagnostics.Process.Start(psi);
+                    // Earth links are handed to the shell first (OpenUrlInSystemBrowser) so the
+                    // registered handler deals with them. Map links go to the system browser.
+                    AppDelegate.Instance.OpenUrlInSystemBrowser(mapUrlBuilder.MapUrl);
                 }
                 else // google maps
                 {

@@ -1227,9 +1227,7 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
       // machine, which will only throw an exception when invoked, not when built.
       try
       {
-         ProcessStartInfo startInfo = new ProcessStartInfo(url);
-         startInfo.UseShellExecute = true;
-         Process.Start(startInfo);
+         AppDelegate.Instance.OpenUrlInSystemBrowser(url);
       }
       catch
       {

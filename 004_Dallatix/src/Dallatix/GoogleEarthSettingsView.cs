@@ -82,7 +82,7 @@ namespace Dallatix
         /// </summary>
         private void OpenInGoogleEarth (string url) {
             try {
-                System.Diagnostics.Process.Start (new System.Diagnostics.ProcessStartInfo (url) { UseShellExecute = true });
+                AppDelegate.Instance.OpenUrlInSystemBrowser (url);
             } catch {}
         }
 
