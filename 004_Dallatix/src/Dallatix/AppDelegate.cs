@@ -397,7 +397,7 @@ namespace Dallatix
             catch (Exception)
             {
                 // Used only when the shell cannot open the URL: Internet Explorer on Windows, xdg-open elsewhere.
-                Process.Start(Environment.OSVersion.Platform == PlatformID.Win32NT ? @"IEXPLORE.EXE" : "xdg-open", url);
+                Process.Start(Environment.OSVersion.Platform == PlatformID.Win32NT ? @"IEXPLORE.EXE" : "xdg-open", "\"" + url + "\"");
             }
         }
 
