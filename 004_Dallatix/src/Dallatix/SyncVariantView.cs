@@ -75,7 +75,7 @@ namespace Dallatix
 		private void ShowOverwriteLocalMessage()
 		{
 			// The chosen type is held until the alert answer; the first button confirms it.
-			mSynchronizationTaskType = SynchronizationTask.SynchronizationTaskType.OverwriteWeb;
+			mSynchronizationTaskType = SynchronizationTask.SynchronizationTaskType.OverwriteLocal;
 
 			string message = "Warning!<br/>Your logbook on this computer will be overwritten completely with the data from DallatixWeb.<br/>" +
 				"In case of any doubts, please click 'No', cancel synchronization and review your logbook on this computer and in DallatixWeb.<br/>Continue?";
@@ -87,7 +87,7 @@ namespace Dallatix
 		{
 			// Overwriting the web copy from this computer; kept pending until the alert is
 			// confirmed.
-			mSynchronizationTaskType = SynchronizationTask.SynchronizationTaskType.OverwriteLocal;
+			mSynchronizationTaskType = SynchronizationTask.SynchronizationTaskType.OverwriteWeb;
 
 			string message = "Warning!<br/>Your DallatixWeb logbook will be overwritten completely with the data from the logbook on this computer." +
 				"<br/>In case of any doubts, please click 'No', cancel synchronization and review your logbook on this computer and in DallatixWeb.<br/>Continue?";
