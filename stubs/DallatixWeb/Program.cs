@@ -10,6 +10,8 @@
 //    account's own SQLite logbook (LogbookStore) and answers the whole logbook, gzipped; 403 for wrong credentials.
 //    action=blobfield{up,down}loadnegotiation and filenegotiation, BlobFieldGateway.aspx and UserFileGateway.aspx
 //    (token uat) store and return blob fields and user files.
+//  Currency: AnalysisGateway.aspx (token uat) answers the analysis groups and computes an analysis from the
+//    account's synced flights (AnalysisGateway).
 //  Content and master databases: RalreviaGateway.aspx answers no update (empty); DownloadMaster[Aircraft]Db.aspx
 //    answers NO to "&ca=yes", else the database made from the core's schema, gzipped.
 //  OffsiteBackupGateway.aspx?action=listbackups|putbackup|getbackup keeps five backup safes an account.
@@ -120,6 +122,9 @@ namespace DallatixWeb
                     return;
                 case "datahandler.aspx":
                     DataHandler(context, action);
+                    return;
+                case "analysisgateway.aspx":
+                    AnalysisGateway.Handle(context, FindAccount(a => MXMEncode(a.Email + "=" + a.Password) == request.QueryString["uat"]));
                     return;
                 case "blobfieldgateway.aspx":
                 case "userfilegateway.aspx":

@@ -1,6 +1,7 @@
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Dallatix.Core.DatabaseUtilities;
+using Dallatix.Core.DataModels.Analysis;
 using Dallatix.Core.Ralrevia;
 using System;
 using System.Collections.Generic;
@@ -1489,6 +1490,7 @@ namespace Dallatix.Core.Network
                     RalreviaUpdateHelper.ApplyRalreviaUpdate(extractedFileName);
                     SetStatus(SynchronizationTaskStatus.Working, false, "Finished updating application data", -1.0f);
                 }
+                UpdateAnalysisData();
                 StepCompleted();
             }
             catch (Exception ex)
@@ -1497,6 +1499,38 @@ namespace Dallatix.Core.Network
                 StepFailed(ex.Message);
             }
             Log("UpdateRalreviaDatabase_GetResponseCallback E", string.Empty);
+        }
+
+        /// <summary>
+        /// The analysis groups come from the AnalysisGateway into the empty analysis database; then the server
+        /// computes each variant the user chose to synchronize from the logbook just synchronized.
+        /// </summary>
+        private void UpdateAnalysisData()
+        {
+            if (AnalysisGroup.List().Count == 0)
+            {
+                AnalysisGroup.CreateFromXmlNodeList(GetAnalysisGatewayDocument("getanalysisgroups", null).SelectNodes("/analysisgroups/analysisgroup"));
+            }
+            foreach (string identifier in AnalysisVariant.List().Where(v => v.ShouldBeDownloaded).Select(v => v.Identifier).ToList())
+            {
+                AnalysisVariant.UpdateFromXmlNode(identifier, GetAnalysisGatewayDocument("getanalysis", identifier).DocumentElement);
+            }
+        }
+
+        private static XmlDocument GetAnalysisGatewayDocument(string pAction, string pIdentifier)
+        {
+            AnalysisGatewayUriBuilder uriBuilder = new AnalysisGatewayUriBuilder();
+            uriBuilder.AddParameter("action", pAction);
+            if (pIdentifier != null)
+            {
+                uriBuilder.AddParameter("identifier", pIdentifier);
+            }
+            XmlDocument document = new XmlDocument();
+            using (WebClient webClient = new WebClient())
+            {
+                document.LoadXml(webClient.DownloadString(ServiceAddress.Resolve(uriBuilder.GetUrlString())));
+            }
+            return document;
         }
 
         private void UserFilesNegotiate_GetRequestStreamCallback(IAsyncResult asyncResult)
