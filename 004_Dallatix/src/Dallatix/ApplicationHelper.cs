@@ -199,7 +199,7 @@ namespace Dallatix
 
         public static void OpenUrl_CurrencyList()
         {
-            OpenUrl(GetClientFeatureUrl("CURRENCY_LIST"), true, true);
+            OpenUrl(Core.Network.ServiceAddress.Resolve(GetClientFeatureUrl("CURRENCY_LIST")), true, true);
         }
 
         public static void OpenUrl_AircraftList(IReloadViewReceiver pReloadViewReceiver)
