@@ -108,16 +108,25 @@ function slot(name) {
 }
 
 // Puts handed data into an element: a value into an input (a year, zero-based month and day into a date input),
-// HTML into other elements, anything else as text.
+// options into a select, HTML into other elements (its scripts run), anything else as text.
 function setValue(el, args) {
-  if (/^(INPUT|TEXTAREA|SELECT|PROGRESS)$/.test(el.tagName)) {
+  if (el.tagName === 'SELECT' && isHtml(args[0])) el.innerHTML = args[0];
+  else if (/^(INPUT|TEXTAREA|SELECT|PROGRESS)$/.test(el.tagName)) {
     if (el.type === 'checkbox') el.checked = isTrue(args[0]);
     else if (el.type === 'date' && args.length === 3) el.value = args[0] + '-' + pad2(+args[1] + 1) + '-' + pad2(args[2]);
     else el.value = asText(args[0]);
   } else {
     var html = args.filter(isHtml)[0];
-    if (html !== undefined) el.innerHTML = html; else el.textContent = args.map(asText).join(' ');
+    if (html !== undefined) { el.innerHTML = html; runScripts(el); } else el.textContent = args.map(asText).join(' ');
   }
+}
+// Scripts put in through innerHTML never run: each is replaced by a new one, which runs, in order.
+function runScripts(el) {
+  [].forEach.call(el.querySelectorAll('script'), function (old) {
+    var s = document.createElement('script');
+    s.text = old.text;
+    old.parentNode.replaceChild(s, old);
+  });
 }
 
 // Plain definition for a data/HTML function: what it is handed goes into the element named like it.
@@ -220,10 +229,27 @@ function lowerFirst(s) { return s.charAt(0).toLowerCase() + s.substring(1); }
 
 // C# runs <lowerCamelView>_Loaded when a view's page has loaded; the page answers with <View>_Loaded.
 VIEWS.forEach(function (v) {
-  if (v !== 'Generic' && v !== 'MainView') define(lowerFirst(v) + '_Loaded', function () { callCS(v + '_Loaded'); });
+  if (v !== 'Generic' && v !== 'MainView' && v !== 'FlightsView') define(lowerFirst(v) + '_Loaded', function () { callCS(v + '_Loaded'); });
 });
 // The main page shows the logbook first.
 function mainView_Loaded() { callCS('MainView_Loaded'); LoadView('FlightsView'); }
+
+// After a change, and when it opens the logbook from elsewhere, C# only names the display mode; the page asks for
+// that mode's table or totals. Sent while the logbook page is still to come, the mode waits for it to load.
+function flightsView_ShowDisplayMode(mode) {
+  if (document.readyState === 'complete' && document.querySelector('.view[data-view="FlightsView"]')) callCS('FlightsView_SwitchDisplayMode', [mode]);
+  else sessionStorage.setItem('flightsView_DisplayMode', mode);
+}
+function flightsView_Loaded() {
+  var mode = sessionStorage.getItem('flightsView_DisplayMode');
+  sessionStorage.removeItem('flightsView_DisplayMode');
+  callCS('FlightsView_Loaded');
+  if (mode) callCS('FlightsView_SwitchDisplayMode', [mode]);
+}
+// The filter panel: opened, it asks C# for the filter's controls (dates, airports, search fields, tree).
+function flightsView_ToggleFilter() {
+  if (toggleShown(byId('flights_view_filter')).style.display !== 'none') callCS('FlightsView_InitLogbookFilter');
+}
 
 // Creates the C# view (load only) and puts its page into the main page.
 function LoadView(view) {
@@ -522,6 +548,60 @@ function flights_graphsMode_insertTreeLevel(json) {
 }
 function flights_graphsMode_showResult(json) { var c = document.querySelector('.graphsModeGraphContainer'); if (c) c.textContent = json; }
 
+// Calendar mode (CalendarViewGenerator): the month of flights_calendarMode_date, its events of the selected types
+// listed in the calendar's data box, each linked to its editor; the prev/next buttons change the month.
+function flights_calendarMode_calculate_includeEventByEventType(selected) {
+  var include = {};
+  (selected || []).forEach(function (t) { include[t] = true; });
+  return include;
+}
+function isoDate(d) { return d.getFullYear() + '-' + pad2(d.getMonth() + 1) + '-' + pad2(d.getDate()); }
+function flights_calendarMode_initialize() {
+  var d = flights_calendarMode_date, from = new Date(d.getFullYear(), d.getMonth(), 1), to = new Date(d.getFullYear(), d.getMonth() + 1, 0);
+  [['.dhx_cal_prev_button', -1, '<'], ['.dhx_cal_next_button', 1, '>']].forEach(function (b) {
+    var e = document.querySelector(b[0]);
+    if (e) { e.textContent = b[2]; e.onclick = function () { flights_calendarMode_date = new Date(d.getFullYear(), d.getMonth() + b[1], 1); flights_calendarMode_initialize(); }; }
+  });
+  var title = document.querySelector('.dhx_cal_date');
+  if (title) title.textContent = isoDate(from).substring(0, 7);
+  encodedAction('CALENDAR_GET_RESULT_JSON', { from: isoDate(from), to: isoDate(to), CALLBACK: 'flights_calendarMode_showEvents' });
+}
+function flights_calendarMode_showEvents(json) {
+  var box = document.querySelector('.dhx_cal_data'), edit = { FLIGHT_LOGGED: 'EDIT&XID=', FLIGHT_SCHEDULED: 'EDITSCHEDULE&XID=',
+    MEDICAL: 'MEDICAL_EDIT&MEDICALID=', MILESTONE: 'MILESTONE_EDIT&MILESTONEID=' };
+  if (box) box.innerHTML = '<ul>' + JSON.parse(json).filter(function (e) { return flights_calendarMode_includeEventByEventType[e.eventType]; }).map(function (e) {
+    var text = esc(e.start_date + ' ' + e.text);
+    return '<li>' + (edit[e.eventType] && e.dbId !== null ? '<a href="?ACTION=' + edit[e.eventType] + e.dbId + '">' + text + '</a>' : text) + '</li>';
+  }).join('') + '</ul>';
+}
+// Totals mode (TotalsViewGenerator): the result matrix (totalsResult, data by column then row) as a table.
+function flights_totalsMode_initialize() {
+  var grid = document.querySelector('.totalsModeGridContainer'), r = window.totalsResult;
+  if (!grid) return;
+  if (!r) { grid.textContent = 'Nothing to total.'; return; }
+  grid.innerHTML = '<table border="1"><tr><th></th>' + r.column_captions.map(function (c) { return '<th>' + esc(c) + '</th>'; }).join('') + '</tr>' +
+    r.row_captions.map(function (c, row) {
+      return '<tr><th>' + esc(c) + '</th>' + r.data.map(function (column) { return '<td>' + esc(column[row]) + '</td>'; }).join('') + '</tr>';
+    }).join('') + '</table>';
+}
+// Career milestones timeline (CareerMilestonesPageGenerator): each agency's milestones with their dates.
+function milestoneList_timeline_initialize() {
+  var box = document.querySelector('.timelineContainer');
+  if (box) box.innerHTML = milestoneList_timelineJson.map(function (g) {
+    return '<p>' + esc(g.caption) + ': ' + g.events.map(function (e) {
+      return esc(e.startDateFormatted + (e.finishDateFormatted ? ' - ' + e.finishDateFormatted : '') + ' ' + e.caption);
+    }).join('; ') + '</p>';
+  }).join('');
+}
+
+// Map settings (GoogleEarthSettingsView): the form's fields go as the JSON of PARAMS (GoogleEarthConfiguration
+// .GetForParameters): a ticked box is "1", other fields their value.
+function googleEarthSettings_ViewMap(form) {
+  var params = {};
+  [].forEach.call(form.elements, function (e) { if (e.name) params[e.name] = e.type === 'checkbox' ? (e.checked ? '1' : '0') : e.value; });
+  encodedAction('VIEW_MAP', { PARAMS: JSON.stringify(params) });
+}
+
 // Settings page (SettingsPageGenerator): only the Mac program has a settings window behind it; the Windows program opens
 // its settings elsewhere (?ACTION=SETUPVIEW), so the page just keeps what was chosen.
 var settingValues = {};
@@ -643,7 +723,7 @@ function AircraftGroups_postAsXml() {
   'flightsView_CloseLogItDialog flightsView_HideFilterHelpLink flightsView_InitLoggedButton flightsView_InitPageSelector ' +
   'flightsView_InitScheduledButton flightsView_InsertFilterTree flightsView_InsertFlightsTable ' +
   'flightsView_SetFromDate flightsView_SetPagesInfo flightsView_SetSearchEtcFields flightsView_SetSearchFieldText flightsView_SetToDate ' +
-  'flightsView_ShowDisplayMode flightsView_ShowLogItDialog flights_calendarMode_refreshScheduler fligthView_SetEventHandlersForCells ' +
+  'flightsView_ShowLogItDialog flights_calendarMode_refreshScheduler fligthView_SetEventHandlersForCells ' +
   'fligthView_UpdateAutolinkedFieldsTable helpView_InsertHelpText innerWebView_RemoveView innerWebView_SetProgressLabel ' +
   'innerWebView_ShowFrameContainer innerWebView_ShowInSyncContainer innerWebView_ShowNoConnectionContainer innerWebView_ShowOutSyncContainer ' +
   'innerWebView_SyncCompleted loginView_InitPasswordControl loginView_InitUsernameControl medicalListView_InsertMedicalList ' +

@@ -27,10 +27,13 @@ NAMES=$( (grep -ohE 'CallJS *\( *"[A-Za-z0-9_]+"' $FILES | sed -E 's/.*"(.*)"/\1
           sed -n '/enum ApplicationView/,/}/p' "$SRC/ApplicationView.cs" | grep -oE '^\s*[A-Z][A-Za-z]+' | grep -v Generic |
             awk '{ print tolower(substr($1,1,1)) substr($1,2) "_Loaded" }'
           echo createJsBuffer jsCallHandler appendViewScript LoadView innerWebView_isSynqRequired) | tr ' ' '\n' | sort -u | sed 's/.*/"&"/' | paste -sd, -)
-# Handlers the HTML built by the C# (003 generators, 004 views) names in on...= attributes and javascript: links; they are
-# checked to be defined (not called: they take page elements).
-HANDLERS=$(grep -ohiE '(\bon[a-z]+ *= *(\\"|""|"|'"'"')|javascript:)[A-Za-z_][A-Za-z0-9_]* *\(' $FILES $(find "$ROOT/003_DallatixCore/src" -name '*.cs') |
-           sed -E 's/.*[:"'"'"']([A-Za-z0-9_]+) *\($/\1/' | grep -vx void | sort -u | sed 's/.*/"&"/' | paste -sd, -)
+# Handlers the HTML built by the C# (003 generators, 004 views) names in on...= attributes, javascript: links and inline
+# scripts; they are checked to be defined (not called: they take page elements or page variables).
+HANDLERS=$( (grep -ohiE '(\bon[a-z]+ *= *(\\"|""|"|'"'"')|javascript:)[A-Za-z_][A-Za-z0-9_]* *\(' $FILES $(find "$ROOT/003_DallatixCore/src" -name '*.cs') |
+           sed -E 's/.*[:"'"'"']([A-Za-z0-9_]+) *\($/\1/' | grep -vx void
+           # and the functions their inline scripts call (<script>f( or <script>var x = f().
+           grep -ohE '<script>(var [A-Za-z_]+ = )?[A-Za-z_][A-Za-z0-9_]*\(' $FILES $(find "$ROOT/003_DallatixCore/src" -name '*.cs') |
+           sed -E 's/.*[> ]([A-Za-z0-9_]+)\($/\1/') | sort -u | sed 's/.*/"&"/' | paste -sd, -)
 PAGES=$(grep -l '<!DOCTYPE' "$ASSETS"/html/Views/*.htm | sed 's/.*/"file:\/\/&"/' | paste -sd, -)
 JS=$ASSETS/js
 cat > "$TMP/wizard.html" <<EOF
