@@ -621,7 +621,7 @@ namespace Dallatix.Core
             {
                 foreach (var tableName in tableName_modelType.Keys.OrderBy(x => x))
                 {
-                    if (tableName_methodInfoList[tableName].Invoke(null, null) is System.Collections.IEnumerable list)
+                    if (tableName_methodInfoList[tableName].Invoke(null, null) is CSList list)
                     {
                         foreach (IActionLoggable item in list)
                         {

@@ -441,7 +441,7 @@ namespace Dallatix
 			this.DoCancel();
 		}
 
-		public void AircraftView_SaveChangesClicked()
+		public void AirportView_SaveChangesClicked()
 		{
 			this.SaveCancelManagerInstance.TrySave();
 		}

@@ -439,12 +439,10 @@ namespace Dallatix
                 // Delete directly from the DB
                 oApproach.Delete();
             }
-            // The tag still points at the removed row's index, which now holds the next approach
-            // or lies past the end; ApproachModeIVUpdated then copies the removed approach's data
-            // onto whatever sits at that index, and only skips the copy when the index is past the
-            // end.
-            SetApproachModeIVUpdatedTag(pTag);
-            ApproachModeIVUpdated(oApproach);
+            // Only refresh: the approach numbers and the Mode IV list, which renumbers the rows.
+            mFlight.UpdateApproaches();
+            mApproachNumberCalculator.SetDirty();
+            InitMode4Controls();
         }
 
         public void ApproachView_GnssTypeChanged()

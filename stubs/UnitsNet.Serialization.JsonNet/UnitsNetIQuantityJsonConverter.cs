@@ -1,5 +1,6 @@
-// Stand-in for UnitsNet.Serialization.JsonNet (not served): a Newtonsoft converter for UnitsNet quantities in
-// the same JSON shape stored report settings use: {"Unit":"LengthUnit.DtpPoint","Value":12.0}.
+// Stand-in for the outside library UnitsNet.Serialization.JsonNet, which the package registry does not serve:
+// a Newtonsoft converter for UnitsNet quantities in the same JSON shape stored report settings use:
+// {"Unit":"LengthUnit.DtpPoint","Value":12.0}.
 using System;
 using Newtonsoft.Json;
 using UnitsNet;
