@@ -21,6 +21,7 @@ namespace Dallatix.Tests.MainProgram
             mDriver.Call("LoadView", "FlightsView");
             mDriver.Call("FlightsView_Loaded");
             mDriver.WaitForPageCall("flightsView_InsertFlightsTable");
+            mDriver.WaitForView<FlightsView>();
             mDriver.Follow("?ACTION=NEW&XID=0");
             mDriver.WaitForView<FlightView>();
             mDriver.Call("FlightView_Loaded");
