@@ -94,6 +94,7 @@ namespace Dallatix.Core
                 sb.Append(@"<tr>");
                 sb.Append(@"<td>");
                 sb.Append(@"&nbsp;<a class=""buttonized"" href=""?ACTION=NEW"">Add new medical certificate</a>");
+                sb.Append(@"&nbsp;<a class=""buttonized"" href=""?ACTION=CHANGEDATE"">Date of birth</a>");
                 sb.Append(@"</td>");
                 sb.Append(@"<td>");
                 sb.Append(@"<span>&nbsp;Order:&nbsp;</span>");

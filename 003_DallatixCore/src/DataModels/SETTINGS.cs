@@ -572,7 +572,7 @@ namespace Dallatix.Core.DataModels
 
                 if (days != 0)
                 {
-                    value = new DateTime(1900, 1, 1).AddDays(days);
+                    value = new DateTime(1900, 1, 1).AddDays(days - 1);
 
                     DateTime today = DataManager.TodayAsUnspecifiedKind();
 

@@ -90,6 +90,10 @@ namespace Dallatix
 					FirstAlertButtonClicked ();
 					break;
 				}
+				case "CHANGEDATE": {
+					ChangeDateOfBirth ();
+					break;
+				}
 				case "SHOWSCANS": {
 					// Tab 3 of the medical editor is opened directly for scans.
 					EditSingleRecord (mCurrentMedicalId, 3);
