@@ -371,6 +371,11 @@ namespace Dallatix.Core.DataModels
 
         public static string GetFAACATField(string pShortName)
         {
+            // The FAACAT arrays are filled by InitConfigurationElements, as for
+            // GetAllPossibleFAACAT___LogFieldConfigurationList: without it they are null until a
+            // logbook path has read the log fields.
+            InitConfigurationElements();
+
             pShortName = pShortName.Trim().ToUpperInvariant();
             string settingVariableName = string.Empty;
 
