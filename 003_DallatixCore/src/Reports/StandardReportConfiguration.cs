@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.Logbook;
+using Dallatix.Core.Totals;
 
 namespace Dallatix.Core.Reports
 {
@@ -278,5 +279,11 @@ namespace Dallatix.Core.Reports
 
 
       public int SelectedFieldIndex { get; set; }
+
+
+      /// <summary>
+      /// Starts as the saved totals variant; the generator takes the rows and columns from it.
+      /// </summary>
+      public TotalsVariantConfiguration TotalsVariantConfiguration { get; set; } = TotalsSettings.GetVariantConfiguration();
    }
 }

@@ -263,12 +263,12 @@ namespace Dallatix.Core.Reports
             {
                 var variantConfiguration = TotalsSettings.GetVariantConfiguration();
 
-                // The chosen field is saved into the variant before the totals are calculated,
-                // because GetResultMatrixAsync reads the variant back from settings. The order
-                // matters.
+                // The chosen rows, columns and field are saved into the variant before the totals
+                // are calculated, because GetResultMatrixAsync reads the variant back from
+                // settings. The order matters.
                 variantConfiguration = TotalsSettings.SaveVariantConfiguration(
-                    variantConfiguration.RowsSetting,
-                    variantConfiguration.ColumnsSetting,
+                    generatorOptions.TotalsVariantConfiguration.RowsSetting,
+                    generatorOptions.TotalsVariantConfiguration.ColumnsSetting,
                     this.allTotalDisplayFieldConfigurations[generatorOptions.SelectedFieldIndex].FieldName,
                     variantConfiguration.RuleSetting);
 

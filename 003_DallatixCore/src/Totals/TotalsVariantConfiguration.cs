@@ -2,14 +2,17 @@ namespace Dallatix.Core.Totals {
     using System;
 
     /// <summary>
-    /// Immutable, normalised choice of what the totals table shows as rows and columns, which field
-    /// it totals, and which counting rule it uses.
+    /// The choice of what the totals table shows as rows and columns, which field it totals, and
+    /// which counting rule it uses.
     /// </summary>
     public class TotalsVariantConfiguration {
-        public readonly string RowsSetting;
-        public readonly string ColumnsSetting;
-        public readonly string FieldSetting;
-        public readonly string RuleSetting;
+        public string RowsSetting;
+        public string ColumnsSetting;
+        public string FieldSetting;
+        public string RuleSetting;
+
+        public TotalsVariantConfiguration() {
+        }
 
         /// <summary>
         /// All four arguments must be non-null; each is trimmed and upper-cased so comparisons

@@ -429,17 +429,33 @@ function innerWebView_isSynqRequired() {
 function aircraftListView_TreeItemClicked(item, expression) { callCS('AircraftListView_FilterItemClicked', [expression]); }
 function aircraftTypeListView_ManufacturerClicked(item, index) { callCS('AircraftTypeList_ManufacturerListClicked', [index]); }
 function aircraftView_tree_set_onCheckboxClick(box) { callCS('AircraftView_CharacteristicChanged', [box.value, box.checked]); }
-// Report options are shown as handed; the "View report" link carries them back (REPORT_OPTIONS) with the checked
-// fields and comment types as the generators' index sets (GENERATOR_OPTIONS: SelectedFields, SelectedComments).
+// Report options are shown as handed; the "View report" link carries them back (REPORT_OPTIONS) with the generator's
+// options (GENERATOR_OPTIONS): the checked fields, comment types, rows and columns as index sets (SelectedFields,
+// SelectedComments, SelectedRows, SelectedColumns); for a totals report (TOTALSREPORT_<rows>_<columns>) also its field
+// (SelectedFieldIndex) and the rows and columns settings its name gives, as indexes (RowsSetting, ColumnsSetting); for
+// the airline-apps-ready report its two integer choices (GuidOption, LpaOption).
+var reportOptionsReport = '';
+// A report picked on the select-report page: its name is also its generator's.
+function selectReportView_Open(title, report, description) {
+  reportOptionsReport = report;
+  callCS('SelectReportView_ShowReportOptions', [title, report, report, description]);
+}
 ['reportOptionsView_UpdateReportOptions', 'reportOptionsView_UpdateReportOptionsWithCustomFields',
   'reportOptionsView_LogbookViewUpdateReportOptions'].forEach(function (n) {
   define(n, function (descriptorsJson, optionsJson) {
     show(n).apply(window, arguments);
-    var generator = {}, keys = { Fields: 'SelectedFields', CommentTypes: 'SelectedComments' };
+    var generator = {}, keys = { Fields: 'SelectedFields', CommentTypes: 'SelectedComments', Rows: 'SelectedRows', Columns: 'SelectedColumns' };
+    var totals = /^TOTALSREPORT(?:_([A-Z]+)_([A-Z]+))?$/.exec(reportOptionsReport);
     try {
       JSON.parse(descriptorsJson).forEach(function (d) {
         if (keys[d.name]) generator[keys[d.name]] = (d.variants || []).filter(function (v) { return v.item3; }).map(function (v) { return v.item1; });
       });
+      if (totals) {
+        generator.SelectedFieldIndex = JSON.parse(optionsJson).Field || 0;
+        generator.RowsSetting = Math.max(0, ['LF', 'AT', 'IA', 'AC', 'CC', 'O', 'OA'].indexOf(totals[1]));
+        generator.ColumnsSetting = Math.max(0, ['D', 'LF', 'HR', 'OC'].indexOf(totals[2]));
+      }
+      if (reportOptionsReport === 'AIRLINEAPPSREADYREPORT') generator.GuidOption = generator.LpaOption = 0;
     } catch (e) { }
     var link = document.querySelector('[data-view="ReportOptionsView"] a[href*="VIEW_REPORT"]');
     if (link) link.href = '?ACTION=VIEW_REPORT&REPORT_OPTIONS=' + encodeURIComponent(optionsJson) + '&GENERATOR_OPTIONS=' + encodeURIComponent(JSON.stringify(generator));

@@ -344,8 +344,8 @@ namespace Dallatix
 		{
 			ShowActivityIndicator("Please wait ...");
 			// Settings are stored before rendering, so the saved configuration matches the PDF
-			// that opens. The indicator is turned off before Process.Start, which opens the file
-			// with the shell's default handler.
+			// that opens. The indicator is turned off before the file is opened with the desktop's
+			// default handler.
 			ThreadPool.QueueUserWorkItem(v =>
 			{
 				JeppesenReportConfiguration.Store();
@@ -353,7 +353,7 @@ namespace Dallatix
 				var reportGenerator = new JeppesenReportRenderer(Environment.GetFolderPath(Environment.SpecialFolder.Personal), JeppesenReportConfiguration, JeppesenReportGenerator.GenerateReport(JeppesenReportConfiguration));
 				path = reportGenerator.RenderReport();
 				DisableActivityIndicator();
-				Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+				AppDelegate.Instance.OpenUrlInSystemBrowser(path);
 			});
 		}
 		#endregion
@@ -649,7 +649,7 @@ namespace Dallatix
 					var path = string.Empty;
 					path = PdfGenerator.GeneratePdf(Environment.GetFolderPath(Environment.SpecialFolder.Personal), filepath, pdfConfig);
 					DisableActivityIndicator();
-					Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+					AppDelegate.Instance.OpenUrlInSystemBrowser(path);
 				});
 			}
 		}
@@ -852,7 +852,7 @@ namespace Dallatix
 						LogbookReportGenerator.GenerateReport(LogbookReportConfiguration, LogbookFilter.Instance.FilterNode));
 					path = reportGenerator.RenderReport();
 					DisableActivityIndicator();
-					Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+					AppDelegate.Instance.OpenUrlInSystemBrowser(path);
 				});
 			}
 		}

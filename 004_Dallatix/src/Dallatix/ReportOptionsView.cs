@@ -929,11 +929,8 @@ namespace Dallatix
 
         private static void OpenFile(string reportPath)
         {
-            // UseShellExecute hands the PDF path to the shell, so it opens in whatever program is
-            // registered for .pdf files.
-            var info = new ProcessStartInfo(reportPath);
-            info.UseShellExecute = true;
-            Process.Start(info);
+            // The desktop's opener shows the PDF in whatever program is registered for .pdf files.
+            AppDelegate.Instance.OpenUrlInSystemBrowser(reportPath);
         }
 
 
@@ -1006,23 +1003,25 @@ namespace Dallatix
             var reportName = string.Format("report-{0}.pdf", DateTime.Now.ToString("yyyyMMddHHmmss"));
             var reportPath = GetReportPath(reportName);
             var generatorOptions = new TotalsGeneratorOptions() { ReportPath = reportPath };
+            JsonConvert.PopulateObject(selectedGeneratorOptionsJson, generatorOptions);
 
-            // The generator reads the saved totals variant: RuleSetting and FieldSetting stay as
-            // saved. RowsSetting and ColumnsSetting are converted from the integer
+            // RuleSetting and FieldSetting are taken from the configuration of the newly created
+            // generator options. RowsSetting and ColumnsSetting are converted from the integer
             // RowsSetting and ColumnsSetting keys of the generator JSON. Either key missing or not
             // an integer makes the conversion throw.
-            var savedVariant = TotalsSettings.GetVariantConfiguration();
-            TotalsSettings.SaveVariantConfiguration(
-                SetningToReportOptionsConverter.ConvertTotalsRowsSetting(
+            generatorOptions.TotalsVariantConfiguration = new TotalsVariantConfiguration()
+            {
+                RuleSetting = generatorOptions.TotalsVariantConfiguration.RuleSetting,
+                FieldSetting = generatorOptions.TotalsVariantConfiguration.FieldSetting,
+                RowsSetting = SetningToReportOptionsConverter.ConvertTotalsRowsSetting(
                         ((JObject)JsonConvert.DeserializeObject(selectedGeneratorOptionsJson))["RowsSetting"]
                             .ToObject<int>()
                     ),
-                SetningToReportOptionsConverter.ConvertTotalsColumnsSetting(
+                ColumnsSetting = SetningToReportOptionsConverter.ConvertTotalsColumnsSetting(
                         ((JObject)JsonConvert.DeserializeObject(selectedGeneratorOptionsJson))["ColumnsSetting"]
                             .ToObject<int>()
-                    ),
-                savedVariant.FieldSetting,
-                savedVariant.RuleSetting);
+                    )
+            };
 
             // Settings are stored before generation, so the chosen options persist even when
             // generation then returns an error.
