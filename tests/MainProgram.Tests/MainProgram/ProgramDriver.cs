@@ -44,7 +44,7 @@ namespace Dallatix.Tests.MainProgram
             Assert.Equal(string.Empty, DataManager.DataErrorMessage);
             pCreateData();
 
-            mUiThread = new Thread(() => Program.Main());
+            mUiThread = new Thread(() => Program.Main(new[] { "debug" }));
             mUiThread.SetApartmentState(ApartmentState.STA);
             mUiThread.IsBackground = true;
             mUiThread.Start();

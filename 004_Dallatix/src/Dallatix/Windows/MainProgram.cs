@@ -11,12 +11,12 @@ namespace Dallatix
 	public static class Program
 	{
 		[STAThread]
-		public static void Main()
+		public static void Main(string[] args)
 		{
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
-			// Logging to file, so the debug reporting tool finds <data root>/Log/dallatix_system.log.
-			ApplicationHelper.StartUp(true);
+			// "debug" (the debug reporting tool's start) logs to <data root>/Log/dallatix_system.log, which the tool collects.
+			ApplicationHelper.StartUp(Array.IndexOf(args, "debug") >= 0);
 			Application.Run(AppDelegate.Instance.MainForm);
 		}
 	}
