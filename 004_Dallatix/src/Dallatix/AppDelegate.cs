@@ -33,6 +33,7 @@ namespace Dallatix
         private ApplicationData appData = TinyIoCContainer.Current.Resolve<ApplicationData>();
 
         private bool isExitConfirmActive = true;
+        private bool mIsExiting;
 
         #endregion
 
@@ -376,6 +377,9 @@ namespace Dallatix
 
         public void ExitApplication()
         {
+            // Mono's Application.Exit raises FormClosing again, whose handler calls back here: as on .NET, it runs once.
+            if (mIsExiting) return;
+            mIsExiting = true;
             Application.Exit();
         }
 
@@ -397,7 +401,7 @@ namespace Dallatix
             catch (Exception)
             {
                 // Used only when the shell cannot open the URL: Internet Explorer on Windows, xdg-open elsewhere.
-                Process.Start(Environment.OSVersion.Platform == PlatformID.Win32NT ? @"IEXPLORE.EXE" : "xdg-open", url);
+                Process.Start(Environment.OSVersion.Platform == PlatformID.Win32NT ? @"IEXPLORE.EXE" : "xdg-open", "\"" + url + "\"");
             }
         }
 

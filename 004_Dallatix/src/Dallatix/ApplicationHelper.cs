@@ -286,7 +286,7 @@ namespace Dallatix
             {
                 try
                 {
-                    if (Helpers.UserFileHelper.IsImageFile(pFilePath))
+                    if (Helpers.UserFileHelper.IsImageFile(pFilePath) && Environment.OSVersion.Platform == PlatformID.Win32NT)
                     {
                         // Image files are best viewed with Windows Photo Viewer that comes with Windows 7
                         var vStartInfo = new System.Diagnostics.ProcessStartInfo
@@ -302,9 +302,9 @@ namespace Dallatix
                     }
                     else
                     {
-                        // Non-image files open with whatever the shell associates with their
-                        // extension.
-                        System.Diagnostics.Process.Start(pFilePath);
+                        // Other files, and images outside Windows, open with whatever the shell
+                        // associates with their extension.
+                        AppDelegate.Instance.OpenUrlInSystemBrowser(pFilePath);
                     }
                 }
                 catch (Exception e)

@@ -400,10 +400,7 @@ namespace Dallatix
         {
             try
             {
-                ProcessStartInfo psi = new ProcessStartInfo(ApplicationHelper.LogbookBackupFolder);
-                psi.UseShellExecute = true;
-
-                Process.Start(psi);
+                AppDelegate.Instance.OpenUrlInSystemBrowser(ApplicationHelper.LogbookBackupFolder);
             }
             catch (Exception ex)
             {
@@ -735,7 +732,7 @@ namespace Dallatix
             try
             {
                 DirectoryInfo directoryInfo = new DirectoryInfo(ApplicationHelper.LogbookBackupFolder);
-                return directoryInfo.GetFiles("*.sbu").OrderByDescending(x => x.CreationTimeUtc).ToArray();
+                return directoryInfo.GetFiles().Where(x => x.Extension.Equals(".sbu", StringComparison.OrdinalIgnoreCase)).OrderByDescending(x => x.CreationTimeUtc).ToArray();
             }
             catch
             {

@@ -202,10 +202,10 @@ namespace Dallatix
 			{
 				try
 				{
-					if (DocumentsListGenerator.IsImageFile(documentLocation))
+					if (DocumentsListGenerator.IsImageFile(documentLocation) && Environment.OSVersion.Platform == PlatformID.Win32NT)
 					{
-						// Images open full screen through the Windows photo viewer; other files
-						// open with their associated program.
+						// Images open full screen through the Windows photo viewer; other files,
+						// and images outside Windows, open with their associated program.
 						Process.Start(new ProcessStartInfo
 						{
 							FileName = "rundll32.exe",
@@ -214,7 +214,7 @@ namespace Dallatix
 					}
 					else
 					{
-						Process.Start(documentLocation);
+						AppDelegate.Instance.OpenUrlInSystemBrowser(documentLocation);
 					}
 				}
 				catch (Exception exception)

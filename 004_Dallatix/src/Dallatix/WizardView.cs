@@ -47,7 +47,7 @@ namespace Dallatix
 		/// WizardView is one of the view types that reset form appearance.
 		/// </summary>
 		private readonly ViewStyleInfo currentViewStyle = new ViewStyleInfo(BaseWebForm.InitScreenWidth, BaseWebForm.InitScreenHeight, WebFormStyle.FixedSizeDialog);
-        private string mMigrationGuideUrl ="www.harbor-labs.example/helpdesk/PCMigration";
+        private string mMigrationGuideUrl ="http://www.harbor-labs.example/helpdesk/PCMigration";
 		/// <summary>
 		/// The base constructor registers this instance with the form's loaded views before the
 		/// fields below are assigned.
