@@ -33,6 +33,7 @@ namespace Dallatix
         private ApplicationData appData = TinyIoCContainer.Current.Resolve<ApplicationData>();
 
         private bool isExitConfirmActive = true;
+        private bool mIsExiting;
 
         #endregion
 
@@ -376,6 +377,9 @@ namespace Dallatix
 
         public void ExitApplication()
         {
+            // Mono's Application.Exit raises FormClosing again, whose handler calls back here: as on .NET, it runs once.
+            if (mIsExiting) return;
+            mIsExiting = true;
             Application.Exit();
         }
 
