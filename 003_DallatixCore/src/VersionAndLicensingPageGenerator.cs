@@ -34,7 +34,7 @@ namespace Dallatix.Core
 
 				// Only dates are compared, so the time of day is ignored. For example, the 1st to
 				// the 31st of the same month gives 30 days.
-				TimeSpan? ts = UseThisDateTime.Value.Date - AdjustedCurrentDateTime.Value.Date;
+				TimeSpan? ts = UseThisDateTime?.Date - AdjustedCurrentDateTime?.Date;
 
 				returnValue += "<br/><b>Registered User Information</b>";
 				returnValue += "<P align=\"left\"> &nbsp;&nbsp;&nbsp;&nbsp;" + mApplicationData.FirstName + " " + mApplicationData.LastName + (mApplicationData.Company.Equals(string.Empty) ? string.Empty : "<BR>&nbsp;&nbsp;&nbsp;&nbsp;" + mApplicationData.Company) + (mApplicationData.Address.Equals(string.Empty) ? string.Empty : "<BR>&nbsp;&nbsp;&nbsp;&nbsp;" + mApplicationData.Address) + (mApplicationData.Phone.Equals(string.Empty) ? string.Empty : "<BR>&nbsp;&nbsp;&nbsp;&nbsp;" + mApplicationData.Phone) + (mApplicationData.Fax.Equals(string.Empty) ? string.Empty : "<BR>&nbsp;&nbsp;&nbsp;&nbsp;" + mApplicationData.Fax) + (mApplicationData.UserEmail.Equals(string.Empty) ? string.Empty : "<BR>&nbsp;&nbsp;&nbsp;&nbsp;" + mApplicationData.UserEmail);
@@ -42,7 +42,7 @@ namespace Dallatix.Core
 
 				// Strictly more than 30 days must remain; at 30 or fewer the expiry section is
 				// left out entirely.
-				if (ts.Value.Days > 30) {
+				if (ts?.Days > 30) {
 					returnValue += "<br/><br/><b>Your Subscription Status:</b>";
 					returnValue += "<br/><br/><p>";
 					returnValue += "&nbsp;&nbsp;&nbsp;&nbsp;Dallatix Subscription: expires in " + ts.Value.Days.ToString() + " from today, on " + UseThisDateTime.Value.Date.ToString() + ".";

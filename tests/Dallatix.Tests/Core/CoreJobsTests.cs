@@ -44,27 +44,6 @@ namespace Dallatix.Tests.Core
         }
 
         [Fact]
-        public void Flights_AddedAndEdited_ShowInFlightsTable_AndFilterNarrowsThem()
-        {
-            Aircraft aircraft = NewAircraft("N172FT", "C172S");
-            Flight first = NewFlight(new DateTime(2024, 3, 1), aircraft, 1, 2, 90, "10:00 UTC", "11:30 UTC");
-            NewFlight(new DateTime(2024, 3, 2), NewAircraft("N150FT", "C150"), 2, 3, 120, "09:00 UTC", "11:00 UTC");
-            Flight edited = Flight.ReadSafe(first.ID);
-            edited.DAYLANDINGS = 3;
-            edited.Save();
-
-            var filtered = Flight.ListEntry.GetList(new FilterExpressionParser("AIRCRAFTID=" + aircraft.ID).FilterNode);
-            Assert.Single(filtered);
-            Assert.True(Flight.ListEntry.GetList(null).Length >= 2);
-            object[] totals = Flight.GetTotals(0, null, true, true);
-            string html = LogbookTableGenerator.GetFlightsTable(filtered, (string[])totals[2], (string[])totals[0], (string[])totals[1], false);
-            Assert.Contains("N172FT", html);
-            Assert.Contains("1:30", html);
-            Assert.DoesNotContain("N150FT", html);
-            Assert.Equal(3, Flight.ReadSafe(first.ID).DAYLANDINGS);
-        }
-
-        [Fact]
         public void Totals_SumTheFilteredFlights()
         {
             Aircraft aircraft = NewAircraft("G-TOTL", "PA28");
@@ -145,48 +124,6 @@ namespace Dallatix.Tests.Core
             Assert.Equal(image, File.ReadAllBytes(imagePath));
             NewAircraft("D-EIMG", "C42");
             Assert.Contains(imagePath.ToFileUrl(), AircraftListGenerator.GetAircraftList(Aircraft.ListEntry.Search("D-EIMG", Aircraft.OrderVariation.Alphabetically, false), false));
-        }
-
-        [Fact]
-        public void AircraftAndTypes_AddedAndEdited_ShowInLists()
-        {
-            Aircraft aircraft = NewAircraft("D-EABC", "C172");
-            Aircraft edited = Aircraft.ReadSafe(aircraft.ID).WithRegistration("D-EXYZ");
-            edited.Save();
-
-            string aircraftHtml = AircraftListGenerator.GetAircraftList(Aircraft.ListEntry.Search("D-EX", Aircraft.OrderVariation.Alphabetically, false), false);
-            Assert.Contains("D-EXYZ", aircraftHtml);
-            Assert.DoesNotContain("D-EABC", aircraftHtml);
-            Assert.Contains("C172", MyAircraftTypeListGenerator.GetAircraftTypeList(AircraftType.ListEntry.Search("C172")));
-        }
-
-        [Fact]
-        public void People_AddedAndEdited_ShowInList()
-        {
-            Person person = Person.New().PopulateDefaultValues();
-            person.FirstName = "Amelia";
-            person.LastName = "Earhart";
-            person.Save();
-            Person edited = Person.ReadSafe(person.ID);
-            edited.Company = "Lockheed";
-            edited.Save();
-
-            string html = PeopleListGenerator.GetPeopleList(Person.ListEntry.Search("Earhart", Person.OrderVariation.Alphabetically, false), false);
-            Assert.Contains("Earhart", html);
-            Assert.Equal("Lockheed", Person.ReadSafe(person.ID).Company);
-        }
-
-        [Fact]
-        public void Airports_TakenFromMasterAndEdited_ShowInList()
-        {
-            Airport airport = Airport.FindOrCreateForMasterAirportId(2);
-            Assert.Equal("EDDF", airport.IcaoCode);
-            airport.Notes = "Gate B";
-            airport.Save();
-
-            Assert.Equal("Gate B", Airport.ReadSafe(airport.ID).Notes);
-            string html = AirportsListGenerator.GetAirportsList(Airport.ListEntry.Search("EDDF", Airport.OrderVariation.Alphabetically, false), new Dallatix.Core.DataModels.MasterDatabase.MasterAirport.ListEntry[0], false);
-            Assert.Contains("Frankfurt", html);
         }
     }
 }

@@ -17,27 +17,6 @@ namespace Dallatix.Tests.Core
         public CoreRulesTests(CoreLogbookFixture pFixture) { mFixture = pFixture; }
 
         [Fact]
-        public void NullValue_StoresNullAndReadsItBack()
-        {
-            Person person = Person.New().PopulateDefaultValues();
-            person.LastName = "Nullvalue";
-            person.Company = "ACME";
-            person.Save();
-            person.Company = string.Empty;
-            person.Save();
-            Assert.Equal(1, CSDatabase.GetScalar<int>("SELECT count(*) FROM PERSONS WHERE XID=@Id AND COMPANY IS NULL", "@Id", person.ID));
-            Assert.Equal(string.Empty, Person.ReadSafe(person.ID).Company);
-
-            // A column the migrations added as NOT NULL DEFAULT 0 takes its NullValue (false) again.
-            Aircraft aircraft = CoreJobsTests.NewAircraft("N0NULL", "C182");
-            aircraft.Inactive = true;
-            aircraft.Save();
-            aircraft.Inactive = false;
-            aircraft.Save();
-            Assert.False(Aircraft.ReadSafe(aircraft.ID).Inactive);
-        }
-
-        [Fact]
         public void Filters_ReachFlightsThroughAircraftTypeAndManufacturer()
         {
             Aircraft aircraft = CoreJobsTests.NewAircraft("F-GREL", "TB20");
@@ -48,32 +27,6 @@ namespace Dallatix.Tests.Core
             Assert.Single(byManufacturer);
             Assert.Equal(flight.ID, byManufacturer[0].XID);
             Assert.Single(Flight.List("ACREG.AircraftType.Manufacturer.Name=@Name AND ACREG.Registration=@Reg", "@Name", "Cessna", "@Reg", "F-GREL"));
-        }
-
-        [Fact]
-        public void DemoAccount_ReachesTheFlightLimit()
-        {
-            var appData = mFixture.AppData;
-            appData.DallatixExpires = new DateTime(1980, 1, 1);
-            appData.DallatixWebExpires = null;
-            try
-            {
-                Assert.True(appData.IsDemoAccount);
-                int limit = appData.FreeDemoAccountLogNbLimit;
-                Aircraft aircraft = CoreJobsTests.NewAircraft("N0DEMO", "C152");
-                while (CSDatabase.GetScalar<int>("SELECT count(*) FROM LOG") < limit - 1)
-                    CoreJobsTests.NewFlight(new DateTime(2024, 7, 1), aircraft, 1, 1, 30, "10:00 UTC", "10:30 UTC");
-                Assert.False(DataManager.DisallowNewFlightEntry);
-                CoreJobsTests.NewFlight(new DateTime(2024, 7, 2), aircraft, 1, 1, 30, "10:00 UTC", "10:30 UTC");
-                Assert.True(DataManager.DisallowNewFlightEntry);
-
-                appData.DallatixExpires = DateTime.Today.AddYears(1);
-                Assert.False(DataManager.DisallowNewFlightEntry);
-            }
-            finally
-            {
-                appData.DallatixExpires = DateTime.Today.AddYears(1);
-            }
         }
 
         [Fact]

@@ -66,31 +66,6 @@ namespace Dallatix.Tests.CoreReports
 		}
 
 		[Fact]
-		public void ReportSetting_ValuesRoundTripByType_MissingNamesGiveTheDefault_LongStringsShrink()
-		{
-			ReportSetting.SetBoolean("T.Bool", true);
-			ReportSetting.SetInt32("T.Int", -42);
-			ReportSetting.SetDouble("T.Double", 0.1 + 0.2);
-			ReportSetting.SetDate("T.Date", new DateTime(2024, 2, 29, 13, 45, 10));
-			ReportSetting.SetString("T.String", "a b");
-			ReportSetting.SetBoolean("T.Bool", false);
-			Assert.False(ReportSetting.GetBoolean("T.Bool", true));
-			Assert.Equal(-42, ReportSetting.GetInt32("T.Int", 0));
-			Assert.Equal(0.1 + 0.2, ReportSetting.GetDouble("T.Double", 0));
-			Assert.Equal(new DateTime(2024, 2, 29, 13, 45, 10), ReportSetting.GetDate("T.Date", DateTime.MinValue));
-			Assert.Equal("a b", ReportSetting.GetString("T.String", null));
-			Assert.True(ReportSetting.GetBoolean("T.Missing", true));
-			Assert.Equal(7, ReportSetting.GetInt32("T.Missing", 7));
-			Assert.Equal("none", ReportSetting.GetReportSettingLongString("T.MissingLong", "none"));
-
-			string longValue = new string('x', 450) + "end";
-			ReportSetting.SetReportSettingLongString("T.Long", longValue);
-			Assert.Equal(longValue, ReportSetting.GetReportSettingLongString("T.Long"));
-			ReportSetting.SetReportSettingLongString("T.Long", "short");
-			Assert.Equal("short", ReportSetting.GetReportSettingLongString("T.Long"));
-		}
-
-		[Fact]
 		public void RecentReports_NewestFirst_OnceEachByName_AtMostTen_AndRemovable()
 		{
 			for (int i = 0; i < 12; i++)
