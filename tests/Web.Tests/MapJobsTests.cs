@@ -25,11 +25,6 @@ namespace Dallatix.Tests.Web
         [Fact]
         public void AirportMapAndLogbookEarthFile_AreMadeFromSyncedAirportsAndFlights_AndOpened()
         {
-            string bin = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "DallatixDesktop_" + Guid.NewGuid().ToString("N"))).FullName;
-            string opened = Path.Combine(bin, "opened.txt");
-            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\nprintf '%s\\n' \"$@\" >> '" + opened + "'\n");
-            Process.Start("chmod", "+x " + bin + "/xdg-open").WaitForExit();
-            Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
             Flight flight = Flight.New().PopulateDefaultValues();
             flight.FLIGHTDATE = new DateTime(2024, 7, 1);
             flight.ACREG = ProgramDriver.NewAircraft("D-EMAP", "C172");
@@ -41,8 +36,7 @@ namespace Dallatix.Tests.Web
 
             Driver.Call("LoadView", "AirportsListView");
             Driver.WaitForView<AirportsListView>();
-            Driver.Follow("?ACTION=VIEWINGOOGLEMAPS&AIRPORTID=" + Airport.List().Single(a => a.IcaoCode == "EDFE").ID);
-            string map = WaitOpened(opened, 1);
+            string map = ProgramDriver.OpenedOnDesktop(() => Driver.Follow("?ACTION=VIEWINGOOGLEMAPS&AIRPORTID=" + Airport.List().Single(a => a.IcaoCode == "EDFE").ID))[0];
             Assert.StartsWith("https://maps.google.com/maps?q=", map);
             string kml = new WebClient().DownloadString(Uri.UnescapeDataString(map.Substring(31).Split('&')[0]));
             Assert.Contains("<name>EDFE Egelsbach</name>", kml);
@@ -53,8 +47,7 @@ namespace Dallatix.Tests.Web
             Driver.WaitForView<FlightsView>();
             Driver.Follow("?ACTION=MAPVIEW");
             Driver.WaitForView<GoogleEarthSettingsView>();
-            Driver.Follow("?ACTION=VIEW_MAP&PARAMS=" + Uri.EscapeDataString("{\"SHOWROUTES\":\"1\",\"SHOWAIRPORTS\":\"1\",\"ISEARTH\":\"1\"}"));
-            string earth = File.ReadAllText(WaitOpened(opened, 2));
+            string earth = File.ReadAllText(ProgramDriver.OpenedOnDesktop(() => Driver.Follow("?ACTION=VIEW_MAP&PARAMS=" + Uri.EscapeDataString("{\"SHOWROUTES\":\"1\",\"SHOWAIRPORTS\":\"1\",\"ISEARTH\":\"1\"}")))[0]);
             Assert.Contains("<coordinates>8.6436,49.9619 7.5292,47.59</coordinates>", earth);
             Assert.Contains("<name>LFSB Basel</name>", earth);
         }
@@ -68,13 +61,6 @@ namespace Dallatix.Tests.Web
             airport.Longitude = pLongitude;
             airport.Save();
             return airport;
-        }
-
-        /// <summary>The pCount-th address handed to the desktop.</summary>
-        private static string WaitOpened(string pLog, int pCount)
-        {
-            ProgramDriver.Wait(() => File.Exists(pLog) && File.ReadAllLines(pLog).Length >= pCount, "the desktop to open a map");
-            return File.ReadAllLines(pLog)[pCount - 1];
         }
     }
 }

@@ -111,7 +111,7 @@ namespace Dallatix.Tests.Core
                 command.CommandText = "CREATE TABLE BINARYDATA(ID INTEGER, CATEGORY INTEGER, GROUPID INTEGER, IMAGENAME VARCHAR(255), DESCRIPTION VARCHAR(255), FILENAME VARCHAR(255), BINTYPE INTEGER, BINDATA BLOB, LASTMOD DATETIME);"
                     + "CREATE TABLE DELETED(ID INTEGER, GROUPID INTEGER, TABLENAME VARCHAR(255), DELID INTEGER, DELDATE DATETIME);"
                     + "INSERT INTO TEXTCONST (ID, CONSTNAME, CONSTVALUE, GROUPID, TESTID, LASTMOD) VALUES (100, 'AIRCRAFT_LIST_EMPTY', 'No aircraft yet', 1, 0, '2025-01-02 00:00:00');"
-                    + "INSERT INTO IMAGES (ID, TESTID, IMAGENAME, FILENAME, BINIMAGE, LASTMOD) VALUES (1, 0, 'LOG_EDIT_NORMAL', 'log_edit_normal.png', @Image, '2025-01-01 00:00:00')";
+                    + "UPDATE IMAGES SET BINIMAGE = @Image, LASTMOD = '2025-01-01 00:00:00' WHERE IMAGENAME = 'LOG_EDIT_NORMAL'";
                 command.Parameters.Add(new Mono.Data.Sqlite.SqliteParameter("@Image", image));
                 command.ExecuteNonQuery();
             }

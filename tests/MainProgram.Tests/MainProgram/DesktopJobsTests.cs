@@ -53,25 +53,22 @@ namespace Dallatix.Tests.MainProgram
         [Fact]
         public void LinksAndFiles_AreHandedToTheDesktop()
         {
-            // xdg-open, first on the path, records its arguments instead of starting a browser.
-            string bin = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "DallatixDesktop_" + Guid.NewGuid().ToString("N"))).FullName;
-            string opened = Path.Combine(bin, "opened.txt");
-            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$# $*\" >> '" + opened + "'\n");
-            Process.Start("chmod", "+x " + bin + "/xdg-open").WaitForExit();
-            Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
             string document = Path.Combine(ApplicationData.Instance.UserFilesFolder, "DESKTOPDOC.PDF");
             File.WriteAllText(document, "%PDF-1.4");
 
-            mDriver.Call("LoadView", "AircraftTypeListView");
-            mDriver.Follow("?ACTION=SUGGEST_AIRCRAFT_TYPE");
-            mDriver.Call("LoadView", "BackupView");
-            mDriver.Follow("?ACTION=OPENBACKUPFOLDER");
-            mDriver.Call("LoadView", "FlightsView");
-            mDriver.Follow("?ACTION=DOC&XID=" + Flight.List().First().ID);
-            ProgramDriver.Wait(() => mDriver.CurrentView.GetType().Name == "DocumentListView", "the documents");
-            mDriver.Follow("?ACTION=VIEW&UNIQUENAME=DESKTOPDOC");
-            ProgramDriver.Wait(() => File.Exists(opened) && File.ReadAllLines(opened).Length == 3, "three openings");
-            Assert.Equal(new[] { "1 http://aircraft-data.example/AircraftTypeDataSuggest/", "1 " + ApplicationHelper.LogbookBackupFolder, "1 " + document }, File.ReadAllLines(opened));
+            // Each is handed over whole, as one argument.
+            string[] opened = ProgramDriver.OpenedOnDesktop(() =>
+            {
+                mDriver.Call("LoadView", "AircraftTypeListView");
+                mDriver.Follow("?ACTION=SUGGEST_AIRCRAFT_TYPE");
+                mDriver.Call("LoadView", "BackupView");
+                mDriver.Follow("?ACTION=OPENBACKUPFOLDER");
+                mDriver.Call("LoadView", "FlightsView");
+                mDriver.Follow("?ACTION=DOC&XID=" + Flight.List().First().ID);
+                ProgramDriver.Wait(() => mDriver.CurrentView.GetType().Name == "DocumentListView", "the documents");
+                mDriver.Follow("?ACTION=VIEW&UNIQUENAME=DESKTOPDOC");
+            }, 3);
+            Assert.Equal(new[] { "http://aircraft-data.example/AircraftTypeDataSuggest/", ApplicationHelper.LogbookBackupFolder, document }, opened);
         }
 
         [Fact]

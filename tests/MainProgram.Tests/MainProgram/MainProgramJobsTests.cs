@@ -50,7 +50,7 @@ namespace Dallatix.Tests.MainProgram
         public void Start_WithoutLogbookOrServer_SaysServerUnreachableAndExits()
         {
             string home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "DallatixHome_" + Guid.NewGuid().ToString("N"))).FullName;
-            var start = new ProcessStartInfo("mono", "Dallatix.exe") { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+            var start = new ProcessStartInfo("mono", "Dallatix.exe debug") { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
             start.EnvironmentVariables["HOME"] = home;
             start.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local", "share");
             start.EnvironmentVariables["MONO_IOMAP"] = "all";

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -24,6 +25,17 @@ namespace Dallatix.Tests.MainProgram
     public sealed class ProgramDriver : IDisposable
     {
         private readonly Thread mUiThread;
+
+        // What the program hands to the desktop: a recording xdg-open, first on PATH, writes each argument on a line here.
+        private static readonly string DesktopOpened = Path.Combine(Path.GetTempPath(), "DallatixOpened_" + Guid.NewGuid().ToString("N"));
+
+        static ProgramDriver()
+        {
+            string opener = Path.Combine(Directory.CreateDirectory(DesktopOpened + "_bin").FullName, "xdg-open");
+            File.WriteAllText(opener, "#!/bin/sh\nprintf '%s\\n' \"$@\" >> '" + DesktopOpened + "'\n");
+            Process.Start(new ProcessStartInfo("chmod", "+x " + opener) { UseShellExecute = false }).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", Path.GetDirectoryName(opener) + ":" + Environment.GetEnvironmentVariable("PATH"));
+        }
 
         /// <summary>Makes a logbook from the core's schema with the given data, then starts the program on it.</summary>
         public ProgramDriver(Action pCreateData)
@@ -101,6 +113,16 @@ namespace Dallatix.Tests.MainProgram
         {
             for (int i = 0; i < 300 && !pCondition(); i++) Thread.Sleep(100);
             Assert.True(pCondition(), "timed out waiting for " + pWhat);
+        }
+
+        /// <summary>Runs the action and returns the pCount arguments the program then handed to the desktop to open.</summary>
+        public static string[] OpenedOnDesktop(Action pAction, int pCount = 1)
+        {
+            Func<string[]> lines = () => File.Exists(DesktopOpened) ? File.ReadAllLines(DesktopOpened) : new string[0];
+            int before = lines().Length;
+            pAction();
+            Wait(() => lines().Length >= before + pCount, "the desktop to open");
+            return lines().Skip(before).ToArray();
         }
 
         /// <summary>An aircraft of a new type, made through the core.</summary>

@@ -12,17 +12,7 @@ namespace Dallatix.Tests.MainProgram
     [Collection("Main program")]
     public class ReportJobTests
     {
-        // The program opens a written report through xdg-open; a stand-in first on PATH writes the path here instead.
-        private static readonly string Opened = Path.Combine(Path.GetTempPath(), "DallatixOpened_" + Guid.NewGuid().ToString("N"));
         private readonly ProgramDriver mDriver;
-
-        static ReportJobTests()
-        {
-            string bin = Directory.CreateDirectory(Opened + "_bin").FullName, opener = Path.Combine(bin, "xdg-open");
-            File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" >> '" + Opened + "'\n");
-            Process.Start(new ProcessStartInfo("chmod", "+x " + opener) { UseShellExecute = false }).WaitForExit();
-            Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
-        }
 
         public ReportJobTests(LogbookProgramFixture pFixture)
         {
@@ -110,10 +100,7 @@ namespace Dallatix.Tests.MainProgram
         /// <summary>The text of the PDF the program opens after the action.</summary>
         private static string OpenedReport(Action pAction)
         {
-            int before = File.Exists(Opened) ? File.ReadAllLines(Opened).Length : 0;
-            pAction();
-            string pdf = null;
-            ProgramDriver.Wait(() => (pdf = File.Exists(Opened) ? File.ReadAllLines(Opened).Skip(before).FirstOrDefault() : null) != null, "the report to open");
+            string pdf = ProgramDriver.OpenedOnDesktop(pAction)[0];
             using (Process pdftotext = Process.Start(new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
             {
                 string text = pdftotext.StandardOutput.ReadToEnd();
