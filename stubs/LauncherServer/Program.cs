@@ -1,7 +1,7 @@
 // Local stand-in of the launcher's auth and update hosts, on 127.0.0.1 (HttpListener).
-//  POST .../auth.aspx      sign-in: decodes the DES request of DallaTix.Auth, accepts any name with a non-empty
-//                          password (it has no user store) and answers the menu built from the systems file,
-//                          DES-encoded with the client's key1.
+//  POST .../auth.aspx      sign-in: decodes the DES request of DallaTix.Auth, accepts a name and password listed in
+//                          users.txt beside the systems file (lines "name|password") and answers the menu built from
+//                          the systems file, or the failure message for any other; DES-encoded with the client's key1.
 //  GET  .../log.aspx       the log-in hop a system is opened through: redirects to its "url".
 //  GET  /www/update.xml    version and text of the update folder's AutoUpdateXML.xml (404 without a folder).
 //  GET  /login_file/AutoUpdateDir/<path>   files of the update folder.
@@ -124,7 +124,7 @@ namespace LauncherServer
             {
                 return "";
             }
-            string xml = Field(content, "pwd") == ""
+            string xml = !File.ReadAllLines(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(systemsFile)), "users.txt"), Encoding.UTF8).Contains(Field(content, "uid") + "|" + Field(content, "pwd"))
                 ? "<login><failure><message>用户名或密码错误</message></failure></login>"
                 : "<login><success><session>" + Guid.NewGuid().ToString("N") + "</session><system>" + Menu() + "</system></success></login>";
             return HttpUtility.UrlEncode(helper.EncryptDes(xml, Encoding.ASCII.GetBytes(key1), Encoding.ASCII.GetBytes(key1)));

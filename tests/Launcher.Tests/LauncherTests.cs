@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DallaTix;
 using Xunit;
@@ -24,6 +25,7 @@ namespace Dallatix.Tests.Launcher
         {
             Directory.CreateDirectory(Path.Combine(dir, "DallaTix"));
             File.WriteAllText(Path.Combine(dir, "systems.txt"), "生产环境|财务|Ledger|http://ledger.example/\n测试环境|财务|Ledger Test|http://ledger-test.example/\n");
+            File.WriteAllText(Path.Combine(dir, "users.txt"), "alice|secret\n");
             File.WriteAllText(Path.Combine(dir, "AutoUpdateXML.xml"), "<AutoUpdateInfo><NewVersion>9.9.9.9</NewVersion><UpdateContent>news</UpdateContent><ExcuteFileName>DallaTix.exe</ExcuteFileName><FileList><string>a.txt</string></FileList></AutoUpdateInfo>");
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -46,11 +48,14 @@ namespace Dallatix.Tests.Launcher
         }
 
         [Fact]
-        public void SignInReceivesTheMenuOfSystemsByEnvironment()
+        public void SignInRefusesAnUnknownPasswordAndReceivesTheMenuOfSystemsByEnvironment()
         {
             Main.SecondLogin = false;
-            Main.Login("alice", "secret", "");
+            Main.Login("alice", "wrong", "");
+            Assert.True(form.Answered.WaitOne(20000));
+            Assert.Equal("用户名或密码错误", form.Error);
 
+            Main.Login("alice", "secret", "");
             Assert.True(form.Answered.WaitOne(20000));
             Assert.Equal("登录成功", form.Succeeded);
             Assert.True(Main.IsKeyValid);
@@ -58,29 +63,28 @@ namespace Dallatix.Tests.Launcher
             Assert.Equal("财务", Main.testMenuDic["Ledger Test"].GroupName);
         }
 
+        // At start the launcher signs in with the kept automatic log-in and checks the version; the offered update's
+        // information is then fetched from the same host.
         [Fact]
-        public void AutoLoginIsKeptAcrossARestart()
+        public async Task AfterAutomaticSignInANewerVersionIsOfferedAndItsUpdateInformationFetched()
         {
             Main.SaveAutoLog("alice", "secret", 0);
             Main.uid = null;
-
             Main.Init();
-
             Assert.True(Main.CheckAuto(0));
-            Assert.Equal("alice", Main.uid);
-            Assert.Equal("secret", Main.pwd);
-        }
-
-        [Fact]
-        public void NewerVersionIsOfferedAndItsUpdateInformationFetched()
-        {
+            Main.SecondLogin = false;
+            Main.Login(Main.uid, Main.pwd, "");
+            Assert.True(form.Answered.WaitOne(20000));
+            Assert.Equal("登录成功", form.Succeeded);
             Main.checkVersion();
             Assert.Equal("9.9.9.9", form.UpdateVersion);
 
             ClientAppConfig.Instance.InitialSystemConfig();
             ClientAppConfig.Instance.AutoUpdateData.HttpAutoUpdateUrl = baseUrl + "/login_file/AutoUpdateDir";
             AutoUpdate update = new AutoUpdate("HTTP");
-            Assert.Equal("9.9.9.9", update.GetAutoUpdateNewVersion());
+            Task<string> fetch = Task.Run(() => update.GetAutoUpdateNewVersion());
+            Assert.Same(fetch, await Task.WhenAny(fetch, Task.Delay(20000)));
+            Assert.Equal("9.9.9.9", await fetch);
             Assert.Contains(baseUrl + "/login_file/AutoUpdateDir", File.ReadAllText(update.ToFile()));
         }
 
@@ -88,11 +92,12 @@ namespace Dallatix.Tests.Launcher
         {
             public readonly AutoResetEvent Answered = new AutoResetEvent(false);
             public string Succeeded;
+            public string Error;
             public string UpdateVersion;
 
             public void ShowSucceed(string message) { Succeeded = message; Answered.Set(); }
 
-            public void ShowError(string message) { Answered.Set(); }
+            public void ShowError(string message) { Error = message; Answered.Set(); }
 
             public void ResetLog() { }
 

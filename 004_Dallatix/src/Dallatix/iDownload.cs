@@ -112,6 +112,10 @@ namespace DallaTix
 				StreamReader reader = new StreamReader(rp, Encoding.GetEncoding(charset));
 
 				web_html = reader.ReadToEnd();
+
+				responese.Close();
+				
+				reader.Close();
 			}
 			catch (Exception ex)
 			{
