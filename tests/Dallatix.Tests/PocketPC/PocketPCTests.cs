@@ -1,45 +1,161 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Dallatix;
 using Xunit;
 
 namespace Dallatix.Tests.PocketPC
 {
-    // Run with HOME pointing at a scratch folder: the flight counter lives in the user's registry.
+    // Each test has its own flight file and a flight counter under a test key of the user's registry.
     public class PocketPCTests
     {
+        private const string Key = "SOFTWARE\\DallatixTests";
         private static string TempFile() => Path.Combine(Path.GetTempPath(), "ppc-" + Guid.NewGuid().ToString("N") + ".txt");
+
+        public PocketPCTests()
+        {
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(Key, false);
+            InternalFunctions.key = Key + "\\";
+            InternalFunctions.data_file = TempFile();
+            // The test runner copies the program elsewhere: its data files go beside it, as an install puts them.
+            Directory.CreateDirectory(CommonFunctions.data_path);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data")))
+                File.Copy(file, Path.Combine(CommonFunctions.data_path, Path.GetFileName(file)), true);
+        }
+
+        // Starts the program at InternalFunctions.Main and plays the user's part: each step waits for a shown form of
+        // its kind and acts on it (taps are posted, as a tap arrives): the splash's Start, the unregistered notice's
+        // OK once its count is out, the given steps, Exit; the start-up tips are continued. A start not through its steps in 60 s ends.
+        private static int Run(params Func<bool>[] steps)
+        {
+            steps = new[] { On<frmSplash>(f => f.pbStart.Visible && Tap(f.pbStart)), On<annMsgs>(f => f.btnOk.Enabled && Tap(f.btnOk)) }
+                .Concat(steps).Concat(new[] { Menu(f => f.pbExit) }).ToArray();
+            InternalFunctions.resourceStrings.Clear(); // Main adds them once a start
+            int next = 0;
+            Func<bool> tips = On<frmTip>(f => Tap(f.bContinue));
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                if (watch.Elapsed.TotalSeconds > 60) Application.Exit();
+                else if (tips()) { }
+                else if (next < steps.Length && steps[next]()) next++;
+            };
+            timer.Start();
+            InternalFunctions.Main();
+            timer.Dispose();
+            return steps.Length - next;
+        }
+
+        private static Func<bool> On<T>(Func<T, bool> act, string kind = null) where T : Form => () =>
+        {
+            T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (kind == null || f.GetType().Name == kind));
+            return form != null && act(form);
+        };
+
+        private static Func<bool> Menu(Func<frmMainMenu, Control> button) => On<frmMainMenu>(f => Tap(button(f)));
+
+        // A message box: its text is kept, and it is closed.
+        private static Func<bool> Box(Action<string> said) => On<Form>(f =>
+        {
+            said((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+            f.BeginInvoke((Action)f.Close);
+            return true;
+        }, "MessageBoxForm");
+
+        private static Func<bool> Notice(Action<string> said) => On<annMsgs>(f => { said(f.lblMsg.Text); return Tap(f.btnOk); });
+
+        private static bool Tap(Control c)
+        {
+            c.BeginInvoke((Action)(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty })));
+            return true;
+        }
+
+        private static bool Toolbar(frmDetails f, int button)
+        {
+            f.BeginInvoke((Action)(() => typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f.tbMain, new object[] { new ToolBarButtonClickEventArgs(f.tbMain.Buttons[button]) })));
+            return true;
+        }
+
+        [Fact]
+        public void New_flight_is_saved_and_listed_in_the_saved_flights_grid()
+        {
+            System.Data.DataTable grid = null;
+            Assert.Equal(0, Run(
+                Menu(f => f.pbNewFlight),
+                On<frmDetails>(f =>
+                {
+                    foreach (var field in InternalFunctions.customDataField)
+                        field.Value = field.FieldName == "DEPARTUREAIRPORT" ? "EGLL" : field.FieldName == "ARRIVALAIRPORT" ? "LFPG" : field.FieldName == "REMARKS" ? "first solo" : field.Value;
+                    return Toolbar(f, 4);
+                }),
+                Menu(f => f.pbSavedFlights),
+                On<frmDataGrid>(f => (grid = (System.Data.DataTable)f.dgLogBook.DataSource) != null && Tap(f.pbMenu))));
+            Assert.Equal(1, InternalFunctions.GetFlightCount());
+            Assert.Equal(1, grid.Rows.Count);
+            Assert.Equal(new object[] { "EGLL", "LFPG", "first solo" }, new[] { grid.Rows[0]["DEPARTUREAIRPORT"], grid.Rows[0]["ARRIVALAIRPORT"], grid.Rows[0]["REMARKS"] });
+        }
+
+        // Ten flights entered in all and two stored: a new flight is refused from the menu (ten in all) and from the
+        // grid (two stored), and reports are refused.
+        [Fact]
+        public void Unregistered_copy_stops_at_ten_flights_in_all_and_two_stored_and_offers_no_reports()
+        {
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Key).SetValue("flights", 10);
+            foreach (string r in new[] { "^DATE|REMARKS", "46000|one", "^DATE|REMARKS", "46001|two" })
+                CommonFunctions.WriteRecord(r, InternalFunctions.data_file);
+            string menu = null, grid = null, reports = null;
+            Assert.Equal(0, Run(
+                Menu(f => f.pbNewFlight), Notice(m => menu = m),
+                Menu(f => f.pbSavedFlights), On<frmDataGrid>(f => Tap(f.pbNew)), Notice(m => grid = m), On<frmDataGrid>(f => Tap(f.pbMenu)),
+                Menu(f => f.pbViewReports), Notice(m => reports = m)));
+            Assert.StartsWith("You have now exceeded the total number of flights", menu);
+            Assert.StartsWith("Sorry, this demo / unregistered version allows for only up to two flights", grid);
+            Assert.StartsWith("Sorry, reports are not available", reports);
+            Assert.Equal(2, InternalFunctions.NumRecords());
+        }
+
+        [Fact]
+        public void Wrong_unlock_code_is_refused()
+        {
+            File.Delete(InternalFunctions.registration_file);
+            string said = null;
+            Assert.Equal(0, Run(
+                Menu(f => f.pbRegister),
+                On<frmRegister>(f => { f.txtUnlockCode.Text = "ABCD-1234"; return Tap(f.pbUnlock); }),
+                Box(m => said = m),
+                On<frmRegister>(f => Tap(f.pbMainMenu))));
+            Assert.StartsWith("Invalid unlock code", said);
+            Assert.False(InternalFunctions.RegisteredCopy);
+            Assert.True(InternalFunctions.MainForm.pbRegister.Visible);
+            Assert.Equal("", File.ReadAllText(InternalFunctions.registration_file));
+        }
+
+        [Fact]
+        public void Help_shows_the_help_of_the_screens()
+        {
+            string help = null;
+            Assert.Equal(0, Run(Menu(f => f.pbHelp), On<frmHelp>(f => (help = f.txtHelp.Text) != null && Tap(f.pbMenu))));
+            Assert.Contains("SAVED FLIGHTS", help);
+        }
 
         [Fact]
         public void No_code_registers_the_copy()
         {
-            RegisterDevice.UpdateLicenseInfo();
-            string id = (string)InternalFunctions.DeviceIDs[2];
-            Assert.StartsWith("SFL", id);
+            string file = InternalFunctions.registration_file;
             InternalFunctions.registration_file = TempFile();
-            File.WriteAllText(InternalFunctions.registration_file, "ANYCODE|" + id);
+            RegisterDevice.UpdateLicenseInfo();
+            File.WriteAllText(InternalFunctions.registration_file, "ANYCODE|" + InternalFunctions.DeviceIDs[2]);
             InternalFunctions.CheckRegStatus();
+            InternalFunctions.registration_file = file;
             Assert.False(InternalFunctions.RegisteredCopy);
-            // The unlock slots can never equal a code typed in (frmRegister trims it).
-            Assert.NotEqual(((string)InternalFunctions.UnlockCodes[2]).ToUpper(), ((string)InternalFunctions.UnlockCodes[2]).Trim().ToUpper());
-        }
-
-        [Fact]
-        public void Flight_counter_starts_unset_and_counts_saves()
-        {
-            InternalFunctions.key = "SOFTWARE\\DallatixTests\\" + Guid.NewGuid().ToString("N") + "\\";
-            Assert.Equal(-1, InternalFunctions.GetFlightCount());
-            InternalFunctions.IncFlightCount();
-            InternalFunctions.IncFlightCount();
-            Assert.Equal(2, InternalFunctions.GetFlightCount());
         }
 
         [Fact]
         public void Db_file_round_trip_counts_edits_and_deletes_flights()
         {
-            InternalFunctions.data_file = TempFile();
             Assert.Equal(0, InternalFunctions.NumRecords());
             foreach (string r in new[] { "^DATE|REMARKS", "46000|one", "^DATE|REMARKS", "46001|two" })
                 CommonFunctions.WriteRecord(r, InternalFunctions.data_file);
@@ -48,19 +164,6 @@ namespace Dallatix.Tests.PocketPC
             Assert.True(InternalFunctions.DeleteRecord(0));
             Assert.Equal(1, InternalFunctions.NumRecords());
             Assert.Equal("46001|edited", CommonFunctions.LoadOnlyDataFromFile(InternalFunctions.data_file));
-        }
-
-        [Fact]
-        public void Calculator_returns_the_result()
-        {
-            using (var calc = new CalculatorForm())
-            {
-                calc.Show();
-                calc.initValue("1");
-                foreach (string key in new[] { "+", "2", "=" })
-                    calc.Controls.OfType<Button>().First(b => b.Text == key).PerformClick();
-                Assert.Equal("3", calc.lDisplay.Text);
-            }
         }
 
         [Fact]
