@@ -32,8 +32,7 @@ namespace Dallatix.Tests.PocketPC
         {
             steps = new[] { On<frmSplash>(f => f.pbStart.Visible && Tap(f.pbStart)), On<annMsgs>(f => f.btnOk.Enabled && Tap(f.btnOk)) }
                 .Concat(steps).Concat(new[] { Menu(f => f.pbExit) }).ToArray();
-            InternalFunctions.resourceStrings.Clear(); // a start adds these, as a new process has them empty
-            frmMainMenu.dsDatas = new System.Data.DataSet();
+            AsInANewProcess();
             int next = 0;
             Func<bool> tips = On<frmTip>(f => Tap(f.bContinue));
             var watch = System.Diagnostics.Stopwatch.StartNew();
@@ -48,6 +47,14 @@ namespace Dallatix.Tests.PocketPC
             InternalFunctions.Main();
             timer.Dispose();
             return steps.Length - next;
+        }
+
+        // A start adds to these statics, which a new process has empty.
+        private static void AsInANewProcess()
+        {
+            InternalFunctions.resourceStrings.Clear();
+            frmMainMenu.dsDatas = new System.Data.DataSet();
+            typeof(frmMainMenu).GetField("tablesFields", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Collections.Hashtable());
         }
 
         private static Func<bool> On<T>(Func<T, bool> act, string kind = null) where T : Form => () =>
@@ -80,10 +87,15 @@ namespace Dallatix.Tests.PocketPC
             return true;
         }
 
-        [Fact(Skip = "A second start in one test process fails: run each alone with --filter")]
-        public void New_flight_is_saved_and_listed_in_the_saved_flights_grid()
+        // The program keeps its state in statics made for one start a process, so its jobs are played in one start:
+        // a new flight saved and listed in the grid; Help; a wrong unlock code refused; then, with ten flights entered
+        // in all and two stored, a new flight refused from the menu (ten in all) and from the grid (two stored), and reports.
+        [Fact]
+        public void New_flight_grid_help_wrong_code_and_the_unregistered_limits()
         {
+            File.Delete(InternalFunctions.registration_file);
             System.Data.DataTable grid = null;
+            string help = null, said = null, menu = null, stored = null, reports = null;
             Assert.Equal(0, Run(
                 Menu(f => f.pbNewFlight),
                 On<frmDetails>(f =>
@@ -93,53 +105,31 @@ namespace Dallatix.Tests.PocketPC
                     return Toolbar(f, 4);
                 }),
                 Menu(f => f.pbSavedFlights),
-                On<frmDataGrid>(f => (grid = (System.Data.DataTable)f.dgLogBook.DataSource) != null && Tap(f.pbMenu))));
-            Assert.Equal(1, InternalFunctions.GetFlightCount());
-            Assert.Equal(1, grid.Rows.Count);
-            Assert.Equal(new object[] { "EGLL", "LFPG", "first solo" }, new[] { grid.Rows[0]["DEPARTUREAIRPORT"], grid.Rows[0]["ARRIVALAIRPORT"], grid.Rows[0]["REMARKS"] });
-        }
-
-        // Ten flights entered in all and two stored: a new flight is refused from the menu (ten in all) and from the
-        // grid (two stored), and reports are refused.
-        [Fact(Skip = "A second start in one test process fails: run each alone with --filter")]
-        public void Unregistered_copy_stops_at_ten_flights_in_all_and_two_stored_and_offers_no_reports()
-        {
-            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Key).SetValue("flights", 10);
-            foreach (string r in new[] { "^DATE|REMARKS", "46000|one", "^DATE|REMARKS", "46001|two" })
-                CommonFunctions.WriteRecord(r, InternalFunctions.data_file);
-            string menu = null, grid = null, reports = null;
-            Assert.Equal(0, Run(
-                Menu(f => f.pbNewFlight), Notice(m => menu = m),
-                Menu(f => f.pbSavedFlights), On<frmDataGrid>(f => Tap(f.pbNew)), Notice(m => grid = m), On<frmDataGrid>(f => Tap(f.pbMenu)),
-                Menu(f => f.pbViewReports), Notice(m => reports = m)));
-            Assert.StartsWith("You have now exceeded the total number of flights", menu);
-            Assert.StartsWith("Sorry, this demo / unregistered version allows for only up to two flights", grid);
-            Assert.StartsWith("Sorry, reports are not available", reports);
-            Assert.Equal(2, InternalFunctions.NumRecords());
-        }
-
-        [Fact(Skip = "A second start in one test process fails: run each alone with --filter")]
-        public void Wrong_unlock_code_is_refused()
-        {
-            File.Delete(InternalFunctions.registration_file);
-            string said = null;
-            Assert.Equal(0, Run(
+                On<frmDataGrid>(f => (grid = ((System.Data.DataTable)f.dgLogBook.DataSource)?.Copy()) != null && Tap(f.pbMenu)),
+                Menu(f => f.pbHelp), On<frmHelp>(f => (help = f.txtHelp.Text) != null && Tap(f.pbMenu)),
                 Menu(f => f.pbRegister),
                 On<frmRegister>(f => { f.txtUnlockCode.Text = "ABCD-1234"; return Tap(f.pbUnlock); }),
                 Box(m => said = m),
-                On<frmRegister>(f => Tap(f.pbMainMenu))));
+                On<frmRegister>(f => Tap(f.pbMainMenu)),
+                () =>
+                {
+                    Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Key).SetValue("flights", 10);
+                    File.AppendAllText(InternalFunctions.data_file, File.ReadAllText(InternalFunctions.data_file));
+                    return true;
+                },
+                Menu(f => f.pbNewFlight), Notice(m => menu = m),
+                Menu(f => f.pbSavedFlights), On<frmDataGrid>(f => Tap(f.pbNew)), Notice(m => stored = m), On<frmDataGrid>(f => Tap(f.pbMenu)),
+                Menu(f => f.pbViewReports), Notice(m => reports = m)));
+            Assert.Equal(1, grid.Rows.Count);
+            Assert.Equal(new object[] { "EGLL", "LFPG", "first solo" }, new[] { grid.Rows[0]["DEPARTUREAIRPORT"], grid.Rows[0]["ARRIVALAIRPORT"], grid.Rows[0]["REMARKS"] });
+            Assert.Contains("SAVED FLIGHTS", help);
             Assert.StartsWith("Invalid unlock code", said);
             Assert.False(InternalFunctions.RegisteredCopy);
-            Assert.True(InternalFunctions.MainForm.pbRegister.Visible);
             Assert.Equal("", File.ReadAllText(InternalFunctions.registration_file));
-        }
-
-        [Fact(Skip = "A second start in one test process fails: run each alone with --filter")]
-        public void Help_shows_the_help_of_the_screens()
-        {
-            string help = null;
-            Assert.Equal(0, Run(Menu(f => f.pbHelp), On<frmHelp>(f => (help = f.txtHelp.Text) != null && Tap(f.pbMenu))));
-            Assert.Contains("SAVED FLIGHTS", help);
+            Assert.StartsWith("You have now exceeded the total number of flights", menu);
+            Assert.StartsWith("Sorry, this demo / unregistered version allows for only up to two flights", stored);
+            Assert.StartsWith("Sorry, reports are not available", reports);
+            Assert.Equal(2, InternalFunctions.NumRecords());
         }
 
         [Fact]
@@ -170,7 +160,8 @@ namespace Dallatix.Tests.PocketPC
         [Fact]
         public void Blank_time_of_day_reopens_blank()
         {
-            InternalFunctions.MainForm = InternalFunctions.MainForm ?? new frmMainMenu();
+            AsInANewProcess();
+            InternalFunctions.MainForm = new frmMainMenu();
             var field = new CustomDataTypes.CustDataType { NameOfDataType = "TIMEOFDAY", FieldName = "OFFTIME" };
             ComboBox hour = field.PanelBox.Controls.OfType<ComboBox>().First();
             field.Value = "";
