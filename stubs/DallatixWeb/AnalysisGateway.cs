@@ -31,10 +31,8 @@ namespace DallatixWeb
                 xml = VariantXml(Items(Path.Combine(pAccount.Folder, "mylogbook.sqlite"), DateTime.Today));
             else
                 pContext.Response.StatusCode = 404;
-            if (xml == null) return;
-            byte[] data = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?>" + xml);
-            pContext.Response.ContentType = "text/xml; charset=utf-8";
-            pContext.Response.OutputStream.Write(data, 0, data.Length);
+            if (xml != null)
+                Program.SendText(pContext, "text/xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + xml);
         }
 
         static string VariantXml(string pItems)

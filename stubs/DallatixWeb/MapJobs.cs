@@ -47,12 +47,7 @@ namespace DallatixWeb
             else if (query["what"] == "asyncjob" && job != null && File.Exists(job + ".txt"))
                 answer = query["action"] == "poll" ? "1" : query["action"] == "get_outputtext" ? File.ReadAllText(job + ".txt") : null;
             if (answer != null)
-            {
-                byte[] data = Encoding.UTF8.GetBytes(answer);
-                pContext.Response.ContentType = (answer.StartsWith("<") ? "application/vnd.google-earth.kml+xml" : "text/plain") + "; charset=utf-8";
-                pContext.Response.ContentLength64 = data.Length;
-                pContext.Response.OutputStream.Write(data, 0, data.Length);
-            }
+                Program.SendText(pContext, answer.StartsWith("<") ? "application/vnd.google-earth.kml+xml" : "text/plain", answer);
             else if (pContext.Response.StatusCode == 200)
                 pContext.Response.StatusCode = 404;
         }

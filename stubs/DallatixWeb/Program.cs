@@ -475,7 +475,7 @@ namespace DallatixWeb
 
         #endregion
 
-        static void SendText(HttpListenerContext context, string type, string text)
+        internal static void SendText(HttpListenerContext context, string type, string text)
         {
             Send(context, type + "; charset=utf-8", Encoding.UTF8.GetBytes(text));
         }
