@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Dallatix.Core;
 using Dallatix.Core.DataModels;
 using Xunit;
+using WinForms = System.Windows.Forms;
 
 namespace Dallatix.Tests.MainProgram
 {
@@ -69,13 +72,7 @@ namespace Dallatix.Tests.MainProgram
         [Fact]
         public void Flight_ApproachAndComments_SavedWithTheFlight()
         {
-            Flight flight = Flight.New().PopulateDefaultValues();
-            flight.FLIGHTDATE = new DateTime(2024, 6, 1);
-            flight.ACREG = ProgramDriver.NewAircraft("D-EATT", "C162");
-            flight.Save();
-            mDriver.LoadView<FlightsView>();
-            mDriver.Follow("?ACTION=EDIT&XID=" + flight.ID);
-            mDriver.OpenView<FlightView>();
+            Flight flight = EditNewFlight(new DateTime(2024, 6, 1), "D-EATT", "C162");
 
             mDriver.Follow("?ACTION=TEXTFIELDAPPROACHES&TAG=0");
             mDriver.OpenView("ApproachView");
@@ -90,6 +87,39 @@ namespace Dallatix.Tests.MainProgram
             Flight saved = Flight.ReadSafe(flight.ID);
             Assert.Equal("ILS 25R", saved.Approaches.Single().Comment);
             Assert.Equal("Crosswind landing", EtcText.GetEtcTextForFlightAndType(saved, 1));
+        }
+
+        [Fact]
+        public void Flight_PhotoAndDocument_ChosenFromFilesAndSavedWithTheFlight()
+        {
+            string photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            new System.Drawing.Bitmap(4, 4).Save(photo, System.Drawing.Imaging.ImageFormat.Png);
+            string document = Path.ChangeExtension(photo, ".pdf");
+            File.WriteAllText(document, "%PDF-1.4");
+            Flight flight = EditNewFlight(new DateTime(2024, 7, 1), "D-EPIC", "C172");
+
+            mDriver.Follow("?ACTION=ADDPHOTOS");
+            mDriver.OpenView("PhotoListView");
+            mDriver.Call("PhotoListView_AddNewPhoto");
+            ChooseFile("SELECTPHOTO", photo, "photoListView_InitPhotoPreview");
+            mDriver.Call("PhotoListView_TextChanged", "Over the Alps");
+            mDriver.Follow("?ACTION=OK");
+            mDriver.Call("PhotoListView_Close");
+            mDriver.Follow("?ACTION=ADDDOCUMENTS");
+            mDriver.OpenView("DocumentListView");
+            mDriver.Call("DocumentListView_AddNewDocument");
+            ChooseFile("SELECTDOCUMENT", document, "documentListView_InitDocumentPreview");
+            mDriver.Call("DocumentListView_TextChanged", "Weight and balance");
+            mDriver.Follow("?ACTION=OK");
+            mDriver.Call("DocumentListView_Close");
+            SaveFlight();
+
+            Flight saved = Flight.ReadSafe(flight.ID);
+            // Each file is copied into the logbook's user files under its unique name.
+            Assert.Equal("Over the Alps", saved.LogPhotos.Single().Description);
+            Assert.True(File.Exists(ApplicationData.Instance.GetUserFileLocationForUniqueName(saved.LogPhotos.Single().UniqueName)));
+            Assert.Equal("Weight and balance", saved.LogDocuments.Single().Description);
+            Assert.Equal("%PDF-1.4", File.ReadAllText(ApplicationData.Instance.GetUserFileLocationForUniqueName(saved.LogDocuments.Single().UniqueName)));
         }
 
         [Fact]
@@ -110,6 +140,19 @@ namespace Dallatix.Tests.MainProgram
             mDriver.WaitForPageCall("flightsView_InsertFlightsTable", a => System.Text.RegularExpressions.Regex.IsMatch((string)a[0], @";500\d:\d\d&"));
         }
 
+        /// <summary>A flight of a new aircraft, opened in the flight screen from the logbook.</summary>
+        private Flight EditNewFlight(DateTime pDate, string pRegistration, string pModel)
+        {
+            Flight flight = Flight.New().PopulateDefaultValues();
+            flight.FLIGHTDATE = pDate;
+            flight.ACREG = ProgramDriver.NewAircraft(pRegistration, pModel);
+            flight.Save();
+            mDriver.LoadView<FlightsView>();
+            mDriver.Follow("?ACTION=EDIT&XID=" + flight.ID);
+            mDriver.OpenView<FlightView>();
+            return flight;
+        }
+
         /// <summary>Saves the open flight; the program returns to the logbook, whose table (the page asks for
         /// the display mode the program names) it gives.</summary>
         private string SaveFlight()
@@ -122,6 +165,29 @@ namespace Dallatix.Tests.MainProgram
             mDriver.WaitForView<FlightsView>();
             return (string)mDriver.WaitForPageCall("flightsView_InsertFlightsTable")[0];
         }
+
+        /// <summary>Follows the link that opens the file dialog, answers the dialog with the file, and waits for the
+        /// view to show the chosen file's preview.</summary>
+        private void ChooseFile(string pAction, string pFile, string pPreview)
+        {
+            Func<int> previews = () => mDriver.PageCalls().Count(c => (string)c["functionName"] == pPreview);
+            int before = previews();
+            // The dialog opens on the desktop folder, which this account may lack.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+            mDriver.Form.BeginInvoke((Action)(() => mDriver.Browser.Load(mDriver.Browser.Address + "?ACTION=" + pAction)));
+            WinForms.Form dialog = null;
+            ProgramDriver.Wait(() => (dialog = WinForms.Application.OpenForms.Cast<WinForms.Form>().LastOrDefault(f => f.Visible && f.Modal)) != null, "the file dialog");
+            dialog.Invoke((Action)(() =>
+            {
+                WinForms.ComboBox name = AllControls(dialog).OfType<WinForms.ComboBox>().First(c => c.DropDownStyle == WinForms.ComboBoxStyle.DropDown);
+                name.Text = pFile;
+                ((WinForms.Button)dialog.AcceptButton).PerformClick();
+            }));
+            ProgramDriver.Wait(() => previews() > before, pPreview);
+        }
+
+        private static IEnumerable<WinForms.Control> AllControls(WinForms.Control pParent) =>
+            pParent.Controls.Cast<WinForms.Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
 
         private static int Tag(string pFieldName) => LogbookConfiguration.Instance.GetIndexByFieldName(pFieldName);
     }
