@@ -122,13 +122,13 @@ namespace DallatixWeb
                     SendText(context, "application/json", Pages.PurchaseOptions);
                     return;
                 case "dallatixclientsupporthandler.aspx":
-                    MapJobs.Handle(context, FindAccount(a => MXMEncode(a.Email + "=" + a.Password) == request.QueryString["uat"]), mDataFolder);
+                    MapJobs.Handle(context, FindAccountByToken(request.QueryString["uat"]), mDataFolder);
                     return;
                 case "datahandler.aspx":
                     DataHandler(context, action);
                     return;
                 case "analysisgateway.aspx":
-                    AnalysisGateway.Handle(context, FindAccount(a => MXMEncode(a.Email + "=" + a.Password) == request.QueryString["uat"]));
+                    AnalysisGateway.Handle(context, FindAccountByToken(request.QueryString["uat"]));
                     return;
                 case "blobfieldgateway.aspx":
                 case "userfilegateway.aspx":
@@ -181,6 +181,12 @@ namespace DallatixWeb
         static Account FindAccount(Func<Account, bool> match)
         {
             return Accounts().FirstOrDefault(match);
+        }
+
+        /// <summary>The account whose token (uat) is MXMEncoder("email=password"), or null.</summary>
+        static Account FindAccountByToken(string uat)
+        {
+            return FindAccount(a => MXMEncode(a.Email + "=" + a.Password) == uat);
         }
 
         /// <summary>Sign-up makes the account (or accepts the same e-mail and password again); sign-in checks them. Null when it went through.</summary>
@@ -292,7 +298,7 @@ namespace DallatixWeb
         static void Gateway(HttpListenerContext context, string action)
         {
             var query = context.Request.QueryString;
-            Account account = FindAccount(a => MXMEncode(a.Email + "=" + a.Password) == query["uat"]);
+            Account account = FindAccountByToken(query["uat"]);
             if (account == null)
             {
                 context.Response.StatusCode = 403;

@@ -35,19 +35,23 @@ namespace Dallatix.Tests.MainProgram
         private static ISet<string> SettingNames(string pDataFolder)
             => new HashSet<string>(XDocument.Load(Path.Combine(pDataFolder, "dallatix.config")).Descendants("add").Select(a => (string)a.Attribute("key")));
 
+        // The "debug" start, which writes the log, is MainProgramJobsTests.Start_WithoutLogbookOrServer_SaysServerUnreachableAndExits.
         [Fact]
-        public void DebugArgument_WritesLogFile()
+        public void NoDebugArgument_WritesNoLogFile()
         {
-            foreach (string arguments in new[] { "", "debug" })
+            using (Process program = Start("", out string root))
             {
-                // Without logbook or server the program says so and exits once the user clicks OK.
-                using (Process program = Start(arguments, out string root))
-                {
-                    ProgramDriver.Wait(() => Process.Start(new ProcessStartInfo("xdotool", "search --name \"^OK$\" mousemove --window %1 5 5 click 1") { UseShellExecute = false }).WaitForExitCode() == 0 || program.HasExited, "the message box");
-                    Assert.True(program.WaitForExit(20000));
-                    Assert.Equal(arguments == "debug", File.Exists(Path.Combine(root, "Log", "dallatix_system.log")));
-                }
+                ClickOkUntilExit(program);
+                Assert.False(File.Exists(Path.Combine(root, "Log", "dallatix_system.log")));
             }
+        }
+
+        /// <summary>Without logbook or server the program says so and exits once the user clicks the message box's
+        /// OK, the only window named OK.</summary>
+        internal static void ClickOkUntilExit(Process pProgram)
+        {
+            ProgramDriver.Wait(() => Process.Start(new ProcessStartInfo("xdotool", "search --name \"^OK$\" mousemove --window %1 5 5 click 1") { UseShellExecute = false }).WaitForExitCode() == 0 || pProgram.HasExited, "the message box");
+            Assert.True(pProgram.WaitForExit(20000));
         }
 
         [Fact]
@@ -92,7 +96,7 @@ namespace Dallatix.Tests.MainProgram
         }
 
         /// <summary>Starts Dallatix.exe with its data folder in a new home, holding the given files of this program's data folder.</summary>
-        private static Process Start(string pArguments, out string pRoot, params string[] pFiles)
+        internal static Process Start(string pArguments, out string pRoot, params string[] pFiles)
         {
             string home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "DallatixHome_" + Guid.NewGuid().ToString("N"))).FullName;
             pRoot = Directory.CreateDirectory(Path.Combine(home, ".local", "share", "Harbor Labs", "Dallatix")).FullName;

@@ -49,19 +49,13 @@ namespace Dallatix.Tests.MainProgram
         [Fact]
         public void Start_WithoutLogbookOrServer_SaysServerUnreachableAndExits()
         {
-            string home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "DallatixHome_" + Guid.NewGuid().ToString("N"))).FullName;
-            var start = new ProcessStartInfo("mono", "Dallatix.exe debug") { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
-            start.EnvironmentVariables["HOME"] = home;
-            start.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local", "share");
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (Process program = Process.Start(start))
+            string root;
+            using (Process program = DesktopJobsTests.Start("debug", out root))
             {
-                // The message box's OK button is the only window named OK; the user clicks it.
-                ProgramDriver.Wait(() => Process.Start(new ProcessStartInfo("xdotool", "search --name \"^OK$\" mousemove --window %1 5 5 click 1") { UseShellExecute = false }).WaitForExitCode() == 0 || program.HasExited, "the message box");
-                Assert.True(program.WaitForExit(20000));
+                DesktopJobsTests.ClickOkUntilExit(program);
                 Assert.Equal(1, program.ExitCode);
             }
-            string log = File.ReadAllText(Path.Combine(home, ".local", "share", "Harbor Labs", "Dallatix", "Log", "dallatix_system.log"));
+            string log = File.ReadAllText(Path.Combine(root, "Log", "dallatix_system.log"));
             Assert.Contains("GetInitialDataFromDallatixWeb", log);
         }
 
