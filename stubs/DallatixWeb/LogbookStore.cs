@@ -235,21 +235,22 @@ namespace DallatixWeb
             public string Type = string.Empty;
             public bool NotNull;
 
-            /// <summary>The stored form of a field as the program writes it (ToXmlString): "" is no value.</summary>
+            /// <summary>The stored form of a field as the program writes it (ToXmlString): "" is no value, and stays "" in a text column.</summary>
             public object Value(string pText, Dictionary<string, long> pGlobalIds)
             {
                 string text = pText.Trim();
                 bool integer = Type.Contains("INT") || Type.Contains("BOOL");
                 bool real = Type.Contains("REAL") || Type.Contains("DOUB") || Type.Contains("FLOA") || Type.Contains("NUM") || Type.Contains("DEC");
+                bool dateOrTime = Type.Contains("DATE") || Type.Contains("TIME");
                 if (text == string.Empty)
-                    return NotNull ? (integer || real ? (object)0L : pText) : null;
+                    return NotNull || !(integer || real || dateOrTime) ? (integer || real ? (object)0L : pText) : null;
                 if (integer && pGlobalIds != null && GlobalId.IsMatch(text))
                     return pGlobalIds.TryGetValue(text, out long id) ? (object)id : null;
                 if (integer && long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out long number))
                     return number;
                 if ((integer || real) && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
                     return value;
-                if (Type.Contains("DATE") || Type.Contains("TIME"))
+                if (dateOrTime)
                 {
                     if (DateTime.TryParseExact(text, "yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
                         return date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);

@@ -43,8 +43,11 @@ namespace Dallatix.Tests.Web
             Assert.Contains("<coordinates>8.6436,49.9619</coordinates>", kml);
             Assert.DoesNotContain("LFSB", kml);
 
+            // The logbook lists the synced flight; its airports have no FAA code.
             Driver.Call("LoadView", "FlightsView");
             Driver.WaitForView<FlightsView>();
+            Driver.Call("FlightsView_Loaded");
+            Driver.WaitForPageCall("flightsView_InsertFlightsTable", a => ((string)a[0]).Contains("D-EMAP"));
             Driver.Follow("?ACTION=MAPVIEW");
             Driver.WaitForView<GoogleEarthSettingsView>();
             string earth = File.ReadAllText(ProgramDriver.OpenedOnDesktop(() => Driver.Follow("?ACTION=VIEW_MAP&PARAMS=" + Uri.EscapeDataString("{\"SHOWROUTES\":\"1\",\"SHOWAIRPORTS\":\"1\",\"ISEARTH\":\"1\"}")))[0]);

@@ -524,7 +524,7 @@ function fft_check(box) {
 function flights_normalMode_setPrimarySourceForFAACAT(source) { encodedAction('CHANGESORCEFORFAACAT', { PSFAACAT: source }); }
 
 // Graphs mode (GraphsViewGenerator): the chart tree's levels and a chart's data come from FlightsView's GRAPHS_* actions.
-var graphNodeLoading = null;
+var graphNodeLoading = null, graphLeaf = null;
 function graphsRoot(e) { return (e && e.closest && e.closest('.graphsModeContainer')) || document; }
 function flights_graphsMode_initialize() {
   encodedAction('GRAPHS_GET_TOP_LEVEL_TITLE_CONTENT_ARRAY', { ONSUCCESS: 'flights_graphsMode_insertTopLevel' });
@@ -543,8 +543,11 @@ function flights_graphsMode_configureLeftBar(tab) {
   });
 }
 function flights_graphsMode_leftBarTabs_overOut(cell, over) { cell.style.textDecoration = over ? 'underline' : ''; }
+function graphSeriesBoxes() { return [].slice.call(document.querySelectorAll('.graphSeriesSelectorContainer input[type=checkbox]')); }
 function flights_graphsMode_seriesSelector_selectAll_selectNone(all) {
-  [].forEach.call(document.querySelectorAll('.graphSeriesSelectorContainer input[type=checkbox]'), function (b) { b.checked = all; });
+  var boxes = graphSeriesBoxes();
+  boxes.forEach(function (b) { b.checked = all; });
+  if (boxes.length) flights_graphsMode_seriesSelectionChanged();
 }
 function flights_graphsMode_graphTree_ec(img) {
   var list = childList(ownLi(img));
@@ -560,9 +563,31 @@ function flights_graphsMode_insertTreeLevel(json) {
   var r = JSON.parse(json), li = graphNodeLoading;
   graphNodeLoading = null;
   if (li) li.innerHTML = r.html_content;
-  if (r.leaf === 'true' && li) encodedAction('GET_RESULT_JSON', { GRAPH_VARIANT: nodePath(li), ONSUCCESS: 'flights_graphsMode_showResult' });
+  if (r.leaf !== 'true' || !li) return;
+  // A chart's series (its series_descriptor) fill the Select Data tab, checked as stored.
+  graphLeaf = { path: nodePath(li), descriptor: r.series_descriptor };
+  var box = document.querySelector('.graphSeriesSelectorContainer');
+  if (box) box.innerHTML = (r.series_descriptor ? r.series_descriptor.series : []).map(function (s) {
+    return '<label><input type="checkbox" value="' + esc(s.name) + '" data-caption="' + esc(s.caption) + '"' + (s.selected === 'true' ? ' checked' : '') +
+      ' onchange="flights_graphsMode_seriesSelectionChanged();"/> ' + esc(s.caption) + '</label><br/>';
+  }).join('');
+  flights_graphsMode_getResult();
 }
-function flights_graphsMode_showResult(json) { var c = document.querySelector('.graphsModeGraphContainer'); if (c) c.textContent = json; }
+function flights_graphsMode_getResult() {
+  encodedAction('GET_RESULT_JSON', { GRAPH_VARIANT: graphLeaf.path, ONSUCCESS: 'flights_graphsMode_showResult' });
+}
+// The selection goes to GraphSettings.SaveSeriesSelection as "name=1,name=0,..."; then the result is asked for again.
+function flights_graphsMode_seriesSelectionChanged() {
+  encodedAction('STORE_SERIES_SELECTION', { VARIANT: graphLeaf.descriptor.variant,
+    SELECTION: graphSeriesBoxes().map(function (b) { return b.value + '=' + (b.checked ? '1' : '0'); }).join(',') });
+  setTimeout(flights_graphsMode_getResult, 30);
+}
+// The result matrix as a table; where its columns are the series, the unchecked ones are left out.
+function flights_graphsMode_showResult(json) {
+  var c = document.querySelector('.graphsModeGraphContainer'), unchecked = {};
+  graphSeriesBoxes().forEach(function (b) { if (!b.checked) unchecked[b.getAttribute('data-caption')] = true; });
+  if (c) showResultMatrix(c, JSON.parse(json), 'There is no data to display.', function (caption) { return !unchecked[caption]; });
+}
 
 // Calendar mode (CalendarViewGenerator): the month of flights_calendarMode_date, its events of the selected types
 // listed in the calendar's data box, each linked to its editor; the prev/next buttons change the month.
@@ -590,15 +615,20 @@ function flights_calendarMode_showEvents(json) {
     return '<li>' + (edit[e.eventType] && e.dbId !== null ? '<a href="?ACTION=' + edit[e.eventType] + e.dbId + '">' + text + '</a>' : text) + '</li>';
   }).join('') + '</ul>';
 }
-// Totals mode (TotalsViewGenerator): the result matrix (totalsResult, data by column then row) as a table.
-function flights_totalsMode_initialize() {
-  var grid = document.querySelector('.totalsModeGridContainer'), r = window.totalsResult;
-  if (!grid) return;
-  if (!r) { grid.textContent = 'Nothing to total.'; return; }
-  grid.innerHTML = '<table border="1"><tr><th></th>' + r.column_captions.map(function (c) { return '<th>' + esc(c) + '</th>'; }).join('') + '</tr>' +
+// A result matrix (ResultMatrix.ToJson, data by column then row) as a table in box, of the columns whose caption
+// shown accepts (all without it); emptyText when there is none.
+function showResultMatrix(box, r, emptyText, shown) {
+  if (!r) { box.textContent = emptyText; return; }
+  var columns = r.column_captions.map(function (c, i) { return i; }).filter(function (i) { return !shown || shown(r.column_captions[i]); });
+  box.innerHTML = '<table border="1"><tr><th></th>' + columns.map(function (i) { return '<th>' + esc(r.column_captions[i]) + '</th>'; }).join('') + '</tr>' +
     r.row_captions.map(function (c, row) {
-      return '<tr><th>' + esc(c) + '</th>' + r.data.map(function (column) { return '<td>' + esc(column[row]) + '</td>'; }).join('') + '</tr>';
+      return '<tr><th>' + esc(c) + '</th>' + columns.map(function (i) { return '<td>' + esc(r.data[i][row]) + '</td>'; }).join('') + '</tr>';
     }).join('') + '</table>';
+}
+// Totals mode (TotalsViewGenerator): the result matrix (totalsResult) as a table.
+function flights_totalsMode_initialize() {
+  var grid = document.querySelector('.totalsModeGridContainer');
+  if (grid) showResultMatrix(grid, window.totalsResult, 'Nothing to total.');
 }
 // Career milestones timeline (CareerMilestonesPageGenerator): each agency's milestones with their dates.
 function milestoneList_timeline_initialize() {

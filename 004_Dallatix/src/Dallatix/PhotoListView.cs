@@ -171,6 +171,12 @@ namespace Dallatix
 			{
 				try
 				{
+					// Outside Windows the photo opens with its associated program.
+					if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+					{
+						AppDelegate.Instance.OpenUrlInSystemBrowser(fullFilePath);
+						return;
+					}
 					ProcessStartInfo startInfo = new ProcessStartInfo();
 					startInfo.FileName = "rundll32.exe";
 					// The viewer runs in a separate process. Start failures are only logged, so

@@ -76,6 +76,27 @@ window.onload = function () {
     try { m.createJsBuffer('cs-js-buffer', JSON.stringify({ functionName: n, arguments: sample(n) })); m.jsCallHandler(); }
     catch (e) { out.push('FAIL ' + n + ': ' + e); }
   });
+  // Graphs mode on the logbook page: a chart's series_descriptor fills the Select Data tab, the result comes as a table of
+  // the checked series, a change stores the selection in GraphSettings' form.
+  try {
+    var g = frames[pages.indexOf('file://$ASSETS/html/Views/FlightsView.htm')].contentWindow, sent = [], gd = g.document;
+    g.navigateAction = function (q) { sent.push(decodeURIComponent(q)); };
+    gd.body.innerHTML = '<div class="graphSeriesSelectorContainer"></div><div class="graphsModeGraphContainer"></div>' +
+      '<ul><li de="FLIGHTTIME"><ul><li de="YEARLY_BAR" caption="Yearly - Bar Chart"><span id="leaf">Yearly - Bar Chart</span></li></ul></li></ul>';
+    g.flights_graphsMode_graphTree_click(gd.getElementById('leaf'));
+    g.flights_graphsMode_insertTreeLevel(JSON.stringify({ leaf: 'true', html_content: '<span>Yearly - Bar Chart</span>', series_descriptor: { variant: 'FLIGHTTIME',
+      series: [{ name: 'TOTALFLIGHTTIME', caption: 'Total', selected: 'true' }, { name: 'PIC', caption: 'PIC', selected: 'false' }] } }));
+    var boxes = gd.querySelectorAll('.graphSeriesSelectorContainer input[type=checkbox]'), result = JSON.stringify({ column_captions: ['Total', 'PIC'],
+      row_captions: ['2024'], data: [['2'], ['1']] }), graph = gd.querySelector('.graphsModeGraphContainer');
+    if (boxes.length !== 2 || !boxes[0].checked || boxes[1].checked || !/Total/.test(boxes[0].parentNode.textContent)) out.push('FAIL graphs: Select Data tab not filled from series_descriptor');
+    if (sent.pop() !== 'ACTION=GET_RESULT_JSON&GRAPH_VARIANT=FLIGHTTIME/YEARLY_BAR&ONSUCCESS=flights_graphsMode_showResult') out.push('FAIL graphs: result not asked for');
+    g.flights_graphsMode_showResult(result);
+    if (!graph.querySelector('table') || graph.querySelectorAll('th').length !== 3 || graph.querySelector('td').textContent !== '2') out.push('FAIL graphs: result not a table of the checked series: ' + graph.innerHTML);
+    boxes[1].click();
+    if (sent.pop() !== 'ACTION=STORE_SERIES_SELECTION&VARIANT=FLIGHTTIME&SELECTION=TOTALFLIGHTTIME=1,PIC=1') out.push('FAIL graphs: selection not stored');
+    g.flights_graphsMode_showResult(result);
+    if (graph.querySelectorAll('th').length !== 4) out.push('FAIL graphs: checked series not shown');
+  } catch (e) { out.push('FAIL graphs: ' + e); }
   document.getElementById('out').textContent = out.join('\n') + '\nchecked ' + names.length + ' names and ' + handlers.length + ' handlers on ' + (pages.length - 1) + ' pages';
 };
 </script></body></html>

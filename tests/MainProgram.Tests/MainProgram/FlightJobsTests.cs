@@ -90,7 +90,7 @@ namespace Dallatix.Tests.MainProgram
         }
 
         [Fact]
-        public void Flight_PhotoAndDocument_ChosenFromFilesAndSavedWithTheFlight()
+        public void Flight_PhotoAndDocument_ChosenFromFilesAndSavedWithTheFlight_PhotoViewed()
         {
             string photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
             new System.Drawing.Bitmap(4, 4).Save(photo, System.Drawing.Imaging.ImageFormat.Png);
@@ -120,6 +120,16 @@ namespace Dallatix.Tests.MainProgram
             Assert.True(File.Exists(ApplicationData.Instance.GetUserFileLocationForUniqueName(saved.LogPhotos.Single().UniqueName)));
             Assert.Equal("Weight and balance", saved.LogDocuments.Single().Description);
             Assert.Equal("%PDF-1.4", File.ReadAllText(ApplicationData.Instance.GetUserFileLocationForUniqueName(saved.LogDocuments.Single().UniqueName)));
+
+            // Viewing the stored photo hands its file to the desktop.
+            string photoName = saved.LogPhotos.Single().UniqueName;
+            mDriver.Follow("?ACTION=EDIT&XID=" + flight.ID);
+            mDriver.OpenView<FlightView>();
+            mDriver.Follow("?ACTION=ADDPHOTOS");
+            mDriver.OpenView("PhotoListView");
+            Assert.Equal(new[] { ApplicationData.Instance.GetUserFileLocationForUniqueName(photoName) },
+                ProgramDriver.OpenedOnDesktop(() => mDriver.Follow("?ACTION=VIEW&UNIQUENAME=" + photoName)));
+            mDriver.Call("PhotoListView_Close");
         }
 
         [Fact]
