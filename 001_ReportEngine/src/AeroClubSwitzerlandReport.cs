@@ -198,6 +198,15 @@ namespace ReportEngine
                     formattedCells = formattedCells.Skip(skipZeroCount - 1).ToArray();
                 }
 
+                // The remarks cell of the first totals row spans the two totals rows below it, so
+                // those rows leave out their own remarks cell.
+                var remarksCellIndex = -1;
+                if (row.Type == RowType.TotalsPriorThisPage || row.Type == RowType.TotalsIncludingThisPage)
+                {
+                    remarksCellIndex = GetColumnIndex(columns, remarksFieldName) - Math.Max(skipZeroCount - 1, 0);
+                    formattedCells = formattedCells.Where((c, k) => k != remarksCellIndex).ToArray();
+                }
+
                 var tableRow = reportTable.Rows.AddRowWithCells(formattedCells);
                 tableRow.MinHeight = row.Height;
                 for (int i = 0; i < tableRow.Cells.Count; i++)
@@ -227,7 +236,7 @@ namespace ReportEngine
                         // Maps the cell position back to its column after the merged caption cells
                         // were skipped; with three leading columns merged, cell 1 refers to column
                         // 3.
-                        var j = skipZeroCount == 0 ? i : i + skipZeroCount - 1;
+                        var j = (skipZeroCount == 0 ? i : i + skipZeroCount - 1) + (remarksCellIndex >= 0 && i >= remarksCellIndex ? 1 : 0);
                         var column = columns[j];
                         cell.Borders = new PdfFlowContentBorders(new PdfPen(PdfRgbColor.Black, reportOptions.BorderWidth.DtpPoints));
                         // Only the first cell of the first sheet's totals row gets the caption and
