@@ -629,10 +629,9 @@ namespace ReportEngine
             // lands on a single page and overflows its budget.
             if (height > vacantHeight)
             {
-                // After a page break the new page's space is reset to a full page. The table's own
-                // height is not subtracted on this branch, so the next element measures against
-                // the whole page.
-                vacantHeight = availableHeight;
+                // After a page break the new page's space is reset to a full page, less the
+                // table's own height, so the next element measures against what is left.
+                vacantHeight = availableHeight - height;
                 AddNewPage();
             }
             else
