@@ -595,7 +595,7 @@ namespace ReportEngine
                 // only at spaces.
                 var columnMaxWitdh = GetCaptionMaxWidth(column);
 
-                double total = 0;
+                double total = column.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(i)) : 0;
 
                 // Assumes each row's Values is in the same order as allColumns, since index i is
                 // used for both.
