@@ -373,7 +373,7 @@ namespace ReportEngine
                             // Numbers the flight time columns (1), (2), … in left-to-right order
                             // on this physical page. The count restarts on every page because
                             // totalIndex is per row.
-                            if (FlightTimeFieldNames.Contains(fieldConfiguration.FieldName) && row.Type == RowType.TotalsIndex)
+                            if (FlightTimeFieldNames.Contains(column.Configuration.FieldName) && row.Type == RowType.TotalsIndex)
                             {
                                 stringCell.Content = $"({totalIndex++})";
                             }
