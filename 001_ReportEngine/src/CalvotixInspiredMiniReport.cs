@@ -428,6 +428,7 @@ namespace ReportEngine
                     {
                         columnWithSameSection.Width += neededWidth;
                     }
+                    sectionNameToWidth[fieldSectionName] = sectionNameLength;
                 }
             }
 
@@ -705,6 +706,7 @@ namespace ReportEngine
                         Font = this.boldFont
                     };
                     headerRow.Cells.Add(captionOnlyCell);
+                    currentSectionCell = null;
                     continue;
                 }
 
