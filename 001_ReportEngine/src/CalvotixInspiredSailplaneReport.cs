@@ -888,7 +888,7 @@ namespace ReportEngine
                 new FieldConfiguration(){ Section = "LAUNCH METHOD", Caption = "HEADER4", FieldName =  "FIELDNAME4", FieldType = "FIELDTYPE" },
                 new FieldConfiguration(){ Section = "LAUNCH METHOD", Caption = "HEADER5", FieldName =  "FIELDNAME5", FieldType = "FIELDTYPE" },
                 new FieldConfiguration(){ Section = "ALTITUDE", Caption = "HEADER6", FieldName =  "FIELDNAME6", FieldType = "FIELDTYPE" },
-                new FieldConfiguration(){ Section = "ALTITUDE", Caption = "HEADER7", FieldName =  "FIELDNAME6", FieldType = "FIELDTYPE" },
+                new FieldConfiguration(){ Section = "ALTITUDE", Caption = "HEADER7", FieldName =  "FIELDNAME7", FieldType = "FIELDTYPE" },
                 new FieldConfiguration(){ Caption = "LOCATION", FieldName =  "LOCATION", FieldType = "TEXT" },
                 new FieldConfiguration(){ Caption = "HEADER8", FieldName =  "FIELDNAME8", FieldType = "FIELDTYPE" },
                 new FieldConfiguration(){ Section = "TYPE OF PILOTING TIME", Caption = "FLIGHT TRAINING RECEIVED", FieldName =  "DUALTIME", FieldType = "FLIGHTTIME" },
