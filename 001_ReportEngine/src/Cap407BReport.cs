@@ -496,7 +496,7 @@ namespace ReportEngine
                 // The starting width is the longest single word of the caption, so wrapped
                 // captions never break mid-word.
                 var maxWidth = GetCaptionMaxWidth(column);
-                var totals = 0d;
+                var totals = column.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(i)) : 0d;
 
                 foreach (var row in allRows)
                 {
@@ -719,9 +719,9 @@ namespace ReportEngine
                     Values = forwardTotalValues.ToArray()
                 });
 
-                // totalHours adds every cumulative column, so all totals are expected to convert
-                // to double, and a null total counts as 0.
-                var totalHours = currentTotals2.Sum(x => Convert.ToDouble(x));
+                // totalHours adds every cumulative flight time column, so those totals are expected
+                // to convert to double, and a null total counts as 0.
+                var totalHours = currentTotals2.Where((x, k) => allColumns[k].FieldType == "FLIGHTTIME").Sum(x => Convert.ToDouble(x));
 
                 rowsOnPage1.Value.Add(new RenderRow()
                 {
