@@ -479,6 +479,7 @@ namespace ReportEngine
                     {
                         columnInSection.Width += difference;
                     }
+                    sectionsWidth[section] = textWidth;
                 }
             }
 
