@@ -525,6 +525,7 @@ namespace ReportEngine
 					{
 						sectionMember.Width += adjustMarginBy;
 					}
+					sectionMap[section] = sectionTextWidth;
 				}
 			}
 
