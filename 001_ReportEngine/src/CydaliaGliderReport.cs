@@ -436,6 +436,7 @@ namespace ReportEngine
 					{
 						col.Width = col.Width + addForEach;
 					}
+					sectionWidths[section] = sectionWidth;
 				}
 			}
 
