@@ -563,6 +563,7 @@ namespace ReportEngine
 						{
 							cell.Width += delta;
 						}
+						sections[section] = sectionTextWidth;
 					}
 				}
 			}
@@ -934,9 +935,8 @@ namespace ReportEngine
 
 				if (string.IsNullOrWhiteSpace(fieldConfiguration.Section))
 				{
-					// Four rows are spanned: section, subsection, captions and the rows above
-					// them.
-					const int rowSpan = 4;
+					// Three rows are spanned: section, subsection and captions.
+					const int rowSpan = 3;
 
 					firstRow.Cells.Add(new PdfFlowTableStringCell(fieldConfiguration.Caption)
 					{
@@ -1003,6 +1003,9 @@ namespace ReportEngine
 			var fourthHeaderRow = table.HeaderRows.Add();
 			currentSectionCell = null;
 
+			// Columns still covered by the previous three-column label.
+			var labelColumnsLeft = 0;
+
 			/// Field Names and Previous Page Totals
 			for (var c = 0; c < columns.Count(); c++)
 			{
@@ -1035,9 +1038,14 @@ namespace ReportEngine
 				}
 
 				// When pageIndex is not 0 the start stays -1, so every column adds its cells.
-				if (c >= timeOfDaySectionStart)
+				if (c >= timeOfDaySectionStart && !cf.Configuration.HasTotals && labelColumnsLeft > 0)
+				{
+					labelColumnsLeft--;
+				}
+				else if (c >= timeOfDaySectionStart)
 				{
 					firstHeaderRow.Cells.Add(columnCell);
+					labelColumnsLeft = cf.Configuration.HasTotals ? 0 : (int)columnCell.ColSpan - 1;
 				}
 
 				var timeCell = new PdfFlowTableStringCell
