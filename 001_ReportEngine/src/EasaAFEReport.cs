@@ -478,7 +478,9 @@ namespace ReportEngine
                 // ширина самого длинного слова заголовка
                 var columnWidth = this.GetTextMaxWidth(configurationColumn.Caption);
 
-                double summedColumnWidth = 0;
+                double summedColumnWidth = configurationColumn.HasTotals && configurationColumn.FieldType != "COMBINEDFLIGHTTIME"
+                    ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(i))
+                    : 0;
                 foreach (var configurationRows in this.allRows)
                 {
                     var rows = configurationRows.Values.ToArray();
@@ -963,9 +965,9 @@ namespace ReportEngine
 
                 if (string.IsNullOrWhiteSpace(configurationColumn.Section))
                 {
-                    var size = 4;
-                    // A column with no section spans four header rows: the section, subsection and
-                    // caption rows plus one more row.
+                    var size = 3;
+                    // A column with no section spans three header rows: the section, subsection and
+                    // caption rows.
                     tableHeaderRows.Cells.Add(new PdfFlowTableStringCell(configurationColumn.Caption) { RowSpan = (uint)size });
                     continue;
                 }
