@@ -116,6 +116,9 @@ namespace ReportEngine {
             if (this.IsLogoAvailable()) {
                 this.pageHeaderHeight = Math.Max(this.pageHeaderHeight, this.logoHeight) + this.headerBottomMargin;
             }
+            else if (this.pageHeaderHeight != 0) {
+                this.pageHeaderHeight += this.headerBottomMargin;
+            }
             if (this.pageHeaderHeight != 0) {
                 var header = new PdfFlowDocumentHeader();
                 // Only the first column page of a spread draws the contact/logo header. The other
@@ -180,6 +183,7 @@ namespace ReportEngine {
                 }
                 var tableRow = pageTable.Rows.AddRowWithCells(rowValues);
                 tableRow.MinHeight = renderRow.Height;
+                var coveredCellIndex = -1;
                 for (int i = 0; i < tableRow.Cells.Count; i++) {
                     var tableRowCell = tableRow.Cells[i];
                     PdfFlowTableStringCell rowStringCell = (PdfFlowTableStringCell)tableRowCell;
@@ -226,7 +230,7 @@ namespace ReportEngine {
                         if (pc.Configuration.FieldName.ToUpperInvariant() == this.remarksFieldName) {
                             // The pilot signature cell is placed on the first totals row and spans
                             // all three, so the signature sits beside the whole totals block. The
-                            // two later totals rows still add their own remarks cells at this
+                            // two later totals rows leave out their own remarks cells at this
                             // position.
                             if (renderRow.Type == RowType.TotalsThisPage) {
                                 var pilotSignatureCell = new PdfFlowTableCompositeCell {
@@ -238,8 +242,14 @@ namespace ReportEngine {
                                 }
                                 tableRow.Cells[i] = pilotSignatureCell;
                             }
+                            else {
+                                coveredCellIndex = i;
+                            }
                         }
                     }
+                }
+                if (coveredCellIndex >= 0) {
+                    tableRow.Cells.RemoveAt(coveredCellIndex);
                 }
             }
             page.Content.Add(pageTable);
@@ -644,6 +654,7 @@ namespace ReportEngine {
                     indexCell = new PdfFlowTableStringCell($"{this.indexNumber}");
                     indexRow.Cells.Add(indexCell);
                     ++this.indexNumber;
+                    sectionCell = null;
                 }
                 else {
                     if (sectionCell != null) {
