@@ -754,9 +754,13 @@ namespace ReportEngine
 				{
 					columnsOnPageMap[currentPage] = actualColumns;
 					actualColumns = new List<RenderColumn>() { column };
-					// The new page's running width starts with only this column. For an hours
-					// column the minutes width is not included.
+					// The new page's running width starts with this column. For an hours
+					// column the minutes width is included too.
 					totalWidth = column.Width;
+					if (column.Configuration.FieldType == flightHoursTypeName)
+					{
+						totalWidth += renderColumns[i + 1].Width;
+					}
 					currentPage++;
 				}
 			}
