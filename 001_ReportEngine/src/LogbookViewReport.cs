@@ -488,6 +488,7 @@ namespace ReportEngine
                 if (string.IsNullOrWhiteSpace(column.Configuration.Section))
                 {
                     sectionRow.Cells.Add(new PdfFlowTableStringCell(column.Configuration.Caption) { RowSpan = 2 });
+                    lastSectionCell = null;
                 }
                 else
                 {
