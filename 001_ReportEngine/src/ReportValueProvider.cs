@@ -24,7 +24,7 @@ namespace ReportEngine
         bool showCommentTypeLabel;
 
 
-        static HashSet<string> availableInputFieldNames;
+        HashSet<string> availableInputFieldNames;
         Dictionary<string, Func<Dictionary<string, object>, object>> fieldValueCalculationFunction;
 
         public ReportValueProvider(ProviderConfiguration providerConfiguration, ILogbookValueProvider logbookValueProvider)
@@ -36,11 +36,10 @@ namespace ReportEngine
             fieldValueCalculationFunction = new Dictionary<string, Func<Dictionary<string, object>, object>>();
             requiredFields = new HashSet<string>();
 
-            // These input names are held in a static field shared by all instances, so the most
-            // recently constructed provider decides what the static name lists are built from.
+            // These input names are held per instance, so each provider builds its name lists
+            // from its own configuration.
             availableInputFieldNames = providerConfiguration.AvailableInputFieldNames;
-            // Resetting the static lazy lists makes them rebuild from this configuration's input
-            // names instead of those of an earlier instance.
+            // Resetting the lazy lists makes them build from this configuration's input names.
             availableDseDmeNseNmeInputFieldNames = null;
             availableNightInputFieldNames = null;
             availableIFRInputFieldNames = null;
@@ -2211,11 +2210,11 @@ namespace ReportEngine
         }
 
         /// <summary>
-        /// This static list is shared by all instances. It is built lazily from the static input
-        /// names, after the constructor has cleared it.
+        /// This list is built lazily from this instance's input names, after the constructor has
+        /// cleared it.
         /// </summary>
-        static string[] availableDseDmeNseNmeInputFieldNames;
-        static string[] AvailableDseDmeNseNmeInputFieldNames
+        string[] availableDseDmeNseNmeInputFieldNames;
+        string[] AvailableDseDmeNseNmeInputFieldNames
         {
             get
             {
@@ -2227,8 +2226,8 @@ namespace ReportEngine
             }
         }
 
-        static string[] availableNightInputFieldNames;
-        static string[] AvailableNightInputFieldNames
+        string[] availableNightInputFieldNames;
+        string[] AvailableNightInputFieldNames
         {
             get
             {
@@ -2242,8 +2241,8 @@ namespace ReportEngine
             }
         }
 
-        static string[] availableIFRInputFieldNames;
-        static string[] AvailableIFRInputFieldNames
+        string[] availableIFRInputFieldNames;
+        string[] AvailableIFRInputFieldNames
         {
             get
             {
@@ -2261,8 +2260,8 @@ namespace ReportEngine
         {
             get
             {
-                // The PIC lists are derived from the shared static list. Once built, they keep the
-                // names that were current at that moment.
+                // The PIC lists are derived from the aircraft-characteristic list. Once built, they
+                // keep the names that were current at that moment.
                 if (availablePicInputFieldNames == null)
                     availablePicInputFieldNames = AvailableDseDmeNseNmeInputFieldNames
                                                 .Where(x => x.EndsWith("INCOMMAND"))
