@@ -612,7 +612,7 @@ namespace ReportEngine
                 // caption itself only has to fit its longest word.
                 double curWidth = GetCaptionMaxWidth(column);
 
-                double totalOfTotals = 0;
+                double totalOfTotals = column.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(i)) : 0;
 
                 foreach (var row in allRows)
                 {
