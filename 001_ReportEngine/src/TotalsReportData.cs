@@ -11,9 +11,9 @@ namespace ReportEngine
 		public TotalsReportData()
 		{
 			Columns = new List<string>();
-			// The default holds one empty row, not no rows; with that row, the width pass in
-			// TotalsReport would fail on row[i] as soon as any column exists.
-			Rows = new List<IEnumerable<string>> { new List<string>() };
+			// The default holds no rows; an empty row would make the width pass in
+			// TotalsReport fail on row[i] as soon as any column exists.
+			Rows = new List<IEnumerable<string>>();
 			AirlineCompanyLogosContainer = new Dictionary<string, string>();
 		}
 	}
