@@ -277,7 +277,10 @@ namespace DebugReportingTool
                         {
                             byte[] lBuffer = new byte[lFileInfo.Length];
 
-                            lFileInfo.OpenRead().Read(lBuffer, 0, (int)lFileInfo.Length); // Fill the buffer with bytes.
+                            using (FileStream lFileStream = lFileInfo.OpenRead())
+                            {
+                                lFileStream.Read(lBuffer, 0, (int)lFileInfo.Length); // Fill the buffer with bytes.
+                            }
 
                             // The entry name is the absolute path of the file, not a path relative
                             // to pDirectoryInfo.
@@ -371,10 +374,8 @@ namespace DebugReportingTool
                     }
                     else if (lZipEntry.IsFile)
                     {
-                        // The buffer size is taken from the header's entry size, and a single Read
-                        // is assumed to fill it.
-                        byte[] lBuffer = new byte[lZipEntry.Size];
-                        lZipInputStream.Read(lBuffer, 0, (int)lZipEntry.Size);
+                        // The entry is read in chunks until its end.
+                        byte[] lBuffer = ReadEntry(lZipInputStream);
                
                         File.WriteAllBytes(lZipEntry.Name, lBuffer);
                     }
@@ -412,8 +413,7 @@ namespace DebugReportingTool
                 {
                     if (lZipEntry.IsFile)
                     {
-                        byte[] lBuffer = new byte[lZipEntry.Size];
-                        lZipInputStream.Read(lBuffer, 0, (int)lZipEntry.Size);
+                        byte[] lBuffer = ReadEntry(lZipInputStream);
 
                         // Add throws when two entries have the same name.
                         lResult.Add(lZipEntry.Name, lBuffer);
@@ -424,6 +424,32 @@ namespace DebugReportingTool
             }
 
             return lResult;
+        }
+
+        /// <summary>
+        /// Reads the current entry of a zip stream to its end.
+        /// </summary>
+        private static byte[] ReadEntry(ZipInputStream pZipInputStream)
+        {
+            using (MemoryStream lMemoryStream = new MemoryStream())
+            {
+                byte[] lData = new byte[2048];
+                int lSize;
+                while ((lSize = pZipInputStream.Read(lData, 0, lData.Length)) > 0)
+                {
+                    lMemoryStream.Write(lData, 0, lSize);
+                }
+                return lMemoryStream.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Tells whether a path resolves inside the given folder.
+        /// </summary>
+        private static bool IsInsideFolder(string pFolder, string pPath)
+        {
+            string lRoot = Path.GetFullPath(pFolder + "/");
+            return Path.GetFullPath(pPath).StartsWith(lRoot, StringComparison.Ordinal);
         }
 
         /// <summary>
@@ -456,7 +482,11 @@ namespace DebugReportingTool
                     string lPath = Path.GetDirectoryName(pZipFilename);
                     while (lZipEntry != null)
                     {
-                        if (lZipEntry.IsDirectory && !Directory.Exists(lPath + "/" + lZipEntry.Name))
+                        if (!IsInsideFolder(lPath, lPath + "/" + lZipEntry.Name))
+                        {
+                            // Entries that resolve outside the folder are skipped.
+                        }
+                        else if (lZipEntry.IsDirectory && !Directory.Exists(lZipEntry.Name == null ? lPath : lPath + "/" + lZipEntry.Name))
                         {
                             Directory.CreateDirectory(lPath + "/" + lZipEntry.Name);
                         }
