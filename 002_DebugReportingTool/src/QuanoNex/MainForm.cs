@@ -133,7 +133,9 @@ namespace QuanoNex
                         }));
                     
                         // An exception thrown here happens on the pool thread, outside the try
-                        // block of this handler, so the catch below never sees it.
+                        // block of this handler, so it is caught and reported here instead.
+                        try
+                        {
                         ZipHelper.CreateZipFile(filePathList.ToArray(), ApplicationHelper.OutputReportPath, "<zip-password>");
 
                         statusLabel.Invoke(new MethodInvoker(() =>
@@ -148,6 +150,15 @@ namespace QuanoNex
                         {
                             btnShowReport.Visible = true;
                         }));
+                        }
+                        catch (Exception)
+                        {
+                            statusLabel.Invoke(new MethodInvoker(() =>
+                            {
+                                statusLabel.Text = "Failed to generate";
+                                progressBox.Image = Resources.error;
+                            }));
+                        }
                     });
                 }
                 else
