@@ -754,7 +754,7 @@ namespace Dallatix.Core
 
         /// <summary>
         /// Confirmation for marking aircraft inactive. Only aircraft that load and are not yet
-        /// inactive are eligible. The others are listed as already inactive.
+        /// inactive are eligible. The other loaded ones are listed as already inactive.
         /// </summary>
         public static string GetActionMakeInactivePage(int[] pArrayOfSelectedAircraft)
         {
@@ -783,7 +783,7 @@ namespace Dallatix.Core
                         eligibleAircraftCount += 1;
                         eligibleAircraftHtml = eligibleAircraftHtml + @"<li>" + FormatAircraft(aircraft);
                     }
-                    else
+                    else if (aircraft != null)
                     {
                         ineligibleAircraftCount += 1;
                         ineligibleAircraftHtml = ineligibleAircraftHtml + @"<li>" + FormatAircraft(aircraft);
@@ -840,7 +840,7 @@ namespace Dallatix.Core
 
         /// <summary>
         /// Mirror of the inactive page: eligible means the aircraft loads and is currently
-        /// inactive, and the rest are listed as already active.
+        /// inactive, and the other loaded ones are listed as already active.
         /// </summary>
         public static string GetActionMakeActivePage(int[] pArrayOfSelectedAircraft)
         {
@@ -867,7 +867,7 @@ namespace Dallatix.Core
                         eligibleAircraftCount += 1;
                         eligibleAircraftHtml = eligibleAircraftHtml + @"<li>" + FormatAircraft(aircraft);
                     }
-                    else
+                    else if (aircraft != null)
                     {
                         ineligibleAircraftCount += 1;
                         ineligibleAircraftHtml = ineligibleAircraftHtml + @"<li>" + FormatAircraft(aircraft);
