@@ -616,7 +616,7 @@ namespace Dallatix.Core
                     _output = "low wing, fixed tricycle gear airplane";
                     break;
                 case 3:
-                    _output = "low wing, complex, tricycle gear airplane";
+                    _output = "high wing, complex, tricycle gear airplane";
                     break;
                 case 4:
                     _output = "low wing, complex, tricycle gear airplane";
