@@ -166,9 +166,8 @@ namespace Dallatix.Core
         // order.
         CSList<Milestone> milestoneListAll = CSObject<Milestone, int>.OrderedList("$IFNULL(AssociatedFlight.FLIGHTDATE, AssociatedDate)-");
 
-        // Reads the search bag built in FiltrateContainerHtml, so in select mode, where that
-        // property is never evaluated, this bag comes from an earlier non-select call or is still
-        // unset.
+        // Reads the search bag built in FiltrateContainerHtml, or in select mode, where that
+        // property is never evaluated, the default bag set by GetCareerMilestonesPage.
         mFilteredMilestoneList = mSearchTermBag.Apply(milestoneListAll.ToList());
 
         if (mFilteredMilestoneList.Any())   // there is non-zero number of records
@@ -294,6 +293,10 @@ namespace Dallatix.Core
         sb.Append(FiltrateContainerHtml);
         sb.Append("</td>");
         sb.Append("</tr>");
+      }
+      else
+      {
+        mSearchTermBag = new SearchTermBag();
       }
 
       // container for table milestones
