@@ -126,8 +126,8 @@ namespace Dallatix.Core.DataModels
                             string lGroupName = Convert.ToString(lGroupRow["groupname"]);
                             if (lExistingGroup == null)
                             {
-                                // A new group gets its id from the database on save, which can
-                                // differ from the id written back into the row.
+                                // A new group gets its id from the database on save, and that id
+                                // is written back into the row after saving.
                                 lExistingGroup = AircraftGroup.New();
                                 lExistingGroup.Name = lGroupName;
                             }
@@ -136,6 +136,7 @@ namespace Dallatix.Core.DataModels
                                 lExistingGroup.Name = lGroupName;
                             }
                             lExistingGroup.Save();
+                            lGroupRow["groupid"] = lExistingGroup.ID;
                             // Any group not collected here is deleted below, so the XML must list
                             // every group to keep.
                             lGroupIds.Add(lExistingGroup.ID);
