@@ -1955,7 +1955,7 @@ namespace Dallatix.Core.DataModels
 					for (Int32 j = 0; j <= l; j++)
 						deString.AppendFormat("~{0}{1}", lowerCaseIdColumns[j], ids[j] == null ? String.Empty : ids[j].Value.ToString());
 					tableTree.AppendFormat("<li class='filter-item' de='{0}' onclick=\"AircraftTypeList_ecTree(this);\">", deString.ToString());
-					tableTree.AppendFormat("&nbsp;<span>{0}</span>", row[pNameColumns[i]]);
+					tableTree.AppendFormat("&nbsp;<span>{0}</span>", System.Net.WebUtility.HtmlEncode(Convert.ToString(row[pNameColumns[i]])));
 
 					// Only nodes above the last level open a hidden nested list for their
 					// children.
