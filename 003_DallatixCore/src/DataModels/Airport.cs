@@ -1143,7 +1143,7 @@ namespace Dallatix.Core.DataModels
             {
                 myRelated.Add("approaches");
             }
-            if (Flight.List().FilteredBy("DEPARTUREAIRPORT.ID=@AirportId OR ARRIVALAIRPORT=@AirportId OR has(RouteViaItems where Airport.ID=@AirportId) ", "@AirportId", pAirportId).CountFast > 0)
+            if (Flight.List().FilteredBy("DEPARTUREAIRPORT.ID=@AirportId OR ARRIVALAIRPORT.ID=@AirportId OR has(RouteViaItems where Airport.ID=@AirportId) ", "@AirportId", pAirportId).CountFast > 0)
             {
                 myRelated.Add("flights");
             }
@@ -1387,7 +1387,7 @@ namespace Dallatix.Core.DataModels
                     switch (RawSetting[i])
                     {
                         case 'C':
-                            theCode = ICAOAIRPORTID.Trim();
+                            theCode = ICAOAIRPORTID?.Trim() ?? string.Empty;
                             if (theCode != string.Empty)
                             {
                                 mUsed.Add(theCode.ToUpperInvariant());
@@ -1395,7 +1395,7 @@ namespace Dallatix.Core.DataModels
                             }
                             break;
                         case 'I':
-                            theCode = IATAAIRPORTID.Trim();
+                            theCode = IATAAIRPORTID?.Trim() ?? string.Empty;
                             if (theCode != string.Empty)
                             {
                                 mUsed.Add(theCode.ToUpperInvariant());
@@ -1403,7 +1403,7 @@ namespace Dallatix.Core.DataModels
                             }
                             break;
                         case 'F':
-                            theCode = FAAAIRPORTID.Trim();
+                            theCode = FAAAIRPORTID?.Trim() ?? string.Empty;
                             if (theCode != string.Empty)
                             {
                                 mUsed.Add(theCode.ToUpperInvariant());
@@ -1411,7 +1411,7 @@ namespace Dallatix.Core.DataModels
                             }
                             break;
                         case 'N':
-                            theCode = AIRPORT.Trim();
+                            theCode = AIRPORT?.Trim() ?? string.Empty;
                             if (theCode != string.Empty)
                             {
                                 mUsed.Add(theCode);
