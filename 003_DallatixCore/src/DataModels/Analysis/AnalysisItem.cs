@@ -439,6 +439,9 @@ namespace Dallatix.Core.DataModels.Analysis
                 case AnalysisVariant.StatusVariant.Warning:
                     sBackgroundColor = "#ED6C02";
                     break;
+                case AnalysisVariant.StatusVariant.DoNotHold:
+                    sBackgroundColor = "#721617";
+                    break;
                 case AnalysisVariant.StatusVariant.CurrentExpiresSoon:
                     sBackgroundColor = "#ED6C02";
                     break;
@@ -509,6 +512,9 @@ namespace Dallatix.Core.DataModels.Analysis
                     break;
                 case AnalysisVariant.StatusVariant.Warning:
                     sBackgroundColor = "#FF8A00";
+                    break;
+                case AnalysisVariant.StatusVariant.DoNotHold:
+                    sBackgroundColor = "#FF0000";
                     break;
                 case AnalysisVariant.StatusVariant.CurrentExpiresSoon:
                     sBackgroundColor = "#FF8A00";
