@@ -141,9 +141,10 @@ namespace Dallatix.Core.DataModels
                 if (_dpFilter != string.Empty)
                 {
                     // Appending 0 keeps rows without a duty period (DUTYPERIODID 0) in the IN
-                    // filter. With no stored duty periods the list stays empty and no row matches.
-                    _dpFilter += ",0";
+                    // filter. With no stored duty periods the list holds only 0.
+                    _dpFilter += ",";
                 }
+                _dpFilter += "0";
                 string sqlDPDurationForTotals = $"SELECT {"DUTYPERIODID, DUTYDURATION"} FROM (SELECT * FROM LOG {$"{_whereXInClauseForSelectTotals} AND (DUTYPERIODID IN ({_dpFilter})) "} {Flight.ConfiguredOrderByClauseSql} LIMIT {sqlStartIndex})";
                 string sqlDPDurationForTotalsToDate = $"SELECT {"XID, DUTYPERIODID, DUTYDURATION"} FROM (SELECT * FROM LOG {$"{_whereXInClauseForSelectFlightsForTotalsToDateSum} AND (DUTYPERIODID IN ({_dpFilter})) "} {Flight.ConfiguredOrderByClauseSql} LIMIT {recordsPerPage})";
                 var recordList = CSDatabase.RunQuery(sqlDPDurationForTotals);
@@ -286,7 +287,7 @@ namespace Dallatix.Core.DataModels
                                     _totalsFL.FieldValue[fieldName] = (int)fl;
                                     break;
                                 default:
-                                    continue;
+                                    break;
                             }
                         }
                     }
@@ -381,7 +382,7 @@ namespace Dallatix.Core.DataModels
 
         public static object[] GetTotals(int pageNumber, FilterNode filterNode, bool includingTotalToDate, bool formatResults)
         {
-            return GetTotals(pageNumber, GetLogFields(null, false).ToArray(), filterNode, Setting.NUMBEROFENTRIESPERPAGE, true, true);
+            return GetTotals(pageNumber, GetLogFields(null, false).ToArray(), filterNode, Setting.NUMBEROFENTRIESPERPAGE, includingTotalToDate, formatResults);
         }
 
         public static TotalsCollection[] GetTotals(int pageNumber, FilterNode filterNode, bool includingTotalToDate, int recordsPerPage)
