@@ -770,7 +770,7 @@ namespace Dallatix.Core.DataModels
 
             if (associatedFlightId != 0)
             {
-                associatedFlightDescription = this.AssociatedFlightDescription;
+                associatedFlightDescription = WebUtility.HtmlEncode(this.AssociatedFlightDescription);
             }
 
             // When a flight is linked, the JSON sends a null associated date and the flight
@@ -779,7 +779,7 @@ namespace Dallatix.Core.DataModels
             DateTime? associatedDate = (associatedFlightId != 0) ? (null) : this.AssociatedDate;
 
             var extendsId = new int[] { ((this.Extends1 == null) ? 0 : this.Extends1.ID), ((this.Extends2 == null) ? 0 : this.Extends2.ID), ((this.Extends3 == null) ? 0 : this.Extends3.ID) };
-            var extendsDescription = new string[] { ((this.Extends1 == null) ? string.Empty : this.Extends1.DescriptionLong), ((this.Extends2 == null) ? string.Empty : this.Extends2.DescriptionLong), ((this.Extends3 == null) ? string.Empty : this.Extends3.DescriptionLong) };
+            var extendsDescription = new string[] { ((this.Extends1 == null) ? string.Empty : WebUtility.HtmlEncode(this.Extends1.DescriptionLong)), ((this.Extends2 == null) ? string.Empty : WebUtility.HtmlEncode(this.Extends2.DescriptionLong)), ((this.Extends3 == null) ? string.Empty : WebUtility.HtmlEncode(this.Extends3.DescriptionLong)) };
 
             var aircraftId = (this.Aircraft == null) ? 0 : this.Aircraft.ID;
             var aircraftTypeId = (this.AircraftType == null) ? 0 : this.AircraftType.ID;
