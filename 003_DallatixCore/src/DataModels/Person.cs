@@ -63,6 +63,8 @@ namespace Dallatix.Core.DataModels
                 get
                 {
                     //handle missing data
+                    PERSONFIRSTNAME = PERSONFIRSTNAME ?? string.Empty;
+                    PERSONLASTNAME = PERSONLASTNAME ?? string.Empty;
                     if (PERSONFIRSTNAME.ToUpperInvariant() == "[UNDEFINED]" && PERSONLASTNAME.ToUpperInvariant() == "[UNDEFINED]")
                     {
                         mDisplayName = TRANSFEREDNAME.Trim();
