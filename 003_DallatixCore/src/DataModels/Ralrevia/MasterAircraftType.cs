@@ -20,8 +20,7 @@ namespace Dallatix.Core.DataModels.Ralrevia
 
 		/// <summary>
 		/// The manufacturer is resolved through MASTERMANUFACTURERID and may be null when the key
-		/// is unset. FormattedManufacturerModel allows for null here, but ToAircraftType reads
-		/// MasterManufacturer.Name directly.
+		/// is unset. FormattedManufacturerModel and ToAircraftType both allow for null here.
 		/// </summary>
 		[ManyToOne(LocalKey = "MASTERMANUFACTURERID", ForeignKey = "MASTERMANUFACTURERID")]
 		public MasterManufacturer MasterManufacturer { get { return (MasterManufacturer)GetField("MasterManufacturer"); } set { SetField("MasterManufacturer", value); } }
@@ -543,7 +542,10 @@ namespace Dallatix.Core.DataModels.Ralrevia
 
 			// The logbook manufacturer is looked up by name through Manufacturer.GetForString and
 			// not by ID, because the master and logbook manufacturers are different types.
-			retVal.Manufacturer = Manufacturer.GetForString(MasterManufacturer.Name);
+			if(MasterManufacturer != null)
+			{
+				retVal.Manufacturer = Manufacturer.GetForString(MasterManufacturer.Name);
+			}
 			retVal.Model = this.Model;
 			retVal.Abbreviation = this.Abbreviation;
 			retVal.ICAO = this.ICAO;
