@@ -334,10 +334,10 @@ namespace Dallatix.Core.DataModels
             {
                 if (mDATE_FORMAT == null)
                 {
-                    mDATE_FORMAT = GetSettingValue("DATE_FORMAT", String.Empty).ToUpperInvariant();
+                    mDATE_FORMAT = GetSettingValue("DATE_FORMAT", String.Empty);
                     // Stored values other than the two named choices pass through as a literal
                     // pattern.
-                    switch (mDATE_FORMAT)
+                    switch (mDATE_FORMAT.ToUpperInvariant())
                     {
                         case "SHORT DATE":
                             if (CountryCompileMode == "FAA")
@@ -366,7 +366,6 @@ namespace Dallatix.Core.DataModels
                     {
                         mDATE_FORMAT = "dd MMM yyyy";
                     }
-                    mDATE_FORMAT = mDATE_FORMAT.ToUpperInvariant();
                 }
                 return mDATE_FORMAT;
             }
