@@ -403,12 +403,16 @@ namespace Dallatix.Core.DataModels
 
             for (int k = 0; k < FAACAT_SHORTFORM.Length; k++)
             {
-                // Only slots with a short form become columns. Index 0 has a short form and passes
+                // Only slots with a short form become columns. Index 0 may have a short form and pass
                 // this test, but GetFAACAT___LogFieldConfigurationForIndex returns null for it, so
-                // the list can contain a null entry.
+                // null results are skipped.
                 if (!string.IsNullOrEmpty(FAACAT_SHORTFORM[k]))
                 {
-                    fieldConfigurationList.Add(GetFAACAT___LogFieldConfigurationForIndex(k));
+                    LogFieldConfiguration fieldConfiguration = GetFAACAT___LogFieldConfigurationForIndex(k);
+                    if (fieldConfiguration != null)
+                    {
+                        fieldConfigurationList.Add(fieldConfiguration);
+                    }
                 }
             }
 
