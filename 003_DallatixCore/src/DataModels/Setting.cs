@@ -619,6 +619,7 @@ namespace Dallatix.Core.DataModels
 			mFAATEX_SHOW_ARRAY = null;
 			mFAACAT_SHOW_ARRAY = null;
 			mFAAGLI_SHOW_ARRAY = null;
+			mFAACUS_SHOW_ARRAY = null;
 			mMasterAirportOrderByRawSql = null;
 			mSFD_Groups = null;
 			mStartFinishOffsetForDurationConfigurationCollection = null;
