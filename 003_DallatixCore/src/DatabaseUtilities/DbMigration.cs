@@ -59,9 +59,9 @@ namespace Dallatix.Core.DatabaseUtilities
 
 
         /// <summary>
-        /// Returns false on any failure, including a column that already exists; a null default
-        /// makes the column nullable, otherwise NOT NULL DEFAULT is used, so a string default must
-        /// carry its own quotes, e.g. "''".
+        /// Returns false when the column already exists or the table is missing, and throws on any
+        /// other failure; a null default makes the column nullable, otherwise NOT NULL DEFAULT is
+        /// used, so a string default must carry its own quotes, e.g. "''".
         /// </summary>
         protected bool AddColumnIfNotExists(string pTableName, string pColumnName, string pTypeString, string pDefaultString)
         {
@@ -73,8 +73,11 @@ namespace Dallatix.Core.DatabaseUtilities
                 CSDatabase.Context[mContextName].ExecuteNonQuery(sql);
                 returnValue = true;
             }
-            catch (Exception){
+            catch (Exception ex){
                 returnValue = false;
+                for (Exception e = ex; e != null; e = e.InnerException)
+                    if (e.Message != null && (e.Message.IndexOf("duplicate column name", StringComparison.OrdinalIgnoreCase) >= 0 || e.Message.IndexOf("no such table", StringComparison.OrdinalIgnoreCase) >= 0)) return returnValue;
+                throw;
             }
             return returnValue;
         }
