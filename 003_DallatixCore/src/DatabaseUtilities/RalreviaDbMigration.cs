@@ -222,7 +222,7 @@ namespace Dallatix.Core.DatabaseUtilities
                 List<string> sqlStatements = new List<string>();
 
                 // add manufacturer_normalized column in MASTERMANUFACTURERS
-                if (AddColumnIfNotExists("MASTERMANUFACTURERS", "MANUFACTURER_NORMALIZED", "VARCHAR(50)", "''"))
+                AddColumnIfNotExists("MASTERMANUFACTURERS", "MANUFACTURER_NORMALIZED", "VARCHAR(50)", "''");
                 {
                     foreach (CSGenericRecord r in CSDatabase.Context[mContextName].RunQuery("SELECT MASTERMANUFACTURERID, MANUFACTURER FROM MASTERMANUFACTURERS"))
                     {
@@ -237,28 +237,28 @@ namespace Dallatix.Core.DatabaseUtilities
                 List<string> destFields = new List<string>();
                 List<string> sourceFields = new List<string>();
                 // Each normalized column is paired with its source column at the same index in the
-                // two lists, and only the newly added columns are backfilled.
-                if (AddColumnIfNotExists("MASTERAIRCRAFTTYPES", "MODEL_NORMALIZED", "VARCHAR(50)", "''"))
+                // two lists, and every column is backfilled so a step that stopped partway completes.
+                AddColumnIfNotExists("MASTERAIRCRAFTTYPES", "MODEL_NORMALIZED", "VARCHAR(50)", "''");
                 {
                     destFields.Add("MODEL_NORMALIZED");
                     sourceFields.Add("MODEL");
                 }
-                if (AddColumnIfNotExists("MASTERAIRCRAFTTYPES", "ABBREVIATION_NORMALIZED", "VARCHAR(25)", "''"))
+                AddColumnIfNotExists("MASTERAIRCRAFTTYPES", "ABBREVIATION_NORMALIZED", "VARCHAR(25)", "''");
                 {
                     destFields.Add("ABBREVIATION_NORMALIZED");
                     sourceFields.Add("ABBREVIATION");
                 }
-                if (AddColumnIfNotExists("MASTERAIRCRAFTTYPES", "ICAO_NORMALIZED", "VARCHAR(50)", "''"))
+                AddColumnIfNotExists("MASTERAIRCRAFTTYPES", "ICAO_NORMALIZED", "VARCHAR(50)", "''");
                 {
                     destFields.Add("ICAO_NORMALIZED");
                     sourceFields.Add("ICAO");
                 }
-                if (AddColumnIfNotExists("MASTERAIRCRAFTTYPES", "IATA_NORMALIZED", "VARCHAR(50)", "''"))
+                AddColumnIfNotExists("MASTERAIRCRAFTTYPES", "IATA_NORMALIZED", "VARCHAR(50)", "''");
                 {
                     destFields.Add("IATA_NORMALIZED");
                     sourceFields.Add("IATA");
                 }
-                if (AddColumnIfNotExists("MASTERAIRCRAFTTYPES", "FAA_NORMALIZED", "VARCHAR(50)", "''"))
+                AddColumnIfNotExists("MASTERAIRCRAFTTYPES", "FAA_NORMALIZED", "VARCHAR(50)", "''");
                 {
                     destFields.Add("FAA_NORMALIZED");
                     sourceFields.Add("FAA");
@@ -282,7 +282,7 @@ namespace Dallatix.Core.DatabaseUtilities
                         sqlStatements.Add(updCmd.ToString());
                     }
                 }
-                // No batch is run when every column already existed.
+                // No batch is run when there are no rows to update.
                 if (sqlStatements.Count > 0)
                 {
                     CSDatabase.Context[mContextName].RunBatch(sqlStatements);
