@@ -61,8 +61,7 @@ namespace Dallatix.Core
 
     /// <summary>
     /// Snapshots the duty fields from the current flight before the new flight copies from it. The
-    /// index is set to Count - 1 before the add, which leaves the old last flight selected, not the
-    /// new one.
+    /// index is set to Count before the add, so the new flight is selected once it is in the list.
     /// </summary>
     public void AddNewFlight()
     {
@@ -73,7 +72,7 @@ namespace Dallatix.Core
       // Fill in certain fields from current flight
       lNewFlight.FillFromFlightWithSameDuty(CurrentFlight);
       // Select new flight...
-      mSelectedFlightIndex = (Count - 1);
+      mSelectedFlightIndex = Count;
       // Add it to list
       AddFlight(lNewFlight);
     }
