@@ -102,10 +102,10 @@ namespace Dallatix.Core.Earth
         /// </returns>
         public override string ToString()
         {
-            // The sign is shown on the degrees only, so an angle between -1 and 0 prints without a
-            // minus sign because -0 is 0.
-            int degreesToDisplay = (IsNegative) ? -Degrees : Degrees;
-            string result = string.Format("{0}°{1:00}'{2:00}\"", degreesToDisplay, Minutes, Seconds);
+            // The sign is printed ahead of the degrees, so an angle between -1 and 0 still prints
+            // with a minus sign.
+            string signToDisplay = (IsNegative) ? "-" : string.Empty;
+            string result = string.Format("{0}{1}°{2:00}'{3:00}\"", signToDisplay, Degrees, Minutes, Seconds);
 
             return result;
         }
