@@ -42,7 +42,7 @@ namespace Dallatix.Core.Earth
 
             pDecimal = (pDecimal - intW) * 60;
 
-            sResult = sResult + pDecimal.ToString() + Convert.ToChar(34);
+            sResult = sResult + pDecimal.ToString("0.###############") + Convert.ToChar(34);
 
             // Cuts the string to 15 characters, so long fractional seconds are truncated rather
             // than rounded, and the closing mark may be cut off with them.
@@ -223,7 +223,7 @@ namespace Dallatix.Core.Earth
         
             pDecimal = (pDecimal - intW) * 60;
 
-            intW =  GetWholePartOfNumber(pDecimal.ToString());
+            intW =  (int)pDecimal;
 
             sResult = sResult + intW.ToString() + Convert.ToChar(34);
         
@@ -264,7 +264,7 @@ namespace Dallatix.Core.Earth
         
             pDecimal = (pDecimal - intW) * 60;
 
-            intW =  GetWholePartOfNumber(pDecimal.ToString());
+            intW =  (int)pDecimal;
 
             sResult = sResult + intW.ToString() + Convert.ToChar(34);
 
