@@ -98,10 +98,10 @@ namespace Dallatix.Core.Earth
         private Segment EnsureSegmentForAirportIds(int pFromId, int pToId)
         {
             Segment tReturnSegment = null;
-            // Packs the direction-sensitive pair into one key with the from-id shifted 16 bits.
-            // Example: from 3, to 5 gives 0x30005. Ids of 65536 or more overlap the from bits, so
-            // distinct pairs can share a key. Negative ids sign-extend and fill the high bits.
-            UInt64 tDictionaryKey = (UInt64)pToId | ((UInt64)pFromId << 16);
+            // Packs the direction-sensitive pair into one key with the from-id shifted 32 bits.
+            // Example: from 3, to 5 gives 0x300000005. Each id keeps its own 32 bits, so
+            // distinct pairs never share a key.
+            UInt64 tDictionaryKey = (UInt64)(UInt32)pToId | ((UInt64)(UInt32)pFromId << 32);
             if (mSegmentDictionary.ContainsKey(tDictionaryKey))
             {
                 tReturnSegment = mSegmentDictionary[tDictionaryKey];
