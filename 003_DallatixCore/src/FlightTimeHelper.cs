@@ -173,7 +173,13 @@ namespace Dallatix.Core
             // Round-trips through the display format so the value keeps only the precision the
             // user's format can show. For example, 95 minutes in tenths format becomes "1.6",
             // which reads back as 96.
-            return FromFormattedString(ToFormattedString(FromFormattedString(pFormattedString)));
+            string formatted = ToFormattedString(FromFormattedString(pFormattedString));
+            if (Setting.FLIGHTTIME_FORMAT == 5)
+            {
+                // whole minutes: the formatted text is already a number of minutes
+                return formatted == string.Empty ? 0 : double.Parse(formatted, NumberStyles.Integer, CultureInfo.InvariantCulture);
+            }
+            return FromFormattedString(formatted);
         }
 
         /// <summary>
