@@ -121,7 +121,7 @@ namespace Dallatix.Core.Graphs {
 							if (Type == "FIELDPERSON") {
 								// Rows without an XID are skipped before the id is converted,
 								// since the conversion and the person lookup need a value.
-								SeriesList = new FilterEvaluator(pFilter).GetDistinctPeople(Role).AsEnumerable().Where(x => x["XID"] != null).Select(x => new Tuple<string, string, bool>("PERSON_" + Convert.ToString(x["XID"]), Person.ListEntry.GetById(Convert.ToInt32(x["XID"])).DisplayName, false)).ToList();
+								SeriesList = new FilterEvaluator(pFilter).GetDistinctPeople(Role).AsEnumerable().Where(x => x["XID"] != null && x["XID"] != DBNull.Value).Select(x => new Tuple<string, string, bool>("PERSON_" + Convert.ToString(x["XID"]), Person.ListEntry.GetById(Convert.ToInt32(x["XID"])).DisplayName, false)).ToList();
 							}
 						}
 					}
