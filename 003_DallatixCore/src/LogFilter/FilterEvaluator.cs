@@ -457,12 +457,20 @@ namespace Dallatix.Core.LogFilter
                 vColumnList += (vColumnList == string.Empty ? "" : ",") + sDisplay;
             }
 
-            return CSDatabase.RunQuery(new StringBuilder().AppendLine("SELECT")
+            CSGenericRecordList vRows = CSDatabase.RunQuery(new StringBuilder().AppendLine("SELECT")
                 .AppendLine(vColumnList)
                 .AppendLine(FromClause(pDependsOnTables))
                 .AppendLine(this.WhereClause)
                 .AppendLine(Dallatix.Core.DataModels.Flight.ConfiguredOrderByClauseSql)
                 .ToString());
+
+            if (!pDescending)
+                return vRows;
+
+            CSGenericRecordList vReversed = new CSGenericRecordList();
+            foreach (CSGenericRecord iRec in Enumerable.Reverse<CSGenericRecord>(vRows))
+                vReversed.Add(iRec);
+            return vReversed;
         }
     }
 }
