@@ -86,11 +86,11 @@ namespace Dallatix.Core.LogFilter
 
             // convert filter expression string into a queue
             // ]/[ to ))/((
-            pFilterExpression = pFilterExpression.Replace("[", "((").Replace("]", "))").Replace(",", "),(").Trim(" /".ToCharArray());
+            pFilterExpression = Regex.Replace(pFilterExpression.Replace("[", "((").Replace("]", "))"), ",(?!\\d)", "),(").Trim(" /".ToCharArray());
             // The capturing group makes Regex.Split keep the delimiters as tokens. Empty strings
             // produced between adjacent delimiters are discarded. For example, "((A),(B))/C"
             // yields ( ( A ) , ( B ) ) / C.
-            var expressionParts = Regex.Split(pFilterExpression, "([()/,])").Where(m => !string.IsNullOrEmpty(m)).ToArray();
+            var expressionParts = Regex.Split(pFilterExpression, "([()/]|,(?!\\d))").Where(m => !string.IsNullOrEmpty(m)).ToArray();
             var myQueue = new Stack<string>();
             var ouputs = new List<string>();
 
@@ -158,10 +158,13 @@ namespace Dallatix.Core.LogFilter
                     FilterNode filterNode2 = filterNodeStack.Pop();
                     FilterNode filterNode1 = filterNodeStack.Pop();
 
-                    // When either operand is a record-type leaf, both operands are dropped and
-                    // nothing is pushed for this operator.
+                    // When either operand is a record-type leaf, the operator is dropped and only
+                    // the other operand is pushed back.
                     if (pIgnoreRecordTypeFilter && (filterNode1 is FlightRecordTypeNode || filterNode2 is FlightRecordTypeNode))
+                    {
+                        filterNodeStack.Push(filterNode1 is FlightRecordTypeNode ? filterNode2 : filterNode1);
                         continue;
+                    }
 
                     filterNode = new FilterNode();
                     if (expressionPart == AndOperation)
