@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Dallatix.Core.LogFilter
 {
@@ -36,27 +37,27 @@ namespace Dallatix.Core.LogFilter
             switch (mOperation)
             {
                 case ComparisonOperation.LessThan:
-                    lResult = "(date([LOG].[FLIGHTDATE])<'" + mValue.ToString("yyyy-MM-dd") + "')";
+                    lResult = "(date([LOG].[FLIGHTDATE])<'" + mValue.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "')";
                     break;
                 case ComparisonOperation.LessOrEqual:
                     // "<= D" is written as "< D+1", so every row dated on D counts. For example,
                     // 2015-12-15 becomes "< '2015-12-16'".
-                    lResult = "(date([LOG].[FLIGHTDATE])<'" + mValue.AddDays(1).ToString("yyyy-MM-dd") + "')";
+                    lResult = "(date([LOG].[FLIGHTDATE])<'" + mValue.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "')";
                     break;
                 case ComparisonOperation.GreaterThan:
                     // "> D" is written as ">= D+1", which excludes the whole of day D.
-                    lResult = "(date([LOG].[FLIGHTDATE])>='" + mValue.AddDays(1).ToString("yyyy-MM-dd") + "')";
+                    lResult = "(date([LOG].[FLIGHTDATE])>='" + mValue.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "')";
                     break;
                 case ComparisonOperation.GreaterOrEqual:
-                    lResult = "(date([LOG].[FLIGHTDATE])>='" + mValue.ToString("yyyy-MM-dd") + "')";
+                    lResult = "(date([LOG].[FLIGHTDATE])>='" + mValue.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "')";
                     break;
                 case ComparisonOperation.Equal:
                     // Equality is the half-open range [D, D+1). For example, 2015-12-15 matches
                     // from '2015-12-15' up to, but not including, '2015-12-16'.
-                    lResult = "(date([LOG].[FLIGHTDATE])>='" + mValue.ToString("yyyy-MM-dd") + "' AND [LOG].[FLIGHTDATE]<'" + mValue.AddDays(1).ToString("yyyy-MM-dd") + "')";
+                    lResult = "(date([LOG].[FLIGHTDATE])>='" + mValue.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "' AND [LOG].[FLIGHTDATE]<'" + mValue.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "')";
                     break;
                 case ComparisonOperation.NotEqual:
-                    lResult = "(date([LOG].[FLIGHTDATE])<'" + mValue.ToString("yyyy-MM-dd") + "' OR [LOG].[FLIGHTDATE]>='" + mValue.AddDays(1).ToString("yyyy-MM-dd") + "')";
+                    lResult = "(date([LOG].[FLIGHTDATE])<'" + mValue.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "' OR [LOG].[FLIGHTDATE]>='" + mValue.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "')";
                     break;
             }
 
