@@ -46,6 +46,9 @@ namespace Dallatix.Core.LogFilter
                 mDependsOnTables = new string[] { };
                 mFieldName = pFieldName;
             }
+            double lParsedValue;
+            if (!string.IsNullOrEmpty(pValue) && !double.TryParse(pValue, NumberStyles.Float, CultureInfo.InvariantCulture, out lParsedValue))
+                throw new ArgumentException("Value must be a number.", "pValue");
             mValue = pValue;
             mOperation = pOperation;
         }
@@ -67,14 +70,14 @@ namespace Dallatix.Core.LogFilter
                 if (lOperationString != string.Empty)
                 {
                     if(mTableName != string.Empty) {
-                        lResult = "(ROUND([" + mTableName + "].[" + mFieldName + "],0)" + lOperationString + mValue + ")";
+                        lResult = "(ROUND([" + mTableName.Replace("]", "]]") + "].[" + mFieldName.Replace("]", "]]") + "],0)" + lOperationString + mValue + ")";
                     } else if(mFieldName.StartsWith("FAACAT___")){
                         // A name starting with "FAACAT___" becomes a category test: the text after
                         // those 9 characters must appear in CatClassParade. The value compared is
                         // @FAACAT_SOURCE, which the surrounding query has to supply.
-                        lResult = "([LOG].[CatClassParade] LIKE '%" + mFieldName.Substring(9) + "%' AND ROUND(@FAACAT_SOURCE,0)" + lOperationString + mValue + ")";
+                        lResult = "([LOG].[CatClassParade] LIKE '%" + mFieldName.Substring(9).Replace("'", "''") + "%' AND ROUND(@FAACAT_SOURCE,0)" + lOperationString + mValue + ")";
                     } else {
-                        lResult = "(ROUND([LOG].[" + mFieldName + "],0)" + lOperationString + mValue + ")";
+                        lResult = "(ROUND([LOG].[" + mFieldName.Replace("]", "]]") + "],0)" + lOperationString + mValue + ")";
                     }
                 }
             }
