@@ -97,7 +97,7 @@ namespace Dallatix.Core
 
                     if (airlineLogo == string.Empty)
                     {
-                        innerHtml = string.Format("<span style=\"font-family:Vernada,Helvetica,sans-serif;font-size:12px;\">{0}</span>", rowData.MANUFACTURER);
+                        innerHtml = string.Format("<span style=\"font-family:Vernada,Helvetica,sans-serif;font-size:12px;\">{0}</span>", System.Net.WebUtility.HtmlEncode(rowData.MANUFACTURER));
                     }
                     else
                     {
@@ -108,7 +108,7 @@ namespace Dallatix.Core
 
                     html.Append("<td>");
                     html.Append("<table class=\"table_list_style\"><tr>");
-                    html.AppendFormat("<td nowrap=\"nowrap\"><span style=\"font-family:Vernada,Helvetica,sans-serif;font-size:12px;\">&nbsp;{0}&nbsp;</span></td>", rowData.MODEL);
+                    html.AppendFormat("<td nowrap=\"nowrap\"><span style=\"font-family:Vernada,Helvetica,sans-serif;font-size:12px;\">&nbsp;{0}&nbsp;</span></td>", System.Net.WebUtility.HtmlEncode(rowData.MODEL));
                     // Only multi-crew types get the 56 by 24 icon; otherwise the right-aligned
                     // cell is written empty so the model cell layout stays the same.
                     if (rowData.ISMULTICREW)
