@@ -1,6 +1,7 @@
 using Dallatix.Core.DataModels;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Text;
 using CommonLibrary;
 using Dallatix.Core.Ralrevia;
@@ -47,12 +48,12 @@ namespace Dallatix.Core
                     if (pPersonDeleteDictionary[personId] == false)
                     {
                         notDeleteCounter++;
-                        message = message + "<li>" + person.DisplayName + "</li>";
+                        message = message + "<li>" + WebUtility.HtmlEncode(person.DisplayName) + "</li>";
                     }
                     else
                     {
                         deleteCounter++;
-                        deleteString = deleteString + "<li>" + person.DisplayName + "</li>";
+                        deleteString = deleteString + "<li>" + WebUtility.HtmlEncode(person.DisplayName) + "</li>";
                     }
 
 
@@ -138,12 +139,12 @@ namespace Dallatix.Core
                     if (person != null && person.IsInactive == false)
                     {
                         itemCounter++;
-                        message = message + "<li>" + person.DisplayName + "</li>";
+                        message = message + "<li>" + WebUtility.HtmlEncode(person.DisplayName) + "</li>";
                     }
                     else
                     {
                         inactiveCounter++;
-                        inactiveString = inactiveString + "<li>" + person.DisplayName + "</li>";
+                        inactiveString = inactiveString + "<li>" + WebUtility.HtmlEncode(person.DisplayName) + "</li>";
                     }
 
                 }
@@ -222,12 +223,12 @@ namespace Dallatix.Core
                     if (person != null && person.IsInactive == true)
                     {
                         itemCounter++;
-                        message = message + "<li>" + person.DisplayName + "</li>";
+                        message = message + "<li>" + WebUtility.HtmlEncode(person.DisplayName) + "</li>";
                     }
                     else
                     {
                         activeCounter++;
-                        activeString = activeString + "<li>" + person.DisplayName + "</li>";
+                        activeString = activeString + "<li>" + WebUtility.HtmlEncode(person.DisplayName) + "</li>";
                     }
 
                 }
