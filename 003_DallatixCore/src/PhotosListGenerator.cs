@@ -50,7 +50,7 @@ namespace Dallatix.Core
 							"<tr>" +
 							"<td style=\"padding: 5px;border-bottom:1pt solid #E5E5E5;\" align=center width=15% ><a href=photosListPage.html?ACTION=VIEW&UNIQUENAME=" + pFlight.LogPhotos[ currentPhoto ].UniqueName + "><img " + (imageSize.Height > imageSize.Width ? "height=80" : "width=80") + " src=\"" + photoLocation.ToFileUrl() + "\"/></a></td>" +
 							"<td style=\"padding: 5px;border-bottom:1pt solid #E5E5E5;\" width=100%><font size=4 face=helvetica>" + WebUtility.HtmlEncode(pFlight.LogPhotos[ currentPhoto ].Description) + "</font></td>" +
-							(pIsEditable ? "<td style=\"padding: 5px;border-bottom:1pt solid #E5E5E5;\" align=center width=5% nowrap>" + HtmlGenerator.GetRolloverImage("documentsListPage.html?ACTION=EDIT&INDEX=" + currentPhoto.ToString(), RalreviaHelper.Images.LOG_EDIT_ROLLED.ToFileUrl(), RalreviaHelper.Images.LOG_EDIT_NORMAL.ToFileUrl(), "Edit") + "&nbsp;" + HtmlGenerator.GetRolloverImage("documentsListPage.html?ACTION=DELETE&INDEX=" + currentPhoto.ToString(), RalreviaHelper.Images.LOG_DELETE_ROLLED.ToFileUrl(), RalreviaHelper.Images.LOG_DELETE_NORMAL.ToFileUrl(), "Delete") + "</td>" : "") +
+							(pIsEditable ? "<td style=\"padding: 5px;border-bottom:1pt solid #E5E5E5;\" align=center width=5% nowrap>" + HtmlGenerator.GetRolloverImage("photosListPage.html?ACTION=EDIT&INDEX=" + currentPhoto.ToString(), RalreviaHelper.Images.LOG_EDIT_ROLLED.ToFileUrl(), RalreviaHelper.Images.LOG_EDIT_NORMAL.ToFileUrl(), "Edit") + "&nbsp;" + HtmlGenerator.GetRolloverImage("photosListPage.html?ACTION=DELETE&INDEX=" + currentPhoto.ToString(), RalreviaHelper.Images.LOG_DELETE_ROLLED.ToFileUrl(), RalreviaHelper.Images.LOG_DELETE_NORMAL.ToFileUrl(), "Delete") + "</td>" : "") +
 							"</tr>";
 					}
 				}
