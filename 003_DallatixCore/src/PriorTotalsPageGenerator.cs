@@ -145,7 +145,7 @@ namespace Dallatix.Core
             {
                 // This cell stands in for the record rows when the list is empty, and its link
                 // starts a new record.
-                tableRow = tableRow + "<td colspan=" + ( fieldCount + 3 ) + "><br/><p>&nbsp;&nbsp;There are no prior total records found. Click <a href=\"priorTotalsPage.html?ACTION=NEW&XID=0\">New Total</a> to create one</p><br/></td></tr>";
+                tableRow = tableRow + "<td colspan=" + ( fieldCount + 3 ) + "><br/><p>&nbsp;&nbsp;There are no prior total records found. Click <a href=\"priorTotalPage.html?ACTION=NEW&XID=0\">New Total</a> to create one</p><br/></td></tr>";
             }
 
             return tableRow;
