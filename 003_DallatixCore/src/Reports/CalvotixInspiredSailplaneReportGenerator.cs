@@ -302,6 +302,7 @@ namespace Dallatix.Core.Reports
                 // one entry.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 foreach (var column in EtcText.UserEditableTypeList)
                 {
                     // Comment types are keyed by TypeName for the saved flag, while FieldName
