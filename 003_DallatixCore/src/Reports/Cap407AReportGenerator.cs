@@ -54,12 +54,13 @@ namespace Dallatix.Core.Reports
                 // columns; the list position is the index the UI selections refer to.
                 this.fieldSettings = this.fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
-                // Comment settings are appended without de-duplication, so a second load adds a
+                // Comment settings keep the first entry per type, so a second load does not add a
                 // second copy of each type.
                 foreach (var comment in EtcText.UserEditableTypeList)
                 {
                     this.commentSettings.Add(new DisplayFieldConfiguration(comment.TypeName, comment.TypeId.ToString(), string.Empty, comment.TypeName, ReportSetting.GetBoolean("Cap407AReport" + comment.TypeName, true)));
                 }
+                this.commentSettings = this.commentSettings.DistinctBy(x => x.FieldName).ToList();
 
                 PopulateImages();
             });
