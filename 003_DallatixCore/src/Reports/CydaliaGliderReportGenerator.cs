@@ -323,7 +323,7 @@ namespace Dallatix.Core.Reports
                 Name = "Fields",
                 Title = "Select fields to display",
                 Category = ReportEngine.ReportOptionCategory.Generator,
-                Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, f.FormattedNameLong.Trim("Hrs".ToCharArray()).Trim("\u200C - ".ToCharArray()), IsFieldChecked(fieldSettings, f))).ToArray()
+                Variants = fieldSettings.Select((f, i) => new Tuple<int, string, bool>(i, RemoveSuffix(f.FormattedNameLong, "Hrs").Trim("\u200C - ".ToCharArray()), IsFieldChecked(fieldSettings, f))).ToArray()
             };
 
             descriptors.Add(showFieldsOption);
@@ -348,6 +348,14 @@ namespace Dallatix.Core.Reports
             descs.InsertRange(0, descriptors);
 
             return descs;
+        }
+
+        /// <summary>
+        /// Returns the value without the given trailing text, if present.
+        /// </summary>
+        private static string RemoveSuffix(string value, string suffix)
+        {
+            return value.EndsWith(suffix, StringComparison.Ordinal) ? value.Substring(0, value.Length - suffix.Length) : value;
         }
 
         /// <summary>
