@@ -320,7 +320,7 @@ namespace Dallatix.Core.Reports
                 // name so fields do not repeat.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
-                // Comments are not deduplicated, so a second load duplicates them.
+                // Comments are deduplicated the same way, keeping the first entry per type id.
                 foreach (var item in DataModels.EtcText.UserEditableTypeList)
                 {
                     // The selection flag is read under TypeName, the same key the store writes via
@@ -328,6 +328,7 @@ namespace Dallatix.Core.Reports
                     commentSettings.Add(new DisplayFieldConfiguration(item.TypeName, item.TypeId.ToString(), string.Empty,
                                             item.TypeName, Core.DataModels.ReportSetting.GetBoolean("EasaAFEReport" + item.TypeName, true)));
                 }
+                commentSettings = commentSettings.DistinctBy(x => x.FieldName).ToList();
 
                 PopulateImages();
 
@@ -388,6 +389,7 @@ namespace Dallatix.Core.Reports
                     commentSettings.Add(new DisplayFieldConfiguration(item.TypeName, item.TypeId.ToString(), string.Empty,
                                             item.TypeName, Core.DataModels.ReportSetting.GetBoolean("EasaAFEReport_5_" + item.TypeName, true)));
                 }
+                commentSettings = commentSettings.DistinctBy(x => x.FieldName).ToList();
 
                 PopulateImages();
 
