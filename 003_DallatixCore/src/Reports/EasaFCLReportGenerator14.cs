@@ -86,6 +86,8 @@ namespace Dallatix.Core.Reports
                     commentSettings.Add(new DisplayFieldConfiguration(comment.TypeName, comment.TypeId.ToString(), string.Empty, comment.TypeName, ReportSetting.GetBoolean("EasaFCLReport_14_" + comment.TypeName, true)));
                 }
 
+                commentSettings = commentSettings.DistinctBy(x => x.FieldName).ToList();
+
                 PopulateImages();
             });
         }
