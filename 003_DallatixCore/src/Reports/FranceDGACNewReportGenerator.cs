@@ -250,9 +250,10 @@ namespace Dallatix.Core.Reports
 
                 this.fieldSettings = list;
 
+                this.commentSettings.Clear();
                 foreach (var type in EtcText.UserEditableTypeList)
                 {
-                    // commentSettings is not cleared first, so loading again appends the same
+                    // commentSettings is cleared first, so loading again does not append the same
                     // comment types a second time. The FieldName holds the type id, and the
                     // setting key uses the type name.
                     this.commentSettings.Add(new DisplayFieldConfiguration(type.TypeName, type.TypeId.ToString(), string.Empty, type.TypeName, DataModels.ReportSetting.GetBoolean($"FranceDGACNewReport{type.TypeName}", true)));
