@@ -198,15 +198,22 @@ namespace Xfinium.Pdf.Graphics
 		public double Height { get; set; }
 	}
 
-	/// <summary>A path of straight segments: AddLineTo continues from the last point, AddPolygon closes a figure.</summary>
+	/// <summary>A path of straight segments: StartSubpath begins a figure, AddLineTo continues from the last point, AddPolygon closes a figure.</summary>
 	public class PdfPath
 	{
 		private readonly List<XPoint[]> polygons = new List<XPoint[]>();
-		private readonly List<XPoint> lines = new List<XPoint>();
+		private readonly List<List<XPoint>> subpaths = new List<List<XPoint>>();
+
+		public void StartSubpath(double x, double y)
+		{
+			subpaths.Add(new List<XPoint> { new XPoint(x, y) });
+		}
 
 		public void AddLineTo(double x, double y)
 		{
-			lines.Add(new XPoint(x, y));
+			if (subpaths.Count == 0)
+				subpaths.Add(new List<XPoint>());
+			subpaths[subpaths.Count - 1].Add(new XPoint(x, y));
 		}
 
 		public void AddPolygon(PdfPoint[] points)
@@ -217,8 +224,11 @@ namespace Xfinium.Pdf.Graphics
 		internal XGraphicsPath ToXPath()
 		{
 			var path = new XGraphicsPath();
-			if (lines.Count > 1)
+			foreach (var lines in subpaths.Where(l => l.Count > 1))
+			{
+				path.StartFigure();
 				path.AddLines(lines.ToArray());
+			}
 			foreach (var polygon in polygons)
 				path.AddPolygon(polygon);
 			return path;

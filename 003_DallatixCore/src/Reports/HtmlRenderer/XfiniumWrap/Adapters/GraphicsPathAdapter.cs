@@ -25,10 +25,11 @@ namespace Dallatix.Core.Reports.HtmlRenderer.XfiniumWrap.Adapters
 		}
 
 		/// <summary>
-		/// Start only records the point; no segment is added to the PDF path here.
+		/// Start records the point and begins a new subpath in the PDF path.
 		/// </summary>
 		public override void Start(double pX, double pY)
 		{
+			mGraphicsPath.StartSubpath((float) pX, (float) pY);
 			mLastPoint = new RPoint(pX,  pY);
 		}
 
