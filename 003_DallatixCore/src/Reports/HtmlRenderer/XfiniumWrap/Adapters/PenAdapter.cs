@@ -40,8 +40,8 @@ namespace Dallatix.Core.Reports.HtmlRenderer.XfiniumWrap.Adapters
 				switch (value)
 				{
 					case RDashStyle.Solid:
-						// A one-on, one-off pattern stands in for a solid line.
-						mPen.DashPattern = new[] { 1d, 1d };
+						// No dash pattern gives a continuous line.
+						mPen.DashPattern = null;
 						break;
 					case RDashStyle.Dash:
 						// Dashes are set only for pens thinner than 2; wider pens keep whatever
