@@ -47,7 +47,7 @@ namespace Dallatix.Core.Reports.HtmlRenderer.XfiniumWrap.Adapters
 			switch (pColorName.ToLowerInvariant())
 			{
 				case "black":
-					return RColor.FromArgb(1, 0, 0, 0);
+					return RColor.Black;
 
 				case "transparent":
 					return RColor.FromArgb(0, 0, 0, 0);
