@@ -52,7 +52,7 @@ namespace Dallatix.Core.Reports
 
             int recordsPerPage;
             // A RecordsPerPage of 0 means 15 rows per page. The range arithmetic further down
-            // still uses the raw configured value.
+            // uses the same resolved value.
             if(mConfiguration.RecordsPerPage==0)
             {
                 recordsPerPage = 15;
@@ -84,8 +84,8 @@ namespace Dallatix.Core.Reports
             // Converts the FromPage/ToPage range into record indexes. For example, with pages 2 to
             // 3 at 15 rows, printing starts at record 15 and stops at 45 or at recordCount,
             // whichever is lower.
-            int recordIndex=(mConfiguration.FromPage-1)*mConfiguration.RecordsPerPage;
-            int recordsToBePrinted = mConfiguration.ToPage * mConfiguration.RecordsPerPage;
+            int recordIndex=(mConfiguration.FromPage-1)*recordsPerPage;
+            int recordsToBePrinted = mConfiguration.ToPage * recordsPerPage;
             if(recordsToBePrinted>=recordCount)
             {
                 recordsToBePrinted = recordCount;
@@ -151,10 +151,11 @@ namespace Dallatix.Core.Reports
                     }
 
                     
-                    // When a row would run into the reserved footer space, drawing stops early.
+                    // When a row would run into the reserved footer space, drawing stops early,
+                    // unless it is the first row on the page.
                     // recordIndex is not advanced, so that record becomes the first row of the
                     // next page.
-                    if (totalOffsetY < pageBottom)
+                    if (totalOffsetY < pageBottom || i == start)
                     {
                         logbookPdfRow.Draw(mPageMatrix[page], brush);
                         rowHeight = logbookPdfRow.RowHeight;
