@@ -104,11 +104,15 @@ namespace Dallatix.Core.Reports
 							else if (field.FieldName.ToUpperInvariant().StartsWith("NB_IAP_OF_TYPE_"))
 							{
 								int iapTypeId = 0;
-								// When the suffix is not a number nothing is appended after the
-								// comma already written above.
+								// When the suffix is not a number the column is filled with 0
+								// after the comma already written above.
 								if (int.TryParse(field.FieldName.Substring("NB_IAP_OF_TYPE_".Length), out iapTypeId))
 								{
 									sql.AppendFormat(@"(SELECT count(*) FROM IAP WHERE IAP.XID=[LOG].XID AND IAP.IAPTypeId={0}) as [{1}]", iapTypeId, field.FieldName);
+								}
+								else
+								{
+									sql.AppendFormat(@"0 as [{0}]", field.FieldName);
 								}
 							}
 							else
