@@ -54,6 +54,10 @@ namespace Dallatix.Core.Reports
                         useviapossible = true;
                         break;
 
+                    case "ACTYPE":
+                        aircraftfields.Add("ACREG");
+                        break;
+
                     case "ACREGISTRATION":
                         aircraftfields.Add(dfc.FieldName);
                         break;
@@ -164,9 +168,8 @@ namespace Dallatix.Core.Reports
                     case "ACTYPE":
                         {
                             // The type is taken from the ACREG column whatever the field name is.
-                            // aircraftCacheMap holds only ids gathered from ACREGISTRATION
-                            // columns, so the type shows only when such a column covers the same
-                            // aircraft.
+                            // aircraftCacheMap also holds the ACREG ids gathered for ACTYPE
+                            // columns, so the type shows without an ACREGISTRATION column.
                             var aircraftId = Convert.ToInt32(record["ACREG"]);
                             var aircraftType = string.Empty;
 
