@@ -177,9 +177,9 @@ namespace Dallatix.Core.Reports
 					LogbookPdfRow lRow = new LogbookPdfRow(mConfiguration, mDataSet["ReportLines"][i], mReportAssistant, lCurrentY);
 					double lBottomY = lCurrentY + lRow.RowHeight + lYPadding;
 					double lPageHeightForReportBody = mConfiguration.PageHeight - mConfiguration.MarginBottomInPixels;
-					// A row that would cross into the bottom margin is left for the next page;
-					// lOffset is not advanced, so that record starts the next page.
-					if (lBottomY < lPageHeightForReportBody)
+					// A row that would cross into the bottom margin is left for the next page,
+					// unless it is the first row of this page; lOffset is not advanced, so that record starts the next page.
+					if (lBottomY < lPageHeightForReportBody || i == lStart)
 					{
 						lRow.Draw(mPageMatrix[lLogbookPageCount]);
 						lActiveRowHeight = lRow.RowHeight;
