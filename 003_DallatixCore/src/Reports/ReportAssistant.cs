@@ -133,6 +133,9 @@ namespace Dallatix.Core.Reports
                     case "ACREGISTRATION":
                         aircraftFieldNames.Add(dfc.FieldName);
                         break;
+                    case "ACTYPE":
+                        aircraftFieldNames.Add("ACREG");
+                        break;
                     case "AIRPORT":
                         airportFieldNames.Add(dfc.FieldName);
                         break;
@@ -146,6 +149,8 @@ namespace Dallatix.Core.Reports
                         break;
                     case "ROUTEVIA":
                     case "ROUTING":
+                        if (dfc.FieldType == "ROUTING")
+                            airportFieldNames.AddRange(new[] { "DEPARTUREAIRPORT", "ARRIVALAIRPORT" });
                         queryViaRouting = true;
                         break;
                 }
