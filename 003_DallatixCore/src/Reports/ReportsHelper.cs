@@ -33,7 +33,10 @@ namespace Dallatix.Core.Reports
             {
                 // The lookup uses the raw name, not the trimmed upper-case one, so a match depends
                 // on how the dictionary keys are written.
-                previewReportDictionary.TryGetValue(pReportName, out pReportFile);
+                if (pReportName != null)
+                {
+                    previewReportDictionary.TryGetValue(pReportName, out pReportFile);
+                }
                 if (!string.IsNullOrWhiteSpace(pReportFile))
                 {
                     name = "__GENERIC__";
