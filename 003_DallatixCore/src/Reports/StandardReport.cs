@@ -331,7 +331,7 @@ namespace Dallatix.Core.Reports
 
 				// The grouping levels follow the order group, type, registration, and only the
 				// levels that are enabled in the configuration are included.
-				List<Tuple<int, int, string>> lAircraftGroupingConfigurationsList = GetAircraftGroupingConfigurations(lDataRows, lAircraftGroupingNames, 0);
+				List<Tuple<int, int, string>> lAircraftGroupingConfigurationsList = lAircraftGroupingNames.Count > 0 ? GetAircraftGroupingConfigurations(lDataRows, lAircraftGroupingNames, 0) : new List<Tuple<int, int, string>>();
 
 				if (lAircraftGroupingConfigurationsList.Count > 0)
 				{
