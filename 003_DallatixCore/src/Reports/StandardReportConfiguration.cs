@@ -217,7 +217,7 @@ namespace Dallatix.Core.Reports
          var namesOfForcedAutoCalculatedFields = new HashSet<string>(Flight.GetAdditionalAutoCalculatedLogFields(Flight.GetLogFields(null, false)).Select(x => x.FieldName).ToList());
          // Rebuilt from the current total field list on each load, so fields that no longer exist
          // drop out and new ones pick up their default selection.
-         FieldSettings = Flight.GetAllTotalDisplayFieldConfigurations(null, true)
+         FieldSettings = Flight.GetAllTotalDisplayFieldConfigurations(null, pIncludeAutoCalculatedFields)
                                .Select(x => new Logbook.DisplayFieldConfiguration(x.FieldType,
                                                                                   x.FieldName,
                                                                                   x.Section,
