@@ -274,6 +274,11 @@ namespace Dallatix.Core.Reports
 
                 var totalsResult = await this.GetResultMatrixAsync();
 
+                if (totalsResult == null)
+                {
+                    return (new List<string> { string.Empty }, new List<IEnumerable<string>>());
+                }
+
                 Func<int, int, string> getCellType = null;
 
                 // The cell type is taken from the most specific source available: per column, then
