@@ -13,7 +13,7 @@ namespace Dallatix.Core
 	public class SelectFlightPageGenerator
 	{ 
 		/// <summary>
-		/// Shared by every caller; each call replaces it with the page it fetched.
+		/// Shared by every caller; GetFlightsList keeps each fetched page in a local of the same name.
 		/// </summary>
 		static DataModels.Flight.ListEntry[] mFlights;
 		public static string GetFlightsList(int pCurrentPage, int pNumberOfPages, int pFromPage, int pToPage, int pSection)
@@ -23,7 +23,7 @@ namespace Dallatix.Core
 
 			// pCurrentPage is zero-based here, so with 10 rows per page, page 2 starts at row 20
 			// and reads rows 20 to 29.
-			mFlights = DataModels.Flight.ListEntry.GetRange(
+			DataModels.Flight.ListEntry[] mFlights = DataModels.Flight.ListEntry.GetRange(
 				pCurrentPage * lNumberOfFlightsPerPage
 				, lNumberOfFlightsPerPage
 				, 0);
