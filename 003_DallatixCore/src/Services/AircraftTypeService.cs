@@ -100,7 +100,7 @@ namespace Dallatix.Core.Services
                             {
                                 promote = true;
                             }
-                            else if (currentUnMatchedChar <= currentCountUnmatchedChar && currentUnMatchedChar2 < currentCountUnmatchedChar2)
+                            else if (currentUnMatchedChar <= currentCountUnmatchedChar && currentUnMatchedChar2 <= currentCountUnmatchedChar2 && (currentUnMatchedChar < currentCountUnmatchedChar || currentUnMatchedChar2 < currentCountUnmatchedChar2))
                             {
                                 promote = true;
                             }
