@@ -334,11 +334,11 @@ namespace Dallatix.Core
 				var DBT = SFDPREFERENCEORDER.Equals("DBT");
 
 				optionItself = AddRadioTableOption("SFDPREFERENCEORDER", "YES", TBD, 1, "Departure/Arrival -> Block -> Duty");
-				optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", TDB, 2, "Block -> Departure/Arrival -> Duty");
-				optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", BTD, 3, "Departure/Arrival -> Duty -> Block");
+				optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", TDB, 2, "Departure/Arrival -> Duty -> Block");
+				optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", BTD, 3, "Block -> Departure/Arrival -> Duty");
 				optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", BDT, 4, "Block -> Duty -> Departure/Arrival");
-				optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", DTB, 5, "Duty -> Block -> Departure/Arrival");
-				optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", DBT, 6, "Duty -> Departure/Arrival -> Block");
+				optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", DTB, 5, "Duty -> Departure/Arrival -> Block");
+				optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", DBT, 6, "Duty -> Block -> Departure/Arrival");
 				optionItself = OutputRadio(optionItself);
 				returnValue += NewOption(optionDescription, optionItself);
 
