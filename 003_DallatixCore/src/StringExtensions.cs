@@ -96,9 +96,7 @@ namespace Dallatix.Core
         return original;
       }
 
-      char lastCharacter = original[original.Length - 1];
-
-      return original.TrimEnd(lastCharacter);
+      return original.Remove(original.Length - 1);
     } // TrimLastCharacter
     
 
