@@ -428,7 +428,7 @@ namespace Dallatix.Core
             // The match is case-sensitive, unlike GetTimeOfDayComponents, so "12:00 pm" gets no
             // qualifier and returns null.
             Regex rxCombined = new Regex(@"^(\d{2}):(\d{2})(\s+(\w*))?$", RegexOptions.Compiled | RegexOptions.CultureInvariant);
-            Match m = rxCombined.Match(pTimeOfDay);
+            Match m = rxCombined.Match(pTimeOfDay ?? string.Empty);
             if (m.Success)
             {
                 int hour = 0;
