@@ -127,7 +127,7 @@ namespace Dallatix.Core.Utilities
                 Array.Reverse(fileArray);
                 fileRead.Close();
 
-                FileStream fileWrite = File.OpenWrite(pizPath);
+                FileStream fileWrite = File.Create(pizPath);
                 fileWrite.Write(fileArray, 0, (int)arraySize);
                 fileWrite.Close();
             }
