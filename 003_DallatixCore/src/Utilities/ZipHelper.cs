@@ -88,9 +88,12 @@ namespace Dallatix.Core.Utilities
             using (var zipOutStream = new ZipOutputStream(pResult))
             {
                 zipOutStream.IsStreamOwner = false;
-                byte[] buffer = new byte[pContent.Length];
-
-                pContent.Read(buffer, 0, (int)pContent.Length);
+                byte[] buffer;
+                using (var contentCopy = new MemoryStream())
+                {
+                    pContent.CopyTo(contentCopy);
+                    buffer = contentCopy.ToArray();
+                }
 
                 var entry = new ZipEntry(Guid.NewGuid().ToString("N"))
                 {
@@ -225,8 +228,7 @@ namespace Dallatix.Core.Utilities
                     {
                         if (pFilesList is null || pFilesList.Contains(fileInfo.FullName))
                         {
-                            byte[] buffer = new byte[fileInfo.Length];
-                            fileInfo.OpenRead().Read(buffer, 0, (int)fileInfo.Length);
+                            byte[] buffer = File.ReadAllBytes(fileInfo.FullName);
                             var entry = new ZipEntry(fileInfo.FullName)
                             {
                                 DateTime = DateTime.Now,
@@ -303,9 +305,11 @@ namespace Dallatix.Core.Utilities
                     }
                     else if (entry.IsFile)
                     {
-                        byte[] b = new byte[entry.Size];
-                        zipInStream.Read(b, 0, (int)entry.Size);
-                        File.WriteAllBytes(entry.Name, b);
+                        using (var entryContent = new MemoryStream())
+                        {
+                            zipInStream.CopyTo(entryContent);
+                            File.WriteAllBytes(entry.Name, entryContent.ToArray());
+                        }
                     }
                 }
             }
@@ -351,7 +355,7 @@ namespace Dallatix.Core.Utilities
                 using (var zipInStream = new ZipInputStream(File.OpenRead(pZipFilename)))
                 {
                     ZipEntry entry = zipInStream.GetNextEntry();
-                    string basepath = Path.GetDirectoryName(pZipFilename);
+                    string basepath = Path.GetDirectoryName(Path.GetFullPath(pZipFilename));
                     while (entry != null)
                     {
                         bool isInsideBase = IsInsideFolder(basepath + "/", basepath + "/" + entry.Name);
