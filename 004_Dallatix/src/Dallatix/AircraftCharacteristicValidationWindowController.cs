@@ -52,6 +52,8 @@ namespace Dallatix {
 
 		bool mAreThereAnyFixableRulesMatched;
 
+		volatile bool mGCWorkaroundStopped;
+
 		IAircraftCharacteristicValidationUpdatedReceiver mAircraftCharacteristicValidationUpdatedReceiver;
 
 		List<string> mListOfFieldNames;
@@ -125,14 +127,14 @@ namespace Dallatix {
 		}
 
 		/// <summary>
-		/// Touches each outlet once a second from a pool thread for the life of the process.
-		/// Because the loop never exits, the controller and its outlets stay referenced and are
-		/// never collected.
+		/// Touches each outlet once a second from a pool thread until the window closes.
+		/// While the loop runs, the controller and its outlets stay referenced and are
+		/// not collected.
 		/// </summary>
 		void StartGCWorkaraund ()
 		{
 			ThreadPool.QueueUserWorkItem (v => {
-				while (true) {
+				while (!mGCWorkaroundStopped) {
 					Thread.Sleep (1000);
 					mValidationProblemMessage.ToString ();
 					wvValidationProblemsList.ToString ();
@@ -318,6 +320,7 @@ namespace Dallatix {
 			/// </summary>
 			public override void WillClose (NSNotification notification)
 			{
+				mAircraftCharacteristicValidationWindowController.mGCWorkaroundStopped = true;
 				NSApplication.SharedApplication.StopModal ();
 
 				if (AppDelegate.SharedDelegate.ModalWindows.Count > 0) {
