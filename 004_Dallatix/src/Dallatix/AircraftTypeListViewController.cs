@@ -383,14 +383,15 @@ namespace Dallatix
         }
 
         /// <summary>
-        /// Closing by the user reports -1 to the receiver as "nothing chosen"; this assumes a
-        /// receiver was set.
+        /// Closing by the user reports -1 to the receiver as "nothing chosen"; without a
+        /// receiver the view is only detached.
         /// </summary>
         public void CloseWindow()
         {
             if (!mIsClosing) // close from the File > Close menu item, not by programming code
             {
-                mAircraftTypeSelectedReceiver.AircraftTypeSelected(-1, false);
+                if (mInSelectMode)
+                    mAircraftTypeSelectedReceiver.AircraftTypeSelected(-1, false);
                 View.RemoveFromSuperview();
             }
         }
