@@ -512,7 +512,7 @@ namespace Dallatix
             mListOfFieldNames = new List<string>(pArrayOfFieldNames);
 
             InitValidationWarningImage ();
-            LoadAircraftData ();
+            tblCharacteristics.ReloadData ();
         }
 
         public void SetAircraftCharacteristicValidationUpdatedTag (int pTag)
@@ -622,7 +622,7 @@ namespace Dallatix
 			/// </summary>
 			public override void EditingEnded (NSNotification notification)
 			{
-                mAircraftViewController.LoadAircraftData ();
+                mAircraftViewController.InitGeneralFields ();
 			}
 
 			public override void Changed (NSNotification notification)
