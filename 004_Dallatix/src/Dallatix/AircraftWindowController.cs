@@ -48,6 +48,8 @@ namespace Dallatix
         private IWindowCloseBehavior mWindowCloseBehavior;
 
         private AircraftViewController mAircraftViewController;
+
+        private volatile bool mWindowClosed;
         #endregion
         #region Constructors
 
@@ -119,9 +121,8 @@ namespace Dallatix
         }
         public override void AwakeFromNib ()
         {
-            // Keeps a pool thread touching mAircraftView once a second for the life of the
-            // process; the loop never exits, so each awakened controller holds one pool thread
-            // permanently.
+            // Keeps a pool thread touching mAircraftView once a second until the window closes;
+            // the loop then exits and the pool thread is released.
             StartGCWorkaraund ();
             // The view must be built before InitWindow, which hands mAircraftViewController over
             // as the close behavior; reversing the order would set that behavior to null.
@@ -132,7 +133,7 @@ namespace Dallatix
         private void StartGCWorkaraund ()
         {
             ThreadPool.QueueUserWorkItem (new WaitCallback((v) => {
-                while (true)
+                while (!mWindowClosed)
                 {
                     Thread.Sleep (1000);
                     mAircraftView.ToString ();
@@ -177,6 +178,8 @@ namespace Dallatix
 
             public override void WillClose (NSNotification notification)
             {
+                mAircraftWindowController.mWindowClosed = true;
+
                 // Ends the modal loop this window was running in before any earlier modal window
                 // is resumed.
                 NSApplication.SharedApplication.StopModal();
