@@ -247,7 +247,7 @@ namespace Dallatix
                             }
 
                             //Go through the Webview and set the Windowscript object for our C# code
-                            this.mAirportActionViewController.mAirportActionWebView.WindowScriptObject.SetValueForKey(this, new NSString("AirportActionViewController"));
+                            this.mAirportActionViewController.mAirportActionWebView.WindowScriptObject.SetValueForKey(this.mAirportActionViewController, new NSString("AirportActionViewController"));
                            
                             this.mAirportActionViewController.mAirportActionWebView.MainFrame.LoadRequest(lActionUrlRequest);
                         }
