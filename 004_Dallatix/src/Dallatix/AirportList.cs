@@ -381,7 +381,8 @@ namespace Dallatix
 		{
 			// Runs on KeyUp rather than TextChanged, so text copied in from the list does not
 			// refilter it. Empty text gives '%%', which shows every row.
-			dtAirports.DefaultView.RowFilter = " AirportName like '%" + EscapeLikeValue(txtAirport.Text) + "%'";
+			if (dtAirports != null)
+				dtAirports.DefaultView.RowFilter = " AirportName like '%" + EscapeLikeValue(txtAirport.Text) + "%'";
 		}
 
 		/// <summary>
