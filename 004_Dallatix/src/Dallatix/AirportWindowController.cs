@@ -687,8 +687,10 @@ namespace Dallatix
 		{
 			// This flag makes the move happen once, so MoveDownLatLonFields shifts the rows back
 			// by exactly NON_LAT_LON_FIELDS_HEIGHT (90 points) and no more.
+			if (!mIsFieldsMoved) {
+				MoveLatLonFields(NON_LAT_LON_FIELDS_HEIGHT);
+			}
 			mIsFieldsMoved = true;
-			MoveLatLonFields(NON_LAT_LON_FIELDS_HEIGHT);
 		}
 
 		private void MoveDownLatLonFields()
