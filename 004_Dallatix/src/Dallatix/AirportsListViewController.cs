@@ -237,6 +237,8 @@ namespace Dallatix
 		/// building the request throws, a null request is passed on to LoadRequest.
 		/// </summary>
 		private void LoadAirportsList() {
+			// The page is rebuilt with every box unchecked, so the selection starts empty again.
+			mListOfSelectedAirports.Clear();
 			var mAirportsTable = AirportsListGenerator.GetAirportsList(FilteredElements, ExactMatchesInMaster, mInSelectMode);
 			WriteHtmlContent(HtmlGenerator.WrapBaseHtmlContent(mAirportsTable));
 			NSUrlRequest mUrlRequest = null;
