@@ -51,6 +51,7 @@ namespace DallaTix.App_Code
                     }
                     catch (Exception)
                     {
+                        Thread.Sleep(100);
                     }
                 }
             });
