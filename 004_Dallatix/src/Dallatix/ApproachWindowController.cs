@@ -310,6 +310,14 @@ namespace Dallatix
 		}
 
 
+		private static int ParseFieldValue (string pValue)
+		{
+			// Empty or unparsable text counts as 0, as in EditingEnded.
+			int tmpValue;
+			return int.TryParse (pValue.Trim (), out tmpValue) ? tmpValue : 0;
+		}
+
+
 		public void StepperButtonClicked (object sender, EventArgs e)
 		{
 			var 	myNSStepper 		= (NSStepper)sender;
@@ -323,7 +331,7 @@ namespace Dallatix
 					// A normal click moves the stepper exactly 1 away from the field. Any other
 					// gap means the field was typed in, so the stepper is reset to the field value
 					// instead of jumping to its own stale value.
-					int tmpMagnitude 	= System.Math.Abs (int.Parse (mInstrumentsField.StringValue) - myNSStepper.IntegerValue);
+					int tmpMagnitude 	= System.Math.Abs (ParseFieldValue (mInstrumentsField.StringValue) - myNSStepper.IntegerValue);
 					if (tmpMagnitude != 1)
 					{
 						myNSStepper.StringValue	= mInstrumentsField.StringValue;
@@ -332,7 +340,7 @@ namespace Dallatix
 					break;
 				case 1:
 					mVisualField.Window.MakeFirstResponder (mVisualField as NSResponder);
-					tmpMagnitude 	= System.Math.Abs (int.Parse (mVisualField.StringValue) - myNSStepper.IntegerValue);
+					tmpMagnitude 	= System.Math.Abs (ParseFieldValue (mVisualField.StringValue) - myNSStepper.IntegerValue);
 					if (tmpMagnitude != 1)
 					{
 						myNSStepper.StringValue	= mVisualField.StringValue;
@@ -358,7 +366,7 @@ namespace Dallatix
 					mMode2PrecisionInstrumentField.Window.MakeFirstResponder (mMode2PrecisionInstrumentField as NSResponder);
 					// The same rule applies as in StepperButtonClicked: a gap other than 1 means
 					// the field was edited by hand, so the field value wins.
-					int tmpMagnitude 	= System.Math.Abs (int.Parse (mMode2PrecisionInstrumentField.StringValue) - myNSStepper.IntegerValue);
+					int tmpMagnitude 	= System.Math.Abs (ParseFieldValue (mMode2PrecisionInstrumentField.StringValue) - myNSStepper.IntegerValue);
 					if (tmpMagnitude != 1)
 					{
 						myNSStepper.StringValue	= mMode2PrecisionInstrumentField.StringValue;
@@ -367,7 +375,7 @@ namespace Dallatix
 					break;
 				case 1:
 					mMode2NonPrecisionInstrumentField.Window.MakeFirstResponder (mMode2NonPrecisionInstrumentField as NSResponder);
-					tmpMagnitude 	= System.Math.Abs (int.Parse (mMode2NonPrecisionInstrumentField.StringValue) - myNSStepper.IntegerValue);
+					tmpMagnitude 	= System.Math.Abs (ParseFieldValue (mMode2NonPrecisionInstrumentField.StringValue) - myNSStepper.IntegerValue);
 					if (tmpMagnitude != 1)
 					{
 						myNSStepper.StringValue	= mMode2NonPrecisionInstrumentField.StringValue;
@@ -376,7 +384,7 @@ namespace Dallatix
 					break;
 				case 2:
 					mMode2VisualField.Window.MakeFirstResponder (mMode2VisualField as NSResponder);
-					tmpMagnitude 	= System.Math.Abs (int.Parse (mMode2VisualField.StringValue) - myNSStepper.IntegerValue);
+					tmpMagnitude 	= System.Math.Abs (ParseFieldValue (mMode2VisualField.StringValue) - myNSStepper.IntegerValue);
 					if (tmpMagnitude != 1)
 					{
 						myNSStepper.StringValue	= mMode2VisualField.StringValue;
