@@ -1057,10 +1057,10 @@ namespace Dallatix
                 // dialog.
                 if (!Directory.Exists(newDataRootFolder) && Directory.Exists(prevDataFolder))
                 {
-                    var dirList = Directory.GetDirectories(prevDataFolder, "*", SearchOption.AllDirectories);
-                    var fileList = Directory.GetFiles(prevDataFolder, "*.*", SearchOption.AllDirectories);
+                    var dirList = Directory.GetDirectories(prevDataRootFolder, "*", SearchOption.AllDirectories);
+                    var fileList = Directory.GetFiles(prevDataRootFolder, "*.*", SearchOption.AllDirectories);
 
-                    // The bar counts one step per file and per directory under the old data
+                    // The bar counts one step per file and per directory under the old root
                     // folder, plus one spare. For example, 3 folders and 40 files give a maximum
                     // of 44.
                     progressBar.Maximum = dirList.Length + fileList.Length + 1;
@@ -1070,20 +1070,30 @@ namespace Dallatix
                     // The copy runs on a pool thread because ShowDialog below blocks this thread
                     // until the form closes. The dialog's message loop is what lets the worker's
                     // Invoke calls reach the form and progress bar.
-                    ThreadPool.QueueUserWorkItem((Object threadContext) =>
+                    progressForm.Shown += (s, e) => ThreadPool.QueueUserWorkItem((Object threadContext) =>
                     {
-                        // The whole old root folder is copied, not only the data subfolder, so
-                        // sibling folders under the old root move too. DirectoryCopy never
-                        // overwrites files, which is safe only because this branch runs only while
-                        // the new root does not yet exist.
-                        DirectoryCopy(prevDataRootFolder, newDataRootFolder, true, progressBar);
-                        // Renaming the old data folder after the copy keeps the source from being
-                        // found again as live data. It also leaves the original files in place
-                        // instead of deleting them.
-                        Directory.Move(prevDataFolder, prevDeprecatedDataFolder);
-                        // Close has to run on the UI thread that owns the form. Closing the form
-                        // ends ShowDialog and lets the caller go on.
-                        progressForm.Invoke(new MethodInvoker(() => { progressForm.Close(); }));
+                        try
+                        {
+                            // The whole old root folder is copied, not only the data subfolder, so
+                            // sibling folders under the old root move too. DirectoryCopy never
+                            // overwrites files, which is safe only because this branch runs only while
+                            // the new root does not yet exist.
+                            DirectoryCopy(prevDataRootFolder, newDataRootFolder, true, progressBar);
+                            // Renaming the old data folder after the copy keeps the source from being
+                            // found again as live data. It also leaves the original files in place
+                            // instead of deleting them.
+                            Directory.Move(prevDataFolder, prevDeprecatedDataFolder);
+                        }
+                        catch (Exception workerEx)
+                        {
+                            DLogger.WriteLog(workerEx);
+                        }
+                        finally
+                        {
+                            // Close has to run on the UI thread that owns the form. Closing the form
+                            // ends ShowDialog and lets the caller go on.
+                            progressForm.Invoke(new MethodInvoker(() => { progressForm.Close(); }));
+                        }
                     });
 
                     progressForm.ShowDialog();
