@@ -60,8 +60,11 @@ namespace DallaTix
 
         public string GetAutoUpdateNewVersion()
         {
+            string xml = GetAutoUpdateXML();
+            if (string.IsNullOrEmpty(xml))
+                return string.Empty;
             XDocument document = new XDocument();
-            document = XDocument.Parse(GetAutoUpdateXML());
+            document = XDocument.Parse(xml);
             return document.Element("AutoUpdateInfo").Element("NewVersion").Value;
         }
 
