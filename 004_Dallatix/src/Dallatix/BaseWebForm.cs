@@ -264,7 +264,7 @@ namespace Dallatix
 
             private KeyboardModifier ConvertModifier(CefEventFlags modifier)
             {
-                if (modifier == CefEventFlags.ControlDown)
+                if ((modifier & CefEventFlags.ControlDown) == CefEventFlags.ControlDown)
                 {
                     return KeyboardModifier.ControlDown;
                 }
@@ -532,7 +532,6 @@ namespace Dallatix
 
 					break;
 				case TypeOfBehaviourOnFormClose.FormClose:
-                    Cef.Shutdown();
                     Close();
 					break;
 				case TypeOfBehaviourOnFormClose.FormCloseWithConfirm:
