@@ -316,7 +316,8 @@ namespace Dallatix
 
 		/// <summary>
 		/// The delegate runs on a pool thread; onComplete runs on that thread unless
-		/// onCompleteOnMainThread is set. If either throws, the activity indicator stays open.
+		/// onCompleteOnMainThread is set. If either throws on the pool thread, the exception is caught
+		/// and the activity indicator is still closed.
 		/// </summary>
 		public virtual void ExecuteWithCallback(Object methodToInvoke, Object parameter, Action onComplete, bool onCompleteOnMainThread = false, string message = "Please wait ...")
 		{
@@ -327,6 +328,8 @@ namespace Dallatix
 			}
 
 			System.Threading.ThreadPool.QueueUserWorkItem((v => {
+				try
+				{
 				if (methodToInvoke != null)
 				{
 					var lIsMethodWithParameter = false;
@@ -358,11 +361,19 @@ namespace Dallatix
 						onComplete();
 					}
 				}
+				}
+				catch (Exception ex)
+				{
+					DLogger.WriteLog(ex);
+				}
+				finally
+				{
 				// The indicator closes after onComplete has run or, when it is marshalled to the
 				// main thread, after it has been handed over.
 				if (lIsWithMessage)
 				{
 					DisableActivityIndicator();
+				}
 				}
 			}));
 		}
