@@ -258,7 +258,7 @@ namespace Dallatix
             mMilestoneType.Delegate = mTextFieldDelegate;
             
             // If the type name is null or empty nothing matches, so no item is selected.
-            mMilestoneType.Select (new NSString(mMilestone.TypeName));
+            mMilestoneType.Select (new NSString(mMilestone.TypeName ?? string.Empty));
             mMilestoneType.Activated += delegate {
                 if (mMilestoneType.SelectedValue != null)
                 {
@@ -297,7 +297,7 @@ namespace Dallatix
 
             mAgency.Tag = (int)InputMilestoneField.Agency;
             mAgency.Delegate = mTextFieldDelegate;
-            mAgency.Select (new NSString(mMilestone.Agency));
+            mAgency.Select (new NSString(mMilestone.Agency ?? string.Empty));
 
             mAgency.Activated += delegate {
                 if (mAgency.SelectedValue != null)
@@ -316,7 +316,7 @@ namespace Dallatix
             }
 
             // Today is the fallback shown when no date is stored.
-            mWhenDate.DateValue = DateTime.Today;
+            mWhenDate.DateValue = mMilestone.AssociatedDate != null ? (DateTime)mMilestone.AssociatedDate : DateTime.Today;
 
             // This must run after the row has been chosen, because it writes the milestone's
             // flight and date from that row. Row 0 also clears any linked flight.
@@ -370,8 +370,7 @@ namespace Dallatix
                     mMilestone.AssociatedFlight = null;
                     
                     mWhenDate.Enabled = true;
-                    // In date mode the date comes from the picker, which may still show today and
-                    // not a stored date.
+                    // In date mode the date comes from the picker.
                     mMilestone.AssociatedDate = DateFromDatePicker(mWhenDate);
 
                     break;
@@ -606,7 +605,7 @@ namespace Dallatix
             return DateTime.TryParseExact(
                 value.Trim(),
                 "MM/dd/yyyy",
-                Thread.CurrentThread.CurrentCulture,
+                CultureInfo.InvariantCulture,
                 DateTimeStyles.None,
                 out date) ? date : DateTime.Today;
         }
