@@ -180,8 +180,8 @@ namespace Dallatix.Cells
             for (int i = 0; i < mCacheItems.Length; i++)
             {
                 // The cache item name is placed both in the query string and as the visible label;
-                // it is HTML-encoded but not URL-encoded.
-                cacheButtons.AppendFormat("<a class=\"buttonizedLight btnLink cache_button\" href=\"?ACTION=AUTOCOMPLETECACHEBUTTON&VALUE={0}&TAG={1}\">{0}</a>", WebUtility.HtmlEncode(mCacheItems[i].Name), mTag);
+                // it is URL-encoded in the query string and HTML-encoded in the label.
+                cacheButtons.AppendFormat("<a class=\"buttonizedLight btnLink cache_button\" href=\"?ACTION=AUTOCOMPLETECACHEBUTTON&VALUE={0}&TAG={1}\">{2}</a>", Uri.EscapeDataString(mCacheItems[i].Name), mTag, WebUtility.HtmlEncode(mCacheItems[i].Name));
             }
             mCacheButtons = cacheButtons.ToString();
         }
