@@ -242,7 +242,7 @@ namespace Dallatix
 				{
                     string returnValue = "";
                     Stream fs = File.Open(_fileName, FileMode.Open);
-					TextReader tr = new StreamReader(fs, System.Text.Encoding.ASCII);
+					TextReader tr = new StreamReader(fs, System.Text.Encoding.UTF8);
 					returnValue = "";
 					if (filterContent)
 					{
@@ -311,9 +311,9 @@ namespace Dallatix
 					fileLine = tw.ReadLine();
 					if (fileLine != null)
 					{
-						// Lines starting with "^" are header lines and are skipped. Unlike in
-						// LoadDataFile, lines are kept untrimmed.
-						if (FieldIdentifier == fileLine.Substring(0 , 1))
+						// Lines starting with "^" are header lines and are skipped, as blank lines are.
+						// Unlike in LoadDataFile, lines are kept untrimmed.
+						if (fileLine.Length == 0 || FieldIdentifier == fileLine.Substring(0 , 1))
 						{
 						}
 						else
@@ -668,22 +668,22 @@ namespace Dallatix
                     {
                         if (Strings.StrComp(_record, "", CompareMethod.Binary) == 0)
                         {
-                            fileData = fileData + _record;
+                            fileData = fileData + _record + "\r\n" + Convert.ToString(_SplitFileRecords[i]);
                         }
                         else
                         {
-                            fileData = fileData + "\r\n" + _record;
+                            fileData = fileData + "\r\n" + _record + "\r\n" + Convert.ToString(_SplitFileRecords[i]);
                         }
                     }
                     else if (i == (_id + 1))
                     {
                         if (Strings.StrComp(_record, "", CompareMethod.Binary) == 0)
                         {
-                            fileData = fileData + _record;
+                            fileData = fileData + "\r\n" + Convert.ToString(_SplitFileRecords[i]);
                         }
                         else
                         {
-                            fileData = fileData + _record;
+                            fileData = fileData + "\r\n" + Convert.ToString(_SplitFileRecords[i]);
                         }
                     }
                     else
@@ -1748,7 +1748,7 @@ namespace Dallatix
 
             void disposeControl(Control controlObj)
             {
-                foreach (Control c in controlObj.Controls)
+                foreach (Control c in new ArrayList(controlObj.Controls))
                 {
                     if (c.Controls.Count > 0)
                         disposeControl(c);
@@ -1759,7 +1759,7 @@ namespace Dallatix
 
             protected override void disposeInnerControls()
             {
-                foreach (Control c in panelInner.Controls)
+                foreach (Control c in new ArrayList(panelInner.Controls))
                 {
                     disposeControl(c);
                 }
