@@ -43,8 +43,10 @@ namespace Dallatix
 
 		private void InitSynchronizeCurrencies()
 		{
-			// The toggle state shown is taken from the first variant of the first group alone; an
-			// empty group or variant list throws here.
+			// The toggle state shown is taken from the first variant of the first group alone; with
+			// an empty group or variant list there is no state to show.
+			if (mAnalysisGroupList.Count == 0 || mAnalysisGroupList[0].AnalysisVariants.Count == 0)
+				return;
 			AnalysisVariant analysisVariant = mAnalysisGroupList[0].AnalysisVariants[0];
 			CallJS("currencyListView_InitSynchronizeCurrencies", new object[] { analysisVariant.ShouldBeDownloaded.ToString().ToLowerInvariant() }, false);
 		}
@@ -132,6 +134,7 @@ namespace Dallatix
 		/// </summary>
 		public void SynchronizationCompleted()
 		{
+			InitAnalysisGroupList();
 			LoadCurrencyList();
 		}
 	}
