@@ -1938,16 +1938,16 @@ namespace Dallatix.CustomDataTypes
                     case "FLIGHTDATE":
                         if (!Information.IsDBNull((_myVal)) && _myVal != string.Empty)
                         {
-                            // Unlike DATE, any non-empty value that is not a date string,
-                            // including a plain day count, shows today here. The value is then
-                            // stored as today's day count.
+                            // As with DATE, a value that is not a date string is taken as a day
+                            // count from the base date.
                             if (Information.IsDate(this.myValue))
                             {
                                 this.dt_picker.Value = System.Convert.ToDateTime(_myVal);
                             }
                             else
                             {
-                                this.dt_picker.Value = Microsoft.VisualBasic.DateAndTime.Today;
+                                DateTime dt1 = new DateTime(1900, 1, 1);
+                                this.dt_picker.Value = dt1.AddDays(System.Convert.ToInt32(_myVal));
                             }
                         }
                         else
@@ -2073,14 +2073,14 @@ namespace Dallatix.CustomDataTypes
                         if (!Information.IsDBNull(_myVal))
                         {
                             // A TIME value is expected as "HH:MM TAG", with ':' at index 2 and a
-                            // space at index 5. Example: "07:45 Z" selects 07, 45 and Z. A string
-                            // shorter than six characters, including "", makes Substring throw,
-                            // and the catch shows the message.
-                            if (_myVal.Substring(2, 1) == ":" & _myVal.Substring(5, 1) == " ")
+                            // space at index 5. Example: "07:45 Z" selects 07, 45 and Z. "07:45"
+                            // without a tag selects a blank tag. Other strings, including "",
+                            // reset the combos.
+                            if (_myVal.Length >= 5 && _myVal.Substring(2, 1) == ":" && (_myVal.Length == 5 || _myVal.Substring(5, 1) == " "))
                             {
                                 this.cmbHr.SelectedItem = _myVal.Substring(0, 2);
                                 this.cmbMin.SelectedItem = _myVal.Substring(3, 2);
-                                this.cmbTag.SelectedItem = _myVal.Substring(6);
+                                this.cmbTag.SelectedItem = _myVal.Length > 5 ? _myVal.Substring(6) : "";
                             }
                             else
                             {
@@ -2211,7 +2211,7 @@ namespace Dallatix.CustomDataTypes
                         }
                         break;
                     case "ROUTEVIA":
-                        _myVal.Trim();
+                        _myVal = (_myVal ?? string.Empty).Trim();
                         if (Information.IsDBNull(_myVal))
                         {
                             this.lstRoute.Items.Clear();
@@ -2225,8 +2225,8 @@ namespace Dallatix.CustomDataTypes
                             int j = 0;
                             // The stored route is split on "~", the same separator
                             // ReturnRouteViaValues joins with. Example: "A~B~C" adds three
-                            // entries. A non-empty value is appended to the items already in the
-                            // list; only a null or empty value clears it.
+                            // entries. A non-empty value replaces the items already in the list.
+                            this.lstRoute.Items.Clear();
                             for (j = 0; j <= (Strings.Split(_myVal, "~", -1, CompareMethod.Binary).Length - 1); j++)
                             {
                                 this.lstRoute.Items.Add(_myVal.Split('~')[j]);
