@@ -165,9 +165,9 @@ namespace Dallatix
                             {
                                 List<DisplayFieldConfiguration> fieldConfigurationList = Flight.GetAllTotalDisplayFieldConfigurations(null, false);
                                 mCheckedFields.Clear();
-                                // Field names are taken as stored, without the trim and
-                                // uppercasing applied when the list is first built.
-                                mCheckedFields = fieldConfigurationList.Select(x => x.FieldName).ToList();
+                                // Field names are trimmed and uppercased as when the list is
+                                // first built.
+                                mCheckedFields = fieldConfigurationList.Select(x => x.FieldName.Trim().ToUpperInvariant()).ToList();
                             }
                             else if (selector.StartsWith("DTR"))
                             {
