@@ -164,7 +164,7 @@ namespace Dallatix
 				DateTime date;
 				// Re-parses the formatter output with the same pattern; if it fails the date falls
 				// back to today rather than raising.
-				date = (DateTime.TryParseExact(strDate.Trim(), "MM/dd/yyyy", Thread.CurrentThread.CurrentCulture, DateTimeStyles.None, out date)) ? date : DateTime.Today;
+				date = (DateTime.TryParseExact(strDate.Trim(), "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)) ? date : DateTime.Today;
 				// The tag is set before DateUpdated so the receiver knows which row the new text
 				// belongs to.
 				mDateUpdatedReceiver.SetDateUpdatedTag(mTag);
