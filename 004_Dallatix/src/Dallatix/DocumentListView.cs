@@ -163,7 +163,9 @@ namespace Dallatix
 							// The row index is kept as a tag so LogDocumentUpdated can later copy
 							// the edits back into the same entry.
 							SetLogDocumentUpdatedTag(TableViewHelper.GetTagForIndexPath(index, 0));
-							mLogDocument = mFlight.LogDocuments[index];
+							mLogDocument = LogDocument.New();
+							LogDocument.CopyDataExceptFlight(mFlight.LogDocuments[index], mLogDocument);
+							mLogDocument.Flight = mFlight;
 							mIsAddEditDocument = true;
 							InitControls();
 							CallJS("documentListView_ShowDocumentEdit", null, false);
