@@ -1502,6 +1502,7 @@ namespace Dallatix
 		          	
 		        }
 			
+	        }
 				string startAdjustedDateLabel = string.Empty;
 				string startAdjustedDateDecrementClass = string.Empty;
 				string startAdjustedDateIncrementClass = string.Empty;
@@ -1594,7 +1595,6 @@ namespace Dallatix
 				lStringBuilder.AppendFormat("\"finishAdjustedDateDivVisible\":{0}", finishAdjustedDateDivVisible ? "true" : "false");
 				lStringBuilder.Append("}");
 				CallJS("flightView_UpdateDateAdjustFields", lStringBuilder.ToString());
-			}
 		}
 
 		private bool IsTextFieldType(string pFieldType)
@@ -2759,13 +2759,14 @@ namespace Dallatix
 		}
 
 		/// <summary>
-		/// Only the current tab's flight and its child records are checked. Edits on other tabs do
-		/// not count as dirty.
+		/// Every flight of the duty period and its child records are checked, so edits on any tab
+		/// count as dirty.
 		/// </summary>
 		public bool IsDirty()
 		{
 			bool isDirty = false;
-			Flight currentFlight = mDutyFlights.CurrentFlight;
+			foreach (Flight currentFlight in mDutyFlights.FlightsInDutyPeriod)
+			{
 			if (currentFlight != null)
 			{
 				if (currentFlight.IsDirty)
@@ -2788,6 +2789,7 @@ namespace Dallatix
 				{
 					isDirty = true;
 				}
+			}
 			}
 			return isDirty;
 		}
