@@ -176,7 +176,7 @@ namespace Dallatix
 
 				if (!lIsValidInput)
 				{
-					lTextField.StringValue = lTextField.StringValue;
+					lTextField.StringValue = lTextField.StringValue.Substring(0, lTextField.StringValue.Length - 1);
 				}
 			}
 
@@ -539,6 +539,7 @@ namespace Dallatix
 			bool lCommentFlag = EtcText.FlightHasAnyNonEmptyUserEditableEtcText(mMultiSectorDutyPeriod.CurrentFlight);
 			mCommentBackground.Image = lCommentFlag ? ResourceHelper.CommentsHasEntriesBackground : ResourceHelper.CommentsNoEntriesBackground;
 
+			mCommentBackground.Activated -= this.CommentsButtonClicked;
 			mCommentBackground.Activated += this.CommentsButtonClicked;
 		}
 
@@ -547,6 +548,7 @@ namespace Dallatix
 			//Check if flight has photo
 			bool lHasPhoto = mMultiSectorDutyPeriod.CurrentFlight.LogPhotos.Count > 0;
 			mPhotosBackground.Image = lHasPhoto ? ResourceHelper.PhotosHasEntriesBackground : ResourceHelper.PhotosNoEntriesBackground;
+			mPhotosBackground.Activated -= this.PhotoButtonClicked;
 			mPhotosBackground.Activated += this.PhotoButtonClicked;
 		}
 
@@ -555,6 +557,7 @@ namespace Dallatix
 			//Check if flight has documents
 			bool lHasDocuments = mMultiSectorDutyPeriod.CurrentFlight.LogDocuments.Count > 0;
 			mDocumentsBackground.Image = lHasDocuments ? ResourceHelper.DocumentsHasEntriesBackground : ResourceHelper.DocumentsNoEntriesBackground;
+			mDocumentsBackground.Activated -= this.DocumentsButtonClicked;
 			mDocumentsBackground.Activated += this.DocumentsButtonClicked;
 		}
 
@@ -989,8 +992,9 @@ namespace Dallatix
 						break;
 					
 					case LogbookConfiguration.FieldType.Bool:						// BO
-						//not implemented
-						lLastViewController = null;
+						//not implemented, provide a read only value
+						lIsHiddenForEdit = true;
+						lLastViewController = new Value1ViewController(lCurrentTag, lIsHiddenForEdit, lProposedName, mMultiSectorDutyPeriod.CurrentFlight.FieldText[lCurrentFieldConfig.FieldName]);
 						break;
 
 					case LogbookConfiguration.FieldType.RouteVia:					// RV
