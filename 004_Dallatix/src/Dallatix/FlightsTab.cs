@@ -116,6 +116,7 @@ namespace Dallatix
 			mMultiSectorDutyPeriod.RemoveFlightAt(pIndex);
 			// Rebuilding reads the duty period, so the flight must be removed there first or its
 			// tab would come back.
+			mTabControllers [pIndex].View.RemoveFromSuperview ();
 			mTabControllers.RemoveAt (pIndex);
 			ReloadTabs ();
 		}
@@ -243,7 +244,7 @@ namespace Dallatix
 
 		bool isFirstTabOnStart ()
 		{
-			if (mTabControllers [0].View.Frame.X == 0)
+			if (mTabControllers [0].View.Frame.X >= 0)
 				return true;
 		
 			return false;
@@ -251,7 +252,7 @@ namespace Dallatix
 
 		bool isLastTabOnStart ()
 		{
-			if (mTabControllers [mTabControllers.Count - 2].View.Frame.X == 0)
+			if (mTabControllers [mTabControllers.Count - 2].View.Frame.X - mTabControllers [mTabControllers.Count - 2].View.Frame.Width < 0)
 				return true;
 
 			return false;
