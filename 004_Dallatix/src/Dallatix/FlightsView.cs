@@ -499,12 +499,12 @@ public class FlightsView : BaseWebView, IReloadLogbookReceiver, IAirportSelected
                CallJS("flightsView_CloseLogItDialog");
                // Logging runs off the UI thread. The table reload then schedules its own
                // main-thread work.
-               ThreadPool.QueueUserWorkItem(new WaitCallback((v) => { Flight.LogSheduledFlight(mCurrentFlightId); LoadFlightsTable(); }));
+               ThreadPool.QueueUserWorkItem(new WaitCallback((v) => { Flight.LogSheduledFlight(mCurrentFlightId); mFlights = Flight.ListEntry.GetList(LogbookFilter.Instance.FilterNode); LoadFlightsTable(); }));
                break;
             case "LOGITALL":
                CallJS("flightsView_CloseLogItDialog");
                ShowActivityIndicator("Please wait ...");
-               ThreadPool.QueueUserWorkItem(new WaitCallback((v) => {  Flight.LogAllScheduledFlights(); DisableActivityIndicator(true); LoadFlightsTable(); }));
+               ThreadPool.QueueUserWorkItem(new WaitCallback((v) => {  Flight.LogAllScheduledFlights(); mFlights = Flight.ListEntry.GetList(LogbookFilter.Instance.FilterNode); DisableActivityIndicator(true); LoadFlightsTable(); }));
                break;
             case "LOGITYESANDEDIT":
                CallJS("flightsView_CloseLogItDialog");
