@@ -748,11 +748,12 @@ namespace Dallatix
 						mFlightsViewController.mProgressWindowController.Window.OrderOut(this);
 					} else if (values["ACTION"].Equals("LOGIT")) {
 						int flightId = int.Parse(values["XID"]);
-						// Turns a scheduled flight into a logged one in place, then redraws the
-						// current view with the flight still in mFlights.
+						// Turns a scheduled flight into a logged one in place, then re-reads
+						// mFlights and redraws the current view.
 						Flight flight = Flight.ReadSafe(flightId);
 						flight.RecordType = RecordTypeHelper.FlightLogged;
 						flight.Save();
+						mFlightsViewController.mFlights = Flight.FlightsByRecordType(mFlightsViewController.mApplicationData.LogbookMode);
 						mFlightsViewController.LoadData();
 					}
 				}
