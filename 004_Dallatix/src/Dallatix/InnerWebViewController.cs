@@ -155,6 +155,20 @@ namespace Dallatix
 					requestUrl = null;
 				}
 				
+				if (requestUrl == null)
+				{
+					ThreadPool.QueueUserWorkItem (new WaitCallback (v => 
+					{
+						Thread.Sleep (500);
+						InvokeOnMainThread(() => 
+						{
+							NSApplication.SharedApplication.EndSheet(mProgressWindowController.Window);
+							mProgressWindowController.Window.OrderOut(this);
+						});
+					}));
+					return;
+				}
+				
 				// The web view identifies itself with this Safari user agent string.
 				mContentWebView.CustomUserAgent = "Mozilla/5.0 (Macintosh; Intel Mac OS X 10_6_8) AppleWebKit/537.13+ (KHTML, like Gecko) Version/5.1.7 Safari/534.57.2";
 				
@@ -300,8 +314,15 @@ namespace Dallatix
 			
 			public override bool UIRunJavaScriptConfirmationPanel (WebView sender, string withMessage, WebFrame initiatedByFrame)
 			{
-				// Every JavaScript confirm dialog is answered yes without asking the user.
-				return true;
+				// Every JavaScript confirm dialog is shown to the user, who answers it.
+				NSAlert confirmAlert = new NSAlert () {
+					MessageText = string.Empty,
+					InformativeText = withMessage,
+					AlertStyle = NSAlertStyle.Informational
+				};
+				confirmAlert.AddButton ("OK");
+				confirmAlert.AddButton ("Cancel");
+				return confirmAlert.RunModal () == (int)NSAlertButtonReturn.First;
 			}
 		}
 	}
