@@ -633,6 +633,7 @@ namespace Dallatix
 								// reAMPMcheck accepts.
 								text3 = reFlightTime.Replace(text, "$2").Trim().ToLower();
 								text4 = reFlightTime.Replace(text2, "$2").Trim().ToLower();
+								flag2 = false;
 								if (Operators.CompareString(text3, text4, false) != 0)
 								{
 									flag2 = reAMPMcheck.IsMatch(text3 + "|" + text4);
