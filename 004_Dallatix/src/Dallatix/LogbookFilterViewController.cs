@@ -128,9 +128,22 @@ namespace Dallatix
 			mClearFilterButton.Image = ResourceHelper.FilterClearButton;
 			mClearFilterButton.Activated += (object e, EventArgs i) => 
 			{
-				// Rebuilds every control, including a fresh filter tree data source and the "All"
-				// date range, before an empty CSFilter replaces the current filter.
-				InitControls();
+				// Resets the date range, the "All" preset, the filter tree (with a fresh data source),
+				// the text search and the airport labels before an empty CSFilter replaces the
+				// current filter.
+				mFilterDateRange = Flight.GetLogDateRange ();
+				mDateRanges[0] = Flight.GetLogDateRange ();
+				FilterTreeExpression = null;
+				FilterParameterCollection = null;
+				InitFilterTree ();
+				InitSearchTextControls ();
+				mFromLabel.StringValue = "<<< Select an airport";
+				mViaLabel.StringValue = "<<< Select an airport";
+				mToLabel.StringValue = "<<< Select an airport";
+				mFromLabel.Tag = -1;
+				mViaLabel.Tag = -1;
+				mToLabel.Tag = -1;
+				InitDateRange ();
 				AppDelegate.SharedDelegate.LogbookFilter.CreateFilter(new CSFilter());
 				ReloadLogbookReceiver.ReloadLogbook();
 			};
@@ -307,7 +320,7 @@ namespace Dallatix
 		{
 			mSearchText.StringValue = string.Empty;
 			int lIndex = 0;
-			// The list is emptied first because InitControls runs again when filters are cleared,
+			// The list is emptied first because this runs again when filters are cleared,
 			// and the items would otherwise be added twice.
 			mEtcFields.RemoveAllItems();
 			mEtcFields.AddItem("(all text fields)");
