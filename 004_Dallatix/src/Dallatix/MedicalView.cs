@@ -284,14 +284,18 @@ namespace Dallatix
 		}
 
 		/// <summary>
-		/// Changing the exam date only rebuilds the events list. It does not call CalculateEvents
-		/// here.
+		/// Changing the exam date recomputes the age and rebuilds the age-based content and the
+		/// events list. It does not call CalculateEvents here.
 		/// </summary>
 		public void MedicalView_DateOfExaminationChanged() // Date of examination
 		{
             mIsDirty = true;
 			string dateString = CurrentWebForm.ParametersHolderArray[0].ToString().Trim();
 			mMedicalData.DateReceived = DateHelper.DateTimeFromDatePicker(dateString);
+			mAge = MedicalData.GetAgeOrMaxValueOnDate(Setting.DateOfBirth,
+							mMedicalData.DateReceived ?? DataManager.TodayAsUnspecifiedKind());
+			InitBaseOnPopUp();
+			ShowInfoForSelectedCertificate();
 			InitAssociatedEventsList();
 		}
 
