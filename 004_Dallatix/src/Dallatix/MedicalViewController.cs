@@ -213,6 +213,7 @@ namespace Dallatix
 			notificationAlert.MessageText = "Are you sure you want to delete this Medical certificate / event?";
 			notificationAlert.AddButton("Delete").Activated += (object e, EventArgs i) =>
 			{
+				notificationAlert.Window.OrderOut(null);
 				MedicalData.DeleteMedicalWithId(pMedicalId);
 				
 				LoadMedicalPage();
@@ -223,6 +224,7 @@ namespace Dallatix
 			notificationAlert.AddButton("Cancel").Activated += (object e, EventArgs i) =>
 			{
 				NSApplication.SharedApplication.EndSheet(notificationAlert.Window);
+				notificationAlert.Window.OrderOut(null);
 			};
 			
 			notificationAlert.AlertStyle = NSAlertStyle.Critical;
