@@ -93,7 +93,6 @@ namespace Dallatix
 			// At most 18 quick-pick buttons: 6 per row across 3 rows.
 			mMaxNumberOfCacheButtons    = mNumberOfCacheButtonsPerRow * 3;
 			
-			// This assignment goes through the setter, so zero ids are filtered out here too.
 			ArrayOfAirporId = pArrayOfAirporId;
 		}
 		
@@ -111,9 +110,9 @@ namespace Dallatix
 			{
 				// The list is copied, so later changes to the caller's array do not affect it.
 				// value must not be null, since the List constructor throws on null.
+				// Zero ids (via points without an airport) are kept so each id stays at the index of
+				// its table row; the receiver skips them.
 				mListOfAirportId = new List<int>(value);
-				//AirportId = 0 has no sense
-				mListOfAirportId.RemoveAll(p => p==0);
 				// An externally supplied list does not count as a user edit.
 				mDataWasEditedByUser = false;
 			}
@@ -288,10 +287,15 @@ namespace Dallatix
 
 		public void NextItemButtonClicked(object sender, EventArgs e)
 		{
-			// With nothing selected, SelectedRow is -1, so the first row gets selected.
-			int lRow = mLinesTable.SelectedRow;
-			mLinesTable.DeselectRow(lRow);
-			mLinesTable.SelectRows(new NSIndexSet(++lRow), true);
+			if (mLinesTable.RowCount > 0)
+			{
+				// With nothing selected, SelectedRow is -1, so the first row gets selected.
+				int lRow = mLinesTable.SelectedRow;
+				mLinesTable.DeselectRow(lRow);
+				// From the last row this wraps to the first row.
+				lRow = lRow >= mLinesTable.RowCount - 1 ? -1 : lRow;
+				mLinesTable.SelectRows(new NSIndexSet(++lRow), true);
+			}
 		}
 		
 		public void PreviousItemButtonClicked(object sender, EventArgs e)
@@ -310,7 +314,7 @@ namespace Dallatix
 		{
 			int lRow = mLinesTable.SelectedRow;
 			
-			if (lRow >= 0)
+			if (lRow >= 0 && lRow < mListOfAirportId.Count)
 			{
 				mDataWasEditedByUser = true;
 				// The selected table row is used as an index into the airport id list, so both
