@@ -81,16 +81,15 @@ namespace Dallatix
 
         /// <summary>
         /// The new flight copies duty fields from the current flight. The selection is set to the
-        /// old last index before the add, so it ends one short of the new flight. The list must not
-        /// be empty.
+        /// new flight after the add. The list must not be empty.
         /// </summary>
         public void AddNewFlight()
         {
             Flight lNewFlight = new Flight();
             lNewFlight.RecordType = mApplicationData.LogbookMode;
             lNewFlight.FillFromFlightWithSameDuty(CurrentFlight);
-            this.mSelectedFlightIndex = this.Count - 1;
             AddFlight(lNewFlight);
+            this.mSelectedFlightIndex = this.Count - 1;
         }
 
         public void SortFlights()
@@ -99,9 +98,8 @@ namespace Dallatix
         }
 
         /// <summary>
-        /// Flights with no departure time sort first. The second flight is not checked for null, so
-        /// a null on that side goes to FromFormattedString. Sort also uses an unstable order for
-        /// equal times.
+        /// Flights with no departure time sort first, whichever side the null is on. Sort also uses
+        /// an unstable order for equal times.
         /// </summary>
         private static int CompareByDepartureTime(Flight pFlight1, Flight pFlight2)
         {
@@ -112,6 +110,11 @@ namespace Dallatix
                 } else {
                     return -1;
                 }
+            }
+
+            if (pFlight2.DEPARTURETIME == null)
+            {
+                return 1;
             }
 
             double time1 = FlightTimeHelper.FromFormattedString(pFlight1.DEPARTURETIME);
