@@ -84,16 +84,18 @@ namespace Dallatix
 				// The search runs lazily, only when the cache is empty, and the filter description
 				// is pushed to the page at the same moment, so the description always matches the
 				// list that was just computed.
-				if (this.mFilteredElements == null)
+				var vElements = this.mFilteredElements;
+				if (vElements == null)
 				{
-					this.mFilteredElements = AircraftType.ListEntry.Search(this.mManufacturerName ?? string.Empty,
+					vElements = AircraftType.ListEntry.Search(this.mManufacturerName ?? string.Empty,
 						this.mSearchString ?? string.Empty,
 						this.mCharacteristics);
+					this.mFilteredElements = vElements;
 
 					this.UpdateFilterDescription();
 				}
 
-				return this.mFilteredElements;
+				return vElements;
 			}
 		}
 
@@ -136,14 +138,15 @@ namespace Dallatix
 		private void Initialize()
 		{
 			// Filter aircraft type list
-			string vAircraftTypeListHtml = MyAircraftTypeListGenerator.GetAircraftTypeList(FilteredElements);
+			var vFilteredElements = FilteredElements;
+			string vAircraftTypeListHtml = MyAircraftTypeListGenerator.GetAircraftTypeList(vFilteredElements);
 
 			// Count aircraft
 			string vCounters = string.Format(@"{{ ""aircraftTypeListHtml"": ""{0}"", ""aircraftNumber"": {1}, ""aircraftTypeNumber"":{2}, ""totalResults"":{3} }}",
 				vAircraftTypeListHtml.JsonEscapeString(),
 				CSObject<Aircraft>.List().CountFast,
 				CSObject<AircraftType>.List().CountFast,
-				FilteredElements.Length);
+				vFilteredElements.Length);
 
 			// Insert aircraft type list & count
 			this.CallJS("myAircraftTypeListView_InitializeAircraftTypeList", vCounters);
@@ -465,14 +468,15 @@ namespace Dallatix
 			ThreadPool.QueueUserWorkItem(v =>
 			{
 				// Filter aircraft type list
-				string vAircraftTypeListHtml = MyAircraftTypeListGenerator.GetAircraftTypeList(FilteredElements);
+				var vFilteredElements = FilteredElements;
+				string vAircraftTypeListHtml = MyAircraftTypeListGenerator.GetAircraftTypeList(vFilteredElements);
 
 				// Count aircraft
 				string vCounters = string.Format(@"{{ ""aircraftTypeListHtml"": ""{0}"", ""aircraftNumber"": {1}, ""aircraftTypeNumber"":{2}, ""totalResults"":{3}  }}",
 					vAircraftTypeListHtml.JsonEscapeString(),
 					CSObject<Aircraft>.List().CountFast,
 					CSObject<AircraftType>.List().CountFast,
-					FilteredElements.Length);
+					vFilteredElements.Length);
 
 				// Insert aircraft type list & count
 				this.CallJS("myAircraftTypeListView_InitializeAircraftTypeList", vCounters);
@@ -542,11 +546,12 @@ namespace Dallatix
 				case FunctionalButton.DeleteAllDeletable:
 					{
 						this.ShowActivityIndicator("Please wait ...");
+						int[] vIdsToDelete = FilteredElements.Select(x => x.AIRCRAFTTYPEID).ToArray();
 						ThreadPool.QueueUserWorkItem(v =>
 						{
 							// Deletes the ids in the current filtered list, so an active filter
 							// limits which types are affected.
-							AircraftType.DeleteAircraftTypeByIdArray(FilteredElements.Select(x => x.AIRCRAFTTYPEID).ToArray());
+							AircraftType.DeleteAircraftTypeByIdArray(vIdsToDelete);
 
 							this.DisableActivityIndicator();
 
