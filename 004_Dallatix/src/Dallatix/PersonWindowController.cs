@@ -467,7 +467,15 @@ namespace Dallatix
 		/// Every control is refilled from mPerson, whichever field changed.
 		/// </summary>
 		public void FieldChanged(int pTag){
-			InitWindowControls();
+			Airport tAirport = mPerson.HomeAirport;
+			mHomeAirport.StringValue = (tAirport != null) ? tAirport.DisplayNameLong : "";
+			mClearAirportButton.Hidden = string.IsNullOrEmpty(mHomeAirport.StringValue) ? true : false;
+			InitInputFields ();
+			mPersonThumbnail.Image = UserFileHelper.GetPhotoForPerson( mPerson.Photo == null ? string.Empty : mPerson.Photo.UniqueName, mPerson.Photo == null ? string.Empty : mPerson.Photo.FileName );
+			InitPersonBadge ();
+			InitPersonDetailLabel();
+			InitCompanyLogo();
+			mInactive.State = mPerson.IsInactive ? NSCellStateValue.On : NSCellStateValue.Off;
 		}
 		
 		public void UserFileSelected(string pUniqueName, string pStoredFilePath){
