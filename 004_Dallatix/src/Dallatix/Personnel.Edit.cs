@@ -1140,10 +1140,12 @@ namespace Dallatix
 			{
 				if (this._Timer1 != null)
 				{
+					this._Timer1.Tick -= new EventHandler(this.Timer1_Tick);
 				}
 				this._Timer1 = value;
 				if (this._Timer1 != null)
 				{
+					this._Timer1.Tick += new EventHandler(this.Timer1_Tick);
 				}
 			}
 		}
