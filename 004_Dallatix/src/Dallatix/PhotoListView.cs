@@ -138,7 +138,9 @@ namespace Dallatix
 						// result is used as the index into mFlight.LogPhotos.
 						int newValueForTag = TableViewHelper.GetTagForIndexPath(indexOfLogPhotoToEdit, 0);
 						SetLogPhotoUpdatedTag(newValueForTag);
-						mLogPhoto = mFlight.LogPhotos[indexOfLogPhotoToEdit];
+						mLogPhoto = CSObject<LogPhoto>.New();
+						LogPhoto.CopyDataExceptFlight(mFlight.LogPhotos[indexOfLogPhotoToEdit], mLogPhoto);
+						mLogPhoto.Flight = mFlight;
 						mIsAddEditPhoto = true;
 						InitControls();
 						CallJS("photoListView_ShowPhotoEdit", null, false);
@@ -153,8 +155,10 @@ namespace Dallatix
 					case "OK":
 						// The edit mode is cleared before the save or cancel runs, so any refresh
 						// from it shows the list.
+						bool wasAddEditPhoto = mIsAddEditPhoto;
 						mIsAddEditPhoto = false;
 						SaveCancelManagerInstance.TrySave();
+						if (wasAddEditPhoto && CanSave() != string.Empty) { mIsAddEditPhoto = true; }
 						break;
 					case "CANCEL":
 						mIsAddEditPhoto = false;
