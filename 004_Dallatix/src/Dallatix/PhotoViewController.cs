@@ -22,6 +22,9 @@ namespace Dallatix
 			private int lastUserFileSelectedTag;
 			private SaveCancelManager mSaveCancelManager;
 			private bool mIsDirty = false;
+			private string mOriginalUniqueName;
+			private string mOriginalFileName;
+			private string mOriginalDescription;
 		#endregion
 			
 		#region Constructors
@@ -100,6 +103,10 @@ namespace Dallatix
 					OpenChoosePhotoDialog ();
 				};
 				
+				mOriginalUniqueName = mLogPhoto.UniqueName;
+				mOriginalFileName = mLogPhoto.FileName;
+				mOriginalDescription = mLogPhoto.Description;
+				
 				// Dereferences mLogPhoto, so a null LogPhoto fails when the nib loads.
 				mImage.Image = UserFileHelper.GetImageForUserFile (mLogPhoto.UniqueName, mLogPhoto.FileName);
 			    mDescription.StringValue = mLogPhoto.Description;
@@ -114,8 +121,8 @@ namespace Dallatix
 					mSaveCancelManager.TryCancel ();
 				};
 				
-				// The description is written into the LogPhoto on every change, so cancelling does
-				// not undo those changes.
+				// The description is written into the LogPhoto on every change; cancelling restores
+				// the original values.
 				mDescription.Changed += delegate
 				{
 					mLogPhoto.Description = mDescription.StringValue;
@@ -202,6 +209,9 @@ namespace Dallatix
 			
 			public void DoCancel ()
 			{
+				mLogPhoto.UniqueName = mOriginalUniqueName;
+				mLogPhoto.FileName = mOriginalFileName;
+				mLogPhoto.Description = mOriginalDescription;
 				View.RemoveFromSuperview ();
 			}
 		#endregion
