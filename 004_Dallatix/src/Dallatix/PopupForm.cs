@@ -356,7 +356,7 @@ namespace DallaTix
         private void LoadMenuItemsToPanel(Panel pnl, List<NavigateEx> menus)
         {
             //Release_Common_pnl
-            foreach (Control ctr in pnl.Controls)
+            foreach (Control ctr in pnl.Controls.Cast<Control>().ToList())
             {
                 // Each old control is detached and disposed before the panel is refilled.
                 ctr.Parent = null;
@@ -693,7 +693,7 @@ namespace DallaTix
             if (loginStatus == 10)
             {
                 _msgform.Hide();
-                if (!string.IsNullOrEmpty(_waitingUrl.Trim()))
+                if (!string.IsNullOrWhiteSpace(_waitingUrl))
                 {
                     this.NavigateToUrl(_waitingUrl);
                     _waitingUrl = null;
