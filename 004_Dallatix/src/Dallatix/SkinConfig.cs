@@ -5,6 +5,7 @@ using DallaTix.Properties;
 using System.Windows.Forms;
 using System.IO;
 using System.Xml;
+using System.Globalization;
 
 namespace DallaTix
 {
@@ -50,16 +51,15 @@ namespace DallaTix
                         MessageBox.Show(string.Format("皮肤配置文件格式错误：节点 {0} 的值为空或null", field.Name));
                         return false;
                     }
-                    // Matching is on the full type name. Convert.ToSingle parses with the current
-                    // culture, so "10.5" throws under a culture that uses a comma as its decimal
-                    // separator.
+                    // Matching is on the full type name. Convert.ToSingle parses with the invariant
+                    // culture, so "10.5" reads the same under every locale.
                     switch (field.FieldType.ToString())
                     {
                         case "System.String":
                             field.SetValue(null, node.InnerText.Trim());
                             break;
                         case "System.Single":
-                            field.SetValue(null, Convert.ToSingle(node.InnerText.Trim()));
+                            field.SetValue(null, Convert.ToSingle(node.InnerText.Trim(), CultureInfo.InvariantCulture));
                             break;
                         case "System.Drawing.Bitmap":
                             // The node text is the name of a resource property, not a file path.
