@@ -197,9 +197,9 @@ namespace Dallatix
 
             if (this.wrapText)
             {
-                // Lines are cached until Text changes. In the non-wrapped branch the cache is
-                // overwritten with the whole text.
-                if (textLines == null) createStrings(g);
+                // Lines are split again on every wrapped paint, so the current width and font
+                // apply. In the non-wrapped branch the cache is overwritten with the whole text.
+                createStrings(g);
             }
             else
             {
