@@ -162,7 +162,8 @@ namespace Dallatix
 						Thread.Sleep(50);
 						InvokeOnMainThread(delegate
 						{
-						  NSApplication.SharedApplication.BeginSheet(mProgressWindowController.Window, Window);
+						  if (!mLoadEnded)
+							NSApplication.SharedApplication.BeginSheet(mProgressWindowController.Window, Window);
 						});
 					});
 			
@@ -178,12 +179,22 @@ namespace Dallatix
 	  }
 			
 	  mContentWebView.MainFrame.LoadRequest(req);
-	  // The handler is added after LoadRequest. It ends the progress sheet and hides its window
-	  // when the load finishes.
+	  // The handlers are added after LoadRequest. They end the progress sheet and hide its window
+	  // when the load finishes or fails.
 	  mContentWebView.FinishedLoad += delegate {              
-							NSApplication.SharedApplication.EndSheet(mProgressWindowController.Window);
-							mProgressWindowController.Window.OrderOut(this);
+							EndProgressSheet();
 						 };
+	  mContentWebView.FailedLoadWithError += delegate { EndProgressSheet(); };
+	  mContentWebView.FailedProvisionalLoad += delegate { EndProgressSheet(); };
+	}
+
+	private bool mLoadEnded;
+
+	private void EndProgressSheet()
+	{
+	  mLoadEnded = true;
+	  NSApplication.SharedApplication.EndSheet(mProgressWindowController.Window);
+	  mProgressWindowController.Window.OrderOut(this);
 	}
 
 	#region Outlets
