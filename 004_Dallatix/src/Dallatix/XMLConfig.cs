@@ -165,7 +165,7 @@ namespace DallaTix
         public static bool IsNameExists(string name, int index)
         {
             bool exists = false;
-            for (int i = 0; i < configs.Length; i++)
+            for (int i = 0; configs != null && i < configs.Length; i++)
             {
                 if (string.Compare(name, configs[i].name, true) == 0 && index != i)
                 {
@@ -184,6 +184,10 @@ namespace DallaTix
         public static bool Save(int index, PathConfig pc)
         {
             bool ok = false;
+            if (!inited)
+                Initial();
+            if (configs == null)
+                configs = new PathConfig[0];
             if (!IsNameExists(pc.name, index))
             {
                 ok = true;
@@ -267,7 +271,7 @@ namespace DallaTix
                     ArrayList pfl = new ArrayList();
                     for (int i = 0; i < arr.Length; i++)
                     {
-                        easyarr = arr[i].Split(c_new, StringSplitOptions.RemoveEmptyEntries);
+                        easyarr = arr[i].Split(c_new, StringSplitOptions.None);
                         if (easyarr.Length >= 4)
                         {
                             _config = new PathConfig();
