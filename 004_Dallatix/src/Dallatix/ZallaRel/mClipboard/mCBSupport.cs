@@ -48,7 +48,9 @@ namespace Dallatix.ZallaRel.mClipboard
                                 }
                                 else
                                 {
-                                    tb.Text = tb.Text.Insert(tb.SelectionStart, t);
+                                    int pos = tb.SelectionStart;
+                                    tb.Text = tb.Text.Insert(pos, t);
+                                    tb.SelectionStart = pos + t.Length;
                                 }
                             }
                         }
