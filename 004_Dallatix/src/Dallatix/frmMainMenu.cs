@@ -656,7 +656,7 @@ namespace Dallatix
                                 // Passing false skips the unique and foreign-key constraints, so
                                 // person-role rows that refer to missing roles or persons still
                                 // load.
-                                dsDatas.Relations.Add("Roles2PRoles",dsDatas.Tables["roles"].Columns["roleid"], dsDatas.Tables["personroles"].Columns["personroleid"],false);
+                                dsDatas.Relations.Add("Roles2PRoles",dsDatas.Tables["roles"].Columns["roleid"], dsDatas.Tables["personroles"].Columns["roleid"],false);
 			}
 			catch(Exception ex)
 			{
