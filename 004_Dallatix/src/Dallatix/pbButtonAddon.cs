@@ -121,15 +121,15 @@ namespace Dallatix
 
         private void _mouseDown(object sender, MouseEventArgs e)
         {
-            // A disabled box with a disabled image keeps that image on press. Otherwise the image
-            // at active index + 1 is shown.
+            // A disabled box with a disabled image keeps that image on press. Otherwise, when
+            // PressedImage is in use, the image at active index + 1 is shown.
             if (this._control.Enabled == false & (_imagesInUse & ImageType.DisabledImage) == ImageType.DisabledImage)
             {
                 this._control.Image = this._imageList.Images[this._activeImageIndex + this.disabledImageOffset];
                 // Invalidate makes the box repaint with the new image straight away.
                 this._control.Invalidate();
             }
-            else
+            else if ((_imagesInUse & ImageType.PressedImage) == ImageType.PressedImage)
             {
                 this._control.Image = this._imageList.Images[this._activeImageIndex + this.pressedImageOffset];
                 this._control.Invalidate();
