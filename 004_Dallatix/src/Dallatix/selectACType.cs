@@ -777,6 +777,8 @@ namespace Dallatix
                 // unfiltered list.
                 this.initTrees();
                 this.filterList("", "");
+                this.pbSelect.Enabled = false;
+                mmiEditType.Enabled = false;
             }
             else
             {
@@ -838,6 +840,8 @@ namespace Dallatix
                 CommonFunctions.saveTable(this.dsAircrafts, "aircrafttypes", CommonFunctions.data_path + "\\aircrafttypes.xml");
                 this.initTrees();
                 this.filterList("", "");
+                this.pbSelect.Enabled = false;
+                mmiEditType.Enabled = false;
             }
             else
             {
