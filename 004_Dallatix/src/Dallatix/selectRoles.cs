@@ -40,14 +40,11 @@ namespace Dallatix
             // free holding collections
             if (RoleNames != null)
             {
-                // These are the caller's collections, so clearing them empties them for the caller
-                // too.
-                RoleNames.Clear();
+                // These are the caller's collections, so only the references are dropped.
                 RoleNames = null;
             }
             if (InitialRoles != null)
             {
-                InitialRoles.Clear();
                 InitialRoles = null;
             }
             if (checkBox2RoleID != null)
@@ -88,7 +85,7 @@ namespace Dallatix
             foreach (object roleID in RoleNames.Keys)
             {
                 roleId = StringType.FromObject(roleID);
-                roleName = StringType.FromObject(RoleNames[roleId]);
+                roleName = StringType.FromObject(RoleNames[roleID]);
 
                 cb = new CheckBox();
                 cb.Location = new Point(0, testY);
