@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace AutoUpdater
 {
@@ -91,8 +92,6 @@ namespace AutoUpdater
         {
             try
             {
-                var localFileStream = new FileStream(filePath + "\\" + fileName, FileMode.Create);
-
                 //下载文件
                 var reqFtp = (FtpWebRequest)WebRequest.Create(new Uri(_ftpUri + fileName));
                 reqFtp.Method = "RETR";
@@ -102,17 +101,19 @@ namespace AutoUpdater
                 var response = (FtpWebResponse)reqFtp.GetResponse();
                 Stream ftpStream = response.GetResponseStream();
 
-                var buffer = new byte[2048];
-                int contentLen = ftpStream.Read(buffer, 0, 2048);
-
-                while (contentLen > 0)
+                using (var localFileStream = new FileStream(filePath + "\\" + fileName, FileMode.Create))
                 {
-                    localFileStream.Write(buffer, 0, contentLen);
-                    contentLen = ftpStream.Read(buffer, 0, 2048);
+                    var buffer = new byte[2048];
+                    int contentLen = ftpStream.Read(buffer, 0, 2048);
+
+                    while (contentLen > 0)
+                    {
+                        localFileStream.Write(buffer, 0, contentLen);
+                        contentLen = ftpStream.Read(buffer, 0, 2048);
+                    }
                 }
 
                 ftpStream.Close();
-                localFileStream.Close();
                 response.Close();
             }
             catch (Exception ex)
@@ -210,11 +211,12 @@ namespace AutoUpdater
                     sbList.Append("\n");
                     line = stream.ReadLine();
                 }
-                sbList.Remove(sbList.ToString().LastIndexOf("\n"), 1);
+                if (sbList.Length > 0)
+                    sbList.Remove(sbList.ToString().LastIndexOf("\n"), 1);
                 stream.Close();
                 response.Close();
 
-                return sbList.ToString().Split('\n');
+                return sbList.Length > 0 ? sbList.ToString().Split('\n') : new string[0];
             }
             catch (Exception ex)
             {
@@ -250,9 +252,7 @@ namespace AutoUpdater
                 {
                     if (mask.Trim()!= string.Empty && mask.Trim()!= "*.*")
                     {
-                        string maskStr = mask.Substring(0, mask.IndexOf("*", StringComparison.Ordinal));
-
-                        if (line!= null && line.Length >= maskStr.Length && line.Substring(0, maskStr.Length)== maskStr)
+                        if (line!= null && MatchMask(line, mask))
                         {
                             sbList.Append(line);
                             sbList.Append("\n");
@@ -266,16 +266,23 @@ namespace AutoUpdater
                     line = stream.ReadLine();
                 }
 
-                sbList.Remove(sbList.ToString().LastIndexOf('\n'), 1);
+                if (sbList.Length > 0)
+                    sbList.Remove(sbList.ToString().LastIndexOf('\n'), 1);
                 stream.Close();
                 response.Close();
 
-                return sbList.ToString().Split('\n');
+                return sbList.Length > 0 ? sbList.ToString().Split('\n') : new string[0];
             }
             catch (Exception ex)
             {
                 throw new Exception("错误：" + ex.Message);
             }
+        }
+
+        private static bool MatchMask(string name, string mask)
+        {
+            string pattern = "^" + Regex.Escape(mask.Trim()).Replace("\\*", ".*").Replace("\\?", ".") + "$";
+            return Regex.IsMatch(name, pattern);
         }
 
         #endregion 获取FTP目录文件列表
@@ -305,8 +312,9 @@ namespace AutoUpdater
                 {
                     /*判断 Unix 风格*/
 
-                    string dir = str.Substring(54).Trim();
-                    if (dir != "." && dir != "..")
+                    Match match = Regex.Match(str, @"\s[A-Za-z]{3}\s+\d{1,2}\s+(?:\d{1,2}:\d{2}|\d{4})\s(.+)$");
+                    string dir = match.Success ? match.Groups[1].Value.Trim() : string.Empty;
+                    if (dir != string.Empty && dir != "." && dir != "..")
                     {
                         m += dir + "\n";
                     }
@@ -499,10 +507,25 @@ namespace AutoUpdater
                         }
 
                     }
+                    //删除指定目录下的文件
+                    string[] topFileList = ftpUtil.GetFileList("*.*");
+                    foreach (string file in topFileList)
+                    {
+                        ftpUtil.Delete(file);
+                    }
                     //切换到需要目录的上级目录
-                    string dir = folderToDelete.Remove(folderToDelete.LastIndexOf('/'));
-                    string deleteDir = folderToDelete.Substring(folderToDelete.LastIndexOf('/') + 1);
-                    ftpUtil.GotoDirectory(dir, true);
+                    int slashPos = folderToDelete.LastIndexOf('/');
+                    string deleteDir = folderToDelete.Substring(slashPos + 1);
+                    if (slashPos >= 0)
+                    {
+                        string dir = folderToDelete.Remove(slashPos);
+                        ftpUtil.GotoDirectory(dir, true);
+                    }
+                    else
+                    {
+                        ftpUtil._ftpRemotePath = string.Empty;
+                        ftpUtil._ftpUri = "ftp://" + ftpServerIp + "/";
+                    }
                     ftpUtil.RemoveDirectory(deleteDir);
                 }
                 else
