@@ -178,7 +178,7 @@ namespace AutoUpdater
                 BeginInvoke((MethodInvoker) (() =>
                 {
                     lbDownInfo.Text = "开始下载中...";
-                    prog.Maximum = (int) totalBytes;
+                    prog.Maximum = (int) Math.Max(totalBytes, 0);
                     prog.Minimum = 0;
                     prog.Visible = true;
                     lbDownInfo.Visible = true;
@@ -193,7 +193,7 @@ namespace AutoUpdater
             int startbye = 0;
             BeginInvoke((MethodInvoker) (() =>
                 {
-                    prog.Maximum = (int)allbye;
+                    prog.Maximum = (int)Math.Max(allbye, 0);
                     prog.Minimum = 0;
                     prog.Visible = true;
                     lbDownInfo.Visible = true;
@@ -207,7 +207,7 @@ namespace AutoUpdater
                 BeginInvoke((MethodInvoker)(() =>
                 {
                     this.lbDownInfo.Text = "已下载:" + startbye / 1024 + "KB/总长度:" + allbye / 1024 + "KB  文件名:" + filename;
-                    this.prog.Value = startbye;
+                    this.prog.Value = Math.Min(startbye, this.prog.Maximum);
                     this.prog.Refresh();
                     this.lbDownInfo.Refresh();
                 }));
@@ -269,9 +269,9 @@ namespace AutoUpdater
                 {
                     Process.Start(serviceUpdateInfo.ExcuteFileName + ".exe", "false");
                 }
+                Close();
+                Application.Exit();
             }
-            Close();
-            Application.Exit();
         }
 
         protected override void OnClosing(CancelEventArgs e)
