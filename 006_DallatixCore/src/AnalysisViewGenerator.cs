@@ -22,9 +22,10 @@ namespace Dallatix.Core {
 		}
 
 		/// <summary>
-		/// Static state shared by all callers; each GetAnalysisList call replaces it, so
-		/// overlapping calls from different threads can interleave their sections.
+		/// Static state kept separately for each thread; each GetAnalysisList call replaces
+		/// the calling thread's list, so calls on different threads do not share sections.
 		/// </summary>
+		[ThreadStatic]
 		private static List<AnalysisSection> mAnalysisSectionList;
 
 		public AnalysisViewGenerator() {}
@@ -55,7 +56,7 @@ namespace Dallatix.Core {
 							// Only the exact text "Method 1" is shown in blue; every other method,
 							// including differently cased text, is shown in red.
 							string calculationMethodStyle = ai.CalculationMethod.Equals("Method 1") ? "blue" : "red";
-							table = table + "<tr valign=top><td width=20%><h4><font face=helvetica>" + ai.Title + "</font></h4><br/><font face=helvetica>" + ai.Reference + "</font><br/><b><font face=helvetica color=" + calculationMethodStyle + ">" + ai.CalculationMethod + "</b></font></td><td width=40%><font face=helvetica>" + ai.Description + "</face></td><td><img src=" + GetCurrencyIconForName(ai.StatusImage) + "/></td><td width=40%><font face=helvetica>" + ai.Explanation + "</font></td></tr>";
+							table = table + "<tr valign=top><td width=20%><h4><font face=helvetica>" + ai.Title + "</font></h4><br/><font face=helvetica>" + ai.Reference + "</font><br/><b><font face=helvetica color=" + calculationMethodStyle + ">" + ai.CalculationMethod + "</b></font></td><td width=40%><font face=helvetica>" + ai.Description + "</face></td><td><img src=\"" + GetCurrencyIconForName(ai.StatusImage) + "\"/></td><td width=40%><font face=helvetica>" + ai.Explanation + "</font></td></tr>";
 							// A one-pixel grey row separates consecutive items.
 							table = table + "<tr height=1><td colspan=4 bgcolor=#E0E0E0></td></tr>";
 							break;
