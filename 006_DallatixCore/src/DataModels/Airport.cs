@@ -1496,7 +1496,7 @@ namespace Dallatix.Core.DataModels
 
             CSList<Flight> usedInFlightList =
                 Flight.List().FilteredBy(
-                "DEPARTUREAIRPORT.ID=@AirportId OR ARRIVALAIRPORT=@AirportId OR has(RouteViaItems where Airport.ID=@AirportId) ",
+                "DEPARTUREAIRPORT.ID=@AirportId OR ARRIVALAIRPORT.ID=@AirportId OR has(RouteViaItems where Airport.ID=@AirportId) ",
                 "@AirportId",
                 pAirportId);
 
