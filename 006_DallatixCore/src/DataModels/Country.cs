@@ -154,8 +154,8 @@ namespace Dallatix.Core.DataModels
                     mBaseFlagNameByStateAbbr.Add("IN", "indiana");
                     mBaseFlagNameByStateAbbr.Add("IA", "iowa");
                     mBaseFlagNameByStateAbbr.Add("KS", "kansas");
-                    mBaseFlagNameByStateAbbr.Add("KT", "kentucky");
-                    mBaseFlagNameByStateAbbr.Add("LO", "louisiana");
+                    mBaseFlagNameByStateAbbr.Add("KY", "kentucky");
+                    mBaseFlagNameByStateAbbr.Add("LA", "louisiana");
                     mBaseFlagNameByStateAbbr.Add("ME", "maine");
                     mBaseFlagNameByStateAbbr.Add("MD", "maryland");
                     mBaseFlagNameByStateAbbr.Add("MA", "massachusetts");
@@ -164,7 +164,7 @@ namespace Dallatix.Core.DataModels
                     mBaseFlagNameByStateAbbr.Add("MS", "mississippi");
                     mBaseFlagNameByStateAbbr.Add("MO", "missouri");
                     mBaseFlagNameByStateAbbr.Add("MT", "montana");
-                    mBaseFlagNameByStateAbbr.Add("NB", "nebraska");
+                    mBaseFlagNameByStateAbbr.Add("NE", "nebraska");
                     mBaseFlagNameByStateAbbr.Add("NV", "nevada");
                     mBaseFlagNameByStateAbbr.Add("NH", "new_hampshire");
                     mBaseFlagNameByStateAbbr.Add("NJ", "new_jersey");
@@ -182,7 +182,7 @@ namespace Dallatix.Core.DataModels
                     mBaseFlagNameByStateAbbr.Add("TN", "tennessee");
                     mBaseFlagNameByStateAbbr.Add("TX", "texas");
                     mBaseFlagNameByStateAbbr.Add("UT", "utah");
-                    mBaseFlagNameByStateAbbr.Add("VE", "vermont");
+                    mBaseFlagNameByStateAbbr.Add("VT", "vermont");
                     mBaseFlagNameByStateAbbr.Add("VA", "virginia");
                     mBaseFlagNameByStateAbbr.Add("WA", "washington");
                     mBaseFlagNameByStateAbbr.Add("WV", "west_virginia");
