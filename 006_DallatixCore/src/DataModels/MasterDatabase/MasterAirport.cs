@@ -559,7 +559,7 @@ namespace Dallatix.Core.DataModels.MasterDatabase
 					switch (lOrder[i])
 					{
 						case 'C':
-							lNext = this.ICAOAIRPORTID.Trim();
+							lNext = (this.ICAOAIRPORTID ?? string.Empty).Trim();
 							if (lNext != string.Empty)
 							{
 								// Only codes are upper-cased, and only in the compressed list; the
@@ -569,7 +569,7 @@ namespace Dallatix.Core.DataModels.MasterDatabase
 							}
 							break;
 						case 'I':
-							lNext = this.IATAAIRPORTID.Trim();
+							lNext = (this.IATAAIRPORTID ?? string.Empty).Trim();
 							if (lNext != string.Empty)
 							{
 								lAirportNames.Add(lNext.ToUpperInvariant());
@@ -577,7 +577,7 @@ namespace Dallatix.Core.DataModels.MasterDatabase
 							}
 							break;
 						case 'F':
-							lNext = this.FAAAIRPORTID.Trim();
+							lNext = (this.FAAAIRPORTID ?? string.Empty).Trim();
 							if (lNext != string.Empty)
 							{
 								lAirportNames.Add(lNext.ToUpperInvariant());
@@ -585,7 +585,7 @@ namespace Dallatix.Core.DataModels.MasterDatabase
 							}
 							break;
 						case 'N':
-							lNext = this.AIRPORT.Trim();
+							lNext = (this.AIRPORT ?? string.Empty).Trim();
 							if (lNext != string.Empty)
 							{
 								lAirportNames.Add(lNext);
