@@ -322,6 +322,11 @@ namespace Dallatix.Core
 				int minutes = int.Parse(components[1]);
 				string timezone = components[2];
 
+				if ((hours > 23) || (minutes > 59))
+				{
+					return result;
+				}
+
 				if ((timezone == "AM") || (timezone == "PM"))
 				{
 					// Turn 13:45 into 01:45 PM
