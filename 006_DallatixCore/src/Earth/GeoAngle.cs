@@ -39,8 +39,8 @@ namespace Dallatix.Core.Earth
 
         public override string ToString()
         {
-            int iDeg = IsNegative ? -Degrees : Degrees;
-            return string.Format("{0}°{1:00}'{2:00}\"", iDeg, Minutes, Seconds);
+            string sign = IsNegative ? "-" : "";
+            return string.Format("{0}{1}°{2:00}'{3:00}\"", sign, Degrees, Minutes, Seconds);
         }
         
 
