@@ -89,7 +89,7 @@ namespace Dallatix.Core.Earth
 
         private Segment EnsureSegmentForAirportIds( int pFromId, int pToId )
         {
-            ulong	lKey = (ulong) pToId | ( (ulong) pFromId << 16 );
+            ulong	lKey = (ulong) (uint) pToId | ( (ulong) (uint) pFromId << 32 );
 
             Segment	lSegment;
             if (mSegmentDictionary.ContainsKey(lKey))
