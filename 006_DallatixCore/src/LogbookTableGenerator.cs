@@ -82,11 +82,12 @@ namespace Dallatix.Core
 
 					switch (fieldConfig.FieldName)
 					{
-						// Flight number and distance flown always count as a column here, even
-						// when hidden, and never get a total.
+						// Flight number and distance flown count as a column here when they are
+						// visible, and never get a total.
 						case "FLIGHTNUMBER":
 						case "DISTANCEFLOWN":
-							lTempTotalRows++;
+							if (!Setting.HIDEFIELD_LIST[fieldConfig.FieldName])
+								lTempTotalRows++;
 							continue;
 					}
 
