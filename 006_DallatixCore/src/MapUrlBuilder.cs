@@ -46,7 +46,7 @@ namespace Dallatix.Core {
 
         private string BuildJobRunIdUrl() {
             string buildJobRunIdUrl = String.Empty;
-            string UrlBase = string.Format("{0}{1}?uat={2}&what={3}", "http://www.flightlogweb.example/", mClientSupportHandlerPage, mApplicationData.UserAuthenticationToken, "maps");
+            string UrlBase = string.Format("{0}{1}?uat={2}&what={3}", "https://www.flightlogweb.example/", mClientSupportHandlerPage, mApplicationData.UserAuthenticationToken, "maps");
 
             switch (mMapType) {
                 case MapType.Airport:
@@ -71,7 +71,7 @@ namespace Dallatix.Core {
         private string BuildMapBuilderUrl() {
             string buildMapBuilderUrl = String.Empty;
             buildMapBuilderUrl = string.Format("{0}{1}?uat={2}&what={3}&action={4}&jobrunid={5}",
-                                                "http://www.flightlogweb.example/", mClientSupportHandlerPage, mApplicationData.UserAuthenticationToken, "asyncjob", "poll", mJobRunId);
+                                                "https://www.flightlogweb.example/", mClientSupportHandlerPage, mApplicationData.UserAuthenticationToken, "asyncjob", "poll", mJobRunId);
             return buildMapBuilderUrl;
         }
 
@@ -79,7 +79,7 @@ namespace Dallatix.Core {
             string getMapUrl = String.Empty;
 
             getMapUrl = string.Format("{0}{1}?uat={2}&what={3}&action={4}&jobrunid={5}",
-                                                "http://www.flightlogweb.example/", mClientSupportHandlerPage, mApplicationData.UserAuthenticationToken, "asyncjob", "get_outputtext", mJobRunId);
+                                                "https://www.flightlogweb.example/", mClientSupportHandlerPage, mApplicationData.UserAuthenticationToken, "asyncjob", "get_outputtext", mJobRunId);
             return getMapUrl;
         }
 
