@@ -180,11 +180,11 @@ namespace Dallatix.Core
             }
             else
             {
-                // Age is the difference in calendar years only. Before the birthday it is one year
-                // too high, for example born in March 1980, checked in January 2020, gives 40.
+                // Age is counted in whole years, one less before this year's birthday.
                 // With no birth date it is 0.
                 int age = Setting.DateOfBirth == null ? 0 :
-                               DateTime.Today.Year - Setting.DateOfBirth.Value.Year;
+                               DateTime.Today.Year - Setting.DateOfBirth.Value.Year -
+                               (DateTime.Today < Setting.DateOfBirth.Value.Date.AddYears(DateTime.Today.Year - Setting.DateOfBirth.Value.Year) ? 1 : 0);
 
                 // Student third-class applies only to FAA records. It changes both the class
                 // caption and the expiry lines.
@@ -368,7 +368,8 @@ namespace Dallatix.Core
         public static string GetCanadaBasedOn(long pBaseOnId)
         {
             int age = Setting.DateOfBirth == null ? 0 :
-                                         DateTime.Today.Year - Setting.DateOfBirth.Value.Year;
+                                         DateTime.Today.Year - Setting.DateOfBirth.Value.Year -
+                                         (DateTime.Today < Setting.DateOfBirth.Value.Date.AddYears(DateTime.Today.Year - Setting.DateOfBirth.Value.Year) ? 1 : 0);
 
             string[] ageArray = MedicalData.GetCanadaBasedOnAge(age);
 
