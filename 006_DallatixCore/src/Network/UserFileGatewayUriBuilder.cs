@@ -27,7 +27,7 @@ namespace Dallatix.Core.Network
             ApplicationData lAppData	= TinyIoCContainer.Current.Resolve< ApplicationData >();
             
             mStringBuilder	= new StringBuilder();
-            mStringBuilder.AppendFormat( "{0}UserFileGateway.aspx?uat={1}&r={2}", "http://www.flightlogbook.example/", lAppData.UserAuthenticationToken, DateTime.Now.Ticks.ToString() );
+            mStringBuilder.AppendFormat( "{0}UserFileGateway.aspx?uat={1}&r={2}", "https://www.flightlogbook.example/", lAppData.UserAuthenticationToken, DateTime.Now.Ticks.ToString() );
         }
 
         #endregion	Constructions - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -
