@@ -44,10 +44,10 @@ namespace Dallatix.Core
             result += "<tr>" + (
               
               !pIsEditable ? "" :
-                "<td style=\"border-width:1px; border-style:solid; border-color:#E5E5E5; border-collapse:collapse;\" align=center width=5% nowrap>" + HtmlGenerator.GetRolloverImage("documentsListPage.html?ACTION=EDIT&INDEX=" + i, "LOG_EDIT_ROLLED.jpg", "LOG_EDIT_NORMAL.jpg", "Edit") + "&nbsp;" +
-                HtmlGenerator.GetRolloverImage("documentsListPage.html?ACTION=DELETE&INDEX=" + i, "LOG_DELETE_ROLLED.jpg", "LOG_DELETE_NORMAL.jpg", "Delete") + "</td>"
+                "<td style=\"border-width:1px; border-style:solid; border-color:#E5E5E5; border-collapse:collapse;\" align=center width=5% nowrap>" + HtmlGenerator.GetRolloverImage("photosListPage.html?ACTION=EDIT&INDEX=" + i, "LOG_EDIT_ROLLED.jpg", "LOG_EDIT_NORMAL.jpg", "Edit") + "&nbsp;" +
+                HtmlGenerator.GetRolloverImage("photosListPage.html?ACTION=DELETE&INDEX=" + i, "LOG_DELETE_ROLLED.jpg", "LOG_DELETE_NORMAL.jpg", "Delete") + "</td>"
               ) +
-            "<td style=\"border-width:1px; border-style:solid; border-color:#E5E5E5;\" align=center width=15% ><a href=photosListPage.html?ACTION=VIEW&UNIQUENAME=" + pFlight.LogPhotos[i].UniqueName + "><img " + ((photoSize.Height <= photoSize.Width) ? "width=80" : "height=80") + " src=" + fullPathToPhoto + "/></a></td>" +
+            "<td style=\"border-width:1px; border-style:solid; border-color:#E5E5E5;\" align=center width=15% ><a href=photosListPage.html?ACTION=VIEW&UNIQUENAME=" + pFlight.LogPhotos[i].UniqueName + "><img " + ((photoSize.Height <= photoSize.Width) ? "width=80" : "height=80") + " src=\"" + fullPathToPhoto + "\"/></a></td>" +
             "<td style=\"border-width:1px; border-style:solid; border-color:#E5E5E5;\" width=100%><font size=4 face=helvetica>" + WebUtility.HtmlEncode(pFlight.LogPhotos[i].Description) + "</font></td>" +
             "</tr>";
           }
