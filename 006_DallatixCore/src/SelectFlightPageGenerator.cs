@@ -49,7 +49,7 @@ namespace Dallatix.Core
             // Ten rows per page, so the offset into the flight list is pCurrentPage * 10.
             int lCount = 10;
 
-            mFlights = Flight.ListEntry.GetRange(pCurrentPage * lCount, lCount, 0);
+            Flight.ListEntry[] mFlights = Flight.ListEntry.GetRange(pCurrentPage * lCount, lCount, 0);
             
             // A page with no flights returns an empty string, with no table and no page links.
             if (mFlights.Length > 0)
