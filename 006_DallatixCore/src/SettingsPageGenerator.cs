@@ -555,8 +555,8 @@ namespace Dallatix.Core
     }
 
     /// <summary>
-    /// The host receives the select's name and current value on every click, not only when the
-    /// selection changes. Passing pIsMultiselect as true adds the MULTIPLE attribute.
+    /// The host receives the select's name and current value whenever the selection changes.
+    /// Passing pIsMultiselect as true adds the MULTIPLE attribute.
     /// </summary>
     private static string OutputSelect(string selectTable, string pName, bool pIsMultiselect)
     {
@@ -566,7 +566,7 @@ namespace Dallatix.Core
       {
         strReturn += " MULTI MULTISELECT MULTIPLE";
       }
-      strReturn += " onclick=\"window.SettingsWindowController.Changed_(this.name, this.value);\">" + Environment.NewLine + selectTable + Environment.NewLine + "</SELECT>";
+      strReturn += " onchange=\"window.SettingsWindowController.Changed_(this.name, this.value);\">" + Environment.NewLine + selectTable + Environment.NewLine + "</SELECT>";
       return strReturn;
     }
     
