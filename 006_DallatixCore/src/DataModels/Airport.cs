@@ -1656,7 +1656,7 @@ namespace Dallatix.Core.DataModels
 				switch (Formula[i])
 				{
 					case 'C':
-						Component = ICAOAIRPORTID.Trim();
+						Component = (ICAOAIRPORTID ?? string.Empty).Trim();
 						if (Component != string.Empty)
 						{
 							NameComponents.Add(Component.ToUpperInvariant());
@@ -1664,7 +1664,7 @@ namespace Dallatix.Core.DataModels
 						}
 						break;
 					case 'I':
-						Component = IATAAIRPORTID.Trim();
+						Component = (IATAAIRPORTID ?? string.Empty).Trim();
 						if (Component != string.Empty)
 						{
 							NameComponents.Add(Component.ToUpperInvariant());
@@ -1672,7 +1672,7 @@ namespace Dallatix.Core.DataModels
 						}
 						break;
 					case 'F':
-						Component = FAAAIRPORTID.Trim();
+						Component = (FAAAIRPORTID ?? string.Empty).Trim();
 						if (Component != string.Empty)
 						{
 							NameComponents.Add(Component.ToUpperInvariant());
@@ -1680,7 +1680,7 @@ namespace Dallatix.Core.DataModels
 						}
 						break;
 					case 'N':
-						Component = AIRPORT.Trim();
+						Component = (AIRPORT ?? string.Empty).Trim();
 						if (Component != string.Empty)
 						{
 							NameComponents.Add(Component);
