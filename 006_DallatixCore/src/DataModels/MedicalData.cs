@@ -540,14 +540,14 @@ namespace Dallatix.Core.DataModels {
         /// GetCanadaBasedOnAge.
         /// </summary>
         public static DateTime? GetDateExpired(DateTime? pDateReceived, MedicalData.MedicalDocumentType pDocType, int pDocClass, int pCanadaBaseOnId) {
-            // Age is a whole-year difference that ignores the birthday within the year, so someone
-            // born in December 1980 counts as 45 for all of 2025. With no DateOfBirth set, the
-            // DateTime.MinValue fallback gives an age far above 100, so the range check below
-            // returns null.
+            // Age is counted in whole years, one less before this year's birthday. With no
+            // DateOfBirth set, the DateTime.MinValue fallback gives an age far above 100, so the
+            // range check below returns null.
             DateTime? lRet = null;
             
             DateTime lDOBForAgeCalc = Setting.DateOfBirth != null ? Setting.DateOfBirth.Value : DateTime.MinValue;
-            int lAge = DateTime.Today.Year - lDOBForAgeCalc.Year;
+            int lAge = DateTime.Today.Year - lDOBForAgeCalc.Year -
+                       (DateTime.Today < lDOBForAgeCalc.Date.AddYears(DateTime.Today.Year - lDOBForAgeCalc.Year) ? 1 : 0);
             
             if (pDateReceived != null && lAge >= 10 && lAge <= 100) {
                 switch (pDocType) {
