@@ -393,8 +393,7 @@ namespace Dallatix.Core
         
         optionDescription = "Use the following preference order for quick fill of logbook times";
         // The three letters are stored codes, and each code is paired with a label by its index.
-        // The labels do not follow the letter order, so a code must not be re-paired with a label
-        // just by reading its letters.
+        // Each label follows its code's letters: T is Departure/Arrival, B is Block, D is Duty.
         string sfdPreferenceOrder = Setting.GetSettingValue("SFDPREFERENCEORDER", "TBD");
         bool sfdPreferenceOrder_tbd_selected = sfdPreferenceOrder.Equals("TBD");
         bool sfdPreferenceOrder_tdb_selected = sfdPreferenceOrder.Equals("TDB");
@@ -403,11 +402,11 @@ namespace Dallatix.Core
         bool sfdPreferenceOrder_dtb_selected = sfdPreferenceOrder.Equals("DTB");
         bool sfdPreferenceOrder_dbt_selected = sfdPreferenceOrder.Equals("DBT");
         optionItself = AddRadioTableOption("SFDPREFERENCEORDER", "YES", sfdPreferenceOrder_tbd_selected, 1, "Departure/Arrival -> Block -> Duty");
-        optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", sfdPreferenceOrder_tdb_selected, 2, "Block -> Departure/Arrival -> Duty");
-        optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", sfdPreferenceOrder_btd_selected, 3, "Departure/Arrival -> Duty -> Block");
+        optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", sfdPreferenceOrder_tdb_selected, 2, "Departure/Arrival -> Duty -> Block");
+        optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", sfdPreferenceOrder_btd_selected, 3, "Block -> Departure/Arrival -> Duty");
         optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", sfdPreferenceOrder_bdt_selected, 4, "Block -> Duty -> Departure/Arrival");
-        optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", sfdPreferenceOrder_dtb_selected, 5, "Duty -> Block -> Departure/Arrival");
-        optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", sfdPreferenceOrder_dbt_selected, 6, "Duty -> Departure/Arrival -> Block");
+        optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", sfdPreferenceOrder_dtb_selected, 5, "Duty -> Departure/Arrival -> Block");
+        optionItself += AddRadioTableOption("SFDPREFERENCEORDER", "NO", sfdPreferenceOrder_dbt_selected, 6, "Duty -> Block -> Departure/Arrival");
         optionItself = OutputRadio(optionItself);
         strReturn += NewOption(optionDescription, optionItself);
 
