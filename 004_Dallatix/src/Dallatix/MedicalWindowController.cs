@@ -363,7 +363,7 @@ namespace Dallatix
                 dateFormatter.DateFormat = "MM/dd/yyyy";
                 string dateString = dateFormatter.StringFor(mExaminationDate.DateValue);
                 DateTime result;
-                mMedicalData.DATERECEIVED = DateTime.TryParseExact(dateString.Trim(), "MM/dd/yyyy", System.Threading.Thread.CurrentThread.CurrentCulture, System.Globalization.DateTimeStyles.None, out result) ? result : DateTime.Today;
+                mMedicalData.DATERECEIVED = DateTime.TryParseExact(dateString.Trim(), "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out result) ? result : DateTime.Today;
                 InitAsociatedEventsTable();
             };
         }
