@@ -124,6 +124,15 @@ namespace Dallatix
 			mHeader.Image = ResourceHelper.WebViewHeader;
 		}
 		
+		private bool mLoadEnded;
+
+		private void EndProgressSheet()
+		{
+			mLoadEnded = true;
+			NSApplication.SharedApplication.EndSheet(mProgressWindowController.Window);
+			mProgressWindowController.Window.OrderOut(this);
+		}
+		
 		private void LoadWebPage()
 		{	
 			// Display progress window
@@ -135,7 +144,8 @@ namespace Dallatix
 					Thread.Sleep (50);
 					InvokeOnMainThread(() => 
 					{
-						NSApplication.SharedApplication.BeginSheet (mProgressWindowController.Window, AppDelegate.SharedDelegate.MWindowController.Window);
+						if (!mLoadEnded)
+							NSApplication.SharedApplication.BeginSheet (mProgressWindowController.Window, AppDelegate.SharedDelegate.MWindowController.Window);
 					});
 				}));
 			
@@ -194,12 +204,10 @@ namespace Dallatix
 				// Begin loading page
 				mContentWebView.MainFrame.LoadRequest (requestUrl);
 				
-				// Remove progress window
-				mContentWebView.FinishedLoad += (e, i) =>
-				{
-					NSApplication.SharedApplication.EndSheet(mProgressWindowController.Window);
-					mProgressWindowController.Window.OrderOut(this);
-				};
+				// Remove progress window when the load finishes or fails
+				mContentWebView.FinishedLoad += (e, i) => EndProgressSheet ();
+				mContentWebView.FailedLoadWithError += (e, i) => EndProgressSheet ();
+				mContentWebView.FailedProvisionalLoad += (e, i) => EndProgressSheet ();
 			}
 			else
 			{
@@ -220,6 +228,7 @@ namespace Dallatix
 				hostUnreachableAlert.AddButton ("OK").Activated += (e, i) => 
 				{
 					NSApplication.SharedApplication.EndSheet (hostUnreachableAlert.Window);
+					hostUnreachableAlert.Window.OrderOut (null);
 					View.RemoveFromSuperview ();
 				};
 				hostUnreachableAlert.AlertStyle = NSAlertStyle.Informational;
