@@ -163,6 +163,7 @@ namespace Dallatix
                 // superview.
                 ReturnToList();
                 NSApplication.SharedApplication.EndSheet(notificationAlert.Window);
+                notificationAlert.Window.OrderOut(null);
             };
             
             notificationAlert.AlertStyle = NSAlertStyle.Informational;
