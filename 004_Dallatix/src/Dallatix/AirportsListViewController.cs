@@ -542,6 +542,7 @@ namespace Dallatix
 					mHostUnreachableAlert.InformativeText = "Remote server is unreachable. Please check your network connection.";
 					mHostUnreachableAlert.AddButton("OK").Activated += delegate {
 						NSApplication.SharedApplication.EndSheet(mHostUnreachableAlert.Window);							
+						mHostUnreachableAlert.Window.OrderOut(null);
 					};
 					mHostUnreachableAlert.AlertStyle = NSAlertStyle.Informational;	
 					mHostUnreachableAlert.BeginSheet(AppDelegate.SharedDelegate.MWindowController.Window);	
