@@ -204,10 +204,12 @@ namespace Dallatix
 				printAlert.InformativeText = "You will now be taken to the on-line printing tools where you can create reports and printouts of your data. Printouts and reports will reflect the latest data from sychronization, so please be sure to sync your data if you haven't done this recently.";
 				printAlert.AddButton("Continue to Printing / Reporting").Activated += (j, k) => {
 					NSApplication.SharedApplication.EndSheet(printAlert.Window);
+					printAlert.Window.OrderOut(null);
 					ApplicationHelper.OpenUrl_Printing();
 				};
 				printAlert.AddButton("Synchronize Data and Continue to Printing / Reporting").Activated += (m, o) => {
 					NSApplication.SharedApplication.EndSheet(printAlert.Window);
+					printAlert.Window.OrderOut(null);
 					// Same delay as after the alert callbacks, so the print alert sheet is gone
 					// before the sync sheet begins on the same window.
 					ThreadPool.QueueUserWorkItem(v => {
@@ -231,10 +233,12 @@ namespace Dallatix
 				scheduleImporterAlert.InformativeText = "You will now be redirected to the Schedule Import page at DallatixWeb.com (Internet connection requried).  Be sure to perform a sync after importing your schedule there to get any changes back up to this Mac.";
 				scheduleImporterAlert.AddButton("OK").Activated += (j, k) => {
 					NSApplication.SharedApplication.EndSheet(scheduleImporterAlert.Window);
+					scheduleImporterAlert.Window.OrderOut(null);
 					ApplicationHelper.OpenUrl_ScheduleImporter();
 				};
 				scheduleImporterAlert.AddButton("Cancel").Activated += (m, o) => {
 					NSApplication.SharedApplication.EndSheet(scheduleImporterAlert.Window);
+					scheduleImporterAlert.Window.OrderOut(null);
 				};
 				scheduleImporterAlert.BeginSheet(View.Window);
 			};
@@ -276,6 +280,7 @@ namespace Dallatix
 				summaryAlert.MessageText = string.Empty;
 				summaryAlert.AddButton("Log in to my DallatixWeb.com account now").Activated += (j, k) => {
 					NSApplication.SharedApplication.EndSheet(summaryAlert.Window);
+					summaryAlert.Window.OrderOut(null);
 					ApplicationHelper.OpenUrl_Summary();
 				};
 				summaryAlert.AddButton("Cancel");
