@@ -308,6 +308,7 @@ namespace Dallatix
 			{
 				this.ReturnToList();
 				NSApplication.SharedApplication.EndSheet(notificationAlert.Window);
+				notificationAlert.Window.OrderOut(null);
 			};
 			notificationAlert.AlertStyle = NSAlertStyle.Informational;
 			notificationAlert.BeginSheet(AppDelegate.SharedDelegate.MWindowController.Window);
