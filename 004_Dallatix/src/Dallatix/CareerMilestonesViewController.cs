@@ -336,10 +336,12 @@ namespace Dallatix
 				Milestone.DeleteMilestoneWithId (pMilestoneId);
 				LoadMilestonePage ();
 				NSApplication.SharedApplication.EndSheet (notificationAlert.Window);
+				notificationAlert.Window.OrderOut (null);
 			};
 
 			notificationAlert.AddButton ("Cancel").Activated += (object e, EventArgs i) => {
 				NSApplication.SharedApplication.EndSheet (notificationAlert.Window);	
+				notificationAlert.Window.OrderOut (null);
 			};
 
 			notificationAlert.AlertStyle = NSAlertStyle.Warning;
