@@ -562,6 +562,7 @@ namespace Dallatix
             reminderAlert.AddButton("Thank you and I understand the risks - don't show this message again").Activated += (object e, EventArgs i) =>
                 {
                     NSApplication.SharedApplication.EndSheet(reminderAlert.Window);
+                    reminderAlert.Window.OrderOut(null);
                     mApplicationData.ShowSyncRemainder = false;
                 };
 
@@ -610,6 +611,7 @@ namespace Dallatix
                     closeAlert.AddButton("Yes").Activated += (object e, EventArgs i) =>
                     {
                         NSApplication.SharedApplication.EndSheet(closeAlert.Window);
+                        closeAlert.Window.OrderOut(null);
 
                         // The close is delayed one second on a pool thread, then runs on the main
                         // thread after the sheet has ended. Window.Close does not ask the delegate
@@ -630,6 +632,7 @@ namespace Dallatix
                     closeAlert.AddButton("No").Activated += (object e, EventArgs i) =>
                     {
                         NSApplication.SharedApplication.EndSheet(closeAlert.Window);
+                        closeAlert.Window.OrderOut(null);
                     };
 
                     closeAlert.AlertStyle = NSAlertStyle.Informational;
