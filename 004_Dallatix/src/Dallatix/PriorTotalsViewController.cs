@@ -71,6 +71,7 @@ namespace Dallatix
 							mPriorTotalsViewController.LoadPriorTotalsTable();
 
 							NSApplication.SharedApplication.EndSheet(notificationAlert.Window);
+							notificationAlert.Window.OrderOut(null);
 						};
 						
 						notificationAlert.AddButton("Cancel");
