@@ -20,6 +20,8 @@ namespace Dallatix
         [Outlet]
         NSTextField mTitle { get; set; }
 
+        bool mIsCloseTabButtonHandled;
+
         public TabViewController (IntPtr handle) : base (handle)
         {
             Initialize ();
@@ -72,8 +74,8 @@ namespace Dallatix
 
         /// <summary>
         /// The button's Tag is the mode read at click time: 0 opens or selects the tab, 1 deletes
-        /// it. A new-section tab and a hidden button both keep 0. Each call adds one more Activated
-        /// handler, so calling this twice runs both handlers on one click.
+        /// it. A new-section tab and a hidden button both keep 0. The Activated handler is added on
+        /// the first call only, so one click runs it once however often this is called.
         /// </summary>
         public void InitControls(bool pIsClearButtonHiden)
         {
@@ -94,6 +96,12 @@ namespace Dallatix
                 mCloseTabButton.Image = ResourceHelper.RemoveTab;
             }
 
+            InitTitleView();
+
+            if (mIsCloseTabButtonHandled)
+                return;
+            mIsCloseTabButtonHandled = true;
+
             mCloseTabButton.Activated += delegate
             {
                 View.FlightViewController.FlightsTab.IsTabReloaded = true;
@@ -110,8 +118,6 @@ namespace Dallatix
                     View.FlightViewController.FlightsTab.RemoveTabByIndex(View.Index);
                 }
             };
-
-            InitTitleView();
         }
 
         /// <summary>
