@@ -239,8 +239,8 @@ namespace Dallatix.Core.Reports
                         continue;
                     }
 
-                    // The comma is written before each column, so a field that adds nothing (an
-                    // unparsable IAP type) leaves a trailing comma in the query.
+                    // The comma is written before each column, so every field must add a column
+                    // (an unparsable IAP type adds a 0 column).
                     sql.AppendLine(",");
 
                     if (FlightTimeHelper.IsCategoryField(fieldConfiguration.FieldName))
@@ -306,6 +306,10 @@ namespace Dallatix.Core.Reports
                             // flight's XID.
                             sql.AppendFormat("(SELECT count(*) FROM IAP WHERE IAP.XID=[LOG].XID AND IAP.IAPTypeId={0}) as [{1}]",
                                 iapIdCheck, EscapeSqlIdentifier(fieldConfiguration.FieldName));
+                        }
+                        else
+                        {
+                            sql.AppendFormat("0 as [{0}]", EscapeSqlIdentifier(fieldConfiguration.FieldName));
                         }
 
                     }
