@@ -51,6 +51,8 @@ namespace Dallatix.Core.Reports
                 {
                     case "ROUTING":
                     case "ROUTEVIA":
+                        if (dfc.FieldType == "ROUTING")
+                            airportfields.AddRange(new[] { "DEPARTUREAIRPORT", "ARRIVALAIRPORT" });
                         useviapossible = true;
                         break;
 
