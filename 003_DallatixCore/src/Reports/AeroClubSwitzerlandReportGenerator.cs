@@ -257,11 +257,11 @@ namespace Dallatix.Core.Reports
                 }
 
                 // DistinctBy keeps the first entry per field name. Loading again appends to the
-                // existing lists before this step, and the comment list is not deduplicated, so
-                // repeated loads grow commentSettings.
+                // field list before this step.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
                 var commentTypes = EtcText.UserEditableTypeList;
+                commentSettings.Clear();
                 foreach (EtcText.EtcTextType commentType in commentTypes)
                 {
                     // The comment's setting is read by TypeName, while FieldName holds the TypeId
