@@ -33,6 +33,7 @@ namespace Dallatix.Core.Reports
 				// selection indices refer to unique names.
 				fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+				commentSettings.Clear();
 				// Comment settings carry the type name as FieldType, and that name forms the
 				// storage key both here and when saving.
 				foreach (var commentType in EtcText.UserEditableTypeList)
