@@ -33,6 +33,7 @@ namespace Dallatix.Core.Reports
 				// selection indices refer to unique names.
 				fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+				commentSettings.Clear();
 				foreach (var commentType in EtcText.UserEditableTypeList)
 					commentSettings.Add(new DisplayFieldConfiguration(commentType.TypeName, commentType.TypeId.ToString(),
 						string.Empty, commentType.TypeName, ReportSetting.GetBoolean($"AsaSPIReport_6I_{commentType.TypeName}")));
