@@ -275,6 +275,7 @@ namespace Dallatix.Core.Reports
                 // index and a single stored flag.
                 this.fieldSettings = this.fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                this.commentSettings.Clear();
                 foreach (EtcText.EtcTextType type in EtcText.UserEditableTypeList)
                 {
                     // For comment types, FieldType holds the type name and FieldName holds the
