@@ -270,6 +270,7 @@ namespace Dallatix.Core.Reports
                 // maps to.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 foreach (var commentType in EtcText.UserEditableTypeList)
                 {
                     // FieldName holds the comment type id as text and FieldType holds the type
