@@ -376,6 +376,7 @@ namespace Dallatix.Core.Reports
                 // apply distinct
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 // The comment settings are stored under the type name.
                 foreach (var commentType in EtcText.UserEditableTypeList)
                 {
@@ -389,8 +390,6 @@ namespace Dallatix.Core.Reports
                 }
 
 
-                // The list-filling steps append without clearing, so calling this method again
-                // would add the entries a second time.
                 PopulateImages();
             });
         }
