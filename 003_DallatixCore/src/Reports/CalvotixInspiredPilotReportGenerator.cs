@@ -42,6 +42,7 @@ namespace Dallatix.Core.Reports
                 // so the comment list's order must match SelectedComments indexes.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 // One entry per user-editable comment type, with the type name as FieldType and
                 // the id as FieldName.
                 foreach (var commentType in EtcText.UserEditableTypeList)
