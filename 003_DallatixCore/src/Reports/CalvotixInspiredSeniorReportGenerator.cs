@@ -43,6 +43,7 @@ namespace Dallatix.Core.Reports
                 // key per field.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 foreach (var column in EtcText.UserEditableTypeList)
                 {
                     commentSettings.Add(new DisplayFieldConfiguration(
