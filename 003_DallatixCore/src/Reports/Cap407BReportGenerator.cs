@@ -53,6 +53,7 @@ namespace Dallatix.Core.Reports
                 // saved selections.
                 this.fieldSettings = this.fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                this.commentSettings.Clear();
                 foreach (var comment in EtcText.UserEditableTypeList)
                 {
                     this.commentSettings.Add(new DisplayFieldConfiguration(comment.TypeName, comment.TypeId.ToString(), string.Empty, comment.TypeName, ReportSetting.GetBoolean("Cap407BReport" + comment.TypeName, true)));
