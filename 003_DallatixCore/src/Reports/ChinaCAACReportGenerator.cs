@@ -215,6 +215,7 @@ namespace Dallatix.Core.Reports
 				// over new ones and removes duplicate field names from the report definition.
 				fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+				commentSettings.Clear();
 				foreach (EtcText.EtcTextType commentType in EtcText.UserEditableTypeList)
 				{
 					// FieldName holds the type id, so selected comment types reach the value
