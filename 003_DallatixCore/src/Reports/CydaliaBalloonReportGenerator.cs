@@ -232,6 +232,7 @@ namespace Dallatix.Core.Reports
                 // Duplicate report field names keep only their first entry. This keeps each index
                 // and each "CydaliaBalloonReport{name}" setting key to one field.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
+                this.commentSettings.Clear();
                 foreach (var etcTextType in EtcText.UserEditableTypeList)
                 {
                     this.commentSettings.Add(
