@@ -386,6 +386,7 @@ namespace Dallatix.Core.Reports
                 // Pick one (e.g Minutes).
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 // USERTYPE added only
                 foreach (var item in EtcText.UserEditableTypeList)
                 {
