@@ -249,6 +249,7 @@ namespace Dallatix.Core.Reports
                 // DistinctBy keeps the first entry for each field name, which fixes the list order
                 // that index-based selection relies on.
                 this.fieldSettings = this.fieldSettings.DistinctBy(x => x.FieldName).ToList();
+                this.commentSettings.Clear();
                 foreach (var commentType in Core.DataModels.EtcText.UserEditableTypeList)
                 {
                     this.commentSettings.Add(
