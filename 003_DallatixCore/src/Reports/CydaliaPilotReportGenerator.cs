@@ -284,6 +284,7 @@ namespace Dallatix.Core.Reports
 				// a single selector.
 				this.fieldSettings = this.fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+				this.commentSettings.Clear();
 				foreach (EtcText.EtcTextType etcType in EtcText.UserEditableTypeList)
 				{
 					this.commentSettings.Add(
