@@ -312,6 +312,7 @@ namespace Dallatix.Core.Reports
                 // this deduplicated list.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 foreach (EtcText.EtcTextType t in EtcText.UserEditableTypeList)
                 {
                     commentSettings.Add(new DisplayFieldConfiguration(t.TypeName,
