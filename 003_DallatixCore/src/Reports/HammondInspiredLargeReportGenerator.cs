@@ -41,6 +41,7 @@ namespace Dallatix.Core.Reports
                 // Remove duplicates.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 // For comments ...
                 foreach (var type in EtcText.UserEditableTypeList)
                 {
