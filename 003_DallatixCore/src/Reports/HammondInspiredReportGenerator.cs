@@ -276,6 +276,7 @@ namespace Dallatix.Core.Reports
                 // de-duplicated list.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 foreach (var type in DataModels.EtcText.UserEditableTypeList)
                 {
                     // For comments the type name is stored as FieldType and the type id as
@@ -344,6 +345,7 @@ namespace Dallatix.Core.Reports
                 // de-duplicated list.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 foreach (var type in DataModels.EtcText.UserEditableTypeList)
                 {
                     // Comments store the type name as FieldType and the type id as FieldName, as
