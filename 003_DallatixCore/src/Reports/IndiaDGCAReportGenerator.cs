@@ -326,6 +326,7 @@ namespace Dallatix.Core.Reports
 
                 this.fieldSettings = filteredFields;
 
+                this.commentSettings.Clear();
                 foreach (var additionalSetting in EtcText.UserEditableTypeList)
                 {
                     this.commentSettings.Add(
