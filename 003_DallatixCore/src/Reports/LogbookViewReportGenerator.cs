@@ -273,12 +273,11 @@ namespace Dallatix.Core.Reports
 
                 fieldSettings = settings;
 
+                commentSettings.Clear();
                 // Comment types are stored under their TypeName, which is also the FieldType used
                 // when saving them.
                 foreach (EtcText.EtcTextType t in EtcText.UserEditableTypeList)
                 {
-                    // These are appended to the existing lists without clearing them, so each
-                    // further load adds another set of entries.
                     commentSettings.Add(new DisplayFieldConfiguration(t.TypeName, t.TypeId.ToString(), string.Empty,  t.TypeName, ReportSetting.GetBoolean("LogbookViewReport" + t.TypeName, true)));
                 }
 
