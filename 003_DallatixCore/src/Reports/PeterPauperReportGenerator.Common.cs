@@ -296,6 +296,7 @@ namespace Dallatix.Core.Reports
                 // storage refer to this deduplicated list.
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 // Load comment settings
                 foreach (var commentType in EtcText.UserEditableTypeList)
                 {
