@@ -292,6 +292,7 @@ namespace Dallatix.Core.Reports
                 //remove duplicates
                 fieldSettings = fieldSettings.DistinctBy(x => x.FieldName).ToList();
 
+                commentSettings.Clear();
                 foreach (var item in EtcText.UserEditableTypeList)
                 {
                     // The comment setting key is made from TypeName, which is stored as FieldType.
