@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Dallatix.Core.DataModels;
+using Dallatix.Core.Logbook;
+using Dallatix.Core.LogFilter;
 using Dallatix.Core.Reports;
+using Dallatix.Core.Totals;
 using Dallatix.Tests.Core;
 using Dallatix.Tests.ReportEngine;
 using ReportEngine;
@@ -63,6 +66,69 @@ namespace Dallatix.Tests.CoreReports
 			string row = System.Text.RegularExpressions.Regex.Replace(text.Split('\n').First(l => l.Contains("B738")).Trim(), @"\s+", " ");
 			Assert.Equal("B738 3 1 5 0 0 0 0 5 05/2024", row);
 			Assert.Contains("01/05/2024", text);
+		}
+
+		[Fact]
+		public async Task ReportQueries_AnApproachCountWithAFlag_StillListTheFlights()
+		{
+			Aircraft aircraft = CoreJobsTests.NewAircraft("N301AP", "PA44");
+			CoreJobsTests.NewFlight(new DateTime(2024, 6, 1), aircraft, 1, 2, 60, "10:00", "11:00");
+			FilterNode filter = new FilterExpressionParser("AIRCRAFTID=" + aircraft.ID).FilterNode;
+			// Named as Flight.GetNbApproachesDisplayFieldConfigurations names an approach type with a flag.
+			var fields = new List<DisplayFieldConfiguration>
+			{
+				new DisplayFieldConfiguration("DATE", "FLIGHTDATE", string.Empty, "Date", true),
+				new DisplayFieldConfiguration("POSINTEGER", "NB_IAP_OF_TYPE_7_WITH_FLAG_X", "Approaches", "ILS", true),
+			};
+
+			var rows = await new SimpleLogbookReportGenerator().GetReportDataAsync(filter, fields);
+			Assert.Equal(0, Convert.ToInt32(Assert.Single(rows)["NB_IAP_OF_TYPE_7_WITH_FLAG_X"]));
+
+			var lines = LogbookReportGenerator.GenerateReport(new LogbookReportConfiguration { FieldSettings = fields }, filter)["ReportLines"];
+			Assert.Equal(0, Convert.ToInt32(Assert.Single(lines)["NB_IAP_OF_TYPE_7_WITH_FLAG_X"]));
+		}
+
+		[Fact]
+		public async Task TotalsGenerator_NoDateRangeChosen_WritesTheReport()
+		{
+			// Fields by dates with no date range chosen: the totals calculation has nothing to show.
+			TotalsSettings.SaveSelectedDateRangeCodes(new HashSet<string>());
+			try
+			{
+				var generator = new TotalsReportGenerator();
+				await generator.LoadReportSettingsAsync();
+				var options = new TotalsGeneratorOptions
+				{
+					ReportPath = PdfText.NewPath("core-totals"),
+					SelectedColumns = new HashSet<int>(),
+					SelectedRows = new HashSet<int>(),
+					TotalsVariantConfiguration = new TotalsVariantConfiguration("FIELDS", "DATES", "TOTALFLIGHTTIME", "TOTALS"),
+				};
+				Assert.Equal(string.Empty, await generator.GenerateAsync(options));
+				Assert.True(System.IO.File.Exists(options.ReportPath));
+			}
+			finally
+			{
+				Vici.CoolStorage.CSDatabase.ExecuteNonQuery("DELETE FROM Settings WHERE Setting LIKE 'DTR_%'");
+			}
+		}
+
+		[Fact]
+		public void StandardReport_ByAircraftWithoutGrouping_ShowsTheGrandTotal()
+		{
+			CoreJobsTests.NewFlight(new DateTime(2019, 3, 4), CoreJobsTests.NewAircraft("N19SR", "SR22"), 1, 2, 95, "10:00", "11:35");
+			var configuration = new StandardReportConfiguration
+			{
+				ReportType = StandardReportConfiguration.TypeVariant.ByAircraft,
+				GroupByAircraftType = false,
+				StartDate = new DateTime(2019, 3, 4),
+				EndDate = new DateTime(2019, 3, 4),
+				DisplayPilotInfo = false,
+			};
+			configuration.FieldSettings.Add(new DisplayFieldConfiguration("FLIGHTTIME", "TOTALFLIGHTTIME", string.Empty, "Total Flight Time", true));
+
+			string report = new StandardReport(configuration, RenderFormatVariant.Html).RenderReport();
+			Assert.Contains("1:35", report);
 		}
 
 		[Fact]
