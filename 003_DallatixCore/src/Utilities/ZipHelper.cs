@@ -124,9 +124,12 @@ namespace Dallatix.Core.Utilities
             using (var innerStream = new MemoryStream())
             using (var zipOutStream = new ZipOutputStream(innerStream))
             {
-                byte[] buffer = new byte[pContent.Length];
-
-                pContent.Read(buffer, 0, (int)pContent.Length);
+                byte[] buffer;
+                using (var contentCopy = new MemoryStream())
+                {
+                    pContent.CopyTo(contentCopy);
+                    buffer = contentCopy.ToArray();
+                }
 
                 var entry = new ZipEntry(Guid.NewGuid().ToString("N"))
                 {
@@ -156,9 +159,12 @@ namespace Dallatix.Core.Utilities
             using (var innerStream = new MemoryStream())
             using (var zipOutStream = new ZipOutputStream(innerStream))
             {
-                byte[] buffer = new byte[pContent.Length];
-
-                pContent.Read(buffer, 0, (int)pContent.Length);
+                byte[] buffer;
+                using (var contentCopy = new MemoryStream())
+                {
+                    pContent.CopyTo(contentCopy);
+                    buffer = contentCopy.ToArray();
+                }
 
                 var entry = new ZipEntry(pFilename)
                 {
@@ -330,9 +336,11 @@ namespace Dallatix.Core.Utilities
                 {
                     if (entry.IsFile)
                     {
-                        byte[] b = new byte[entry.Size];
-                        zipInStream.Read(b, 0, (int)entry.Size);
-                        result.Add(entry.Name, b);
+                        using (var entryContent = new MemoryStream())
+                        {
+                            zipInStream.CopyTo(entryContent);
+                            result.Add(entry.Name, entryContent.ToArray());
+                        }
                     }
                     entry = zipInStream.GetNextEntry();
                 }
@@ -368,8 +376,12 @@ namespace Dallatix.Core.Utilities
                         }
                         else if (entry.IsFile && isInsideBase)
                         {
-                            byte[] b = new byte[entry.Size];
-                            zipInStream.Read(b, 0, (int)entry.Size);
+                            byte[] b;
+                            using (var entryContent = new MemoryStream())
+                            {
+                                zipInStream.CopyTo(entryContent);
+                                b = entryContent.ToArray();
+                            }
                             string entryPath = Path.GetDirectoryName(basepath + "/" + entry.Name);
                             if (!Directory.Exists(entryPath))
                             {
