@@ -99,6 +99,61 @@ namespace Dallatix.Tests.Core
         }
 
         [Fact]
+        public void AircraftActivityPages_ForASelectionWithADeletedAircraft()
+        {
+            Aircraft kept = NewAircraft("D-EACT", "C172");
+            Aircraft deleted = NewAircraft("D-EDEL", "C172");
+            deleted.Delete();
+
+            // The deleted aircraft is left out; the loaded one is listed as the page offers it.
+            string inactivePage = AircraftActionGenerator.GetActionMakeInactivePage(new[] { kept.ID, deleted.ID });
+            Assert.Contains("D-EACT", inactivePage);
+            Assert.Contains("?ACTION=MAKEINACTIVE", inactivePage);
+            Assert.DoesNotContain("D-EDEL", inactivePage);
+            string activePage = AircraftActionGenerator.GetActionMakeActivePage(new[] { kept.ID, deleted.ID });
+            Assert.Contains("D-EACT", activePage);
+            Assert.DoesNotContain("?ACTION=MAKEACTIVE", activePage);
+        }
+
+        [Fact]
+        public void AircraftType_ResolvedToTheTypeWithAllTheCharacteristics()
+        {
+            var partial = AircraftType.New().PopulateDefaultValues().WithManufacturer("Piper").WithModel("PA-18").WithAbbreviation("PA18");
+            partial.ISAIRPLANE = true;
+            partial.Save();
+            var full = AircraftType.New().PopulateDefaultValues().WithManufacturer("Piper").WithModel("PA-18").WithAbbreviation("PA18");
+            full.ISAIRPLANE = true;
+            full.ISSINGLE_ENGINE = true;
+            full.Save();
+
+            var resolved = Dallatix.Core.Services.AircraftTypeService.TryResolveAircraftType("Piper", "PA-18", "PA18", new System.Collections.Generic.HashSet<string> { "ISAIRPLANE", "ISSINGLE_ENGINE" });
+
+            Assert.Equal(full.ID, Convert.ToInt32(resolved.Item1["AIRCRAFTTYPEID"]));
+            Assert.True(resolved.Item2);
+        }
+
+        [Fact]
+        public void CareerMilestones_SelectList_FollowsTheSavedFilterOfNow()
+        {
+            foreach (string agency in new[] { "FAA", "EASA" })
+            {
+                Milestone milestone = Milestone.New().PopulateDefaultValues();
+                milestone.Agency = agency;
+                milestone.Description = agency + " checkride";
+                milestone.AssociatedDate = new DateTime(2024, 2, 1);
+                milestone.Save();
+            }
+            Setting.MILESTONELIST_AGENCY = "FAA";
+            Assert.DoesNotContain("EASA checkride", CareerMilestonesPageGenerator.GetCareerMilestonesPage(false));
+
+            // The filter is cleared; the list shown to pick a milestone has both again.
+            Setting.MILESTONELIST_AGENCY = string.Empty;
+            string selectPage = CareerMilestonesPageGenerator.GetCareerMilestonesPage(true);
+            Assert.Contains("FAA checkride", selectPage);
+            Assert.Contains("EASA checkride", selectPage);
+        }
+
+        [Fact]
         public void RalreviaUpdate_AppliedContentIsShown()
         {
             string update = mFixture.AppData.GetFullPathInTemporaryFolder("orelupdate.sqlite");
