@@ -492,8 +492,7 @@ namespace DebugReportingTool
                         }
                         else if (lZipEntry.IsFile)
                         {
-                            byte[] lBuffer = new byte[lZipEntry.Size];
-                            lZipInputStream.Read(lBuffer, 0, (int)lZipEntry.Size);
+                            byte[] lBuffer = ReadEntry(lZipInputStream);
 
                             // Parent folders are created here, since file entries can appear
                             // without any directory entry before them.
