@@ -389,7 +389,7 @@ namespace DallaTix
         private void LoadMenuItemsToPanel(Panel pnl, List<string> groups, Dictionary<string, NavigateEx> menus)
         {
             //Release_Group_pnl
-            foreach (Control ctr in pnl.Controls)
+            foreach (Control ctr in pnl.Controls.Cast<Control>().ToList())
             {
                 ctr.Parent = null;
                 ctr.Dispose();
