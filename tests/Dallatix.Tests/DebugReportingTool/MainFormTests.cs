@@ -90,6 +90,30 @@ namespace Dallatix.Tests.DebugReportingTool
         }
 
         [Fact]
+        public void GenerateReport_ReportCannotBeWritten_FailsAndTheToolStaysOpen()
+        {
+            using (MainForm lForm = new MainForm())
+            {
+                lForm.Show();
+                Label lStatus = (Label)Find(lForm, "statusLabel");
+                NewDataRoot();
+                Find(lForm, "issue").Text = "Crash";
+                // A folder in the report's place: the zip cannot be written.
+                string lReport = Get("OutputReportPath");
+                Directory.CreateDirectory(lReport);
+                try
+                {
+                    Click(lForm, "btnSendInfo", () => lStatus.Text == "Failed to generate");
+                    Assert.Equal("Failed to generate", lStatus.Text);
+                }
+                finally
+                {
+                    Directory.Delete(lReport, true);
+                }
+            }
+        }
+
+        [Fact]
         public void LaunchDallatix_StartsDallatixExeWithDebugArgument()
         {
             // A script named Dallatix.exe in the current folder and on the PATH records the arguments it is started with.
