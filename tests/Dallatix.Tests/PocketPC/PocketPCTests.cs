@@ -158,6 +158,29 @@ namespace Dallatix.Tests.PocketPC
         }
 
         [Fact]
+        public void A_blank_line_in_the_flight_file_is_skipped()
+        {
+            File.WriteAllText(InternalFunctions.data_file, "^DATE|REMARKS\r\n46000|one\r\n\r\n^DATE|REMARKS\r\n46001|two\r\n");
+            // Without the mend a message box would hold the test: close any that opens.
+            var t = new Timer { Interval = 300 };
+            t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) f.Close(); };
+            t.Start();
+            string flights = CommonFunctions.LoadOnlyDataFromFile(InternalFunctions.data_file);
+            t.Stop();
+            Assert.Equal("46000|one\r46001|two", flights);
+        }
+
+        [Fact]
+        public void Saved_flight_date_reopens_as_saved()
+        {
+            AsInANewProcess();
+            InternalFunctions.MainForm = new frmMainMenu();
+            var field = new CustomDataTypes.CustDataType { NameOfDataType = "FLIGHTDATE", FieldName = "DATE" };
+            field.Value = "45000"; // a day count, as a saved flight stores its date
+            Assert.Equal("45000", field.Value);
+        }
+
+        [Fact]
         public void Blank_time_of_day_reopens_blank()
         {
             AsInANewProcess();
