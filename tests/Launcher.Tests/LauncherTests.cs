@@ -88,6 +88,16 @@ namespace Dallatix.Tests.Launcher
             Assert.Contains(baseUrl + "/login_file/AutoUpdateDir", File.ReadAllText(update.ToFile()));
         }
 
+        // On a first run there is no configuration file: the first configuration the user saves is kept and used.
+        [Fact]
+        public void OnAFirstRunTheFirstSavedConfigurationIsKept()
+        {
+            File.Delete(pathFile);
+            SystemConfig.configs = null;
+            Assert.True(SystemConfig.Save(-1, new PathConfig { name = "test", authpath = baseUrl + "/auth.aspx", logpath = baseUrl + "/log.aspx", resetPath = "", isactive = true }));
+            Assert.Equal(baseUrl + "/auth.aspx", SystemConfig.AuthPath);
+        }
+
         private class LoginForm : ILoginForm
         {
             public readonly AutoResetEvent Answered = new AutoResetEvent(false);
