@@ -93,7 +93,7 @@ namespace Dallatix.Core.Earth
 
             pDecimal = (pDecimal - intW) * 60;
 
-            sResult = sResult + pDecimal.ToString() + Convert.ToChar(34);
+            sResult = sResult + pDecimal.ToString("0.###############") + Convert.ToChar(34);
 
             if (sResult.Length > 15)
             {
