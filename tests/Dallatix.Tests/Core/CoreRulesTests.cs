@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Dallatix.Core;
 using Dallatix.Core.DataModels;
+using Dallatix.Core.Earth;
 using Dallatix.Core.LogFilter;
 using Vici.CoolStorage;
 using Xunit;
@@ -60,6 +61,31 @@ namespace Dallatix.Tests.Core
                 File.Copy(current, DataManager.MyLogbookDbName, true);
                 DataManager.ConnectMyLogbookDb();
             }
+        }
+
+        [Fact]
+        public void FlightTime_EnteredWithWholeMinutesFormatKeepsItsMinutes()
+        {
+            int format = Setting.FLIGHTTIME_FORMAT;
+            try
+            {
+                Setting.FLIGHTTIME_FORMAT = 5;
+                Assert.Equal(95, FlightTimeHelper.FromFormattedStringAccordingToSetting("1:35"));
+            }
+            finally
+            {
+                Setting.FLIGHTTIME_FORMAT = format;
+            }
+        }
+
+        [Fact]
+        public void Coordinates_InDegreesMinutesSecondsForATenthOfADegree()
+        {
+            Assert.Equal("23°6'0\"N", LatitudeLongitudeFunctions.LatitudeDMS("23.1"));
+            Assert.Equal("23°6'0\"E", LatitudeLongitudeFunctions.LongitudeDMS("23.1"));
+            // Fractional seconds are cut to the text's 15 characters: "23°6'0.00000000".
+            Assert.StartsWith("23°6'0.0", LatitudeLongitudeFunctions.LatitudeDMSD("23.1"));
+            Assert.StartsWith("23°6'0.0", LatitudeLongitudeFunctions.LongitudeDMSD("23.1"));
         }
     }
 }
