@@ -651,6 +651,8 @@ namespace Dallatix.Core.DataModels
                 {
                     // Same rules as Person.DisplayName, applied to the columns read by the list
                     // query, so list rows and full records show identical names.
+                    PERSONFIRSTNAME = PERSONFIRSTNAME ?? string.Empty;
+                    PERSONLASTNAME = PERSONLASTNAME ?? string.Empty;
                     if (PERSONFIRSTNAME.ToUpperInvariant() == "[UNDEFINED]" && PERSONLASTNAME.ToUpperInvariant() == "[UNDEFINED]")
                     {
 
