@@ -178,6 +178,11 @@ namespace Dallatix.Core
                 int minute = int.Parse(toc[1]);
                 string qualifier = toc[2];
 
+                if (hour > 23 || minute > 59)
+                {
+                    return result;
+                }
+
                 if (qualifier == "AM" || qualifier == "PM")
                 {
                     if (hour > 12) { hour -= 12; qualifier = "PM"; }
