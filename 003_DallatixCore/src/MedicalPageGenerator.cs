@@ -496,13 +496,13 @@ namespace Dallatix.Core
         }
 
         /// <summary>
-        /// The age here is a simple difference of calendar years, e.g. born Dec 1980 gives 40
-        /// during all of 2020, even before the birthday. A missing birth date gives age 0.
+        /// The age is counted in whole years, one less before this year's birthday. A missing
+        /// birth date gives age 0.
         /// </summary>
         public static string GetCanadaBasedOn(int pBaseOnId)
         {
             var today = DataManager.TodayAsUnspecifiedKind();
-            var age = Setting.DateOfBirth.HasValue ? today.Year - Setting.DateOfBirth.Value.Year : 0;
+            var age = Setting.DateOfBirth.HasValue ? today.Year - Setting.DateOfBirth.Value.Year - (today < Setting.DateOfBirth.Value.Date.AddYears(today.Year - Setting.DateOfBirth.Value.Year) ? 1 : 0) : 0;
             if (pBaseOnId >= 0)
             {
                 return MedicalData.GetCanadaExpirationRuleVariantForId(pBaseOnId, age).Description;
