@@ -144,7 +144,7 @@ namespace Dallatix
         private void CalculateAge()
         {
             if (Setting.DateOfBirth != null)
-                mAge = DateTime.Today.Year - Setting.DateOfBirth.Value.Year;
+                mAge = DateTime.Today.Year - Setting.DateOfBirth.Value.Year - (DateTime.Today < Setting.DateOfBirth.Value.Date.AddYears(DateTime.Today.Year - Setting.DateOfBirth.Value.Year) ? 1 : 0);
         }
 
         private void InitWindowControls()
