@@ -82,14 +82,17 @@ namespace Dallatix.Core
       FlightsInDutyPeriod.Sort(FlightsComparer);
     }
     /// <summary>
-    /// Flights with no departure time sort first. When only the second flight lacks one, both times
-    /// are still parsed, so FromFormattedString must cope with null.
+    /// Flights with no departure time sort first, whichever side the null is on.
     /// </summary>
     static int FlightsComparer(Flight pFlight1, Flight pFlight2)
     {
       if (pFlight1.DEPARTURETIME == null)
       {  // flight1 is "less than" departure is first...
         return (pFlight2.DEPARTURETIME == null) ? 0 : -1;
+      }
+      else if (pFlight2.DEPARTURETIME == null)
+      {
+        return 1;
       }
       else
       {
