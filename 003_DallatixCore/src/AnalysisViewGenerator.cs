@@ -29,8 +29,9 @@ namespace Dallatix.Core
 
         /// <summary>
         /// Rebuilt on every GetAnalysisList call and read right after. It holds the last variant
-        /// rendered.
+        /// rendered on the calling thread, so calls on different threads do not share sections.
         /// </summary>
+        [ThreadStatic]
         private static List<AnalysisSection> mAnalysisSectionList;
 
         public AnalysisViewGenerator()
