@@ -168,7 +168,7 @@ namespace Dallatix.Core
             else
             {
                 dataHtml += "<td colspan=" + (fieldCount + 3) + "><br/><p>There are no prior total records found.</p>";
-                dataHtml += "<p>Click <a href=\"priorTotalsPage.html?ACTION=NEW&XID=0\">New Total</a> to create one</p><br/></td></tr>";
+                dataHtml += "<p>Click <a href=\"priorTotalPage.html?ACTION=NEW&XID=0\">New Total</a> to create one</p><br/></td></tr>";
             }
 
             return dataHtml;    
