@@ -444,6 +444,7 @@ namespace ReportEngine
                     {
                         c.Width = c.Width + diff;
                     }
+                    uniqueSection[section] = sectionWidth;
                 }
             }
 
