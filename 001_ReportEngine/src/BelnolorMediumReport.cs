@@ -594,6 +594,7 @@ namespace ReportEngine
                     {
                         c.Width += mod;
                     }
+                    groupedSectionWidthMap[section] = width;
                 }
             }
 
