@@ -516,6 +516,7 @@ namespace ReportEngine
 
                     foreach (RenderColumn column in columnsOfSection)
                         column.Width += extraWidth;
+                    pageSectionsMap[section] = textMaxWidth;
                 }
             }
 
