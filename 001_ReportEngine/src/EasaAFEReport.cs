@@ -572,6 +572,7 @@ namespace ReportEngine
                         {
                             equalColumn.Width += removeWidth;
                         }
+                        columnsSectionsHeightMap[section] = sectionTitleMeasureWidth;
                     }
                 }
             }
