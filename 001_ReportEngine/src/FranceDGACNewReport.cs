@@ -715,6 +715,7 @@ namespace ReportEngine
 					{
 						col.Width += widthAppendPart;
 					}
+					sectionsOnPage[validSectionTranslated] = maxSectionWidth;
 				}
 			}
 
