@@ -506,8 +506,8 @@ namespace ReportEngine
                 string section = config.Section;
                 if (string.IsNullOrWhiteSpace(section)) continue;
                 // This runs once per column of a section. After the first pass widens the columns,
-                // the section sum is not updated, so the check repeats with the old sum and the
-                // widening repeats for every column of that section.
+                // the section sum is updated, so the other columns of that section are not widened
+                // again.
                 if (sectionTextMaxWidth > sectionNames[section])
                 {
                     // The section comparison here is case-insensitive, but the summed widths above
@@ -521,6 +521,7 @@ namespace ReportEngine
                     {
                         expandableColumn.Width += log;
                     }
+                    sectionNames[section] = sectionTextMaxWidth;
                 }
             }
 
