@@ -791,6 +791,7 @@ namespace ReportEngine
                     // Each column without a section gets its own index number, while all columns
                     // of a section share one number.
                     ++indexNumber;
+                    sectionCell = null;
                 }
                 else
                 {
