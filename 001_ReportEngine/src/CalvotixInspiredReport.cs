@@ -837,6 +837,7 @@ namespace ReportEngine
                 {
                     var headerCell = new PdfFlowTableStringCell(column.Configuration.Caption) { Font = boldFont, RowSpan = 2 };
                     sectionHeaderRow.Cells.Add(headerCell);
+                    currentSectionCell = null;
                 }
                 else
                 {
