@@ -83,5 +83,24 @@ namespace Dallatix.Tests.ReportEngine
 			Assert.Contains(caption, pages[0], StringComparison.OrdinalIgnoreCase);
 			Assert.Matches(@"Page (\d+) of \1", pages.Last());
 		}
+
+		[Fact]
+		public void Cap407BGrandTotalCountsOnlyFlightTimes()
+		{
+			// A custom landings column beside the six flight time columns: 6 x (10:00 prior + 5 flights of 1:30) = 105:00.
+			var columns = Cap407BReport.GetReportFields().Where(c => c.FieldName != "FIELDNAME2" && c.FieldName != "FIELDNAME3").ToList();
+			var landings = columns.Single(c => c.FieldName == "FIELDNAME1");
+			landings.Caption = "Landings"; landings.FieldName = "DAYLANDINGS"; landings.FieldType = "POSINTEGER";
+			var data = new Cap407ReportData
+			{
+				ContactInfo = "Jane Pilot", Columns = columns, Rows = PdfText.Rows(columns, 5), PriorTotals = PdfText.PriorTotals(columns),
+				SignaturesContainer = new Dictionary<int, string>(),
+			};
+			var options = new Cap407ReportOptions { FlightTimeFormat = 1, PageNumber = PageNumber.CurrentTotal };
+			var path = PdfText.NewPath("cap407b");
+			Assert.Equal(string.Empty, new Cap407BReport(options, data).Render(path));
+
+			Assert.Contains("Grand Total: 105:00", PdfText.Pages(path)[0]);
+		}
 	}
 }
