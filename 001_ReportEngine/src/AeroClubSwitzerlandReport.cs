@@ -354,7 +354,7 @@ namespace ReportEngine
             {
                 var column = allColumns[i];
                 double maxWidth = GetTextMaxWidth(column.Caption);
-                double totals = 0;
+                double totals = column.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(i)) : 0;
                 foreach (var row in allRows)
                 {
                     var values = row.Values.ToArray();
