@@ -554,7 +554,7 @@ namespace ReportEngine
                 // "Duration".
                 double columnWidth = GetCaptionMaxWidth(column);
 
-                double totalsRowSumValue = 0;
+                double totalsRowSumValue = column.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(i)) : 0;
 
                 // The width also grows to fit the widest formatted value of the column in any row.
                 // This assumes every row lists its values in allColumns order.
