@@ -756,7 +756,7 @@ namespace ReportEngine
                 // The starting width is the widest single word of the caption, which lets captions
                 // wrap but keeps every word on one line.
                 var columnWidth = this.GetCaptionMaxWidth(column);
-                double totalsWidth = 0;
+                double totalsWidth = column.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(index)) : 0;
 
                 foreach (var row in this.allRows)
                 {
