@@ -490,7 +490,7 @@ namespace ReportEngine
                 // The starting width is the longest single caption word in the bold font. Captions
                 // wrap between words, but a word is never broken.
                 var width = GetTextMaxWidth(column.Caption);
-                var totalValue = 0.0;
+                var totalValue = column.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(i)) : 0.0;
 
                 foreach (var row in this.allRows)
                 {
