@@ -358,7 +358,7 @@ namespace ReportEngine
                 // Starts from the caption's longest word, because header cells wrap at spaces but
                 // never inside a word.
                 double columnWidth = this.GetTextMaxWidth(field.Caption);
-                double totalValue = 0;
+                double totalValue = field.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(i)) : 0;
 
                 foreach (LogbookRowConfiguration logbookRow in this.allRows)
                 {
@@ -374,8 +374,8 @@ namespace ReportEngine
                         columnWidth = minimalCellWidth;
 
                     // Only columns flagged HasTotals are summed here, so their width also fits the
-                    // total-to-date figure, which is usually the widest number. PriorTotals are
-                    // not included.
+                    // total-to-date figure, which is usually the widest number. The sum starts
+                    // from PriorTotals, as that figure does.
                     if (field.HasTotals)
                         totalValue += Convert.ToDouble(rowValues[i]);
                 }
