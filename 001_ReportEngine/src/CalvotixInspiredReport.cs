@@ -431,7 +431,7 @@ namespace ReportEngine
                 // captions wrap at spaces but never break inside a word.
                 double maxColumnWidth = GetTextMaxWidth(fieldConfiguration.Caption);
 
-                double totalCellWidth = 0;
+                double totalCellWidth = fieldConfiguration.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(this.allColumns.ToList().IndexOf(fieldConfiguration))) : 0;
 
                 foreach (LogbookRowConfiguration row in this.allRows)
                 {
