@@ -505,7 +505,7 @@ namespace ReportEngine
                 var field = this.allColumns[i];
                 var index = field.FieldName.ToUpperInvariant();
                 var maxWidth = GetCaptionMaxWidth(field);
-                double totalValue = 0;
+                double totalValue = field.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(i)) : 0;
 
                 foreach (var currentRow in this.allRows)
                 {
