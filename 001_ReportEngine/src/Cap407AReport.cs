@@ -587,7 +587,7 @@ namespace ReportEngine
                 // A column's starting width is its longest single caption word, because the header
                 // wraps between words but never breaks inside a word.
                 var maxWidth = GetCaptionMaxWidth(column);
-                var columnTotal = 0d;
+                var columnTotal = column.HasTotals ? System.Convert.ToDouble(reportData.PriorTotals.ElementAt(i)) : 0d;
 
                 foreach (LogbookRowConfiguration row in allRows)
                 {
