@@ -392,7 +392,7 @@ namespace ReportEngine
                 // The caption is measured by its longest word only, because captions wrap at
                 // spaces.
                 double width = GetTextMaxWidth(field.Caption);
-                double totalWidth = 0;
+                double totalWidth = field.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(columnIndex)) : 0;
 
                 foreach (LogbookRowConfiguration row in allRows)
                 {
