@@ -440,7 +440,7 @@ namespace ReportEngine
 				var columnWidth = GetTextMaxWidth(column.Caption);
 				
 				//data rows
-				double currentTotals = 0;
+				double currentTotals = column.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(i)) : 0;
 				foreach (var row in allRows)
 				{
 					var rowValues = row.Values.ToArray();
