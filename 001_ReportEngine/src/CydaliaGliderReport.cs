@@ -362,7 +362,7 @@ namespace ReportEngine
 			{
 				var column = allColumns[i];
 				var columnWidth = GetTextMaxWidth(column.Caption);
-				var sumTotal = 0d;
+				var sumTotal = column.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(i)) : 0d;
 
 				foreach (var row in allRows)
 				{
