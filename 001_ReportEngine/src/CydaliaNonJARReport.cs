@@ -452,7 +452,7 @@ namespace ReportEngine
                 var captionWidth = GetCaptionMaxWidth(column);
                 var columnMaxWidth = 0d;
 
-                double cellValuesTotal = 0d;
+                double cellValuesTotal = column.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(i)) : 0d;
 
                 foreach (var row in allRows)
                 {
