@@ -472,7 +472,7 @@ namespace ReportEngine
 			{
 				var column = allColumns[c];
 				var maxColumnWidth = GetTextMaxWidth(column.Caption);
-				double columnTotals = 0;
+				double columnTotals = column.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(c)) : 0;
 
 				// Assumes each row has a value at index c for every column, in the same order as
 				// allColumns.
