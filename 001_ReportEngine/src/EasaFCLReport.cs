@@ -325,7 +325,7 @@ namespace ReportEngine {
                 // The starting width is that of the longest single word of the caption, since
                 // captions may wrap at spaces but not inside words.
                 double width = this.GetTextMaxWidth(column.Caption);
-                double total = 0;
+                double total = column.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(i)) : 0;
                 // The width grows to the widest formatted value in this column. Values are taken
                 // by column index, so every row must supply a value for each column.
                 foreach (var row in this.allRows) {
@@ -337,9 +337,9 @@ namespace ReportEngine {
                     if (width < magicCellWidth) {
                         width = magicCellWidth;
                     }
-                    // The grand total of the data rows is measured too, so a totals row does not
-                    // overflow the column. It is measured only when non-zero, and prior totals are
-                    // not included.
+                    // The grand total is measured too, so a totals row does not overflow the
+                    // column. Like the totals-to-date row, it includes the prior totals, and it is
+                    // measured only when non-zero.
                     if (column.HasTotals) {
                         total += Convert.ToDouble(values[i]);
                     }
