@@ -506,7 +506,7 @@ namespace ReportEngine
                 // The starting width is the longest single caption word. Header cells have
                 // ForceLongWordsWrap off, so a caption may wrap at spaces but no word is broken.
                 var maxColumnWidth = this.GetCaptionMaxWidth(column);
-                var totalValue = 0d;
+                var totalValue = column.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(i)) : 0d;
                 foreach (var row in this.allRows)
                 {
                     var values = row.Values.ToArray();
