@@ -549,7 +549,7 @@ public class FranceULMReport : FlowReport
             // The starting width is the longest single word of the bold caption, so captions wrap
             // only between words, since long-word wrapping is turned off.
             double captionMaxWidth = GetCaptionMaxWidth(column);
-            double totalsWidth = 0;
+            double totalsWidth = column.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(i)) : 0;
             foreach (LogbookRowConfiguration row in allRows)
             {
                 var values = row.Values.ToArray();
