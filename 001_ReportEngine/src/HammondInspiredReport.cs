@@ -613,7 +613,7 @@ namespace ReportEngine
                 // cell margin and the header margin is then added.
                 double columnWidth = GetCaptionMaxWidth(column);
 
-                double fieldTotals = 0;
+                double fieldTotals = column.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(i)) : 0;
                 foreach (var row in allRows)
                 {
                     var rowValues = row.Values.ToArray();
