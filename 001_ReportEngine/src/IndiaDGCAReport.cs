@@ -544,7 +544,9 @@ namespace ReportEngine
             {
                 FieldConfiguration column = this.allColumns[i];
                 double columnWidth = this.GetCaptionMaxWidth(column);
-                double totalCellsWidth = 0;
+                // Prior totals have no entries for the inserted serial columns, so they are read one
+                // place, or after SLNO2 two places, to the left.
+                double totalCellsWidth = column.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(this.firstFlightTimeIndex != int.MinValue && i > this.firstFlightTimeIndex ? i - 2 : i - 1)) : 0;
                 foreach (LogbookRowConfiguration row in this.allRows)
                 {
                     object[] rowValues = row.Values.ToArray();
