@@ -644,7 +644,7 @@ namespace ReportEngine
                 // The starting width is that of the longest caption word, because captions wrap at
                 // spaces and never split words.
                 var width = GetCaptionMaxWidth(column);
-                var totalsWidth = 0d;
+                var totalsWidth = column.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(i)) : 0d;
 
                 foreach (var row in allRows)
                 {
