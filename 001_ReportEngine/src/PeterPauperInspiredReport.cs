@@ -435,7 +435,7 @@ namespace ReportEngine
                 FieldConfiguration fieldConfiguration = allColumns[i];
 
                 double maxColumnWidth = GetTextMaxWidth(fieldConfiguration.Caption);
-                double totalColumnSum = 0;
+                double totalColumnSum = fieldConfiguration.HasTotals ? Convert.ToDouble(this.reportData.PriorTotals.ElementAt(i)) : 0;
 
                 foreach (LogbookRowConfiguration rowConfiguration in allRows)
                 {
