@@ -461,7 +461,7 @@ namespace ReportEngine
 				// Width starts at the longest single word of the caption, so captions may wrap
 				// between words but no word is broken.
 				var maxColumnWidth = GetCaptionMaxWidth(columnConfiguration);
-				var totalForColumn = 0.0;
+				var totalForColumn = columnConfiguration.HasTotals ? Convert.ToDouble(reportData.PriorTotals.ElementAt(fieldId)) : 0.0;
 
 				foreach (var row in allRows)
 				{
