@@ -435,6 +435,7 @@ namespace ReportEngine
                         Font = boldFont,
                         Background = headerCellBackground,
                     });
+                    sectionCell = null;
                 }
                 else //section logic
                 {
