@@ -407,6 +407,7 @@ namespace ReportEngine
                     // Columns without a section take both header rows, so no cell is added to the
                     // second row for them.
                     captionRow.Cells.Add(new PdfFlowTableStringCell(currentColumn.Configuration.Caption) { RowSpan = 2 });
+                    curSection = null;
                 }
                 else
                 {
