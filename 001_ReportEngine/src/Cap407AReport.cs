@@ -420,6 +420,7 @@ namespace ReportEngine
                     {
                         mainRow.Cells.Add(mainCell);
                     }
+                    sectionHeaderCell = null;
                 }
                 else
                 {
