@@ -360,6 +360,7 @@ namespace ReportEngine
                 {
                     headerRowSections.Cells.Add(new PdfFlowTableStringCell(column.Configuration.Caption) { RowSpan = 2, Font = boldFont });
                     totalsHeaderRow.Cells.Add(totalsHeaderCell);
+                    section = null;
                 }
                 else
                 {
