@@ -766,6 +766,7 @@ namespace ReportEngine
                     captionsCell.Font = regularFont;
 
                     captionsRow.Cells.Add(captionsCell);
+                    sectionCell = null;
                 }
                 else
                 {
