@@ -800,6 +800,7 @@ namespace ReportEngine
 					// A column with no section spans the section, sub-section, caption and two
 					// totals rows in one cell.
 					row.Cells.Add(new PdfFlowTableStringCell(columnConfiguration.Caption) { RowSpan = 4, Font = regularFont });
+					textCell = null;
 					continue;
 				}
 
