@@ -656,6 +656,7 @@ namespace ReportEngine
 						cellSection.Borders.Left = null;
 						cellSection.Borders.Right = null;
 					}
+					lastCell = null;
 				}
 				else
 				{
