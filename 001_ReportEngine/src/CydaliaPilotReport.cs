@@ -943,6 +943,7 @@ namespace ReportEngine
 						RowSpan = rowSpan,
 						Font = boldFont
 					});
+					currentSectionCell = null;
 				}
 				else
 				{
