@@ -970,6 +970,7 @@ namespace ReportEngine
                     // A column with no section spans three header rows: the section, subsection and
                     // caption rows.
                     tableHeaderRows.Cells.Add(new PdfFlowTableStringCell(configurationColumn.Caption) { RowSpan = (uint)size });
+                    currentTableCell = null;
                     continue;
                 }
 
