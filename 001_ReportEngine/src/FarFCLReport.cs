@@ -364,6 +364,7 @@ namespace ReportEngine
                     filedHeader.RowSpan = 2;
                     filedHeader.Font = this.boldFont;
                     firstHeaderRow.Cells.Add(filedHeader);
+                    sectionCell = null;
                 }
                 else
                 {
