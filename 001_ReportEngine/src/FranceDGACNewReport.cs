@@ -486,6 +486,7 @@ namespace ReportEngine
 					captionRow.Cells.Add(indexCell);
 
 					indexNumber ++;
+					sectionCell = null;
 				}
 				else
 				{
