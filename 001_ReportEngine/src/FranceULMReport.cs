@@ -402,6 +402,7 @@ public class FranceULMReport : FlowReport
                 // A column with no section spans both the section row and the caption row, so it
                 // adds no cell to the caption row.
                 headerRow.Cells.Add(new PdfFlowTableStringCell(column.Configuration.Caption) { RowSpan = 2, Font = boldFont });
+                lastSectionHeader = null;
             }
             else
             {
