@@ -868,6 +868,7 @@ namespace ReportEngine
                         Font = config.FieldName == remarksFieldName ? boldFont : regularFont
                     };
                     headerSectionRow.Cells.Add(cell);
+                    groupedSection = null;
                 }
                 else
                 {
