@@ -446,6 +446,7 @@ namespace ReportEngine
                     {
                         totalsForwardedRow.Cells.Add(formattedValue);
                     }
+                    currentSectionCell = null;
                 }
                 else
                 {
