@@ -183,8 +183,10 @@ namespace Dallatix
 						}
 					case "OK":
 						{
+							bool wasAddEditDocument = mIsAddEditDocument;
 							mIsAddEditDocument = false;
 							SaveCancelManagerInstance.TrySave();
+							if (wasAddEditDocument && CanSave() != string.Empty) { mIsAddEditDocument = true; }
 							break;
 						}
 					case "CANCEL":
