@@ -138,5 +138,15 @@ namespace Dallatix.Tests.MainProgram
             mDriver.OpenView("MyAccountView");
             Assert.Contains("pilot@example.com", (string)mDriver.WaitForPageCall("myAccountView_InsertMyAccountInfo")[0]);
         }
+
+        [Fact]
+        public void CurrencyList_WithoutAnalysisGroups_ShowsTheEmptyList()
+        {
+            Assert.Empty(Dallatix.Core.DataModels.Analysis.AnalysisGroup.List());
+            Func<int> lists = () => mDriver.PageCalls().Count(c => (string)c["functionName"] == "currencyListView_InsertCurrencyList");
+            int before = lists();
+            mDriver.LoadView<CurrencyListView>();
+            ProgramDriver.Wait(() => lists() > before, "the currency list");
+        }
     }
 }
