@@ -133,6 +133,43 @@ namespace Dallatix.Tests.MainProgram
         }
 
         [Fact]
+        public void Flight_PhotoAndDocumentEditsCancelled_KeepTheStoredTexts()
+        {
+            Flight flight = Flight.New().PopulateDefaultValues();
+            flight.FLIGHTDATE = new DateTime(2024, 8, 1);
+            flight.ACREG = ProgramDriver.NewAircraft("D-ECAN", "C150");
+            flight.Save();
+            LogPhoto photo = LogPhoto.New().PopulateDefaultValues();
+            photo.UniqueName = "photo1";
+            photo.FileName = @"%PHOTODIR%\photo1.png";
+            photo.Description = "Stored photo";
+            photo.Flight = flight;
+            photo.Save();
+            LogDocument document = LogDocument.New().PopulateDefaultValues();
+            document.UniqueName = "document1";
+            document.FileName = @"%PHOTODIR%\document1.pdf";
+            document.Description = "Stored document";
+            document.Flight = flight;
+            document.Save();
+            mDriver.LoadView<FlightsView>();
+            mDriver.Follow("?ACTION=EDIT&XID=" + flight.ID);
+            mDriver.OpenView<FlightView>();
+
+            // Each entry is opened for editing, its text changed, and the edit cancelled.
+            mDriver.Follow("?ACTION=ADDPHOTOS");
+            mDriver.OpenView("PhotoListView");
+            EditThenCancel("photoListView_ShowPhotoEdit", "PhotoListView_TextChanged", "PhotoListView_Close");
+            mDriver.Follow("?ACTION=ADDDOCUMENTS");
+            mDriver.OpenView("DocumentListView");
+            EditThenCancel("documentListView_ShowDocumentEdit", "DocumentListView_TextChanged", "DocumentListView_Close");
+            SaveFlight();
+
+            Flight saved = Flight.ReadSafe(flight.ID);
+            Assert.Equal("Stored photo", saved.LogPhotos.Single().Description);
+            Assert.Equal("Stored document", saved.LogDocuments.Single().Description);
+        }
+
+        [Fact]
         public void PriorTotals_Entered_CountInTheLogbookTotals()
         {
             mDriver.LoadView<FlightsView>();
@@ -174,6 +211,18 @@ namespace Dallatix.Tests.MainProgram
             ProgramDriver.Wait(() => mDriver.PageCalls().Count(c => (string)c["functionName"] == "flightsView_InsertFlightsTable") > tables + 1, "the logbook");
             mDriver.WaitForView<FlightsView>();
             return (string)mDriver.WaitForPageCall("flightsView_InsertFlightsTable")[0];
+        }
+
+        /// <summary>Opens the list's first entry for editing, changes its text and cancels, then closes the list.</summary>
+        private void EditThenCancel(string pShowEdit, string pTextChanged, string pClose)
+        {
+            Func<int> edits = () => mDriver.PageCalls().Count(c => (string)c["functionName"] == pShowEdit);
+            int before = edits();
+            mDriver.Follow("?ACTION=EDIT&INDEX=0");
+            ProgramDriver.Wait(() => edits() > before, pShowEdit);
+            mDriver.Call(pTextChanged, "Changed and cancelled");
+            mDriver.Follow("?ACTION=CANCEL");
+            mDriver.Call(pClose);
         }
 
         /// <summary>Follows the link that opens the file dialog, answers the dialog with the file, and waits for the
