@@ -22,6 +22,9 @@ namespace Dallatix
 			private NSWindow mWindow;
 			private int lastUserFileSelectedTag;
 			private SaveCancelManager mSaveCancelManager;
+			private string mOriginalUniqueName;
+			private string mOriginalFileName;
+			private string mOriginalDescription;
 			private bool mIsDirty = false;
 		#endregion
 		
@@ -101,6 +104,10 @@ namespace Dallatix
 					OpenChooseDocumentDialog ();
 				};
 				
+				mOriginalUniqueName = mLogDocument.UniqueName;
+				mOriginalFileName = mLogDocument.FileName;
+				mOriginalDescription = mLogDocument.Description;
+				
 				// Dereferences mLogDocument, so a null LogDocument fails when the nib loads.
 				mDocument.Image = UserFileHelper.GetImageForUserFile (mLogDocument.UniqueName, mLogDocument.FileName);
 			    mDescription.StringValue = mLogDocument.Description;
@@ -115,8 +122,8 @@ namespace Dallatix
 					mSaveCancelManager.TryCancel ();
 				};
 				
-				// The description is written into the LogDocument on every change, so cancelling
-				// does not undo those changes.
+				// The description is written into the LogDocument on every change; cancelling
+				// restores the original values.
 				mDescription.Changed += delegate
 				{
 					mLogDocument.Description = mDescription.StringValue;
@@ -202,6 +209,9 @@ namespace Dallatix
 			
 			public void DoCancel ()
 			{
+				mLogDocument.UniqueName = mOriginalUniqueName;
+				mLogDocument.FileName = mOriginalFileName;
+				mLogDocument.Description = mOriginalDescription;
 				View.RemoveFromSuperview ();
 			}
 		#endregion
