@@ -232,7 +232,7 @@ namespace ReportEngine
             var evenRowBackground = new PdfBrush(new PdfRgbColor(255, 255, 255));
             for (var rowIndex = 0; rowIndex < rows.Length; rowIndex++)
             {
-                // DTPWRLT-164 do not show totals that are identical to the totals forwarded above
+                // Do not show totals that are identical to the totals forwarded above
                 var row = rows[rowIndex];
                 // The brought-forward totals already appear in the header row, so this row is not
                 // repeated in the body.
@@ -908,7 +908,7 @@ namespace ReportEngine
             {
                 ret = System.Convert.ToString(value);
 
-                // DTPWRLT-233: in TimeColumn string should be "-"
+                // In TimeColumn an empty string should be "-"
                 if (string.IsNullOrWhiteSpace(ret))
                 {
                     ret = "-";

@@ -457,7 +457,7 @@ namespace ReportEngine
                         totalColumnSum += Convert.ToDouble(rowValues[i]);
                 }
 
-                // LOGBP-336 cause totals can be bigger than it's content margin
+                // Totals can be bigger than it's content margin
                 if (totalColumnSum != 0)
                 {
                     double totalStringMaxWidth = GetFormattedCellContent(totalColumnSum, fieldConfiguration).MeasureString(regularFont).Width;
@@ -709,7 +709,7 @@ namespace ReportEngine
                                 previousTotals[i] = CalculateTotal(previousTotals[i], Convert.ToDouble(rowValue));
                                 break;
                             case ("DISTANCE"):
-                                // LOGBP-767 distance summary
+                                // Distance summary
                                 if (columnConfig.FieldName == "FLIGHTDISTANCE")
                                 {
                                     currentTotals[i] = CalculateTotal(currentTotals[i], Convert.ToDouble(rowValue));
@@ -1031,7 +1031,7 @@ namespace ReportEngine
                     cellContent = MoneyHelper.ToFormattedString(Convert.ToDouble(value));
                     break;
                 case ("DISTANCE"):
-                    // LOGBP-767 Distance cell
+                    // Distance cell
                     if (fieldConfiguration.FieldName == "FLIGHTDISTANCE")
                     {
                         cellContent = DistanceHelper.ToFormattedString(Convert.ToDouble(value), false, this.reportOptions.FlightDistanceUnits);
