@@ -236,7 +236,6 @@ namespace Dallatix.Core.Reports
             {
                 var provider = GetReportValueProvider(columns);
 
-                //SAFLG-222
                 var evaluator = new FilterEvaluator(LogbookFilter.Instance.FilterNode);
                 // Only the fields the provider reports as required are queried, and rows follow
                 // the user's current logbook filter.
@@ -291,7 +290,7 @@ namespace Dallatix.Core.Reports
                     {
                         var provider = GetReportValueProvider(columns);
 
-                        //SAFLG-222: Pooley's Glider report uses only PL rows in the sum.
+                        // Pooley's Glider report uses only PL rows in the sum.
                         var evaluator = new FilterEvaluator(new FlightRecordTypeNode("PL"));
                         var dataTable = evaluator.GetDataTable(provider.RequiredFields);
 

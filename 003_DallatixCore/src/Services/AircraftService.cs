@@ -314,7 +314,7 @@ namespace Dallatix.Core.Services
             // echoed back unchanged in the result.
             string airlineNameUpperCased = (pAirlineName ?? string.Empty).Trim().ToUpperInvariant();
 
-            // Below we grab PublishedOperators.ID, GTSP-287
+            // Below we grab PublishedOperators.ID
             string airlineBaseName = string.Empty;
             string canonicalName = string.Empty;
             string airlineLogoUrl = string.Empty;
@@ -375,7 +375,7 @@ namespace Dallatix.Core.Services
                 // With the airline ID and logo in hand, create output tree
 
                 // Up until now, only consider characteristics that appear on CL / WA / WF Dallatix Application
-                // Ignore "custom / foreign" characteristics and let the web application do that. GTSP-503
+                // Ignore "custom / foreign" characteristics and let the web application do that.
                 AircraftCharacteristicConfiguration config = AircraftCharacteristicConfiguration.Instance;
                 Dictionary<string, string> lowFeeFieldAndDisplayNames = config.DisplayNameByFieldName
                     .Where(x => !x.Key.ToUpperInvariant().StartsWith("IS___CUSTOM"))
