@@ -68,8 +68,8 @@ namespace ReportEngine
                 case Contact.Name:
                     // Header height is measured with regularFont, the same font the text is later
                     // drawn in, so the reserved height matches.
-                    pageHeaderHeight = PdfTextEngine.MeasureString((string)this.reportData.ContactName, regularFont).Height;
-                    ContactInfo = (string)this.reportData.ContactName;
+                    pageHeaderHeight = PdfTextEngine.MeasureString(this.reportData.ContactName, regularFont).Height;
+                    ContactInfo = this.reportData.ContactName;
                     break;
                 case Contact.FromSetup:
                     pageHeaderHeight = StringExtensions.MeasureMultiline(this.reportData.ContactInfo, regularFont).Height;
