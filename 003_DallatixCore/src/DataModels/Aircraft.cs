@@ -42,7 +42,7 @@ namespace Dallatix.Core.DataModels
 		{
 			get
 			{
-				return Setting.AIRLINEFIELDNAME != (string)string.Empty ? Setting.AIRLINEFIELDNAME : "Operator";
+				return Setting.AIRLINEFIELDNAME != string.Empty ? Setting.AIRLINEFIELDNAME : "Operator";
 			}
 		}
 

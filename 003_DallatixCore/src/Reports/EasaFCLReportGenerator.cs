@@ -235,7 +235,7 @@ namespace Dallatix.Core.Reports
                     // A record without XID keeps the default FlightId.
                     if (rec.ContainsKey("XID"))
                     {
-                        lrc.FlightId = Convert.ToInt32((object)rec["XID"]);
+                        lrc.FlightId = Convert.ToInt32(rec["XID"]);
                     }
 
                     list.Add(lrc);
