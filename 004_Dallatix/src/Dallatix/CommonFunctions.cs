@@ -778,9 +778,9 @@ namespace Dallatix
                         // Empty and whitespace-only values, DBNull included, are left out, so they
                         // read back as missing attributes. Example: Name "Ann" with an empty Qty
                         // gives <row Name="Ann" />.
-                        if (((object)currentRow[column]).ToString().Trim() != "")
+                        if (currentRow[column].ToString().Trim() != "")
                         {
-                            xmltw.WriteAttributeString(columnNames[column], ((object)currentRow[column]).ToString());
+                            xmltw.WriteAttributeString(columnNames[column], currentRow[column].ToString());
                         }
                     }
                     xmltw.WriteEndElement();
