@@ -275,11 +275,11 @@ namespace Dallatix.Core.Earth
             // day.
             if (isPolarDay2)
             {
-                if ((Math.Abs(hourAngleSunrise) < 0.00000000000000000001))
+                if ((Math.Abs(hourAngleSunrise) < EPS))
                 {
                     sunrise = sunrise.AddMinutes(-720);
                 }
-                if ((Math.Abs(hourAngleSunset) < 0.00000000000000000001))
+                if ((Math.Abs(hourAngleSunset) < EPS))
                 {
                     sunsetTime = sunsetTime.AddMinutes(720);
                 }
@@ -333,11 +333,11 @@ namespace Dallatix.Core.Earth
             }
             if ((bPrevious || bSubsequent) && isPolarDay2)
             {
-                if ((Math.Abs(hourAngleSunrise2) < 0.00000000000000000001))
+                if ((Math.Abs(hourAngleSunrise2) < EPS))
                 {
                     sunrise2 = sunrise2.AddMinutes(-720);
                 }
-                if ((Math.Abs(hourAngleSunset2) < 0.00000000000000000001))
+                if ((Math.Abs(hourAngleSunset2) < EPS))
                 {
                     sunsetTime2 = sunsetTime2.AddMinutes(720);
                 }
