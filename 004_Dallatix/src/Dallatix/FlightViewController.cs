@@ -1065,7 +1065,7 @@ namespace Dallatix
 					if (lIsDividerRequired && !lIsHiddenForEdit)
 					{
 						DividerFieldControllerController lDividerControllerController = new DividerFieldControllerController();
-						lDividerControllerController.View.Frame = new RectangleF(lLastViewController.View.Frame.X, lLastViewController.View.Frame.Y - 6, lLastViewController.View.Frame.Width, 6);
+						lDividerControllerController.View.Frame = new RectangleF(lLastViewController.View.Frame.X, lLastViewController.View.Frame.Y - DIVIDER_HEIGHT, lLastViewController.View.Frame.Width, DIVIDER_HEIGHT);
 						mFixableView.AddSubview(lDividerControllerController.View);
 						lFixedLastViewController = lDividerControllerController;
 					}
@@ -1108,9 +1108,9 @@ namespace Dallatix
 						DividerFieldControllerController lDividerControllerController = new DividerFieldControllerController();
 						lDividerControllerController.View.Frame = new RectangleF(
 							lLastViewController.View.Frame.X,
-							lLastViewController.View.Frame.Y - 6,
+							lLastViewController.View.Frame.Y - DIVIDER_HEIGHT,
 							lLastViewController.View.Frame.Width,
-							6);
+							DIVIDER_HEIGHT);
 						mChangableView.AddSubview(lDividerControllerController.View);
 						lChangableLastViewController = lDividerControllerController;
 						mIsPreviousDivider = true;
