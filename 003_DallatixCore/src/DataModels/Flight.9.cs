@@ -454,10 +454,10 @@ namespace Dallatix.Core.DataModels
                 get
                 {
                     object _return = null;
-                    var lgfs = LogbookConfiguration.Instance[pFieldName];
+                    var fieldConfiguration = LogbookConfiguration.Instance[pFieldName];
                     // Category fields are not stored. They are derived from total and block time
                     // when the flight's category string contains the field, and are 0.0 otherwise.
-                    if (lgfs.IsCategoryField)
+                    if (fieldConfiguration.IsCategoryField)
                     {
                         _return = 0.0;
                         if (mFlight.IsFieldInCatClassParade(pFieldName))
@@ -474,7 +474,7 @@ namespace Dallatix.Core.DataModels
                         {
                             // ACTYPE is taken from the aircraft rather than from the mapped
                             // property.
-                            if (lgfs.TypeName == "ACTYPE")
+                            if (fieldConfiguration.TypeName == "ACTYPE")
                             {
                                 _return = mFlight.ACREG != null ? mFlight.ACREG.AircraftType : null;
                             }

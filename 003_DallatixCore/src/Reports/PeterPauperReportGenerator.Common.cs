@@ -175,10 +175,10 @@ namespace Dallatix.Core.Reports
 
                 // Only the fields the value provider reports as required are fetched, and the rows
                 // are limited by the current logbook filter.
-                var cgrl = evaluator.GetDataTable(rvp.RequiredFields, null, false);
+                var records = evaluator.GetDataTable(rvp.RequiredFields, null, false);
 
                 var rows = new List<LogbookRowConfiguration>();
-                foreach (var record in cgrl)
+                foreach (var record in records)
                 {
                     var dictionary = record.ToDictionary(k => k.Key, v => v.Value);
                     var values = new List<object>();
@@ -225,9 +225,9 @@ namespace Dallatix.Core.Reports
                         var evaluator = new FilterEvaluator(
                             new FlightRecordTypeNode("PL"));
 
-                        var cgrl = evaluator.GetDataTable(rvp.RequiredFields, null, false);
+                        var records = evaluator.GetDataTable(rvp.RequiredFields, null, false);
 
-                        return AggregatePriorTotals(rvp, cgrl.Select(record => record.ToDictionary(x => x.Key, x => x.Value)),
+                        return AggregatePriorTotals(rvp, records.Select(record => record.ToDictionary(x => x.Key, x => x.Value)),
                             columns);
 
                     });
