@@ -1,13 +1,13 @@
 #!/bin/sh
-# Checks the main program's pages (004_Dallatix/Assets) in headless Chromium: every asset name the C# uses exists;
+# Checks the main program's pages (Dallatix/Assets) in headless Chromium: every asset name the C# uses exists;
 # every full page loads with no script error and defines the bridge, each <view>_Loaded and every function the
 # C# views call by name (CallJS); each of those functions runs when handed a call through the bridge
 # (createJsBuffer + jsCallHandler), and calls back to C# set document.title to the JSON BaseWebForm parses.
 # Needs the Debian package chromium. Run from anywhere: sh tests/Dallatix.Tests/Assets/check_pages.sh
 set -eu
 ROOT=$(cd "$(dirname "$0")/../../.." && pwd)
-SRC=$ROOT/004_Dallatix/src/Dallatix
-ASSETS=$ROOT/004_Dallatix/Assets
+SRC=$ROOT/Dallatix/src/Dallatix
+ASSETS=$ROOT/Dallatix/Assets
 TMP=$(mktemp -d)
 trap 'rm -rf "$TMP"' EXIT
 FAIL=0
@@ -27,12 +27,12 @@ NAMES=$( (grep -ohE 'CallJS *\( *"[A-Za-z0-9_]+"' $FILES | sed -E 's/.*"(.*)"/\1
           sed -n '/enum ApplicationView/,/}/p' "$SRC/ApplicationView.cs" | grep -oE '^\s*[A-Z][A-Za-z]+' | grep -v Generic |
             awk '{ print tolower(substr($1,1,1)) substr($1,2) "_Loaded" }'
           echo createJsBuffer jsCallHandler appendViewScript LoadView innerWebView_isSynqRequired) | tr ' ' '\n' | sort -u | sed 's/.*/"&"/' | paste -sd, -)
-# Handlers the HTML built by the C# (003 generators, 004 views) names in on...= attributes, javascript: links and inline
+# Handlers the HTML built by the C# (Dallatix.Core generators, Dallatix views) names in on...= attributes, javascript: links and inline
 # scripts; they are checked to be defined (not called: they take page elements or page variables).
-HANDLERS=$( (grep -ohiE '(\bon[a-z]+ *= *(\\"|""|"|'"'"')|javascript:)[A-Za-z_][A-Za-z0-9_]* *\(' $FILES $(find "$ROOT/003_DallatixCore/src" -name '*.cs') |
+HANDLERS=$( (grep -ohiE '(\bon[a-z]+ *= *(\\"|""|"|'"'"')|javascript:)[A-Za-z_][A-Za-z0-9_]* *\(' $FILES $(find "$ROOT/Dallatix.Core/src" -name '*.cs') |
            sed -E 's/.*[:"'"'"']([A-Za-z0-9_]+) *\($/\1/' | grep -vx void
            # and the functions their inline scripts call (<script>f( or <script>var x = f().
-           grep -ohE '<script>(var [A-Za-z_]+ = )?[A-Za-z_][A-Za-z0-9_]*\(' $FILES $(find "$ROOT/003_DallatixCore/src" -name '*.cs') |
+           grep -ohE '<script>(var [A-Za-z_]+ = )?[A-Za-z_][A-Za-z0-9_]*\(' $FILES $(find "$ROOT/Dallatix.Core/src" -name '*.cs') |
            sed -E 's/.*[> ]([A-Za-z0-9_]+)\($/\1/') | sort -u | sed 's/.*/"&"/' | paste -sd, -)
 PAGES=$(grep -l '<!DOCTYPE' "$ASSETS"/html/Views/*.htm | sed 's/.*/"file:\/\/&"/' | paste -sd, -)
 JS=$ASSETS/js

@@ -1,5 +1,5 @@
 -- Dallatix logbook (mylogbook.sqlite), schema version 0: the tables and columns the data models
--- map (003_DallatixCore/src/DataModels). DataManager.ConnectMyLogbookDb validates a logbook made
+-- map (Dallatix.Core/src/DataModels). DataManager.ConnectMyLogbookDb validates a logbook made
 -- from this file and migrates it (MyLogbookDbMigration) to the current version; the tables and
 -- columns that code creates itself (ACTIONLOGITEMS, COUNTRIES, TZ, SCHEDULES, COUNTSAS,
 -- REPORTSETTINGS, DATABASEPROPERTIES and the migration's columns) are left to it.
