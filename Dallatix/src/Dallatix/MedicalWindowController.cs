@@ -930,13 +930,10 @@ namespace Dallatix
                 // The record is captured once here, so a later change to the controller's
                 // MedicalData is not seen until InitAsociatedEventsTable builds a new data source.
                 mMedicalData = mMedicalWindowController.mMedicalData;
-                // The && binds tighter than ||, so this reads as ISDATEEXPIREDSETBYUSER &&
-                // ((DOCTYPE is EUROPEAN_JAA && DOCTYPE is CANADA) || DOCTYPE is AUSTRALIA). The
-                // inner && can never be true for a single value, so in practice only AUSTRALIA
-                // with a user-set date produces true.
+                // A user-set expiry counts only for EUROPEAN_JAA, CANADA and AUSTRALIA records.
                 bool isDateExpiresSet = mMedicalData.ISDATEEXPIREDSETBYUSER &&
                     (mMedicalData.DOCTYPE == (int)MedicalData.MedicalDocumentType.EUROPEAN_JAA
-                    && mMedicalData.DOCTYPE == (int)MedicalData.MedicalDocumentType.CANADA
+                    || mMedicalData.DOCTYPE == (int)MedicalData.MedicalDocumentType.CANADA
                     || mMedicalData.DOCTYPE == (int)MedicalData.MedicalDocumentType.AUSTRALIA);
 
                 DateTime? dateExpires = null;
