@@ -175,6 +175,16 @@ namespace Dallatix.Core.DataModels
                             }
                             this.mFlight.FieldValue[pFieldName] = vset;
                             break;
+                        case "DISTANCE":
+                            // FLIGHTDISTANCE is not set from text. Other distance fields take an
+                            // integer, or 0 when parsing fails.
+                            if (pFieldName != "FLIGHTDISTANCE")
+                            {
+                                int ii;
+                                vset = int.TryParse(value, out ii) ? ii : 0;
+                                this.mFlight.FieldValue[pFieldName] = vset;
+                            }
+                            break;
                         default:
                             // Unknown type names that are not field options are not written, so
                             // the assignment has no effect.
