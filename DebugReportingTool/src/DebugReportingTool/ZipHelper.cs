@@ -368,7 +368,11 @@ namespace DebugReportingTool
 
                 while (lZipEntry != null)
                 {
-                    if (lZipEntry.IsDirectory && !Directory.Exists(lZipEntry.Name))
+                    if (!IsInsideFolder(Directory.GetCurrentDirectory(), lZipEntry.Name))
+                    {
+                        // Entries that resolve outside the folder are skipped.
+                    }
+                    else if (lZipEntry.IsDirectory && !Directory.Exists(lZipEntry.Name))
                     {
                         Directory.CreateDirectory(lZipEntry.Name);
                     }
