@@ -410,6 +410,7 @@ namespace Dallatix.Core.DataModels
         {
             mAirportOrderBy = string.Empty;
             mAirportOrderByRawSql = string.Empty;
+            mMasterAirportOrderByRawSql = string.Empty;
             
             // Each piece is added with a leading comma so no last-element check is needed. The
             // first character is cut off afterwards.

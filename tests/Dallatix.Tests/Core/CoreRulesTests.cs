@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Dallatix.Core;
 using Dallatix.Core.DataModels;
 using Dallatix.Core.Earth;
@@ -60,6 +61,23 @@ namespace Dallatix.Tests.Core
             {
                 File.Copy(current, DataManager.MyLogbookDbName, true);
                 DataManager.ConnectMyLogbookDb();
+            }
+        }
+
+        [Fact]
+        public void MasterAirports_WithAnEmptyDisplayOrderAreListedByName()
+        {
+            Setting.SetSettingValue("AIRPORTDISPLAYORDER", string.Empty);
+            Setting.ResetMemoization();
+            try
+            {
+                Assert.Equal(new[] { "Charles de Gaulle", "Frankfurt Main", "John F Kennedy Intl" },
+                    Dallatix.Core.DataModels.MasterDatabase.MasterAirport.ListEntry.Search(string.Empty).Select(a => a.AIRPORT));
+            }
+            finally
+            {
+                Setting.SetSettingValue("AIRPORTDISPLAYORDER", "CFIN");
+                Setting.ResetMemoization();
             }
         }
 
