@@ -44,16 +44,14 @@ namespace Dallatix.Core.LogValues
         private String[] mAvailableDualInputFieldNames;
 
         /// <summary>
-        /// Folds one record into a running minimum. The record is ignored only when the indexer
-        /// returns null. A DBNull value would reach Convert.ToDateTime and throw.
+        /// Folds one record into a running minimum. Records whose FLIGHTDATE is null or DBNull
+        /// leave the current minimum unchanged.
         /// </summary>
         public DateTime MinFlightDate(DateTime pCurrentMinFlightDate, CSGenericRecord pDataRow)
         {
             DateTime result = pCurrentMinFlightDate;
 
-            // This test is against null, whereas MaxFlightDate tests against DBNull. The two
-            // methods treat a missing date differently.
-            if (pDataRow["FLIGHTDATE"] != null)
+            if (pDataRow["FLIGHTDATE"] != null && !DBNull.Value.Equals(pDataRow["FLIGHTDATE"]))
             {
                 result = Convert.ToDateTime(pDataRow["FLIGHTDATE"]);
 

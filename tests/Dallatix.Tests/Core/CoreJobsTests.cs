@@ -7,6 +7,7 @@ using Dallatix.Core.Earth;
 using Dallatix.Core.FieldSuggestions;
 using Dallatix.Core.LogBackup;
 using Dallatix.Core.LogFilter;
+using Dallatix.Core.LogValues;
 using Dallatix.Core.Totals;
 using Xunit;
 
@@ -58,6 +59,14 @@ namespace Dallatix.Tests.Core
         {
             var result = TotalsCalculator.GetResult(pFilter, TotalsSettings.GetVariantConfiguration());
             Assert.Contains("\"225\"", result.ToJson());
+        }
+
+        [Fact]
+        public void MinFlightDate_SkipsARecordWithAnEmptyDate()
+        {
+            var getter = LogValueGetter.GetFor(new[] { "FLIGHTDATE" }, new ValueName[0]);
+            var record = new Vici.CoolStorage.CSGenericRecord { ["FLIGHTDATE"] = DBNull.Value };
+            Assert.Equal(new DateTime(2024, 3, 2), getter.MinFlightDate(new DateTime(2024, 3, 2), record));
         }
 
         [Fact]
