@@ -25,6 +25,7 @@ namespace Dallatix.Core
 		#region Private members
 		private static ApplicationData mApplicationData = TinyIoC.TinyIoCContainer.Current.Resolve<ApplicationData>();
 		private static Polly.Retry.RetryPolicy policy = Policy.Handle<Exception>().WaitAndRetry(3, attempt => TimeSpan.FromMilliseconds(1000));
+		private static Polly.Retry.AsyncRetryPolicy asyncPolicy = Policy.Handle<Exception>().WaitAndRetryAsync(3, attempt => TimeSpan.FromMilliseconds(1000));
 		/// <summary>
 		/// Plain Dictionary with no locking, while SavePageByConstantName reads it from a worker
 		/// thread.
@@ -59,10 +60,9 @@ namespace Dallatix.Core
 		{
 			try
 			{
-				// The lambda returns a Task, so the retry policy only wraps creating it; failures
-				// inside the awaited download surface after Execute returns and are caught below,
-				// not retried.
-				await policy.Execute<Task>(async () =>
+				// A failed download is retried three times at one-second intervals before being
+				// logged.
+				await asyncPolicy.ExecuteAsync(async () =>
 				{
 					using (HttpClient client = new HttpClient())
 					{

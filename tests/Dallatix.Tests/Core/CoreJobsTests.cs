@@ -70,6 +70,42 @@ namespace Dallatix.Tests.Core
         }
 
         [Fact]
+        public async System.Threading.Tasks.Task WizardPage_SavedWhenTheServerAnswersOnASecondTry()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            string server = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            var listener = new System.Net.HttpListener();
+            listener.Prefixes.Add(server);
+            listener.Start();
+            // The first request finds the server busy, the next one gets the page.
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                for (int status = 503; ; status = 200)
+                {
+                    var context = await listener.GetContextAsync();
+                    context.Response.StatusCode = status;
+                    byte[] body = System.Text.Encoding.UTF8.GetBytes("<html>wizard</html>");
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            });
+            string previous = Environment.GetEnvironmentVariable(Dallatix.Core.Network.ServiceAddress.SETTING_NAME);
+            Environment.SetEnvironmentVariable(Dallatix.Core.Network.ServiceAddress.SETTING_NAME, server);
+            try
+            {
+                await WizardHelper.SavePageByConstantName(WizardHelper.SUBSCRIPTION_STATUS_WIZARD);
+                Assert.Equal("<html>wizard</html>", File.ReadAllText(WizardHelper.GetPagePathByName(WizardHelper.SUBSCRIPTION_STATUS_WIZARD)));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(Dallatix.Core.Network.ServiceAddress.SETTING_NAME, previous);
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void NightTime_ForARouteAcrossTheNight()
         {
             Flight flight = NewFlight(new DateTime(2024, 1, 15), NewAircraft("N777NT", "B777"), 1, 2, 450, "23:00 UTC", "06:30 UTC");
