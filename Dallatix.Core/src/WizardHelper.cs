@@ -115,15 +115,15 @@ namespace Dallatix.Core
 					{
 						WizardHelper.CopyJSFile(importJSName, pPathToScript);
 						List<string> lines = new List<string>(File.ReadAllLines(filePath, Encoding.UTF8));
-						// The page is deleted before it is rewritten; if the write fails
-						// afterwards, the page is gone.
-						File.Delete(filePath);
 
 						string js = string.Format("<script type='text/javascript' src='{0}.js'></script>", importJSName);
 						// IndexOf needs a line that is exactly "</head>"; if none exists it
 						// returns -1 and Insert throws, which the catch below logs, leaving the
-						// page already deleted.
+						// page in place.
 						lines.Insert(lines.IndexOf("</head>"), js);
+						// The page is deleted before it is rewritten; if the write fails
+						// afterwards, the page is gone.
+						File.Delete(filePath);
 						File.WriteAllLines(filePath, lines);
 					}
 				}
@@ -148,10 +148,10 @@ namespace Dallatix.Core
 						// Unlike the JS path, CSS links are not removed first, so repeated calls
 						// add duplicate link tags.
 						List<string> lines = new List<string>(File.ReadAllLines(filePath));
-						File.Delete(filePath);
 
 						string css = string.Format("<link media='all' href='{0}.css' type='text/css' rel='stylesheet' />", importCSSName);
 						lines.Insert(lines.IndexOf("</head>"), css);
+						File.Delete(filePath);
 						File.WriteAllLines(filePath, lines);
 					}
 				}
@@ -170,9 +170,9 @@ namespace Dallatix.Core
 				if (File.Exists(filePath) && !string.IsNullOrWhiteSpace(pJSText))
 				{
 					List<string> lines = new List<string>(File.ReadAllLines(filePath));
-					File.Delete(filePath);
 
 					lines.Insert(lines.IndexOf("</head>"), pJSText);
+					File.Delete(filePath);
 					File.WriteAllLines(filePath, lines);
 				}
 			}

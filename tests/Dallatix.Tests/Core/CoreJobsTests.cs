@@ -106,6 +106,21 @@ namespace Dallatix.Tests.Core
         }
 
         [Fact]
+        public void WizardPage_KeptWhenItsHeadEndsOnALineWithOtherText()
+        {
+            string path = WizardHelper.GetPagePathByName("ONE_LINE_WIZARD");
+            File.WriteAllText(path, "<html><head><title>Wizard</title></head><body>file content starts here</body></html>");
+            string scripts = mFixture.AppData.TemporaryRootFolder;
+
+            WizardHelper.AppendJSImportToPage("ONE_LINE_WIZARD", scripts, "main");
+            Assert.Contains("file content starts here", File.ReadAllText(path));
+            WizardHelper.AppendCSSImportToPage("ONE_LINE_WIZARD", scripts, "main");
+            Assert.Contains("file content starts here", File.ReadAllText(path));
+            WizardHelper.InsertJavaScriptInHead("ONE_LINE_WIZARD", "<script>var wizardConfiguration = {};</script>");
+            Assert.Contains("file content starts here", File.ReadAllText(path));
+        }
+
+        [Fact]
         public void NightTime_ForARouteAcrossTheNight()
         {
             Flight flight = NewFlight(new DateTime(2024, 1, 15), NewAircraft("N777NT", "B777"), 1, 2, 450, "23:00 UTC", "06:30 UTC");
