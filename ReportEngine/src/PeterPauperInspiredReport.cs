@@ -1092,7 +1092,7 @@ namespace ReportEngine
                 new FieldConfiguration { Section = "TYPE OF PILOT EXPERIENCE OR TRAINING", Caption = "HEADER1", FieldName = "FIELDNAME1", FieldType = "FIELDTYPE" },
                 new FieldConfiguration { Section = "TYPE OF PILOT EXPERIENCE OR TRAINING", Caption = "SIMULATOR, FTD, or ATD", FieldName = "SIMULATORTIME", FieldType = "FLIGHTTIME" },
                 new FieldConfiguration { Section = "TYPE OF PILOT EXPERIENCE OR TRAINING", Caption = "CROSS COUNTRY", FieldName = "CROSSCOUNTRY", FieldType = "FLIGHTTIME" },
-                new FieldConfiguration { Section = "CONDITION OF FLIGHT", Caption = "DAY/NIGHT", FieldName = "ACTUALINSTRUMENT", FieldType = "FLIGHTTIME" },
+                new FieldConfiguration { Section = "CONDITION OF FLIGHT", Caption = "DAY/NIGHT", FieldName = "NIGHTTIME", FieldType = "FLIGHTTIME" },
                 new FieldConfiguration { Section = "CONDITION OF FLIGHT", Caption = "ACTUAL INSTRUMENT", FieldName = "ACTUALINSTRUMENT", FieldType = "FLIGHTTIME" },
                 new FieldConfiguration { Section = "CONDITION OF FLIGHT", Caption = "SIMULATED INSTRUMENT", FieldName = "SIMINSTRUMENT", FieldType = "FLIGHTTIME" },
                 new FieldConfiguration { Section = "LANDINGS" , Caption = "DAY", FieldName = "DAYLANDINGS", FieldType = "POSINTEGER" },

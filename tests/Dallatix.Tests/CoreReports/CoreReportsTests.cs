@@ -69,6 +69,28 @@ namespace Dallatix.Tests.CoreReports
 		}
 
 		[Fact]
+		public async Task PeterPauperGenerator_DefaultFields_DayNightColumnShowsNightTime()
+		{
+			Flight flight = CoreJobsTests.NewFlight(new DateTime(2024, 7, 3), CoreJobsTests.NewAircraft("N45PP", "PA28"), 1, 2, 120, "20:00", "22:00");
+			Vici.CoolStorage.CSDatabase.ExecuteNonQuery("UPDATE LOG SET NIGHTTIME=45 WHERE XID=" + flight.ID);
+
+			var generator = new PeterPauperReportGenerator();
+			await generator.LoadReportSettingsAsync();
+			var fields = (MultiSelectOptionDescriptor)generator.GetOptionsDescriptors().First(d => d.Name == "Fields");
+			var options = new PeterPauperGeneratorOptions
+			{
+				ReportPath = PdfText.NewPath("core-peterpauper"),
+				SelectedFields = new HashSet<int>(fields.Variants.Where(v => v.Item3).Select(v => v.Item1)),
+				SelectedComments = new HashSet<int>(),
+			};
+			Assert.Equal(string.Empty, await generator.GenerateAsync(options));
+
+			// The night time, not the actual instrument time, fills the DAY/NIGHT column.
+			string row = string.Join("\n", PdfText.Pages(options.ReportPath)).Split('\n').First(l => l.Contains("N45PP"));
+			Assert.Contains("0:45", row);
+		}
+
+		[Fact]
 		public async Task ReportQueries_AnApproachCountWithAFlag_StillListTheFlights()
 		{
 			Aircraft aircraft = CoreJobsTests.NewAircraft("N301AP", "PA44");
