@@ -14,7 +14,7 @@ namespace Dallatix.Core.DataModels
     {
         #region Totals
 
-        public static object[] GetTotals(int pageNumber, LogFieldConfiguration[] pFlightFields, FilterNode filterNode, int recordsPerPage, bool includingTotalToDate, bool formatResults, string sourceForFAACAT = "")
+        public static object[] GetTotals(int pageNumber, LogFieldConfiguration[] pFlightFields, FilterNode filterNode, int recordsPerPage, bool includingTotalToDate, bool formatResults, string sourceForFAACAT = "", int firstRecordIndex = -1)
         {
             ApplicationData appData = TinyIoC.TinyIoCContainer.Current.Resolve<ApplicationData>();
             StopWatchTimer stopWatch = new StopWatchTimer();
@@ -83,8 +83,9 @@ namespace Dallatix.Core.DataModels
 
             pageNumber = pageNumber > lastPageNumber ? lastPageNumber : pageNumber;
             // Page numbers are zero-based here. For example page 1 at 20 per page starts at row
-            // 20. A start past the row count falls back to 0.
-            int sqlStartIndex = recordsPerPage * pageNumber;
+            // 20. A first record index, when given, is the start instead. A start past the row
+            // count falls back to 0.
+            int sqlStartIndex = firstRecordIndex >= 0 ? firstRecordIndex : recordsPerPage * pageNumber;
             sqlStartIndex = 0 > sqlStartIndex || sqlStartIndex > numDirectRows ? 0 : sqlStartIndex;
             int sqlEndIndex = sqlStartIndex + recordsPerPage;
             // The end is clamped to the row count. For example start 40 + 20 = 60 over 45 rows
@@ -385,16 +386,16 @@ namespace Dallatix.Core.DataModels
             return GetTotals(pageNumber, GetLogFields(null, false).ToArray(), filterNode, Setting.NUMBEROFENTRIESPERPAGE, includingTotalToDate, formatResults);
         }
 
-        public static TotalsCollection[] GetTotals(int pageNumber, FilterNode filterNode, bool includingTotalToDate, int recordsPerPage)
+        public static TotalsCollection[] GetTotals(int pageNumber, FilterNode filterNode, bool includingTotalToDate, int recordsPerPage, int firstRecordIndex = -1)
         {
-            return GetTotals(pageNumber, GetLogFields(null, false).ToArray(), filterNode, includingTotalToDate, recordsPerPage);
+            return GetTotals(pageNumber, GetLogFields(null, false).ToArray(), filterNode, includingTotalToDate, recordsPerPage, "", firstRecordIndex);
         }
 
-        public static TotalsCollection[] GetTotals(int pageNumber, LogFieldConfiguration[] pFlightFields, FilterNode filterNode, bool includingTotalToDate, int recordsPerPage, string sourceForFAACAT = "")
+        public static TotalsCollection[] GetTotals(int pageNumber, LogFieldConfiguration[] pFlightFields, FilterNode filterNode, bool includingTotalToDate, int recordsPerPage, string sourceForFAACAT = "", int firstRecordIndex = -1)
         {
             List<TotalsCollection> returnTotals = new List<TotalsCollection>();
             // Formatting is forced on because the results are cast to string[] below.
-            object[] tots = GetTotals(pageNumber, pFlightFields, filterNode, recordsPerPage, includingTotalToDate, true, sourceForFAACAT);
+            object[] tots = GetTotals(pageNumber, pFlightFields, filterNode, recordsPerPage, includingTotalToDate, true, sourceForFAACAT, firstRecordIndex);
             returnTotals.Add(new TotalsCollection((string[])tots[0], pFlightFields));
             returnTotals.Add(new TotalsCollection((string[])tots[1], pFlightFields));
             returnTotals.Add(new TotalsCollection((string[])tots[2], pFlightFields));

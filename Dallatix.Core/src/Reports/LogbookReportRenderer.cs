@@ -255,7 +255,7 @@ namespace Dallatix.Core.Reports
                 // Totals come back as a group indexed 0 brought forward, 1 this page, 2 to date;
                 // the draw order below differs from that index order.
                 var totalsGroup = Flight.GetTotals(lLogbookPageCount, LogbookFilter.Instance.FilterNode,
-                                 showAllFlightsBeforeAndAfterFilter, lRecordsPerPage);
+                                 showAllFlightsBeforeAndAfterFilter, lOffset > lStart ? lOffset - lStart : lRecordsPerPage, lStart);
 
 				LogbookPdfTotalsRow lRow1 = new LogbookPdfTotalsRow(mConfiguration, lPdfHeader, totalsGroup[1],
 								"Page Total", mReportAssistant, lCurrentY, withSign);

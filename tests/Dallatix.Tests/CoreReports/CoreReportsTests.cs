@@ -153,6 +153,44 @@ namespace Dallatix.Tests.CoreReports
 			Assert.Contains("1:35", report);
 		}
 
+		/// <summary>Flights of 1, 2, 3 and 4 hours at 3 a page; the second has 60 remark lines, so page 1 holds only the first.</summary>
+		private static int TallRowFlights(string pRegistration, int pYear, out Aircraft pAircraft)
+		{
+			Aircraft aircraft = pAircraft = CoreJobsTests.NewAircraft(pRegistration, "C152");
+			var flights = new[] { 60, 120, 180, 240 }.Select((m, i) => CoreJobsTests.NewFlight(new DateTime(pYear, 3, 1 + i), aircraft, 1, 2, m, "10:00", "11:00")).ToList();
+			EtcText text = EtcText.New();
+			text.Flight = flights[1];
+			text.TypeId = EtcText.UserEditableTypeList[0].TypeId;
+			text.Value = string.Join("\n", Enumerable.Range(1, 60).Select(i => "line " + i));
+			text.Save();
+			return text.TypeId;
+		}
+
+		[Fact]
+		public void LogbookRenderer_TallRowMovesToNextPage_PageTotalsCoverTheDrawnRows()
+		{
+			int type = TallRowFlights("N77TL", 2023, out Aircraft aircraft);
+			LogbookFilter.Instance.Parse("AIRCRAFTID=" + aircraft.ID);
+			try
+			{
+				var configuration = new LogbookReportConfiguration { RecordsPerPage = 3 };
+				configuration.FieldSettings = new List<DisplayFieldConfiguration>
+				{
+					new DisplayFieldConfiguration("DATE", "FLIGHTDATE", string.Empty, "Date", true),
+					new DisplayFieldConfiguration("FLIGHTTIME", "TOTALFLIGHTTIME", string.Empty, "Total", true),
+					new DisplayFieldConfiguration("ETCTEXT", "ETCTEXT", string.Empty, "Remarks", true),
+				};
+				configuration.CommentsSettings = new List<DisplayFieldConfiguration> { new DisplayFieldConfiguration("X", type.ToString(), string.Empty, "X", true) };
+				var pages = PdfText.Pages(new LogbookReportRenderer(System.IO.Path.GetTempPath(), configuration,
+					LogbookReportGenerator.GenerateReport(configuration, LogbookFilter.Instance.FilterNode)).RenderReport());
+
+				Assert.Contains(pages[0].Split('\n'), l => l.Contains("Page Total") && l.Contains("1:00"));
+				Assert.Contains(pages[2].Split('\n'), l => l.Contains("Page Total") && l.Contains("7:00"));
+				Assert.Contains(pages[2].Split('\n'), l => l.Contains("Brought") && l.Contains("3:00"));
+			}
+			finally { LogbookFilter.Instance.Reset(); }
+		}
+
 		[Fact]
 		public void RecentReports_NewestFirst_OnceEachByName_AtMostTen_AndRemovable()
 		{
