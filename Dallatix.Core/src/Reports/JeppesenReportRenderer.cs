@@ -266,9 +266,9 @@ namespace Dallatix.Core.Reports
                 fields.Add(new LogFieldConfiguration(Setting.GetFAATPFField("as Flight Instructor"), "FLIGHTTIME", "Type Of Piloting Time", "As Flight Instructor",true));
                 fields.Add(new LogFieldConfiguration("ETCTEXT", "ETCTEXT", "", "Remarks And Endorsements",false));
 
-                // The page index passed in is zero-based and absolute (FromPage + page - 1). The
+                // The totals cover the records drawn on this page, from its first record on. The
                 // code reads the result as [0] forwarded, [1] this page, [2] to date.
-                Flight.TotalsCollection[] totalCollectionArray = Flight.GetTotals(mConfiguration.FromPage + page - 1, fields.ToArray(), feparser.FilterNode, true, recordsPerPage, mConfiguration.SourceForFAACAT);
+                Flight.TotalsCollection[] totalCollectionArray = Flight.GetTotals(mConfiguration.FromPage + page - 1, fields.ToArray(), feparser.FilterNode, true, recordIndex > start ? recordIndex - start : recordsPerPage, mConfiguration.SourceForFAACAT, start);
 
                 // currentY is advanced past the last drawn row so the totals rows sit directly
                 // beneath it.

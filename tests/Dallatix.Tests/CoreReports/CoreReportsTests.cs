@@ -192,6 +192,23 @@ namespace Dallatix.Tests.CoreReports
 		}
 
 		[Fact]
+		public void JeppesenRenderer_TallRowMovesToNextPage_PageTotalsCoverTheDrawnRows()
+		{
+			TallRowFlights("N78TL", 2022, out _);
+			var configuration = new JeppesenReportConfiguration();
+			configuration.Load();
+			configuration.PrintComments = true;
+			configuration.RecordsPerPage = 3;
+			configuration.FromPage = 1;
+			configuration.ToPage = 10;
+			configuration.StartDate = new DateTime(2022, 3, 1);
+			configuration.EndDate = new DateTime(2022, 3, 4);
+			var pages = PdfText.Pages(new JeppesenReportRenderer(System.IO.Path.GetTempPath(), configuration, JeppesenReportGenerator.GenerateReport(configuration)).RenderReport());
+
+			Assert.Contains(pages[0].Split('\n'), l => l.Contains("TOTALS THIS PAGE") && l.Contains("1:00"));
+		}
+
+		[Fact]
 		public void RecentReports_NewestFirst_OnceEachByName_AtMostTen_AndRemovable()
 		{
 			for (int i = 0; i < 12; i++)
