@@ -686,13 +686,13 @@ namespace Dallatix
 			ParametersHolderArray = ((ArrayList)dict["arguments"]).ToArray() ;
 			object searchObj = CurrentWebView;
 
-			MethodInfo method = CurrentWebView.GetType().GetMethod(name);
+			MethodInfo method = CurrentWebView.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 
 			if(method == null)
 			{
 				foreach(BaseWebView view in LoadedViews.ViewForEachType)
 				{
-					method = view.GetType().GetMethod(name);
+					method = view.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 					if(method != null)
 					{
 						searchObj = view;
@@ -703,7 +703,7 @@ namespace Dallatix
 
 			if(method == null)
 			{
-				method = this.GetType().GetMethod(name);
+				method = this.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 				searchObj = this;
 			}
 
