@@ -489,15 +489,15 @@ namespace Dallatix
             // flag and the choice here releases the waiting save loop.
             if (action == "FIRSTALERTBUTTONCLICKED")
             {
-                mWaitForAlert = false;
                 mOverrideAircraft = false;
+                mWaitForAlert = false;
                 return;
             }
 
             if (action == "SECONDALERTBUTTONCLICKED")
             {
-                mWaitForAlert = false;
                 mOverrideAircraft = true;
+                mWaitForAlert = false;
                 return;
             }
 
