@@ -563,8 +563,8 @@ namespace Dallatix
         public void FieldChanged()
         {
             PopulateAircraftFromAircraftType();
-            mIsDirty = true;
             LoadAircraftData();
+            mIsDirty = true;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Dallatix.Core;
 using Dallatix.Core.DataModels;
 using Newtonsoft.Json;
@@ -105,6 +106,21 @@ namespace Dallatix.Tests.MainProgram
             mDriver.WaitForPageCall("showAlertNotification");
             mDriver.Follow("?ACTION=FIRSTALERTBUTTONCLICKED");
             ProgramDriver.Wait(() => Aircraft.ReadSafe(id) == null, "the aircraft to be deleted");
+        }
+
+        [Fact]
+        public void AircraftEditor_NewTypeThenCancel_AsksBeforeDiscarding()
+        {
+            int id = ProgramDriver.NewAircraft("D-ETYP", "C150").ID;
+            var type = AircraftType.New().PopulateDefaultValues().WithManufacturer("Cessna").WithModel("C140").WithAbbreviation("C140");
+            type.Save();
+            mDriver.Form.Invoke((Action)(() => new AircraftListView(mDriver.Form, true).EditSingleRecord(id)));
+            mDriver.OpenView("AircraftView");
+            mDriver.Select<AircraftTypeListView>("SELECTTYPE", "SELECT&ISMASTER=FALSE&TYPEID=" + type.ID);
+            int calls = mDriver.PageCalls().Count;
+            mDriver.Call("AircraftView_Cancel");
+            Assert.Contains(mDriver.PageCalls().Skip(calls), c => (string)c["functionName"] == "showUnsavedChangesConfirmationAlert");
+            mDriver.Call("AircraftView_CancelChangesClicked");
         }
     }
 
