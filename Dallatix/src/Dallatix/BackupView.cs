@@ -577,7 +577,12 @@ namespace Dallatix
             // Generate backup file
             LogbookBackup backup = new LogbookBackup(new BitReversedZipMethod());
             String backupFullName = backup.GetBackupFileFullPath(ApplicationHelper.LogbookBackupFolder);
-            backup.ExecuteBackupProcess(backupFullName);
+            if (!backup.ExecuteBackupProcess(backupFullName))
+            {
+                CallJS("backupView_HideProgressDialog");
+                ShowMessage("Dallatix", "Backup failed.");
+                return;
+            }
 
             String uploadUrl = String.Format("{0}OffsiteBackupGateway.aspx?action=putbackup&s={1}&ud={2}&rd={3}",
                                                 "https://www.offsite-backup.example/",
