@@ -72,7 +72,9 @@ namespace Dallatix.Tests.CoreReports
 		public async Task PeterPauperGenerator_DefaultFields_DayNightColumnShowsNightTime()
 		{
 			Flight flight = CoreJobsTests.NewFlight(new DateTime(2024, 7, 3), CoreJobsTests.NewAircraft("N45PP", "PA28"), 1, 2, 120, "20:00", "22:00");
-			Vici.CoolStorage.CSDatabase.ExecuteNonQuery("UPDATE LOG SET NIGHTTIME=45 WHERE XID=" + flight.ID);
+			var parameters = new Vici.CoolStorage.CSParameterCollection();
+			parameters.Add("@Id", flight.ID);
+			Vici.CoolStorage.CSDatabase.ExecuteNonQuery("UPDATE LOG SET NIGHTTIME=45 WHERE XID=@Id", parameters);
 
 			var generator = new PeterPauperReportGenerator();
 			await generator.LoadReportSettingsAsync();
