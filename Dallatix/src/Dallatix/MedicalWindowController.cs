@@ -684,9 +684,9 @@ namespace Dallatix
             mCustomTypeTextField.Delegate = mTextFieldDelegate;
             mCustomTypeTextField.Tag = (int)InputMedicalField.CustomType;
             mCustomTypeTextField.StringValue = mMedicalData.CUSTOMTYPE;
-            // The custom expiry picker always opens on today rather than on a stored date, so for
-            // a custom type the expiry is recomputed from today unless the user picks a date.
-            mOtherExpiresDate.DateValue = DateTime.Today;
+            // The custom expiry picker opens on the stored expiry date, or on today for a record
+            // without one, so Save keeps a stored custom expiry unless the user picks a date.
+            mOtherExpiresDate.DateValue = mMedicalData.DATEEXPIRED ?? DateTime.Today;
             mOtherExpiresDate.Activated += (e, i) =>
             {
                 InitAsociatedEventsTable();
